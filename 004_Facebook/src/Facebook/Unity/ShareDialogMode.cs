@@ -1,0 +1,13 @@
+namespace Facebook.Unity
+{
+    public enum ShareDialogMode
+    {
+        /// <summary>
+        /// AUTOMATIC is listed first, so it is the default mode.
+        /// </summary>
+        AUTOMATIC,
+        NATIVE,
+        WEB,
+        FEED
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Dalsanex.Net;
+
+/// <summary>
+/// Empty marker component.
+/// </summary>
+public class TrapBamboo : MonoBehaviour {
+	
+}
