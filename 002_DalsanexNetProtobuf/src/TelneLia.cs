@@ -803,12 +803,12 @@ namespace Dalsanex.Net.Protobuf
         public byte TargetType { get; set; }
           
         /// <summary>
-        /// protobuf-net adds incoming items to this existing list, because the setter is private.
+        /// protobuf-net adds incoming items to this existing list.
         /// The constructor must create the list first, and an instance-level Deserialize appends to
         /// targets already present.
         /// </summary>
         [ProtoBuf.ProtoMemberAttribute(7)]
-        public List<PB_TARGET_RESULT> Targets { get; private set; }
+        public List<PB_TARGET_RESULT> Targets { get; set; }
 
         public ZSP_BASIC_ATTACK()
         {
@@ -894,7 +894,7 @@ namespace Dalsanex.Net.Protobuf
         /// targets.
         /// </summary>
         [global::ProtoBuf.ProtoMemberAttribute(5)]
-        public List<PB_TARGET_RESULT> Targets { get; private set; }
+        public List<PB_TARGET_RESULT> Targets { get; set; }
 
         public ZSP_CAST_SKILL()
         {
@@ -967,10 +967,10 @@ namespace Dalsanex.Net.Protobuf
         /// it is never null.
         /// </summary>
         [global::ProtoBuf.ProtoMemberAttribute(4)]
-        public List<int> Casters { get; private set; }
+        public List<int> Casters { get; set; }
           
         [global::ProtoBuf.ProtoMemberAttribute(5)]
-        public List<PB_TARGET_RESULT> Targets { get; private set; }
+        public List<PB_TARGET_RESULT> Targets { get; set; }
 
         public ZSP_CAST_TEAM_SKILL()
         {

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Random.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static System.Random ms_Random = new System.Random();
+
+		// Integer overload: max is exclusive, as in Unity.
+		public static int Range(int min, int max)
+		{
+			return max <= min ? min : ms_Random.Next(min, max);
+		}
+	}
+}
