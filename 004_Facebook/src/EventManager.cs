@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Dalsanex.Library;
 
 /// <summary>
 /// Observer event. _data stays null when created without a payload.

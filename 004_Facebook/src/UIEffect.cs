@@ -11,7 +11,7 @@ public class UIEffect : MonoBehaviour {
 		// up by one.
 		if (panel == null) {
 			panel = gameObject.AddComponent<UIPanel>();
-			var parentPanel = GetComponentInParent<UIPanel>();
+			var parentPanel = transform.parent.GetComponentInParent<UIPanel>();
 			parentPanel.depth++;
 		}
 

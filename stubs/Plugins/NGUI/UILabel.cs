@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UILabel.
+public class UILabel : UIWidget
+{
+}

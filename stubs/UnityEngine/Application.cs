@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.Application: its folders are under the Player's data folder.
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static string persistentDataPath
+		{
+			get { return Folder("persistent"); }
+		}
+
+		public static string temporaryCachePath
+		{
+			get { return Folder("cache"); }
+		}
+
+		public static string dataPath
+		{
+			get { return Folder("data"); }
+		}
+
+		static string Folder(string name)
+		{
+			string path = Path.Combine(EngineLoop.DataFolder, name);
+			Directory.CreateDirectory(path);
+			return path;
+		}
+	}
+}

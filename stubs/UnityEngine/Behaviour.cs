@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value)
+					return;
+				m_Enabled = value;
+				if (this is MonoBehaviour mb)
+					EngineLoop.Refresh(mb);
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return m_Enabled && gameObject.activeInHierarchy; }
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Collider: nothing moves or collides here.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+	}
+}

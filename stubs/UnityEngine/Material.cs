@@ -1,0 +1,37 @@
+// Stand-in for UnityEngine.Material: holds its shader, render queue and colour properties.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		public Shader shader;
+		public int renderQueue = 2000;
+		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			name = shader == null ? "" : shader.name;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			m_Colors = new Dictionary<string, Color>(source.m_Colors);
+			name = source.name + " (Instance)";
+		}
+
+		public Color GetColor(string name)
+		{
+			Color c;
+			return m_Colors.TryGetValue(name, out c) ? c : Color.white;
+		}
+
+		public void SetColor(string name, Color value)
+		{
+			m_Colors[name] = value;
+		}
+	}
+}

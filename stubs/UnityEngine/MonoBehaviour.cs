@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.MonoBehaviour: messages found by name, coroutines and Invoke, all run by EngineLoop.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_Awoken;
+		internal bool m_Started;
+		internal bool m_EnabledState;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return EngineLoop.StartCoroutine(this, routine);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			EngineLoop.StopCoroutines(this, routine);
+		}
+
+		public void StopAllCoroutines()
+		{
+			EngineLoop.StopCoroutines(this, null);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			EngineLoop.AddInvoke(this, methodName, time, -1f);
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			EngineLoop.AddInvoke(this, methodName, time, repeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			EngineLoop.CancelInvoke(this, null);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			EngineLoop.CancelInvoke(this, methodName);
+		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return EngineLoop.IsInvoking(this, methodName);
+		}
+	}
+}

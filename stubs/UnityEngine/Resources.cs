@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.Resources: text assets are read from the Resources folder beside the program; missing art is a blank placeholder.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static string Folder
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string file = FindFile(path);
+			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+			if (systemTypeInstance == typeof(TextAsset))
+				return null;
+			return Placeholder(path, systemTypeInstance);
+		}
+
+		static string FindFile(string path)
+		{
+			string dir = Path.GetDirectoryName(Path.Combine(Folder, path));
+			if (!Directory.Exists(dir))
+				return null;
+			string stem = Path.GetFileName(path);
+			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == stem);
+		}
+
+		// A blank asset stands for missing art: a prefab, texture, clip or material.
+		static Object Placeholder(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			if (type == typeof(Object) || type == typeof(GameObject))
+			{
+				GameObject prefab = new GameObject(name, true);
+				prefab.m_Placeholder = EngineLoop.PlaceholderDepth;
+				return prefab;
+			}
+			if (type.IsAbstract || typeof(Component).IsAssignableFrom(type))
+				return null;
+			Object asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			return asset;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.SkinnedMeshRenderer.
+namespace UnityEngine
+{
+	public class SkinnedMeshRenderer : Renderer
+	{
+	}
+}

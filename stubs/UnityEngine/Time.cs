@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Time: game time advances a fixed step per frame, so runs are repeatable.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal const float Step = 1f / 30f;
+
+		public static float timeScale = 1f;
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static int frameCount { get; internal set; }
+	}
+}

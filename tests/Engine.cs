@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Engine
+{
+	// Runs frames for that much game time.
+	public static void Run(float seconds)
+	{
+		float end = Time.time + seconds;
+		do
+		{
+			EngineLoop.RunFrame();
+		}
+		while (Time.time < end - 0.0001f);
+	}
+
+	// Loads an empty scene, so what earlier tests left behind is gone.
+	public static void NewScene()
+	{
+		EngineLoop.RegisterScene("Empty", () => { });
+		SceneManager.LoadScene("Empty");
+		EngineLoop.RunFrame();
+	}
+}
