@@ -7,6 +7,11 @@ using Xunit;
 
 static class Engine
 {
+	static Engine()
+	{
+		EngineLoop.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+	}
+
 	// Runs frames for that much game time.
 	public static void Run(float seconds)
 	{

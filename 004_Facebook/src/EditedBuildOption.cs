@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalsanex.Net.Constants;
-using Dalsanex.Client;
 
 /// <summary>
 /// Build-wide statics holding the target server and the APK build stamp.

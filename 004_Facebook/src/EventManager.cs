@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 
 /// <summary>
@@ -33,4 +34,51 @@ class EventObj
 	//callback function
 	public object _tag;
 	public Action<ZEvent> _callback;
+}
+
+/// <summary>
+/// Static observer: listeners are kept per event id in the order they were added.
+/// </summary>
+public static class EventManager
+{
+	static Dictionary<string, List<EventObj>> ms_Listeners = new Dictionary<string, List<EventObj>>();
+
+	public static void addEventListener(string eventID, Action<ZEvent> callback, object tag = null)
+	{
+		List<EventObj> list;
+		if (!ms_Listeners.TryGetValue(eventID, out list))
+		{
+			list = new List<EventObj>();
+			ms_Listeners.Add(eventID, list);
+		}
+		list.Add(new EventObj { _tag = tag, _callback = callback });
+	}
+
+	/// <summary>
+	/// Removes the listener that received e.
+	/// </summary>
+	public static void removeEventListener(ZEvent e)
+	{
+		List<EventObj> list;
+		if (ms_Listeners.TryGetValue(e._eventID, out list))
+			list.RemoveAll(obj => obj._callback == e._callback);
+	}
+
+	/// <summary>
+	/// Each listener gets its own event. The list is copied first, so a listener may add or remove
+	/// listeners while it runs.
+	/// </summary>
+	public static void dispatchEvent(string eventID, object data = null)
+	{
+		List<EventObj> list;
+		if (!ms_Listeners.TryGetValue(eventID, out list))
+			return;
+		foreach (EventObj obj in list.ToArray())
+		{
+			ZEvent e = new ZEvent(data);
+			e._eventID = eventID;
+			e._callback = obj._callback;
+			obj._callback(e);
+		}
+	}
 }

@@ -16,6 +16,52 @@ public class ItemBasicInfo
 }
 
 /// <summary>
+/// A data table: the list of its rows, filled from the JSON array named ServerDataKey.
+/// </summary>
+public class GameData< T, INFO > : GameDataBase where T : GameData<T, INFO>, new() where INFO : class, new()
+{
+    public static string ServerDataKey = typeof(INFO).Name;
+
+    protected static T ms_Instance;
+    protected List<INFO> m_InfoList = new List<INFO>();
+
+    /// <summary>
+    /// Null until the table is loaded.
+    /// </summary>
+    public static List<INFO> InfoList { get { return ms_Instance == null ? null : ms_Instance.m_InfoList; } }
+
+    /// <summary>
+    /// Replaces the table with the rows of array.
+    /// </summary>
+    public static void LoadData(JsonData array)
+    {
+        ms_Instance = new T();
+        ms_Instance.Load(array);
+    }
+
+    protected INFO AddData(JsonData data)
+    {
+        INFO info = new INFO();
+        data.FillObject(info);
+        m_InfoList.Add(info);
+        return info;
+    }
+
+    protected virtual void Load(JsonData array)
+    {
+        foreach (JsonData data in ((List<System.Object>)array.ListData))
+        {
+            AddData(data);
+        }
+        PrepareData();
+    }
+
+    protected virtual void PrepareData()
+    {
+    }
+}
+
+/// <summary>
 /// Adds an Id-keyed dictionary on top of GameData's list.
 /// </summary>
 public class GameData_EX< T, INFO > : GameData< T, INFO > where T : GameData_EX<T, INFO>, new() where INFO : GameInfo, new()

@@ -29,3 +29,14 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class ContextMenu : Attribute
+	{
+		public ContextMenu(string itemName)
+		{
+		}
+	}
+}

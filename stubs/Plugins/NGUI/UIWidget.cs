@@ -16,5 +16,19 @@ public class UIWidget : MonoBehaviour
 		BottomRight,
 	}
 
+	// An edge's anchor: its offset in pixels from the point it is anchored to.
+	public class AnchorPoint
+	{
+		public int absolute;
+	}
+
 	public Material material;
+	public int depth;
+	public float alpha = 1f;
+	public int width = 100;
+	public int height = 100;
+	public AnchorPoint leftAnchor = new AnchorPoint();
+	public AnchorPoint rightAnchor = new AnchorPoint();
+	public AnchorPoint bottomAnchor = new AnchorPoint();
+	public AnchorPoint topAnchor = new AnchorPoint();
 }

@@ -1,7 +1,160 @@
-// Stand-in for fastJSON's JsonData, the JSON model.
+// Stand-in for fastJSON's JsonData, the JSON model: an object (keys to values) or an array. A value is a
+// JsonData, a string, an int (integral numbers), a double, a bool or null. Reading and writing text is
+// handed to System.Text.Json.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
 namespace fastJSON
 {
 	public class JsonData
 	{
+		internal Dictionary<string, object> m_DicData;
+		internal List<object> m_ListData;
+
+		public JsonData()
+		{
+			m_DicData = new Dictionary<string, object>();
+		}
+
+		internal JsonData(List<object> list)
+		{
+			m_ListData = list;
+		}
+
+		public List<object> ListData
+		{
+			get { return m_ListData; }
+		}
+
+		public void Add(string key, object value)
+		{
+			m_DicData[key] = value;
+		}
+
+		// Copies each value whose key names a public field of target.
+		public void FillObject(object target)
+		{
+			Fill(target.GetType(), target, BindingFlags.Instance);
+		}
+
+		// Copies each value whose key names a public static field of T.
+		public void FillObject<T>()
+		{
+			Fill(typeof(T), null, BindingFlags.Static);
+		}
+
+		void Fill(Type type, object target, BindingFlags kind)
+		{
+			foreach (KeyValuePair<string, object> pair in m_DicData)
+			{
+				FieldInfo field = type.GetField(pair.Key, BindingFlags.Public | kind);
+				if (field != null)
+					field.SetValue(target, Convert(pair.Value, field.FieldType));
+			}
+		}
+
+		static object Convert(object value, Type type)
+		{
+			if (value == null || type.IsInstanceOfType(value))
+				return value;
+			return JsonSerializer.Deserialize(ToText(value, false), type, JsonDataConverter.Options);
+		}
+
+		public string ToNiceString()
+		{
+			return ToText(this, true);
+		}
+
+		public override string ToString()
+		{
+			return ToText(this, false);
+		}
+
+		static string ToText(object value, bool indented)
+		{
+			MemoryStream stream = new MemoryStream();
+			using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = indented }))
+				JsonDataConverter.Write(writer, value);
+			return Encoding.UTF8.GetString(stream.ToArray());
+		}
+	}
+
+	// Reads and writes JsonData inside System.Text.Json, so typed fields can hold one.
+	class JsonDataConverter : JsonConverter<JsonData>
+	{
+		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			NumberHandling = JsonNumberHandling.AllowReadingFromString,
+			Converters = { new JsonDataConverter(), new JsonStringEnumConverter() },
+		};
+
+		public override JsonData Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+		{
+			using (JsonDocument doc = JsonDocument.ParseValue(ref reader))
+				return ToValue(doc.RootElement) as JsonData;
+		}
+
+		public override void Write(Utf8JsonWriter writer, JsonData value, JsonSerializerOptions options)
+		{
+			Write(writer, value);
+		}
+
+		internal static object ToValue(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+				case JsonValueKind.Object:
+					JsonData obj = new JsonData();
+					foreach (JsonProperty p in e.EnumerateObject())
+						obj.m_DicData[p.Name] = ToValue(p.Value);
+					return obj;
+				case JsonValueKind.Array:
+					List<object> list = new List<object>();
+					foreach (JsonElement item in e.EnumerateArray())
+						list.Add(ToValue(item));
+					return new JsonData(list);
+				case JsonValueKind.String:
+					return e.GetString();
+				case JsonValueKind.Number:
+					int i;
+					return e.TryGetInt32(out i) ? (object)i : e.GetDouble();
+				case JsonValueKind.True:
+					return true;
+				case JsonValueKind.False:
+					return false;
+				default:
+					return null;
+			}
+		}
+
+		internal static void Write(Utf8JsonWriter writer, object value)
+		{
+			JsonData data = value as JsonData;
+			if (data == null)
+				JsonSerializer.Serialize(writer, value, value == null ? typeof(object) : value.GetType(), Options);
+			else if (data.m_ListData != null)
+			{
+				writer.WriteStartArray();
+				foreach (object item in data.m_ListData)
+					Write(writer, item);
+				writer.WriteEndArray();
+			}
+			else
+			{
+				writer.WriteStartObject();
+				foreach (KeyValuePair<string, object> pair in data.m_DicData)
+				{
+					writer.WritePropertyName(pair.Key);
+					Write(writer, pair.Value);
+				}
+				writer.WriteEndObject();
+			}
+		}
 	}
 }

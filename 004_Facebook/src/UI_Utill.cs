@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// UI helpers. Get() gives the instance that runs downloads.
+/// </summary>
+public class UI_Utill : MonoBehaviour
+{
+	static UI_Utill ms_Instance;
+
+	public static UI_Utill Get()
+	{
+		if (ms_Instance == null)
+		{
+			GameObject go = new GameObject("UI_Utill");
+			DontDestroyOnLoad(go);
+			ms_Instance = go.AddComponent<UI_Utill>();
+		}
+		return ms_Instance;
+	}
+
+	/// <summary>
+	/// Puts pop's panel and the panels below it above the highest panel of under, keeping their order.
+	/// </summary>
+	public static void SetPanelDepthUp(GameObject under, GameObject pop, int add)
+	{
+		pop.GetComponent<UIPanel>();
+		UIPanel[] popPanels = pop.GetComponentsInChildren<UIPanel>(true);
+		int top = under.GetComponentsInChildren<UIPanel>(true).Where(p => !popPanels.Contains(p)).Select(p => p.depth).DefaultIfEmpty(0).Max();
+		int low = popPanels.Select(p => p.depth).DefaultIfEmpty(0).Min();
+		foreach (UIPanel panel in popPanels)
+			panel.depth = top + add + (panel.depth - low);
+	}
+
+	public static void addWidgetDepth(GameObject go, int depth)
+	{
+		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true))
+			w.depth += depth;
+	}
+
+	public static T GetComponentRecursively<T>(GameObject go)
+	{
+		return go.GetComponentInChildren<T>(true);
+	}
+
+	public static void ButtonEnable(UIButton btn, bool enable)
+	{
+		btn.isEnabled = enable;
+	}
+
+	/// <summary>
+	/// Places widget, a child of the label, against a side of it: "bottom" puts it gap below.
+	/// </summary>
+	public static void AttachWidgetToLabel(UILabel label, UIWidget widget, string side, int gap)
+	{
+		Vector3 pos = Vector3.zero;
+		if (side == "bottom")
+			pos.y = -(label.height * 0.5f + gap + widget.height * 0.5f);
+		widget.transform.localPosition = pos;
+	}
+
+	public static void ChangeAllLayerMask(GameObject go, int layer)
+	{
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+			ChangeAllLayerMask(child.gameObject, layer);
+	}
+
+	public static string GetCallStack()
+	{
+		return Environment.StackTrace;
+	}
+
+	/// <summary>
+	/// Loads an image from url (http or file) and calls back with the index it was given.
+	/// </summary>
+	public void DownLoadImage(int index, string url, Action<bool, int, Texture2D> onLoad)
+	{
+		StartCoroutine(DownLoading(index, url, onLoad));
+	}
+
+	IEnumerator DownLoading(int index, string url, Action<bool, int, Texture2D> onLoad)
+	{
+		WWW www = new WWW(url);
+		yield return www;
+		if (string.IsNullOrEmpty(www.error))
+			onLoad(true, index, www.texture);
+		else
+			onLoad(false, index, null);
+	}
+}

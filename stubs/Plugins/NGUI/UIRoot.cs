@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIRoot.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+}

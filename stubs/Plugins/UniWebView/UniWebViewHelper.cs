@@ -1,0 +1,15 @@
+// Stand-in for the UniWebView SDK's UniWebViewHelper: the screen size in pixels.
+using UnityEngine;
+
+public static class UniWebViewHelper
+{
+	public static int screenWidth
+	{
+		get { return Screen.width; }
+	}
+
+	public static int screenHeight
+	{
+		get { return Screen.height; }
+	}
+}
