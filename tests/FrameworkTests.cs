@@ -74,11 +74,11 @@ public class FrameworkTests
 			{""Id"":""TURN_MANA_RISE"",""ValueType"":""Single"",""Single"":1.5},
 			{""Id"":""ITEM_COUNT_LIMIT"",""ValueType"":""Int32"",""Int32"":300},
 			{""Id"":""STORE_APPLE_URL"",""ValueType"":""String"",""String"":""https://store.example""},
-			{""Id"":""ALLY_COUNT_LIMIT"",""ValueType"":""Other"",""Int32"":9}]"));
+			{""Id"":""RECOMMEND_PRODUCT_LOSE"",""ValueType"":""Other"",""Int32"":9}]"));
 		Assert.Equal(1.5f, GameVarData.TURN_MANA_RISE);
 		Assert.Equal(300, GameVarData.ITEM_COUNT_LIMIT);
 		Assert.Equal("https://store.example", GameVarData.STORE_APPLE_URL);
-		Assert.Equal(0, GameVarData.ALLY_COUNT_LIMIT);
+		Assert.Equal(0, GameVarData.RECOMMEND_PRODUCT_LOSE);
 	}
 
 	[Fact]

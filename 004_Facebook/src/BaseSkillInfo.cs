@@ -1,10 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalsanex.Net.Constants;
-using TemplateData_CSharp_MMOGame2;
 
 public class BaseSkillInfo : GameInfo
 {

@@ -64,6 +64,13 @@ public static class EventManager
 			list.RemoveAll(obj => obj._callback == e._callback);
 	}
 
+	public static void removeEventListenerByTag(string eventID, object tag)
+	{
+		List<EventObj> list;
+		if (ms_Listeners.TryGetValue(eventID, out list))
+			list.RemoveAll(obj => Equals(obj._tag, tag));
+	}
+
 	/// <summary>
 	/// Each listener gets its own event. The list is copied first, so a listener may add or remove
 	/// listeners while it runs.

@@ -21,6 +21,29 @@ public static class ExtendPlayerPrefs
 		PlayerPrefs.SetString(key, Uri.EscapeDataString(value ?? string.Empty));
 	}
 
+	public static string GetString(string key, string defaultValue = "")
+	{
+		return PlayerPrefs.GetString(key, defaultValue);
+	}
+
+	public static void SetString(string key, string value)
+	{
+		PlayerPrefs.SetString(key, value);
+	}
+
+	/// <summary>
+	/// Stored as 1 or 0.
+	/// </summary>
+	public static bool GetBool(string key, bool defaultValue = false)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+	}
+
+	public static void SetBool(string key, bool value)
+	{
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
+	}
+
 	public static void DeleteKey(string key)
 	{
 		PlayerPrefs.DeleteKey(key);

@@ -28,4 +28,9 @@ public static class GameObjectExtension
 			}
 		}
 	}
+
+	public static T GetComponentRecursively<T>(this GameObject go)
+	{
+		return UI_Utill.GetComponentRecursively<T>(go);
+	}
 }

@@ -20,4 +20,21 @@ public static class NGUIScene
 			return ms_GuiRoot;
 		}
 	}
+
+	/// <summary>
+	/// A copy of the game asset at path under parent.
+	/// </summary>
+	public static GameObject AddChild(string path, Transform parent)
+	{
+		return NGUITools.AddChild(parent.gameObject, ResourceDB.GetResource(path));
+	}
+
+	/// <summary>
+	/// A copy of the prefab at Resources path under the UI root, or null when there is none.
+	/// </summary>
+	public static GameObject AddChildFromRsc(string path)
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		return prefab == null ? null : NGUITools.AddChild(guiRoot, prefab);
+	}
 }

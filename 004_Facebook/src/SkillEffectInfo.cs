@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Dalsanex.Net.Constants;
-using TemplateData_CSharp_MMOGame2;
 
 /// <summary>
 /// The string fields hold raw table values. Each e-prefixed property parses its string again on

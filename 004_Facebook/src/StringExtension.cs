@@ -7,4 +7,12 @@ public static class StringExtension
 	{
 		return string.IsNullOrEmpty(str);
 	}
+
+	/// <summary>
+	/// The enum value named str, ignoring case.
+	/// </summary>
+	public static T ParseEnum<T>(this string str)
+	{
+		return (T)System.Enum.Parse(typeof(T), str, true);
+	}
 }

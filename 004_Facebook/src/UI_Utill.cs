@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -34,6 +35,29 @@ public class UI_Utill : MonoBehaviour
 			panel.depth = top + add + (panel.depth - low);
 	}
 
+	/// <summary>
+	/// The deepest panel on go and its parents with inParents, else on go and its children.
+	/// </summary>
+	public static UIPanel GetTopDepthPanel(GameObject go, bool inParents = false)
+	{
+		List<UIPanel> panels = new List<UIPanel>();
+		if (inParents)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				panels.AddRange(t.GetComponents<UIPanel>());
+		}
+		else
+		{
+			GetComponentsRecursively(go, panels);
+		}
+		return panels.OrderByDescending(p => p.depth).FirstOrDefault();
+	}
+
+	public static void setRenderQ(GameObject go, int renderQ)
+	{
+		go.setRenderQ(renderQ);
+	}
+
 	public static void addWidgetDepth(GameObject go, int depth)
 	{
 		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true))
@@ -43,6 +67,11 @@ public class UI_Utill : MonoBehaviour
 	public static T GetComponentRecursively<T>(GameObject go)
 	{
 		return go.GetComponentInChildren<T>(true);
+	}
+
+	public static void GetComponentsRecursively<T>(GameObject go, List<T> list)
+	{
+		list.AddRange(go.GetComponentsInChildren<T>(true));
 	}
 
 	public static void ButtonEnable(UIButton btn, bool enable)

@@ -5,6 +5,16 @@ namespace UnityEngine
 {
 	public static class Application
 	{
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.LinuxPlayer; }
+		}
+
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
+
 		public static string persistentDataPath
 		{
 			get { return Folder("persistent"); }
@@ -26,5 +36,22 @@ namespace UnityEngine
 			Directory.CreateDirectory(path);
 			return path;
 		}
+	}
+}
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		LinuxPlayer,
+		Android,
+		IPhonePlayer,
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork,
 	}
 }

@@ -5,6 +5,8 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
+		public static bool isDebugBuild = false;
+
 		public static void Log(object message)
 		{
 			Console.WriteLine("Log: " + message);

@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = FindFile(path);
+			if (file != null && file.EndsWith(".prefab") && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+				return LoadPrefab(path, file);
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 			if (systemTypeInstance == typeof(TextAsset))
@@ -39,6 +41,19 @@ namespace UnityEngine
 				return null;
 			string stem = Path.GetFileName(path);
 			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == stem);
+		}
+
+		// A .prefab file is the plainest form of a prefab: the type names of its root's components, one a
+		// line. The rest of its content is missing, so the prefab is a placeholder.
+		static GameObject LoadPrefab(string path, string file)
+		{
+			GameObject prefab = (GameObject)Placeholder(path, typeof(GameObject));
+			foreach (string line in File.ReadAllLines(file))
+			{
+				if (line.Trim().Length > 0)
+					prefab.AddComponent(EngineLoop.FindType(line.Trim()));
+			}
+			return prefab;
 		}
 
 		// A blank asset stands for missing art: a prefab, texture, clip or material.

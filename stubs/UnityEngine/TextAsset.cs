@@ -21,5 +21,10 @@ namespace UnityEngine
 		{
 			get { return m_Bytes; }
 		}
+
+		public override string ToString()
+		{
+			return text;
+		}
 	}
 }

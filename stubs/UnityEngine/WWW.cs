@@ -11,6 +11,20 @@ namespace UnityEngine
 		static readonly HttpClient ms_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		Task<byte[]> m_Task;
 
+		// A POST of postData as JSON.
+		public WWW(string url, byte[] postData)
+		{
+			this.url = url;
+			ByteArrayContent content = new ByteArrayContent(postData);
+			content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+			m_Task = Task.Run(async () =>
+			{
+				HttpResponseMessage reply = await ms_Client.PostAsync(url, content);
+				reply.EnsureSuccessStatusCode();
+				return await reply.Content.ReadAsByteArrayAsync();
+			});
+		}
+
 		public WWW(string url)
 		{
 			this.url = url;
@@ -45,6 +59,11 @@ namespace UnityEngine
 		public byte[] bytes
 		{
 			get { return isDone && !m_Task.IsFaulted ? m_Task.Result : new byte[0]; }
+		}
+
+		public string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(bytes); }
 		}
 
 		public Texture2D texture

@@ -2,5 +2,8 @@
 public class UILabel : UIWidget
 {
 	public string text = "";
+	// The game's additions: the key a label's text is translated from, and its Korean text.
+	public string LocalizeKey = "";
+	public string LocalizeText = "";
 	public int fontSize = 16;
 }

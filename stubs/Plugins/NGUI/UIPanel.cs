@@ -43,6 +43,13 @@ public class UIPanel : MonoBehaviour
 
 	// The clip region in the panel's local space: centre x, y and size z, w. Unclipped, it is the
 	// screen's size at the origin (no UIRoot scaling here).
+	// The clip region's size, or the screen's when the panel doesn't clip.
+	public Vector2 GetViewSize()
+	{
+		Vector4 region = finalClipRegion;
+		return new Vector2(region.z, region.w);
+	}
+
 	public Vector4 finalClipRegion
 	{
 		get

@@ -25,6 +25,7 @@ public class UIWidget : MonoBehaviour
 	public Material material;
 	public int depth;
 	public float alpha = 1f;
+	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
 	public AnchorPoint leftAnchor = new AnchorPoint();

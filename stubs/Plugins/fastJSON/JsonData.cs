@@ -14,7 +14,7 @@ namespace fastJSON
 	public class JsonData
 	{
 		internal Dictionary<string, object> m_DicData;
-		internal List<object> m_ListData;
+		public List<object> m_ListData;
 
 		public JsonData()
 		{
@@ -29,6 +29,46 @@ namespace fastJSON
 		public List<object> ListData
 		{
 			get { return m_ListData; }
+		}
+
+		public int Count
+		{
+			get { return m_ListData != null ? m_ListData.Count : m_DicData.Count; }
+		}
+
+		public object this[int index]
+		{
+			get { return m_ListData[index]; }
+		}
+
+		public bool ContainsKey(string key)
+		{
+			return m_DicData != null && m_DicData.ContainsKey(key);
+		}
+
+		object Get(string key)
+		{
+			object value;
+			return m_DicData != null && m_DicData.TryGetValue(key, out value) ? value : null;
+		}
+
+		// A missing key reads as empty, 0, false or null.
+		public string GetString(string key)
+		{
+			object value = Get(key);
+			return value == null ? string.Empty : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		public int GetInt(string key)
+		{
+			object value = Get(key);
+			return value == null ? 0 : System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		// An object or an array.
+		public JsonData GetObject(string key)
+		{
+			return Get(key) as JsonData;
 		}
 
 		public void Add(string key, object value)

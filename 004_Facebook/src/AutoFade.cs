@@ -1,0 +1,28 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Scene change with a fade out and in. Nothing is drawn, so the fade is its time only.
+/// </summary>
+public class AutoFade : MonoSingleton<AutoFade>
+{
+	bool m_Fading;
+
+	public static void LoadLevel(string level, float delay, float fadeOutTime, float fadeInTime, Color color)
+	{
+		if (instance.m_Fading)
+			return;
+		instance.StartCoroutine(instance.Fade(level, delay, fadeOutTime, fadeInTime));
+	}
+
+	IEnumerator Fade(string level, float delay, float fadeOutTime, float fadeInTime)
+	{
+		m_Fading = true;
+		yield return new WaitForSeconds(delay + fadeOutTime);
+		SceneManager.LoadScene(level);
+		yield return null;
+		yield return new WaitForSeconds(fadeInTime);
+		m_Fading = false;
+	}
+}

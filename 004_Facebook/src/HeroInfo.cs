@@ -1,0 +1,12 @@
+/// <summary>
+/// A HeroData row: one per hero job.
+/// </summary>
+public class HeroInfo : GameInfo
+{
+    public string JobId;
+
+    // Run by HeroData.AllLoadAfterPrepareData once every table is loaded; nothing to derive yet.
+    public void PrepareData()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Columns shared by the item tables (equipment and materials).
+/// </summary>
+public class ItemBase : GameInfo
+{
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.AudioClip: missing art, a blank clip.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Starts the game server stand-in on a free loopback port, on a copy of its data folder.
+static class TestServer
+{
+	public static GameServer.Server Start()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.sln")))
+			root = Path.GetDirectoryName(root);
+		string data = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "stubs", "GameServer", "data")))
+			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+		return GameServer.Server.Start(0, data);
+	}
+
+	// Runs frames until done, for at most a few seconds of real time.
+	public static void RunUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.Now.AddSeconds(5);
+		while (!done() && DateTime.Now < end)
+		{
+			EngineLoop.RunFrame();
+			System.Threading.Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+}
