@@ -1,6 +1,4 @@
 using UnityEngine;
-using Dalsanex.Net;
-using A2Server;
 using fastJSON;
 using TapjoyUnity;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Modules.ObjectPooling;
 
 /// <summary>
 /// Makes renderers hit by a ray from the camera centre toward the player half-transparent,

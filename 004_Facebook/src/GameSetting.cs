@@ -245,4 +245,10 @@ public class GameSetting
 
         return false;
     }
+
+    // The same check as isCytatecIP, under the name other scripts use.
+    public static bool isGesiIP()
+    {
+        return isCytatecIP();
+    }
 }

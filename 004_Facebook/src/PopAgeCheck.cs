@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalsanexMsg;
 
 public class PopAgeCheck : A2X_PopupBase
 {

@@ -1,4 +1,3 @@
-using A2S;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Dalsanex.Net.Constants;
 
-using A2XClientCore;
 using fastJSON;
 using System.Linq;
 

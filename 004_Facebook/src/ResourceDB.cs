@@ -43,12 +43,44 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 		return Resources.Load<T>(name);
 	}
 
+	/// <summary>
+	/// A copy of the asset where the asset itself stands, or null when there is none.
+	/// </summary>
+	public static GameObject GetInstance(string name)
+	{
+		GameObject prefab = GetResource(name);
+		return prefab == null ? null : Instantiate(prefab);
+	}
+
+	public static GameObject GetInstance(string name, Vector3 pos, Quaternion rot)
+	{
+		return GetInstance(name, pos, rot, null);
+	}
+
 	public static GameObject GetInstance(string name, Vector3 pos, Quaternion rot, GameObject parent)
 	{
-		GameObject go = Instantiate(GetResource(name), pos, rot);
+		GameObject prefab = GetResource(name);
+		if (prefab == null)
+			return null;
+		GameObject go = Instantiate(prefab, pos, rot);
 		if (parent != null)
 			go.transform.SetParent(parent.transform, true);
 		return go;
+	}
+
+	/// <summary>
+	/// GetInstance a frame later, as an asset load in the background; onLoad gets null when there
+	/// is no asset.
+	/// </summary>
+	public static void GetInstanceAsync(string name, Action<GameObject> onLoad, Vector3 pos, Quaternion rot, GameObject parent)
+	{
+		instance.StartCoroutine(instance.GettingInstance(name, onLoad, pos, rot, parent));
+	}
+
+	IEnumerator GettingInstance(string name, Action<GameObject> onLoad, Vector3 pos, Quaternion rot, GameObject parent)
+	{
+		yield return null;
+		onLoad(GetInstance(name, pos, rot, parent));
 	}
 
 	/// <summary>

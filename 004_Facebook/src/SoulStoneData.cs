@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using TemplateData_CSharp_MMOGame2;
 
 public class SoulStoneData : GameData<SoulStoneData, SoulStoneInfo>
 {

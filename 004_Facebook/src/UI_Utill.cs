@@ -97,6 +97,60 @@ public class UI_Utill : MonoBehaviour
 			ChangeAllLayerMask(child.gameObject, layer);
 	}
 
+	/// <summary>
+	/// Where a point of the 3D world shows on the UI: a UI world position, or local to parent when
+	/// one is given.
+	/// </summary>
+	public static Vector3 WorldToLocalPoint(Vector3 worldPos, Transform parent)
+	{
+		Camera worldCam = Camera.main;
+		Camera uiCam = NGUITools.FindCameraForLayer(NGUIScene.guiRoot.layer);
+		Vector3 uiPos = uiCam.ViewportToWorldPoint(worldCam.WorldToViewportPoint(worldPos));
+		if (parent != null)
+			uiPos = parent.InverseTransformPoint(uiPos);
+		return uiPos;
+	}
+
+	/// <summary>
+	/// True when the box is at least partly inside the camera's view.
+	/// </summary>
+	public static bool IsVisibleFrom(Bounds bounds, Camera camera)
+	{
+		Plane[] planes = GeometryUtility.CalculateFrustumPlanes(camera);
+		return GeometryUtility.TestPlanesAABB(planes, bounds);
+	}
+
+	/// <summary>
+	/// "key=value&amp;key=value" with both sides URL-escaped.
+	/// </summary>
+	public static string BuildQueryString(Dictionary<string, object> param)
+	{
+		return string.Join("&", param.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture))));
+	}
+
+	/// <summary>
+	/// The base name of an actor's art: the hero's by job (H001…, without the gender postfix), an
+	/// ally's CharacterId.
+	/// </summary>
+	public static string GetJobBaseTxtrName(CActor actor)
+	{
+		if (actor is CHero)
+		{
+			switch (actor.Status.JOB)
+			{
+				case "BlackKnight": return "H001";
+				case "Paladin": return "H002";
+				case "Gunner": return "H003";
+				case "Magician": return "H004";
+			}
+			A2X.LogError("GetJobBaseTxtrName : unknown job " + actor.Status.JOB);
+			return string.Empty;
+		}
+
+		AllyCharacterInfo allyInfo = AllyCharacterData.GetData(actor.Status.ID);
+		return allyInfo != null ? allyInfo.CharacterId : string.Empty;
+	}
+
 	public static string GetCallStack()
 	{
 		return Environment.StackTrace;

@@ -22,6 +22,16 @@ public class WebServer : MonoBehaviour
 		Request("FreeFieldList", new JsonData(), onRecv);
 	}
 
+	/// <summary>
+	/// Saves the account's option settings on the server.
+	/// </summary>
+	public void REQ_OptionUpdate(Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("option", PlayerHeros.Account.option);
+		Request("OptionUpdate", args, onRecv);
+	}
+
 	void Request(string name, JsonData args, Action<int, JsonData> onRecv)
 	{
 		args.Add("usn", UserAccount.USN);

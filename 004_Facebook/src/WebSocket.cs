@@ -25,6 +25,28 @@ public class WebSocket : MonoBehaviour
 	Dictionary<int, Action<int, JsonData>> m_Waiting = new Dictionary<int, Action<int, JsonData>>();
 	ConcurrentQueue<JsonData> m_Received = new ConcurrentQueue<JsonData>();
 
+	// The server's clock at the last sync, and the local time then.
+	float m_SyncServerTime = 0f;
+	float m_SyncLocalTime = 0f;
+	bool m_IsTimeRequested = false;
+
+	/// <summary>
+	/// The lobby connection: the socket ClientNet made.
+	/// </summary>
+	public static WebSocket lobbyClient
+	{
+		get { return ClientNet.webSocket; }
+	}
+
+	/// <summary>
+	/// The server's clock in seconds, which the server's times (e.g. a trap's next tick) are on.
+	/// It is synced when the socket connects and runs on local time between syncs.
+	/// </summary>
+	public float GlobalTime
+	{
+		get { return m_SyncServerTime + (Time.realtimeSinceStartup - m_SyncLocalTime); }
+	}
+
 	public bool IsConnectSocket
 	{
 		get { return m_Client != null && m_Client.Connected; }
@@ -56,6 +78,20 @@ public class WebSocket : MonoBehaviour
 				ms_EnteredServices.Add(service);
 			if (onRecv != null)
 				onRecv(rcode, recv);
+		});
+	}
+
+	void REQ_GlobalTime()
+	{
+		float sentAt = Time.realtimeSinceStartup;
+		Send("GlobalTime", new JsonData(), (rcode, recv) =>
+		{
+			if (rcode != 0)
+				return;
+			// Half the round trip is taken as the reply's delay.
+			float now = Time.realtimeSinceStartup;
+			m_SyncServerTime = recv.GetFloat("time") + (now - sentAt) * 0.5f;
+			m_SyncLocalTime = now;
 		});
 	}
 
@@ -97,6 +133,7 @@ public class WebSocket : MonoBehaviour
 		if (m_Client != null)
 			m_Client.Close();
 		m_Client = null;
+		m_IsTimeRequested = false;
 		ms_EnteredServices.Clear();
 	}
 
@@ -132,6 +169,12 @@ public class WebSocket : MonoBehaviour
 
 	void Update()
 	{
+		if (IsConnectSocket && !m_IsTimeRequested)
+		{
+			m_IsTimeRequested = true;
+			REQ_GlobalTime();
+		}
+
 		JsonData packet;
 		while (m_Received.TryDequeue(out packet))
 		{

@@ -2,6 +2,7 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -19,6 +20,7 @@ namespace GameServer
 
 		readonly string m_dataFolder;
 		readonly object m_lock = new object();
+		readonly Stopwatch m_clock = Stopwatch.StartNew();
 		readonly List<TcpClient> m_clients = new List<TcpClient>();
 		readonly Dictionary<string, Func<JsonObject, (int rcode, JsonNode data)>> m_requests;
 		readonly Dictionary<string, Func<JsonObject, (int rcode, JsonNode data)>> m_commands;
@@ -35,6 +37,7 @@ namespace GameServer
 			m_requests = new Dictionary<string, Func<JsonObject, (int rcode, JsonNode data)>>
 			{
 				["FreeFieldList"] = FreeFieldList,
+				["OptionUpdate"] = OptionUpdate,
 			};
 
 			// Lobby socket commands.
@@ -42,6 +45,7 @@ namespace GameServer
 			{
 				["ChannelInfo"] = ChannelInfo,
 				["EnterService"] = EnterService,
+				["GlobalTime"] = GlobalTime,
 			};
 		}
 
@@ -269,6 +273,26 @@ namespace GameServer
 			return (0, Load("free_fields.json"));
 		}
 
+		// Stores the option keys sent into the account's option.
+		(int rcode, JsonNode data) OptionUpdate(JsonObject body)
+		{
+			JsonObject account = Load("account.json").AsObject();
+			if (!(account["option"] is JsonObject option))
+			{
+				option = new JsonObject();
+				account["option"] = option;
+			}
+			if (body["option"] is JsonObject sent)
+			{
+				foreach (KeyValuePair<string, JsonNode> pair in sent)
+				{
+					option[pair.Key] = pair.Value?.DeepClone();
+				}
+			}
+			Save("account.json", account);
+			return (0, new JsonObject { ["option"] = option.DeepClone() });
+		}
+
 		// ---- Lobby commands ----
 
 		(int rcode, JsonNode data) ChannelInfo(JsonObject data)
@@ -280,6 +304,12 @@ namespace GameServer
 		(int rcode, JsonNode data) EnterService(JsonObject data)
 		{
 			return (0, new JsonObject { ["service"] = (string)data["service"] });
+		}
+
+		// The server's clock: seconds since it started.
+		(int rcode, JsonNode data) GlobalTime(JsonObject data)
+		{
+			return (0, new JsonObject { ["time"] = m_clock.Elapsed.TotalSeconds });
 		}
 
 		// ---- Data folder: one JSON file per kind of state, read on each request ----

@@ -74,6 +74,7 @@ namespace UnityEngine
 			CallAll("Update");
 			RunInvokes();
 			ResumeCoroutines(false);
+			Animation.UpdateAll(Time.deltaTime);
 			CallAll("LateUpdate");
 			ResumeCoroutines(true);
 			RunDestroys();

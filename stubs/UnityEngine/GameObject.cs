@@ -218,6 +218,14 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
+		// A primitive shape is an object named after it with a renderer in the default material; it draws nothing.
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+			return go;
+		}
+
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in EngineLoop.SceneObjects())

@@ -23,6 +23,13 @@ namespace UnityEngine
 			name = source.name + " (Instance)";
 		}
 
+		// The main colour, the "_Color" property.
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
 		public Color GetColor(string name)
 		{
 			Color c;

@@ -10,5 +10,11 @@ namespace UnityEngine
 		{
 			return max <= min ? min : ms_Random.Next(min, max);
 		}
+
+		// Float overload: a value from min to max.
+		public static float Range(float min, float max)
+		{
+			return min + (float)ms_Random.NextDouble() * (max - min);
+		}
 	}
 }

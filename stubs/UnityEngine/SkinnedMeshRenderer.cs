@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.SkinnedMeshRenderer.
+// Stand-in for UnityEngine.SkinnedMeshRenderer: holds its settings and draws nothing.
 namespace UnityEngine
 {
 	public class SkinnedMeshRenderer : Renderer
 	{
+		public bool updateWhenOffscreen;
 	}
 }

@@ -12,5 +12,7 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; internal set; }
+		// Unity's default physics step; physics doesn't run here, so it is only a value.
+		public static float fixedDeltaTime = 0.02f;
 	}
 }

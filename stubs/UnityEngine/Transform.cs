@@ -100,6 +100,29 @@ namespace UnityEngine
 			set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+		}
+
+		// Turns the forward axis toward the point, keeping world up; a point at the position leaves the rotation.
+		public void LookAt(Vector3 worldPosition)
+		{
+			Vector3 dir = worldPosition - position;
+			if (dir.sqrMagnitude > 1e-10f)
+				rotation = Quaternion.LookRotation(dir, Vector3.up);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 position)
+		{
+			return worldToLocalMatrix.MultiplyPoint3x4(position);
+		}
+
 		public Vector3 lossyScale
 		{
 			get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }

@@ -3,6 +3,21 @@ using UnityEngine;
 
 public static class NGUITools
 {
+	// The camera that draws the layer: the main camera if its mask has the layer, else the first enabled one that does.
+	public static Camera FindCameraForLayer(int layer)
+	{
+		int layerMask = 1 << layer;
+		Camera cam = Camera.main;
+		if (cam != null && (cam.cullingMask & layerMask) != 0)
+			return cam;
+		foreach (Camera c in Camera.allCameras)
+		{
+			if ((c.cullingMask & layerMask) != 0)
+				return c;
+		}
+		return null;
+	}
+
 	// A copy of prefab under parent, at its origin, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{

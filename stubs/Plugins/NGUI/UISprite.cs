@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UISprite: holds the name of the sprite it shows.
-public class UISprite : UIWidget
+public class UISprite : UIBasicSprite
 {
 	public string spriteName;
 }

@@ -32,4 +32,10 @@ public class UIWidget : MonoBehaviour
 	public AnchorPoint rightAnchor = new AnchorPoint();
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
+
+	// NGUI moves a widget's edges to the targets of its anchors. An anchor here holds only its offset and
+	// has no target, so no widget is anchored and there is nothing to move.
+	public void UpdateAnchors()
+	{
+	}
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
@@ -65,6 +66,12 @@ namespace fastJSON
 			return value == null ? 0 : System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		public float GetFloat(string key)
+		{
+			object value = Get(key);
+			return value == null ? 0f : System.Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		// An object or an array.
 		public JsonData GetObject(string key)
 		{
@@ -115,10 +122,16 @@ namespace fastJSON
 			return ToText(this, false);
 		}
 
-		static string ToText(object value, bool indented)
+		// The JSON text with its non-ASCII characters as they are, not \u escapes, for reading in logs.
+		public string ToDecodeString()
+		{
+			return ToText(this, false, JavaScriptEncoder.UnsafeRelaxedJsonEscaping);
+		}
+
+		static string ToText(object value, bool indented, JavaScriptEncoder encoder = null)
 		{
 			MemoryStream stream = new MemoryStream();
-			using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = indented }))
+			using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = indented, Encoder = encoder }))
 				JsonDataConverter.Write(writer, value);
 			return Encoding.UTF8.GetString(stream.ToArray());
 		}

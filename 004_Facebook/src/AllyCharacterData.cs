@@ -1,0 +1,3 @@
+public class AllyCharacterData : GameData_EX<AllyCharacterData, AllyCharacterInfo>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An enemy monster in battle.
+/// </summary>
+public class CMonster : CActor
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A non-player character standing in the field.
+/// </summary>
+public class CNPC : CActor
+{
+}

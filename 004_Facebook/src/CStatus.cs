@@ -1,0 +1,19 @@
+using Dalsanex.Net.Constants;
+
+/// <summary>
+/// Who an actor is: ids, name, side, job, element and grade, and whether it is dead.
+/// </summary>
+public class CStatus
+{
+	public string ID;
+	public string CHARID;
+	public string USN;
+	public string NAME;
+	public string JOB;
+	// Element as the tables write it: "Fire", "Water" or "Tree".
+	public string ATTR;
+	public string CLASS;
+	public int GRADE;
+	public IFFType IFF;
+	public bool IsDie;
+}

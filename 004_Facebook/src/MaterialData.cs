@@ -1,0 +1,3 @@
+public class MaterialData : GameData_EX<MaterialData, MaterialInfo>
+{
+}

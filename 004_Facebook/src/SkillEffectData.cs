@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SkillEffectData : GameData_EX<SkillEffectData, SkillEffectInfo>
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SkillEffectVisualData : GameData_EX<SkillEffectVisualData, SkillEffectVisualInfo>
+{
+}

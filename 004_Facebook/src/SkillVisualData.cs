@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SkillVisualData : GameData_EX<SkillVisualData, SkillVisualInfo>
+{
+}

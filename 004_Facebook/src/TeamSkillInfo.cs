@@ -1,0 +1,6 @@
+/// <summary>
+/// A TeamSkillData row: a skill the whole party casts together.
+/// </summary>
+public class TeamSkillInfo : BaseSkillInfo
+{
+}
