@@ -6,6 +6,9 @@ using Xunit;
 // Starts the game server stand-in on a free loopback port, on a copy of its data folder.
 static class TestServer
 {
+	// The data folder of the server last started.
+	public static string DataFolder;
+
 	public static GameServer.Server Start()
 	{
 		string root = AppContext.BaseDirectory;
@@ -15,6 +18,7 @@ static class TestServer
 		Directory.CreateDirectory(data);
 		foreach (string file in Directory.GetFiles(Path.Combine(root, "stubs", "GameServer", "data")))
 			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+		DataFolder = data;
 		return GameServer.Server.Start(0, data);
 	}
 

@@ -26,6 +26,7 @@ public class CActorModel : MonoBehaviour
 
 	protected virtual void Awake()
 	{
+		m_Dummys.FindDummysInObject(transform);
 		if (m_Shadow == null)
 		{
 			m_Shadow = FindShadow(transform);

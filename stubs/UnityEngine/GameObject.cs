@@ -164,10 +164,13 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// On a placeholder, where nothing below has a T, it adds T to the object itself.
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
+			if (all.Length > 0)
+				return all[0];
+			return m_Placeholder > 0 ? GetComponent<T>() : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
