@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using fastJSON;
-using A2Server;
 
 /// <summary>
 /// Achievement progress as sent by the server; fields are filled by name through FillObject.

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using fastJSON;
 using Dalsanex.Net;
-using Dalsanex.Net.ServerMessage;
-using A2Server;
 
 public class ActorManager : MonoSingleton<ActorManager> {
 

@@ -5,6 +5,15 @@ using System.Collections.Generic;
 /// </summary>
 public class AllyCharacterInfo : GameInfo
 {
+	public string Name;
+	public string Model;				// model resource the actor is built from
 	public string CharacterId;			// base name of the character's art
+	public string JobId;
+	public string ClassId;
+	public string ElementId;			// "FIRE", "WATER" or "TREE"
+	public string Hair_Color;
+	public string Body_Color;
+	public int Grade;
+	public List<HeroBaseEquip> BaseEquipment;	// what the ally wears when it is made
 	public List<string> SceneAni;		// poses played before a skill
 }

@@ -24,4 +24,12 @@ public class AudioLive : MonoSingleton<AudioLive>
 			source.Play();
 		}
 	}
+
+	/// <summary>
+	/// Plays the sound effect at Sounds/name over whatever is playing.
+	/// </summary>
+	public static void PlayFxMusic(string name)
+	{
+		PlayClip(name, true);
+	}
 }

@@ -9,6 +9,14 @@ public class AutoFade : MonoSingleton<AutoFade>
 {
 	bool m_Fading;
 
+	/// <summary>
+	/// Fades out to black at once, loads level, then fades in.
+	/// </summary>
+	public static void LoadLevel(string level, float fadeOutTime, float fadeInTime)
+	{
+		LoadLevel(level, 0f, fadeOutTime, fadeInTime, Color.black);
+	}
+
 	public static void LoadLevel(string level, float delay, float fadeOutTime, float fadeInTime, Color color)
 	{
 		if (instance.m_Fading)

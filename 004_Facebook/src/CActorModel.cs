@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +11,13 @@ public class CActorModel : MonoBehaviour
 	protected DummObjects m_Dummys = new DummObjects();
 	public GameObject m_Shadow;
 
+	private const string WEAPON_SLOT = "weapon";
+
 	private Animation m_Animation;
+	private GameObject m_Weapon;
+	// The newest load asked for in each slot.
+	private Dictionary<string, int> m_Loads = new Dictionary<string, int>();
+	private int m_LoadCount;
 
 	public Animation Animation
 	{
@@ -24,6 +31,45 @@ public class CActorModel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Builds the model of resource resId as the child "model" of parent, the same way as
+	/// CViewerModel; null, and logged, when the resource cannot be instanced.
+	/// </summary>
+	public static CActorModel CreateActorModel(string resId, GameObject parent)
+	{
+		GameObject go = ResourceDB.GetInstance(resId, Vector3.zero, Quaternion.identity, null);
+		if (go == null)
+		{
+			A2X.Log("Can't find resoure : " + resId);
+			return null;
+		}
+
+		return SetUpModel<CActorModel>(go, parent);
+	}
+
+	/// <summary>
+	/// The steps every model goes through: named "model", its "Indicate" hidden, put under parent
+	/// facing the parent's way, then its component added, which collects the dummies.
+	/// </summary>
+	protected static T SetUpModel<T>(GameObject go, GameObject parent) where T : CActorModel
+	{
+		go.name = "model";
+		Transform indicate = go.transform.FindChild("Indicate");
+		if (indicate != null)
+		{
+			indicate.gameObject.SetActive(false);
+		}
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		// A model made for an actor already standing somewhere stands where the actor does.
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localRotation = Quaternion.identity;
+
+		return go.AddComponent<T>();
+	}
+
 	protected virtual void Awake()
 	{
 		m_Dummys.FindDummysInObject(transform);
@@ -31,6 +77,119 @@ public class CActorModel : MonoBehaviour
 		{
 			m_Shadow = FindShadow(transform);
 		}
+	}
+
+	/// <summary>
+	/// The weapon in the model's hand; null when it holds none.
+	/// </summary>
+	public GameObject Weapon
+	{
+		get { return m_Weapon; }
+	}
+
+	/// <summary>
+	/// Puts the weapon of model resId in the model's hand; an empty id leaves the hand empty.
+	/// </summary>
+	public void SetWeapon(string resId)
+	{
+		Load(WEAPON_SLOT, resId, AttachWeapon);
+	}
+
+	/// <summary>
+	/// SetWeapon with the model loaded in the background; onLoad runs once it is in the hand.
+	/// </summary>
+	public void SetWeaponAsync(string resId, Action onLoad)
+	{
+		LoadAsync(WEAPON_SLOT, resId, AttachWeapon, onLoad);
+	}
+
+	/// <summary>
+	/// Instances resId (null for an empty id) and hands it to put, as the newest load of slot.
+	/// </summary>
+	protected void Load(string slot, string resId, Action<GameObject> put)
+	{
+		m_Loads[slot] = ++m_LoadCount;
+		put(Instance(resId));
+	}
+
+	/// <summary>
+	/// Load in the background. A load that ends after a newer one of the same slot was asked for,
+	/// or after the model is gone, is thrown away; onLoad runs in every case, so a waiting caller
+	/// goes on.
+	/// </summary>
+	protected void LoadAsync(string slot, string resId, Action<GameObject> put, Action onLoad)
+	{
+		int load = ++m_LoadCount;
+		m_Loads[slot] = load;
+
+		if (string.IsNullOrEmpty(resId))
+		{
+			put(null);
+			if (onLoad != null)
+			{
+				onLoad();
+			}
+			return;
+		}
+
+		ResourceDB.GetInstanceAsync(resId, delegate (GameObject go)
+		{
+			if (go == null)
+			{
+				A2X.Log("Can't find resoure : " + resId);
+			}
+			else if (this == null || m_Loads[slot] != load)
+			{
+				Destroy(go);
+			}
+			else
+			{
+				put(go);
+			}
+
+			if (onLoad != null)
+			{
+				onLoad();
+			}
+		}, Vector3.zero, Quaternion.identity, null);
+	}
+
+	private static GameObject Instance(string resId)
+	{
+		if (string.IsNullOrEmpty(resId))
+		{
+			return null;
+		}
+
+		GameObject go = ResourceDB.GetInstance(resId, Vector3.zero, Quaternion.identity, null);
+		if (go == null)
+		{
+			A2X.Log("Can't find resoure : " + resId);
+		}
+		return go;
+	}
+
+	// The hand is the "weapon" dummy, or the model itself when it has none.
+	private void AttachWeapon(GameObject weapon)
+	{
+		if (m_Weapon != null)
+		{
+			// Detached at once, so nothing finds the old weapon in the hand before it is gone.
+			m_Weapon.transform.parent = null;
+			Destroy(m_Weapon);
+		}
+		m_Weapon = weapon;
+		if (weapon == null)
+		{
+			return;
+		}
+
+		Transform hand = m_Dummys.GetDummy(WEAPON_SLOT);
+		weapon.name = WEAPON_SLOT;
+		weapon.transform.SetParent(hand != null ? hand : transform, false);
+		weapon.transform.localPosition = Vector3.zero;
+		weapon.transform.localRotation = Quaternion.identity;
+		UI_Utill.ChangeAllLayerMask(weapon, gameObject.layer);
 	}
 
 	/// <summary>

@@ -10,6 +10,14 @@ public class CActorSkill
 	public CSkill BaseAttack;
 
 	/// <summary>
+	/// The basic attack is skillId at level 1, shown with the visual ani of this actor.
+	/// </summary>
+	public void SetBaseAttack(string skillId, string ani)
+	{
+		BaseAttack = new CSkill(skillId, 1, ani);
+	}
+
+	/// <summary>
 	/// The active skill with that id, or null when no slot holds it.
 	/// </summary>
 	public CSkill GetActiveSkill(string skillId)

@@ -14,6 +14,19 @@ public class CStatus
 	public string ATTR;
 	public string CLASS;
 	public int GRADE;
+	public int LV;
+	// The account's rank (its level) shown beside the name.
+	public int RANK;
 	public IFFType IFF;
 	public bool IsDie;
+
+	/// <summary>
+	/// Takes the hero's id, job and element from the server's character.
+	/// </summary>
+	public void SetData(CharDefault cdf)
+	{
+		CHARID = cdf.CHARID;
+		JOB = cdf.JOB;
+		ATTR = cdf.ATTR;
+	}
 }

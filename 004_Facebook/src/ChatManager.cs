@@ -10,16 +10,10 @@ using System.Security.Cryptography.X509Certificates;
 using System.IO;
 
 using Dalsanex.Net.Protobuf;
-using Dalsanex.Net.Bin.ZSP;
-using Dalsanex.Net.Bin.ZP;
 
-using Dalsanex.Table;
 
-using Dalsanex.Library;
 using Dalsanex.Net;
-using Dalsanex.Client;
 
-using Lidgren.Network;
 
 using fastJSON;
 

@@ -5,12 +5,9 @@ using UnityEngine;
 using Dalsanex.Net.Protobuf;
 using fastJSON;
 
-using Dalsanex.Library;
 using Dalsanex.Net;
-using Dalsanex.Client;
 
 using Dalsanex.Net.Constants;
-using Dalsanex.Client.PlayerUtils;
 
 public class FriendInfo
 {

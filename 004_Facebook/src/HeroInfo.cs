@@ -6,6 +6,8 @@ using System.Collections.Generic;
 public class HeroInfo : GameInfo
 {
     public string JobId;
+    public string BasicSkillId;
+    public string BasicSkillAni;
     public List<string> SceneAni;    // poses played before a skill
 
     // Run by HeroData.AllLoadAfterPrepareData once every table is loaded; nothing to derive yet.

@@ -3,4 +3,6 @@
 /// </summary>
 public class ItemBase : GameInfo
 {
+	public string Name;
+	public string Icon;
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using fastJSON;
 using Dalsanex.Net.Constants;
-using A2XClientCore;
 
 public class M_SpawnPoint
 {

@@ -12,13 +12,56 @@ public static class NGUIScene
 		get
 		{
 			if (ms_GuiRoot == null)
-			{
-				ms_GuiRoot = new GameObject("UI Root");
-				ms_GuiRoot.AddComponent<UIRoot>();
-				ms_GuiRoot.AddComponent<UIPanel>();
-			}
+				ResetNGUI();
 			return ms_GuiRoot;
 		}
+	}
+
+	/// <summary>
+	/// Takes the UI root of the scene now loaded, or makes one (with its UI camera) when the scene
+	/// has none.
+	/// </summary>
+	public static void ResetNGUI()
+	{
+		UIRoot root = Object.FindObjectOfType<UIRoot>();
+		ms_GuiRoot = root != null ? root.gameObject : CreateRoot();
+	}
+
+	static GameObject CreateRoot()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.layer = LayerMask.NameToLayer("UI");
+		root.AddComponent<UIRoot>();
+		root.AddComponent<UIPanel>();
+
+		GameObject cam = new GameObject("Camera");
+		cam.layer = root.layer;
+		cam.transform.SetParent(root.transform, false);
+		cam.AddComponent<Camera>().cullingMask = 1 << root.layer;
+		cam.AddComponent<UICamera>();
+		return root;
+	}
+
+	/// <summary>
+	/// True once the UI root's camera is active and enabled, so the UI can be shown.
+	/// </summary>
+	public static bool IsUICameraEnabled
+	{
+		get
+		{
+			UICamera uiCamera = guiRoot.GetComponentInChildren<UICamera>();
+			return uiCamera != null && uiCamera.enabled;
+		}
+	}
+
+	/// <summary>
+	/// A copy of the prefab at path under the UI root: a game asset when inAsset, else a Resources
+	/// one.
+	/// </summary>
+	public static GameObject AddChild(string path, bool inAsset)
+	{
+		GameObject prefab = inAsset ? ResourceDB.GetResource(path) : Resources.Load<GameObject>(path);
+		return NGUITools.AddChild(guiRoot, prefab);
 	}
 
 	/// <summary>

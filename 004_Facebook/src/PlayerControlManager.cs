@@ -16,6 +16,23 @@ public static class PlayerControlManager
 	static float ms_BaseFOV;
 
 	/// <summary>
+	/// True while the player's input drives the hero.
+	/// </summary>
+	public static bool IsControl = false;
+
+	/// <summary>
+	/// The camera tagged MainCamera.
+	/// </summary>
+	public static GameObject MainCamera
+	{
+		get
+		{
+			Camera cam = Camera.main;
+			return cam != null ? cam.gameObject : null;
+		}
+	}
+
+	/// <summary>
 	/// The camera that shows the world now.
 	/// </summary>
 	public static GameObject CurCamera
@@ -86,6 +103,7 @@ public static class PlayerControlManager
 	/// </summary>
 	public static void Pause()
 	{
+		IsControl = false;
 		if (PlayerHeros.Player != null)
 			PlayerHeros.Player.FieldStand();
 	}

@@ -1,3 +1,4 @@
+using fastJSON;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,27 @@ using UnityEngine;
 public static class PlayerHeros
 {
 	public static AccountInfo Account;
+
+	/// <summary>
+	/// Told the account's exp whenever the account changes.
+	/// </summary>
+	public static event System.Action<int> ExpModifier;
+
+	public static int Level
+	{
+		get { return Account.level; }
+	}
+
+	public static int EXP
+	{
+		get { return Account.exp; }
+	}
+
+	public static void OnAccountModified()
+	{
+		if (ExpModifier != null)
+			ExpModifier(EXP);
+	}
 	public static CHero Player;
 	public static PartyGroup partyGroup;
 
@@ -26,6 +48,29 @@ public static class PlayerHeros
 				return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Dresses other in the appearance the field server sends, where each item is given by its
+	/// table PK: the weapon, the costume, and each armour slot (an empty slot shows the base body).
+	/// </summary>
+	public static void JsonToOtherAppearance(COtherHero other, JsonData appearance)
+	{
+		WeaponInfo weapon = WeaponData.GetData(appearance.GetObject("weapon").GetInt("pk"));
+		other.ChangeWeapon(weapon == null ? string.Empty : weapon.Id);
+
+		foreach (EquipSlot slot in new[] { EquipSlot.Armor_Helmet, EquipSlot.Armor_Body, EquipSlot.Armor_Pants, EquipSlot.Armor_Hand, EquipSlot.Armor_Foot })
+		{
+			ArmorInfo armor = ArmorData.GetData(appearance.GetObject(slot.ToString().ToLower()).GetInt("pk"));
+			if (armor == null)
+				other.EquipBaseModel(slot);
+			else
+				other.ChangeArmor(armor.Id);
+		}
+
+		CostumeInfo costume = CostumeData.GetData(appearance.GetObject("costume").GetInt("pk"));
+		if (costume != null)
+			other.SetCostume(costume.Id);
 	}
 
 	/// <summary>

@@ -15,6 +15,14 @@ public static class PlayerInventory
 		return ms_InvenItemList.Find(item => item.Id == id);
 	}
 
+	/// <summary>
+	/// Whether the bag holds an item of that kind (InvenItem.GetType) and table id.
+	/// </summary>
+	public static bool IsOwnedItem(string type, string id)
+	{
+		return ms_InvenItemList.Exists(item => item.Id == id && InvenItem.GetType(item) == type);
+	}
+
 	public static void Clear()
 	{
 		ms_InvenItemList.Clear();

@@ -24,8 +24,10 @@ public class UI_Utill : MonoBehaviour
 
 	/// <summary>
 	/// Puts pop's panel and the panels below it above the highest panel of under, keeping their order.
+	/// With isRenderQ, pop's effects and models also get the render queue above pop's top panel, so
+	/// they draw over it.
 	/// </summary>
-	public static void SetPanelDepthUp(GameObject under, GameObject pop, int add)
+	public static void SetPanelDepthUp(GameObject under, GameObject pop, int add, bool isRenderQ = false)
 	{
 		pop.GetComponent<UIPanel>();
 		UIPanel[] popPanels = pop.GetComponentsInChildren<UIPanel>(true);
@@ -33,6 +35,36 @@ public class UI_Utill : MonoBehaviour
 		int low = popPanels.Select(p => p.depth).DefaultIfEmpty(0).Min();
 		foreach (UIPanel panel in popPanels)
 			panel.depth = top + add + (panel.depth - low);
+
+		if (isRenderQ)
+		{
+			UIPanel topPanel = GetTopDepthPanel(pop);
+			setRenderQ(pop, topPanel.startingRenderQueue + topPanel.drawCalls.Count);
+		}
+	}
+
+	/// <summary>
+	/// The first object named name under go (go itself included), inactive ones too; null if none.
+	/// </summary>
+	public static GameObject findGameObjectRecursively(GameObject go, string name)
+	{
+		if (go.name == name)
+			return go;
+		foreach (Transform child in go.transform)
+		{
+			GameObject found = findGameObjectRecursively(child.gameObject, name);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The open UI of type T, or null when none is open.
+	/// </summary>
+	public static T GetA2XComponent<T>() where T : Component
+	{
+		return FindObjectOfType<T>();
 	}
 
 	/// <summary>

@@ -25,6 +25,16 @@ public static class Utils
 	}
 
 	/// <summary>
+	/// A position sent by the server, as an array [x, y, z] or an object {x, y, z}.
+	/// </summary>
+	public static UnityEngine.Vector3 JsonToVector3(fastJSON.JsonData json)
+	{
+		if (json.ListData != null)
+			return new UnityEngine.Vector3(System.Convert.ToSingle(json[0]), System.Convert.ToSingle(json[1]), System.Convert.ToSingle(json[2]));
+		return new UnityEngine.Vector3(json.GetFloat("x"), json.GetFloat("y"), json.GetFloat("z"));
+	}
+
+	/// <summary>
 	/// An opaque colour from 0-255 channels, e.g. (250, 250, 250) is near white.
 	/// </summary>
 	public static UnityEngine.Color ColorInt(float r, float g, float b)

@@ -6,13 +6,15 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Dalsanex.Net.Constants;
+using Dalsanex.Net.Protobuf;
 using fastJSON;
 using UnityEngine;
 
 /// <summary>
 /// Client of the game's lobby socket, at the host and port the server gave at sign-in. A frame is a
 /// 4-byte little-endian length and that many bytes of JSON: {cmd, seq, data} out, {cmd, seq, rcode,
-/// data} back. Replies are handled on the main thread in Update.
+/// data} back. What the server sends unasked comes with seq 0. Both are handled on the main thread
+/// in Update.
 /// </summary>
 public class WebSocket : MonoBehaviour
 {
@@ -63,8 +65,11 @@ public class WebSocket : MonoBehaviour
 		data.Add("channel_id", channel);
 		Send("ChannelInfo", data, (rcode, recv) =>
 		{
-			if (rcode == 0)
-				channelId = recv.GetInt("channel_id");
+			if (rcode != 0)
+				return;
+			channelId = recv.GetInt("channel_id");
+			// The users in the channel now: the lobby is brought in line with them.
+			OtherPlayerManager.instance.On_ChannelInfo(recv);
 		});
 	}
 
@@ -79,6 +84,16 @@ public class WebSocket : MonoBehaviour
 			if (onRecv != null)
 				onRecv(rcode, recv);
 		});
+	}
+
+	/// <summary>
+	/// Forgets the callbacks of the requests still out, for a scene that starts anew; their replies
+	/// are dropped when they come.
+	/// </summary>
+	public static void ResetPacketWaiting()
+	{
+		if (lobbyClient != null)
+			lobbyClient.m_Waiting.Clear();
 	}
 
 	void REQ_GlobalTime()
@@ -180,12 +195,66 @@ public class WebSocket : MonoBehaviour
 		{
 			Action<int, JsonData> onRecv;
 			int seq = packet.GetInt("seq");
-			if (m_Waiting.TryGetValue(seq, out onRecv))
+			if (seq == 0)
+			{
+				OnPush(packet.GetString("cmd"), packet.GetObject("data"));
+			}
+			else if (m_Waiting.TryGetValue(seq, out onRecv))
 			{
 				m_Waiting.Remove(seq);
 				onRecv(packet.GetInt("rcode"), packet.GetObject("data"));
 			}
 		}
+	}
+
+	// What the server sends unasked (seq 0), handed to the manager it is for.
+	static void OnPush(string cmd, JsonData data)
+	{
+		switch (cmd)
+		{
+			case "EntryLobby":
+				OtherPlayerManager.instance.On_EntryLobby(data);
+				break;
+			case "AddLobbyUser":
+				OtherPlayerManager.instance.On_AddLobbyUser(data);
+				break;
+			case "DelLobbyUser":
+				OtherPlayerManager.instance.On_DelOtherPlayer_Lobby(data);
+				break;
+			case "MoveToTarget":
+				OtherPlayerManager.instance.On_MoveToTarget(data.GetString("usn"), Utils.JsonToVector3(data.GetObject("pos")), Utils.JsonToVector3(data.GetObject("tpos")), data.GetFloat("move_time"));
+				break;
+			case "MoveStop":
+				// A stopped player's tpos is the way it faces.
+				OtherPlayerManager.instance.On_MoveStop(data.GetString("usn"), Utils.JsonToVector3(data.GetObject("pos")), Utils.JsonToVector3(data.GetObject("tpos")), data.GetFloat("move_time"));
+				break;
+			case "Chat":
+				ChatManager.On_RecvChatMsg(ToChatEvent(data));
+				break;
+			case "Follow":
+				FriendManager.RecvFromGameServerFollow(data.GetString("usn"));
+				break;
+			case "FollowBack":
+				FriendManager.RecvFromGameServerFollowBack(data.GetString("usn"));
+				break;
+			default:
+				A2X.LogWarning("Unhandled push : " + cmd);
+				break;
+		}
+	}
+
+	// {type (a ChatTypes name), usn, name, char_id, char_type, gender, msg}.
+	static ZSP_CHAT_EVENT ToChatEvent(JsonData data)
+	{
+		ZSP_CHAT_EVENT chat = new ZSP_CHAT_EVENT();
+		chat.Type = (byte)(ChatTypes)Enum.Parse(typeof(ChatTypes), data.GetString("type"));
+		chat.SourceUSN = data.GetString("usn");
+		chat.SourceName = data.GetString("name");
+		chat.CharId = data.GetString("char_id");
+		chat.CharType = (byte)data.GetInt("char_type");
+		chat.CharGender = (byte)data.GetInt("gender");
+		chat.Message = data.GetString("msg");
+		return chat;
 	}
 
 	void OnDestroy()

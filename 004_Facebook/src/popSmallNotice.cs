@@ -12,7 +12,7 @@ public class popSmallNotice : MonoBehaviour
 	public UILabel m_Label;
 
 	// isOnlyOne closes the notices already up; otherwise the new one shows below them.
-	public static popSmallNotice Pop(string msg, float duration, bool isOnlyOne)
+	public static popSmallNotice Pop(string msg, float duration = 2f, bool isOnlyOne = true)
 	{
 		if (isOnlyOne)
 		{

@@ -221,7 +221,7 @@ namespace UnityEngine
 			{
 				if (!state.m_Enabled)
 					continue;
-				state.time += deltaTime;
+				state.time += deltaTime * state.speed;
 				if (state.m_FadeOut >= 0f)
 				{
 					state.m_FadeOut -= deltaTime;
@@ -232,7 +232,8 @@ namespace UnityEngine
 					}
 				}
 				WrapMode wrap = state.m_WrapMode;
-				if (state.time >= state.length && wrap != WrapMode.Loop && wrap != WrapMode.PingPong && wrap != WrapMode.ClampForever)
+				bool atEnd = state.speed < 0f ? state.time <= 0f : state.time >= state.length;
+				if (atEnd && wrap != WrapMode.Loop && wrap != WrapMode.PingPong && wrap != WrapMode.ClampForever)
 					StopState(state);
 			}
 			// Queued states start once nothing else plays.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AnimationState: one clip's playback in an Animation, its name and time.
+// Stand-in for UnityEngine.AnimationState: one clip's playback in an Animation, its name, time and speed.
 namespace UnityEngine
 {
 	public class AnimationState
@@ -6,6 +6,8 @@ namespace UnityEngine
 		public string name;
 		public AnimationClip clip;
 		public float time;
+		// Negative plays the clip backwards, toward time 0.
+		public float speed = 1f;
 		internal bool m_Enabled;
 		internal WrapMode m_WrapMode;
 		// Set on a copy made by CrossFadeQueued: the name of the state it copies.

@@ -5,6 +5,10 @@ namespace UnityEngine
 {
 	public static class Application
 	{
+		// Held only: frames run as the host steps them, and the player never goes to the background.
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+
 		public static RuntimePlatform platform
 		{
 			get { return RuntimePlatform.LinuxPlayer; }

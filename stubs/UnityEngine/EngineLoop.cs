@@ -27,6 +27,10 @@ namespace UnityEngine
 		static Dictionary<string, Type> ms_Types = new Dictionary<string, Type>();
 		static Dictionary<string, MethodInfo> ms_Messages = new Dictionary<string, MethodInfo>();
 		static string ms_PendingScene;
+		static List<string> ms_PendingAdditive = new List<string>();
+		static List<string> ms_LoadedScenes = new List<string>();
+		// The scene being built: the objects made meanwhile belong to it.
+		static string ms_BuildingScene;
 		static string ms_DataFolder;
 
 		// The folder under which persistentDataPath, temporaryCachePath and the PlayerPrefs file live.
@@ -80,6 +84,11 @@ namespace UnityEngine
 			RunDestroys();
 			if (ms_PendingScene != null)
 				SwapScene();
+			foreach (string name in ms_PendingAdditive.ToArray())
+			{
+				ms_PendingAdditive.Remove(name);
+				BuildScene(name);
+			}
 		}
 
 		static bool Runs(MonoBehaviour mb)
@@ -420,9 +429,40 @@ namespace UnityEngine
 			c.m_Destroyed = true;
 		}
 
-		internal static void LoadScene(string name)
+		// A single load replaces every scene (and the additive loads asked for before it); an additive one is
+		// built beside the scenes already there.
+		internal static void LoadScene(string name, bool additive)
 		{
-			ms_PendingScene = name;
+			if (additive)
+				ms_PendingAdditive.Add(name);
+			else
+			{
+				ms_PendingScene = name;
+				ms_PendingAdditive.Clear();
+			}
+		}
+
+		// The scene new objects go to.
+		internal static string SceneOfNewObjects
+		{
+			get { return ms_BuildingScene ?? ActiveScene; }
+		}
+
+		// Destroys the roots of a loaded scene, except those kept by DontDestroyOnLoad.
+		internal static bool UnloadScene(string name)
+		{
+			if (!ms_LoadedScenes.Contains(name))
+			{
+				Debug.LogError("Scene to unload is invalid: " + name);
+				return false;
+			}
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.transform.parent == null && !go.m_DontDestroyOnLoad && go.m_Scene == name)
+					DestroyNow(go);
+			}
+			ms_LoadedScenes.Remove(name);
+			return true;
 		}
 
 		static void SwapScene()
@@ -440,8 +480,34 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
 					DestroyNow(go);
 			}
+			ms_LoadedScenes.Clear();
 			ActiveScene = name;
-			build();
+			Build(name, build);
+		}
+
+		static void BuildScene(string name)
+		{
+			Action build;
+			if (!ms_SceneBuilders.TryGetValue(name, out build))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
+			Build(name, build);
+		}
+
+		static void Build(string name, Action build)
+		{
+			ms_LoadedScenes.Add(name);
+			ms_BuildingScene = name;
+			try
+			{
+				build();
+			}
+			finally
+			{
+				ms_BuildingScene = null;
+			}
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUILayout: immediate-mode layout, which draws nothing here; a text field keeps its text.
+// Stand-in for UnityEngine.GUILayout: immediate-mode layout, which draws nothing here; a text field or area keeps its text.
 namespace UnityEngine
 {
 	public static class GUILayout
@@ -8,6 +8,11 @@ namespace UnityEngine
 		}
 
 		public static string TextField(string text, params GUILayoutOption[] options)
+		{
+			return text;
+		}
+
+		public static string TextArea(string text, params GUILayoutOption[] options)
 		{
 			return text;
 		}

@@ -11,6 +11,8 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
+		// The name of the scene the object was made in.
+		internal string m_Scene;
 		// Placeholder for missing prefab or scene content: 0 = not a placeholder, else the nesting left + 1.
 		internal int m_Placeholder;
 		Transform m_Transform;
@@ -34,7 +36,10 @@ namespace UnityEngine
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			if (!isAsset)
+			{
+				m_Scene = EngineLoop.SceneOfNewObjects;
 				EngineLoop.Register(this);
+			}
 		}
 
 		public Transform transform

@@ -9,6 +9,11 @@ namespace UnityEngine
 		public int renderQueue = 2000;
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
+		// A blank material stands for missing art.
+		Material()
+		{
+		}
+
 		public Material(Shader shader)
 		{
 			this.shader = shader;

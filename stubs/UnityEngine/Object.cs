@@ -15,6 +15,9 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
+		// Held only: there is no editor to hide the object from.
+		public HideFlags hideFlags { get; set; }
+
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0f);

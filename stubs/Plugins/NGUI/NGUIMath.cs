@@ -18,6 +18,12 @@ public static class NGUIMath
 		return v;
 	}
 
+	// Active widgets only.
+	public static Bounds CalculateRelativeWidgetBounds(Transform trans)
+	{
+		return CalculateRelativeWidgetBounds(trans, false);
+	}
+
 	// The box around the enabled widgets under trans (itself included), in trans's local space. A
 	// child panel that clips counts as its clip region. Zero-sized at the origin when there are none.
 	public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive)

@@ -54,6 +54,13 @@ public abstract class UITweener : MonoBehaviour
 		Play(true);
 	}
 
+	// Back to the end it starts from in its current direction: the start when playing forward, the end in reverse.
+	public void ResetToBeginning()
+	{
+		m_Factor = m_Forward ? 0f : 1f;
+		Sample(m_Factor);
+	}
+
 	public void PlayReverse()
 	{
 		Play(false);

@@ -31,6 +31,11 @@ namespace TapjoyUnity
 				OnConnectFailure();
 		}
 
+		public static void SetDebugEnabled(bool enable)
+		{
+			Record("SetDebugEnabled(" + enable + ")");
+		}
+
 		public static void SetAppDataVersion(string dataVersion)
 		{
 			Record("SetAppDataVersion(" + dataVersion + ")");

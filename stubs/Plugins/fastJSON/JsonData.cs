@@ -42,6 +42,12 @@ namespace fastJSON
 			get { return m_ListData[index]; }
 		}
 
+		// The value under key, or null when it is missing.
+		public object this[string key]
+		{
+			get { return Get(key); }
+		}
+
 		public bool ContainsKey(string key)
 		{
 			return m_DicData != null && m_DicData.ContainsKey(key);
@@ -72,15 +78,36 @@ namespace fastJSON
 			return value == null ? 0f : System.Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		public bool GetBool(string key)
+		{
+			object value = Get(key);
+			return value != null && System.Convert.ToBoolean(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		// An object or an array.
 		public JsonData GetObject(string key)
 		{
 			return Get(key) as JsonData;
 		}
 
+		// An array, or null when the key is missing or holds something else.
+		public JsonData GetArray(string key)
+		{
+			JsonData value = GetObject(key);
+			return value != null && value.m_ListData != null ? value : null;
+		}
+
 		public void Add(string key, object value)
 		{
 			m_DicData[key] = value;
+		}
+
+		// Appends to the array; a new JsonData becomes an array on its first Add.
+		public void Add(object value)
+		{
+			if (m_ListData == null)
+				m_ListData = new List<object>();
+			m_ListData.Add(value);
 		}
 
 		// Copies each value whose key names a public field of target.

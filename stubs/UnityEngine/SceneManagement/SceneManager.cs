@@ -5,7 +5,24 @@ namespace UnityEngine.SceneManagement
 	{
 		public static void LoadScene(string sceneName)
 		{
-			EngineLoop.LoadScene(sceneName);
+			LoadScene(sceneName, LoadSceneMode.Single);
+		}
+
+		// Additive: built at the end of the frame beside the loaded scenes, which stay; the active scene stays too.
+		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		{
+			EngineLoop.LoadScene(sceneName, mode == LoadSceneMode.Additive);
+		}
+
+		// At once: destroys the objects of that loaded scene; false when it isn't loaded.
+		public static bool UnloadScene(string sceneName)
+		{
+			return EngineLoop.UnloadScene(sceneName);
+		}
+
+		public static Scene GetActiveScene()
+		{
+			return new Scene(EngineLoop.ActiveScene);
 		}
 	}
 }

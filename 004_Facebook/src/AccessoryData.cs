@@ -1,0 +1,3 @@
+public class AccessoryData : GameData_EX<AccessoryData, AccessoryInfo>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An AccessoryData row.
+/// </summary>
+public class AccessoryInfo : EquipItemBase
+{
+}

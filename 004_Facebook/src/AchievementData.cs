@@ -1,0 +1,3 @@
+public class AchievementData : GameData_EX<AchievementData, AchievementInfo>
+{
+}

@@ -1,0 +1,3 @@
+public class ArmorData : GameData_EX<ArmorData, ArmorInfo>
+{
+}

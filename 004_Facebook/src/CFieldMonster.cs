@@ -1,0 +1,6 @@
+/// <summary>
+/// A monster standing in the field, outside battle.
+/// </summary>
+public class CFieldMonster : CMonster
+{
+}

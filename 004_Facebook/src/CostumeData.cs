@@ -1,0 +1,3 @@
+public class CostumeData : GameData_EX<CostumeData, CostumeInfo>
+{
+}

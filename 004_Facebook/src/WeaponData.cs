@@ -1,0 +1,3 @@
+public class WeaponData : GameData_EX<WeaponData, WeaponInfo>
+{
+}

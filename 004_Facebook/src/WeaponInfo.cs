@@ -1,0 +1,6 @@
+/// <summary>
+/// A WeaponData row.
+/// </summary>
+public class WeaponInfo : EquipItemBase
+{
+}
