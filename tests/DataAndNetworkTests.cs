@@ -45,8 +45,8 @@ public class DataAndNetworkTests
 	public void ServerListPicksTheSavedServersUrls()
 	{
 		Engine.NewScene();
-		PlayerPrefs.SetString("ConnectServer", "Service_jp_local_dev");
 		GameSetting.Init();
+		GameSetting.SaveServerURL(ServerConnect.Service_jp_local_dev);
 		Assert.Equal(ServerConnect.Service_jp_local_dev, EditedBuildOption.ConnectServer);
 		Assert.Equal("http://127.0.0.1:8090/cdn/dev/", GameSetting.ConnectPatchURL);
 		Assert.Equal("http://127.0.0.1:8090/init", GameSetting.ConnectInitURL);
@@ -54,6 +54,8 @@ public class DataAndNetworkTests
 		GameSetting.SaveServerURL(ServerConnect.Service_jp_biz);
 		Assert.Equal("Service_jp_biz", PlayerPrefs.GetString("ConnectServer"));
 		Assert.Equal("http://127.0.0.1:8090/cdn/biz/", GameSetting.ConnectPatchURL);
+		Assert.True(GameSetting.LoadConnectURL(ServerConnect.Service_jp_local_dev));
+		Assert.Equal("http://127.0.0.1:8090/cdn/dev/", GameSetting.ConnectPatchURL);
 	}
 
 	[Fact]

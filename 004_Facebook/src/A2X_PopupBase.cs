@@ -9,11 +9,13 @@ public class A2X_PopupBase : A2X_UI_Base
 	protected GameObject m_goDimmed;
 
 	/// <summary>
-	/// Makes the popup from the prefab at Resources path under the UI root.
+	/// Makes the popup from the prefab at Resources path under the UI root, named after the prefab.
 	/// </summary>
 	public static T AddUIFromResource<T>(string path) where T : A2X_PopupBase
 	{
-		GameObject go = NGUITools.AddChild(NGUIScene.guiRoot, Resources.Load<GameObject>(path));
+		GameObject prefab = Resources.Load<GameObject>(path);
+		GameObject go = NGUITools.AddChild(NGUIScene.guiRoot, prefab);
+		go.name = prefab.name;
 		T ui = go.GetComponent<T>();
 		if (ui == null)
 			ui = go.AddComponent<T>();

@@ -22,8 +22,10 @@ public class AccountInfo
 		public int accrue_cash;
 	}
 
+	// A bag: how many items it holds at most, and how many times it was enlarged.
 	public class InvenInfo
 	{
+		public int MaxSize;
 		public int expand_step;
 	}
 
@@ -36,6 +38,8 @@ public class AccountInfo
 
 	public class MonthCard
 	{
+		// The player holds a monthly card.
+		public bool is_apply;
 		// Daily rewards still to be collected.
 		public int daily_count;
 	}
@@ -47,10 +51,39 @@ public class AccountInfo
 		public int next_free_sec;
 	}
 
+	// Gacha tickets held: gacha_type names the ticket, e.g. "FreeTicketAlly", "FreeRareTicketWeapon",
+	// "ThreeGradeTicketArmor".
+	public class TicketGacha
+	{
+		public string gacha_type;
+		public int count;
+	}
+
+	// The tutorials done: the last main tutorial step saved (MAIN_TUTORIAL_COMPLETE once all are
+	// done) and the names of the event tutorials done.
+	public class TutorialOption
+	{
+		public int currMainTutorial;
+		public List<string> eventTutorials = new List<string>();
+	}
+
+	public const int MAIN_TUTORIAL_COMPLETE = 10000000;
+
 	public string usn;
 	public string nick_name;
 	public int level;
 	public int exp;
+	public int gold;
+	public int free_crystal;
+	// Crystals paid for.
+	public int cash_crystal;
+	public int friend_point;
+	public int elite_point;
+	// The party group in use, as last saved on the server.
+	public int group_num;
+	// The player has reviewed the game in the store.
+	public bool is_review;
+	public TutorialOption tutorialOption = new TutorialOption();
 	// CHARID of the character the player shows: the hero or one of the allies.
 	public string leader;
 	public Option option = new Option();
@@ -59,15 +92,15 @@ public class AccountInfo
 	public InvenInfo inven_armor = new InvenInfo();
 	public InvenInfo inven_material = new InvenInfo();
 	public List<ItemProduce> item_produces = new List<ItemProduce>();
-	// Null without a monthly card.
-	public MonthCard month_card;
+	public MonthCard month_card = new MonthCard();
 	public List<FreeGacha> free_gachas = new List<FreeGacha>();
+	public List<TicketGacha> gachas = new List<TicketGacha>();
 
 	/// <summary>
 	/// Takes the keys data holds; the others keep their values. isMine marks the signed-in
 	/// player's own account, whose change is passed on to PlayerHeros' listeners.
 	/// </summary>
-	public void SetData(JsonData data, bool isMine)
+	public void SetData(JsonData data, bool isMine = false)
 	{
 		data.FillObject(this);
 
@@ -83,5 +116,24 @@ public class AccountInfo
 	public FreeGacha GetFreeGachaInfo(string gachaType)
 	{
 		return free_gachas.Find(free => free.gacha_type == gachaType);
+	}
+
+	/// <summary>
+	/// The tickets of a gacha's product ("Free", "Rare", "ThreeGrade", "FourGrade"), or null when
+	/// the account holds none; the rare ticket is the free rare one.
+	/// </summary>
+	public TicketGacha GetTicketGachaInfo(string gachaId, string productId)
+	{
+		string ticket = productId + "Ticket" + gachaId;
+		return gachas.Find(gacha => gacha.gacha_type == ticket || gacha.gacha_type == "Free" + ticket);
+	}
+
+	/// <summary>
+	/// Forgets the tutorials done (a debug run of the tutorials); the server keeps its record.
+	/// </summary>
+	public void tutorialOptionTestClear()
+	{
+		tutorialOption.currMainTutorial = 0;
+		tutorialOption.eventTutorials.Clear();
 	}
 }

@@ -24,4 +24,12 @@ public class AccountLevelExpData : GameData_EX<AccountLevelExpData, AccountLevel
 		}
 		return level;
 	}
+
+	/// <summary>
+	/// The top level: the one with the highest MinExp.
+	/// </summary>
+	public static int GetMaxLv()
+	{
+		return InfoList[InfoList.Count - 1].PK;
+	}
 }

@@ -140,7 +140,7 @@ public class AnalyticsTJ {
     //data_name와 data_value -->특별히 쓸게 없다면 null로 하면 된다.
 	//value는 값이 있어야한다.
 
-	public static void TrackEvent(string category, string event_name, string event_data, int event_value) {
+	public static void TrackEvent(string category, string event_name, string event_data, int event_value = 1) {
 		// Events are sent only on the Japan live server connection.
 		if (EditedBuildOption.ConnectServer != ServerConnect.Service_jp_live) {
 			return;

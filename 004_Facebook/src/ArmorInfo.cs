@@ -1,8 +1,6 @@
 /// <summary>
-/// An ArmorData row.
+/// An ArmorData row; its Type is the slot it is worn in.
 /// </summary>
 public class ArmorInfo : EquipItemBase
 {
-	// The slot it is worn in, an EquipSlot name: "Armor_Helmet", "Armor_Body", ...
-	public string Type;
 }

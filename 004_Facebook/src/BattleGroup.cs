@@ -20,6 +20,19 @@ public class BattleGroup
 		return null;
 	}
 
+	// The actor joins the group; isPlayerMember is whether it is on a player's side.
+	public virtual BattleMember AddMember(CActor actor, bool isPlayerMember = true)
+	{
+		BattleMember member = new BattleMember();
+		member.Actor = actor;
+		member.IsPlayerMember = isPlayerMember;
+		actor.m_MyGroup = this;
+
+		System.Array.Resize(ref m_BattleMembers, m_BattleMembers.Length + 1);
+		m_BattleMembers[m_BattleMembers.Length - 1] = member;
+		return member;
+	}
+
 	// Called by the actor when its action of this turn is over.
 	public virtual void OnActorTurnComplete(CActor actor)
 	{

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using fastJSON;
+using Dalsanex.Net.Constants;
 
 // Runs a battle in the scene that adds it: its groups, users and cells, and the HP logs the
 // server sent for each actor.
@@ -11,6 +12,9 @@ public class BattleManager : MonoBehaviour
 	public static bool IsBattle = false;
 	public static bool IsBattleEnd = false;
 
+	// The speed the battle plays at; BattleSpeedRate scales it for a moment.
+	public static float BattleSpeed = 1f;
+
 	// Slows the battle down, e.g. to 0.8 while a skill camera plays.
 	public static float BattleSpeedRate
 	{
@@ -18,10 +22,28 @@ public class BattleManager : MonoBehaviour
 		set
 		{
 			ms_BattleSpeedRate = value;
-			Time.timeScale = value;
+			Time.timeScale = BattleSpeed * value;
 		}
 	}
 	private static float ms_BattleSpeedRate = 1f;
+
+	// Cell layout when the field has no cells of its own: the front column stands CELL_FRONT from
+	// the middle, columns and rows CELL_GAP apart; allies on the left face right, enemies face left.
+	private const float CELL_FRONT = 2f;
+	private const float CELL_GAP = 2f;
+
+	// The scene's hooks: the battle is over (won or not), or the local user is out of it.
+	public System.Action<bool> On_BattleEnd;
+	public System.Action<BattleLeaveTypes> On_BattleLeave;
+
+	// The helper's reward of a help battle, shown by the scene after a win; null when none.
+	public JsonData m_HelpGachaData = null;
+
+	private JsonData m_BattleData = null;
+	private int m_MobObjectId = 0;
+	private Transform m_BattleField = null;
+	// The actors the battle made (monsters, other users' characters), destroyed when it is released.
+	private List<CActor> m_CreatedActors = new List<CActor>();
 
 	public bool IsPartyBattle = false;
 
@@ -54,6 +76,261 @@ public class BattleManager : MonoBehaviour
 			IsBattleEnd = false;
 			BattleSpeedRate = 1f;
 		}
+	}
+
+	// The battle the server started (REQ_DUEL_START / RES_DUEL), against the field mob mobObjectId:
+	//	users:	[{usn, object_id (the user's hero), data (another user's: the field's user data, for
+	//			its hero), members: [{object_id, item_id (the local user's ally: its CHARID), id (another
+	//			user's ally: AllyCharacterInfo id), cell, hp, max_hp}]}]
+	//	mobs:	[{object_id, id (MonsterEnemyInfo id), cell, hp, max_hp}]
+	//	help_gacha: the helper's reward (optional)
+	// A member without hp or max_hp keeps its own.
+	public void BattleRequest(JsonData data, int mobObjectId)
+	{
+		m_BattleData = data;
+		m_MobObjectId = mobObjectId;
+		m_HelpGachaData = data.GetObject("help_gacha");
+	}
+
+	public JsonData GetBattleData()
+	{
+		return m_BattleData;
+	}
+
+	// Takes the cells the field holds; the places it lacks get cells of their own. With no field the
+	// cells stand under the manager.
+	public void SetBattleField(Transform field)
+	{
+		m_BattleField = field;
+		Transform root = field != null ? field : transform;
+
+		m_Cells.Clear();
+		m_Cells[BattleCell.TeamTypes.Ally] = new BattleCell[BattleCell.X * BattleCell.Y];
+		m_Cells[BattleCell.TeamTypes.Enemy] = new BattleCell[BattleCell.X * BattleCell.Y];
+
+		BattleCell[] found = root.GetComponentsInChildren<BattleCell>(true);
+		for (int i = 0; i < found.Length; ++i)
+		{
+			BattleCell[] cells = m_Cells[found[i].m_TeamType];
+			if (found[i].m_CellIndex >= 0 && found[i].m_CellIndex < cells.Length)
+			{
+				cells[found[i].m_CellIndex] = found[i];
+			}
+		}
+
+		Transform pos = root.Find("pos");
+		Transform parent = pos != null ? pos : root;
+		foreach (KeyValuePair<BattleCell.TeamTypes, BattleCell[]> team in m_Cells)
+		{
+			for (int i = 0; i < team.Value.Length; ++i)
+			{
+				if (team.Value[i] == null)
+				{
+					team.Value[i] = CreateCell(team.Key, i, parent);
+				}
+			}
+		}
+	}
+
+	BattleCell CreateCell(BattleCell.TeamTypes teamType, int index, Transform parent)
+	{
+		GameObject go = new GameObject(teamType + "_" + index);
+		go.transform.parent = parent;
+
+		AXIS2 coord = BattleCell.Calc2DCoordinate(index);
+		float side = teamType == BattleCell.TeamTypes.Ally ? -1f : 1f;
+		go.transform.localPosition = new Vector3(side * (CELL_FRONT + coord.X * CELL_GAP), 0f, (1 - coord.Y) * CELL_GAP);
+		go.transform.localRotation = Quaternion.LookRotation(Vector3.right * -side);
+
+		BattleCell cell = go.AddComponent<BattleCell>();
+		cell.m_TeamType = teamType;
+		cell.m_CellIndex = index;
+		return cell;
+	}
+
+	// Puts the users' members on the Ally cells and the mobs on the Enemy cells, as the requested
+	// battle says, and the battle begins.
+	public void PrepareBattle(BattleType battleType)
+	{
+		if (m_Cells.Count == 0)
+		{
+			SetBattleField(m_BattleField);
+		}
+
+		LogTool<BattleStateTool>.Log("[PrepareBattle] {0} mob {1}", battleType, m_MobObjectId);
+
+		PlayerGroup players = new PlayerGroup();
+		MonsterGroup monsters = new MonsterGroup();
+		m_BattleGroups.Add(players);
+		m_BattleGroups.Add(monsters);
+
+		JsonData users = m_BattleData.GetArray("users");
+		for (int i = 0; users != null && i < users.Count; ++i)
+		{
+			PrepareUser(players, (JsonData)users[i]);
+		}
+
+		JsonData mobs = m_BattleData.GetArray("mobs");
+		for (int i = 0; mobs != null && i < mobs.Count; ++i)
+		{
+			JsonData mob = (JsonData)mobs[i];
+			CMonster monster = ActorManager.CreateEnemyMonster(mob.GetString("id"));
+			if (monster == null)
+			{
+				continue;
+			}
+			m_CreatedActors.Add(monster);
+			PlaceMember(monsters.AddMember(monster, false), BattleCell.TeamTypes.Enemy, mob);
+		}
+
+		IsBattle = true;
+		IsBattleEnd = false;
+	}
+
+	void PrepareUser(PlayerGroup players, JsonData user)
+	{
+		int heroObjectId = user.GetInt("object_id");
+		m_BattleUsers[heroObjectId] = new BattleUser();
+
+		bool isLocalUser = user.GetString("usn") == UserAccount.USN;
+		if (isLocalUser)
+		{
+			PlayerHeros.Player.BattleObjectId = heroObjectId;
+		}
+
+		JsonData members = user.GetArray("members");
+		for (int i = 0; members != null && i < members.Count; ++i)
+		{
+			JsonData memberData = (JsonData)members[i];
+			bool isHero = memberData.GetInt("object_id") == heroObjectId;
+
+			CActor actor = null;
+			if (isLocalUser)
+			{
+				actor = isHero ? PlayerHeros.Player : FindPartyMember(memberData.GetString("item_id"));
+				if (actor != null)
+				{
+					actor.DungeonPrepare();
+				}
+			}
+			else
+			{
+				actor = isHero
+					? OtherPlayerManager.CreatePlayer_battleServer(user, true)
+					: ActorManager.CreateAllyCharacter(memberData.GetString("id"));
+				if (actor != null)
+				{
+					m_CreatedActors.Add(actor);
+				}
+			}
+
+			if (actor == null)
+			{
+				A2X.LogError("PrepareBattle : no actor for member " + memberData.ToDecodeString());
+				continue;
+			}
+			PlaceMember(players.AddMember(actor, true), BattleCell.TeamTypes.Ally, memberData);
+		}
+	}
+
+	CActor FindPartyMember(string charId)
+	{
+		foreach (CAlly ally in PlayerHeros.partyGroup.Members)
+		{
+			if (ally != null && ally.Status.CHARID == charId)
+			{
+				return ally;
+			}
+		}
+		return null;
+	}
+
+	void PlaceMember(BattleMember member, BattleCell.TeamTypes teamType, JsonData memberData)
+	{
+		CActor actor = member.Actor;
+		actor.BattleObjectId = memberData.GetInt("object_id");
+		if (memberData.ContainsKey("max_hp"))
+		{
+			actor.SetMaxHP(memberData.GetInt("max_hp"));
+		}
+		if (memberData.ContainsKey("hp"))
+		{
+			actor.SetHP(memberData.GetInt("hp"));
+		}
+		member.IsDied = actor.Stats.HP <= 0;
+		actor.Status.IsDie = member.IsDied;
+
+		BattleCell cell = GetCell(teamType, memberData.GetInt("cell"));
+		if (cell == null)
+		{
+			return;
+		}
+		cell.Member = member;
+
+		actor.BattleReady(cell.transform.position, cell.transform.rotation);
+		actor.SetActive(member.IsDied == false);
+		actor.ShowBattleHP(member.IsDied == false);
+		actor.BattleStand();
+	}
+
+	public T GetGroup<T>() where T : BattleGroup
+	{
+		return m_BattleGroups.Find(group => group is T) as T;
+	}
+
+	// The members leave the battle: the local party goes back to the field, the actors the battle made
+	// are destroyed, and the groups, users and cells are emptied.
+	public void ReleaseBattle()
+	{
+		for (int i = 0; i < m_BattleGroups.Count; ++i)
+		{
+			foreach (BattleMember member in m_BattleGroups[i].m_BattleMembers)
+			{
+				if (member == null || member.Actor == null)
+				{
+					continue;
+				}
+				CActor actor = member.Actor;
+				actor.m_MyGroup = null;
+				actor.ShowBattleHP(false);
+				if (m_CreatedActors.Contains(actor))
+				{
+					Destroy(actor.gameObject);
+				}
+				else
+				{
+					actor.DungeonFinish();
+				}
+			}
+		}
+
+		foreach (BattleCell[] cells in m_Cells.Values)
+		{
+			for (int i = 0; i < cells.Length; ++i)
+			{
+				if (cells[i] != null)
+				{
+					cells[i].Member = null;
+					cells[i].Hide();
+				}
+			}
+		}
+
+		m_BattleGroups.Clear();
+		m_BattleUsers.Clear();
+		m_UpdateHpStates.Clear();
+		m_CreatedActors.Clear();
+		IsBattle = false;
+	}
+
+	// Clears what is left of the battle's end: the end flag, the speed, the request and its reward.
+	public void CleanEndBattle()
+	{
+		IsBattleEnd = false;
+		BattleSpeedRate = 1f;
+		m_BattleData = null;
+		m_MobObjectId = 0;
+		m_HelpGachaData = null;
 	}
 
 	public BattleMember GetBattleMember(int battleObjectId)
@@ -189,5 +466,69 @@ public class BattleManager : MonoBehaviour
 		}
 
 		LogTool<BattleStateTool>.Log("[{0}][OnDieActor] - {1}", actor.BattleObjectId, actor.Status.NAME);
+
+		CheckBattleEnd();
+	}
+
+	// The mobs all dead is a win, the players' members all dead a loss; the local user's members all
+	// dead while others fight on takes the local user out (a helper's death).
+	void CheckBattleEnd()
+	{
+		if (IsBattleEnd)
+		{
+			return;
+		}
+
+		PlayerGroup players = GetGroup<PlayerGroup>();
+		if (IsAllDied(GetGroup<MonsterGroup>(), null))
+		{
+			EndBattle(true);
+		}
+		else if (IsAllDied(players, null))
+		{
+			EndBattle(false);
+		}
+		else if (IsAllDied(players, member => PlayerHeros.IsMyMember(member.Actor)))
+		{
+			IsBattleEnd = true;
+			if (On_BattleLeave != null)
+			{
+				On_BattleLeave(BattleLeaveTypes.Die);
+			}
+		}
+	}
+
+	// Whether every member (of those filter picks) is dead; a group with none picked is not.
+	bool IsAllDied(BattleGroup group, System.Predicate<BattleMember> filter)
+	{
+		if (group == null)
+		{
+			return false;
+		}
+
+		int count = 0;
+		foreach (BattleMember member in group.m_BattleMembers)
+		{
+			if (member == null || member.Actor == null || (filter != null && filter(member) == false))
+			{
+				continue;
+			}
+			if (member.IsDied == false)
+			{
+				return false;
+			}
+			++count;
+		}
+		return count > 0;
+	}
+
+	void EndBattle(bool isWin)
+	{
+		IsBattleEnd = true;
+		LogTool<BattleStateTool>.Log("[EndBattle] win {0}", isWin);
+		if (On_BattleEnd != null)
+		{
+			On_BattleEnd(isWin);
+		}
 	}
 }

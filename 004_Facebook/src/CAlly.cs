@@ -45,6 +45,102 @@ public class CAlly : CActor
 	}
 
 	/// <summary>
+	/// The slot the item is worn in: a weapon in the hand, an armour where its Type says, an
+	/// accessory in the accessory slot.
+	/// </summary>
+	public static EquipSlot GetEquipSlot(EquipInvenItem item)
+	{
+		if (item is WeaponItem)
+		{
+			return EquipSlot.Weapon;
+		}
+		if (item is AccessoryItem)
+		{
+			return EquipSlot.Accessory;
+		}
+		return GetArmorSlot(item.GetStaticInfo().Type);
+	}
+
+	/// <summary>
+	/// The bag item this actor wears in slot, or null when it wears none there.
+	/// </summary>
+	public EquipInvenItem GetEquipedItem(EquipSlot slot)
+	{
+		if (string.IsNullOrEmpty(Status.CHARID))
+		{
+			return null;
+		}
+
+		foreach (InvenItem one in PlayerInventory.InvenItemList)
+		{
+			EquipInvenItem item = one as EquipInvenItem;
+			if (item != null && item.equip_char == Status.CHARID && GetEquipSlot(item) == slot)
+			{
+				return item;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Wears the item in its slot, taking off what was there, and shows it: the weapon in the hand,
+	/// a hero's armour on the body. A costume worn stays over it.
+	/// </summary>
+	public void EquipItem(EquipInvenItem item)
+	{
+		EquipSlot slot = GetEquipSlot(item);
+		EquipInvenItem worn = GetEquipedItem(slot);
+		if (worn != null && worn != item)
+		{
+			worn.equip_char = string.Empty;
+			worn.is_equip = false;
+		}
+		item.equip_char = Status.CHARID;
+		item.is_equip = true;
+
+		if (slot == EquipSlot.Weapon)
+		{
+			WeaponLv = item.ItemLv;
+			ChangeWeapon(item.Id);
+			WeaponEffect();
+		}
+		else if (slot != EquipSlot.Accessory && this is CHero)
+		{
+			((CHero)this).ChangeArmor(item.Id);
+		}
+
+		if (!string.IsNullOrEmpty(Feature.CostumeID))
+		{
+			SetCostume(Feature.CostumeID);
+		}
+	}
+
+	/// <summary>
+	/// Takes off what is worn in slot: the hand is left empty, a hero's armour slot shows the bare
+	/// body.
+	/// </summary>
+	public void UnEquipItem(EquipSlot slot)
+	{
+		EquipInvenItem worn = GetEquipedItem(slot);
+		if (worn != null)
+		{
+			worn.equip_char = string.Empty;
+			worn.is_equip = false;
+		}
+
+		if (slot == EquipSlot.Weapon)
+		{
+			WeaponLv = 0;
+			ChangeWeapon(string.Empty);
+		}
+		else if (slot != EquipSlot.Accessory && this is CHero)
+		{
+			// CHero's own UnEquipItem changes only the look.
+			((CHero)this).UnEquipItem(slot);
+		}
+	}
+
+	/// <summary>
 	/// Puts weapon itemId in the actor's hand; an empty id takes the weapon away.
 	/// </summary>
 	public void ChangeWeapon(string itemId)

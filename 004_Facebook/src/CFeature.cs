@@ -17,6 +17,8 @@ public class CFeature
 	public string BodyColor;
 	public string WeaponId;
 	public string CostumeID;
+	// The inventory UID of the costume worn; empty when none is.
+	public string CostumeUID;
 	public Dictionary<EquipSlot, string> ArmorIds = new Dictionary<EquipSlot, string>();
 	// Whether the player shows the helmet.
 	public bool IsHelmet = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +18,14 @@ public class CHero : CAlly
 		EquipSlot.Armor_Helmet, EquipSlot.Armor_Body, EquipSlot.Armor_Pants, EquipSlot.Armor_Hand, EquipSlot.Armor_Foot,
 	};
 
+	private const float WALK_SPEED = 5f;
+	private const float TALK_RANGE = 2f;
+
 	private bool m_IsCostume;
+
+	// What the player last walked to on a touch (an NPC); null when nothing.
+	[NonSerialized]
+	public CActor m_TouchTarget;
 
 	private CHeroModel HeroModel
 	{
@@ -239,6 +247,53 @@ public class CHero : CAlly
 		}
 	}
 
+	/// <summary>
+	/// Shows or hides the hero's model (screens of their own, like the team view, hide it).
+	/// </summary>
+	public void ToggleVisualModel(bool isShow)
+	{
+		VisualModel.gameObject.SetActive(isShow);
+	}
+
+	/// <summary>
+	/// The team view's pose: standing idle, facing the camera.
+	/// </summary>
+	public void SetMyInfoPose()
+	{
+		FieldStand();
+		ModelObject.transform.localRotation = Quaternion.identity;
+	}
+
+	/// <summary>
+	/// Walks up to the NPC; onArrive runs once the hero stands in talking range, facing it.
+	/// </summary>
+	public void MoveToNpc(string npcId, Action onArrive)
+	{
+		CActor npc = AllActorList.Find(actor => actor is CNPC && actor.Status.ID == npcId);
+		if (npc == null)
+		{
+			A2X.LogError("MoveToNpc no npc : " + npcId);
+			return;
+		}
+		m_TouchTarget = npc;
+		StartCoroutine(WalkTo(npc, onArrive));
+	}
+
+	private IEnumerator WalkTo(CActor target, Action onArrive)
+	{
+		AnimationPlay("run_01");
+		while (target != null && Vector3.Distance(Position, target.Position) > TALK_RANGE)
+		{
+			Position = Vector3.MoveTowards(Position, target.Position, WALK_SPEED * Time.deltaTime);
+			yield return null;
+		}
+		FieldStand();
+		if (target == null)
+			yield break;
+		LookAtTarget(target.gameObject);
+		Done(onArrive);
+	}
+
 	private void PutOnArmor(string itemId, bool isAsync, Action onLoad)
 	{
 		ArmorInfo info = ArmorData.GetData(itemId);
@@ -345,5 +400,39 @@ public class CHero : CAlly
 			return null;
 		}
 		return "Base" + GetGenderPostFix() + "_" + slot;
+	}
+
+	/// <summary>
+	/// The CHARID of the player's ally shown in place of the hero; empty while the hero itself is
+	/// shown.
+	/// </summary>
+	public string VisualAllyId = string.Empty;
+	CActorModel m_VisualAllyModel;
+
+	/// <summary>
+	/// Shows the player's ally charId in place of the hero, holding the weapon it wears now; an id
+	/// that is no ally of the player shows the hero again.
+	/// </summary>
+	public void SetAllyModel(string charId)
+	{
+		if (m_VisualAllyModel != null)
+		{
+			m_VisualAllyModel.transform.parent = null;
+			Destroy(m_VisualAllyModel.gameObject);
+		}
+		m_VisualAllyModel = null;
+
+		CAlly ally = PlayerAllyCharacterList.Find(charId);
+		AllyCharacterInfo info = ally == null ? null : AllyCharacterData.GetData(ally.Status.ID);
+		VisualAllyId = info == null ? string.Empty : charId;
+		if (info != null)
+		{
+			m_VisualAllyModel = CActorModel.CreateActorModel(info.Model, gameObject);
+			m_VisualAllyModel.name = "ally_model";
+			EquipInvenItem weapon = ally.GetEquipedItem(EquipSlot.Weapon);
+			if (weapon != null)
+				m_VisualAllyModel.SetWeapon(GetWeaponModel(weapon.Id));
+		}
+		ActorModel.gameObject.SetActive(m_VisualAllyModel == null);
 	}
 }

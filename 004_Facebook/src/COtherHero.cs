@@ -41,11 +41,12 @@ public class COtherHero : CHero
 	}
 
 	/// <summary>
-	/// Walks from 'from' to 'to' along the ground's paths, then stands. A newer move takes over
+	/// Walks from 'from', where it is put, to 'to' along the ground's paths, then stands. A newer move takes over
 	/// from one under way.
 	/// </summary>
 	public void Move(Vector3 from, Vector3 to)
 	{
+		transform.position = from;
 		m_MovePath = ActorMoveController.CalcNavMesh(from, to);
 		++m_MoveCount;
 		executeState = new StateDelegator(State_Move);

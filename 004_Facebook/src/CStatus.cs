@@ -15,10 +15,16 @@ public class CStatus
 	public string CLASS;
 	public int GRADE;
 	public int LV;
+	public int EXP;
 	// The account's rank (its level) shown beside the name.
 	public int RANK;
 	public IFFType IFF;
 	public bool IsDie;
+
+	public CStatus Clone()
+	{
+		return (CStatus)MemberwiseClone();
+	}
 
 	/// <summary>
 	/// Takes the hero's id, job and element from the server's character.

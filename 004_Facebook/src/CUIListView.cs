@@ -21,6 +21,40 @@ public class CUIListView : CUIListViewMultiSizeMono
 	}
 
 	/// <summary>
+	/// Builds the rows, then scrolls to the row at focusIndex; -1 stays at the first row.
+	/// </summary>
+	public void Init(int focusIndex)
+	{
+		Init();
+		if (focusIndex >= 0 && m_Panel != null)
+			SetFocus(focusIndex);
+	}
+
+	/// <summary>
+	/// Scrolls to the row at index; immediate puts it there at once instead of springing over.
+	/// </summary>
+	public void SetFocus(int index, bool immediate)
+	{
+		if (m_Panel == null || index >= GetItemCount())
+			return;
+
+		SetFocus(index);
+		if (!immediate)
+			return;
+
+		// What the spring would reach: the panel at its target, the clip offset moved the other way.
+		SpringPanel sp = m_Panel.GetComponent<SpringPanel>();
+		Transform trans = m_Panel.cachedTransform;
+		Vector3 offset = sp.target - trans.localPosition;
+		trans.localPosition = sp.target;
+		Vector2 cr = m_Panel.clipOffset;
+		cr.x -= offset.x;
+		cr.y -= offset.y;
+		m_Panel.clipOffset = cr;
+		sp.enabled = false;
+	}
+
+	/// <summary>
 	/// Re-binds the rows; with resetPosition the list also goes back to its first row.
 	/// </summary>
 	public void Refresh(bool resetPosition)

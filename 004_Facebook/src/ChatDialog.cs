@@ -41,8 +41,23 @@ public class ChatDialog : MonoBehaviour
 	/// </summary>
 	public void ChangeWisperMode(string name)
 	{
+		ShowWindow(true);
 		m_lblWhisperTarget.text = name;
 		ShowList(ChatListType.Whisper);
+	}
+
+	/// <summary>
+	/// Folds the window to its one-line row: the list and the whisper target are hidden.
+	/// </summary>
+	public void OnBtnClose()
+	{
+		ShowWindow(false);
+	}
+
+	void ShowWindow(bool isShow)
+	{
+		m_lblChat.gameObject.SetActive(isShow);
+		m_lblWhisperTarget.gameObject.SetActive(isShow);
 	}
 
 	/// <summary>

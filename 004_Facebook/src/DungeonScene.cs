@@ -1,21 +1,92 @@
+using fastJSON;
+using Dalsanex.Net.Constants;
 using UnityEngine;
 
 /// <summary>
-/// The dungeon scene; Instance is set while it is up.
+/// The dungeon scene (a map's scene, with its battle scene added); Instance is set while it is up.
+/// ms_MapInfo is the map being played, from entry until the player has left the field service.
 /// </summary>
 public class DungeonScene : Scene
 {
 	public static DungeonScene Instance { get; private set; }
+	public static MapInfo ms_MapInfo;
+
+	/// <summary>
+	/// True while the map being played is an open field rather than a quest dungeon.
+	/// </summary>
+	public static bool IsOpenField
+	{
+		get { return ms_MapInfo != null && ms_MapInfo.eType == MapTypes.Field; }
+	}
 
 	void Awake()
 	{
 		Instance = this;
+		DebugButton.Pop();
 	}
 
 	void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;
+	}
+
+	public override void SceneStart()
+	{
+		Initialize();
+	}
+
+	protected override void InitScene()
+	{
+		DungeonPanel.Create();
+		// The battle HUD waits hidden until a battle starts.
+		BattlePanel.Create().gameObject.SetActive(false);
+
+		PlayDungeonSound("World");
+	}
+
+	/// <summary>
+	/// The music of the map for "World" (walking the field), or the battle music for "Battle".
+	/// </summary>
+	public static void PlayDungeonSound(string type)
+	{
+		if (type == "World" && ms_MapInfo != null && !ms_MapInfo.Bgm.IsNullOrEmpty())
+			AudioLive.PlayBgMusic(ms_MapInfo.Bgm, 0f, 1f);
+		else
+			AudioLive.PlayBgMusic("bgm_" + type, 0f, 1f);
+	}
+
+	/// <summary>
+	/// The reply to leaving the field service: the player is out of the map.
+	/// </summary>
+	public static void RECV_LeaveFieldService(int rcode, JsonData data)
+	{
+		if (rcode != 0)
+		{
+			A2X.LogError("RECV_LeaveFieldService : " + rcode);
+			return;
+		}
+		ms_MapInfo = null;
+		RandomTile.ms_MapDataJson = null;
+	}
+
+	/// <summary>
+	/// Back to the lobby: the lobby loads, then the dungeon's leftovers are cleared and the field
+	/// service is left.
+	/// </summary>
+	public void LeaveDungeon()
+	{
+		AutoFade.LoadLevelWithLoadingScene(PLAYER_SCENE.Lobby.ToString(), 0f, 1f, 0f, Color.black, () =>
+		{
+			PlayerHeros.EndDungeon();
+			DungeonDataPreLoading.Clear();
+			BattleGainItemUI.ClearCount();
+			PlayerInventory.ClearCacheData();
+			AudioLive.UnloadClips();
+			Time.timeScale = 1f * PopDebug.DebugTimeScale;
+
+			ClientNet.webSocket.REQ_Dungeon_Leave(RECV_LeaveFieldService);
+		});
 	}
 
 	/// <summary>

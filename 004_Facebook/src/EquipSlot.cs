@@ -10,4 +10,5 @@ public enum EquipSlot
 	Armor_Pants,
 	Armor_Hand,
 	Armor_Foot,
+	Accessory,
 }

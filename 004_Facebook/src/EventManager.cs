@@ -72,6 +72,37 @@ public static class EventManager
 	}
 
 	/// <summary>
+	/// Removes the listeners of every event that were added with tag.
+	/// </summary>
+	public static void removeEventListenerByTag(object tag)
+	{
+		foreach (List<EventObj> list in ms_Listeners.Values)
+			list.RemoveAll(obj => Equals(obj._tag, tag));
+	}
+
+	/// <summary>
+	/// Whether a listener was added to eventID with tag.
+	/// </summary>
+	public static bool isHaveEventListener(string eventID, object tag)
+	{
+		List<EventObj> list;
+		return ms_Listeners.TryGetValue(eventID, out list) && list.Exists(obj => Equals(obj._tag, tag));
+	}
+
+	/// <summary>
+	/// Logs each event that has listeners, with their count and tags.
+	/// </summary>
+	public static void Log()
+	{
+		foreach (KeyValuePair<string, List<EventObj>> pair in ms_Listeners)
+		{
+			if (pair.Value.Count == 0)
+				continue;
+			A2X.Log("EventManager : " + pair.Key + " x" + pair.Value.Count + " [" + string.Join(", ", pair.Value.ConvertAll(obj => obj._tag == null ? "-" : obj._tag.ToString())) + "]");
+		}
+	}
+
+	/// <summary>
 	/// Each listener gets its own event. The list is copied first, so a listener may add or remove
 	/// listeners while it runs.
 	/// </summary>

@@ -44,6 +44,26 @@ public static class ExtendPlayerPrefs
 		PlayerPrefs.SetInt(key, value ? 1 : 0);
 	}
 
+	public static int GetInt(string key, int defaultValue = 0)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+
+	public static void SetInt(string key, int value)
+	{
+		PlayerPrefs.SetInt(key, value);
+	}
+
+	public static float GetFloat(string key, float defaultValue = 0f)
+	{
+		return PlayerPrefs.GetFloat(key, defaultValue);
+	}
+
+	public static void SetFloat(string key, float value)
+	{
+		PlayerPrefs.SetFloat(key, value);
+	}
+
 	public static void DeleteKey(string key)
 	{
 		PlayerPrefs.DeleteKey(key);

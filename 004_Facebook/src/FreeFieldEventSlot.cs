@@ -1,5 +1,4 @@
 using UnityEngine;
-using MaterialMaster;
 
 /// <summary>
 /// One field row in the event list: title, up to five event icons, and a disabled overlay when the

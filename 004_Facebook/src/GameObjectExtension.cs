@@ -33,4 +33,9 @@ public static class GameObjectExtension
 	{
 		return UI_Utill.GetComponentRecursively<T>(go);
 	}
+
+	public static T GetComponentToParent<T>(this GameObject go) where T : Component
+	{
+		return UI_Utill.GetComponentToParent<T>(go);
+	}
 }

@@ -143,3 +143,28 @@ public class GameTipSubData : GameData_EX<GameTipSubData, TipSubInfo>
         }
     }
 }
+
+/// <summary>
+/// The loading screen's tips: a tip shows on the loading of each scene its Scene list names.
+/// </summary>
+public class GameTipData : GameData_EX<GameTipData, TipInfo>
+{
+    // A random tip for that scene ("LobbyIn", "EQuestIn", ...), or null when none names it.
+    public static TipInfo GetRandom(string sceneTag)
+    {
+        return PickRandom(InfoList.FindAll(info => info.Scene != null && info.Scene.Contains(sceneTag)));
+    }
+
+    // A random tip that presents an item (ItemID set), or null when there is none.
+    public static TipInfo GetRandomProperty()
+    {
+        return PickRandom(InfoList.FindAll(info => !string.IsNullOrEmpty(info.ItemID)));
+    }
+
+    static TipInfo PickRandom(List<TipInfo> list)
+    {
+        if (list.Count == 0)
+            return null;
+        return list[Utils.RandomCount(list.Count)];
+    }
+}

@@ -8,3 +8,5 @@ global using EffectCasterTypeForTester = Script.CastType;
 global using Constants = Dalsanex.Net.Constants;
 // Actors written without the Constants using take its IFFType as it is.
 global using IFFType = Dalsanex.Net.Constants.IFFType;
+// PopAllySummon's AlchemyScene is the forge scene under its older name.
+global using AlchemyScene = ForgeScene;

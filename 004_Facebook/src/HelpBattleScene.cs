@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using fastJSON;
-using Dalsanex.Net.Client;
 using Dalsanex.Net.Constants;
 
 using UnityEngine;

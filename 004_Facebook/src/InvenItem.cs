@@ -1,9 +1,18 @@
 /// <summary>
-/// An item in the player's bag: Id is its table id.
+/// An item in the player's bag: UID is the server's item_id, Id its table id.
 /// </summary>
 public class InvenItem
 {
+	public string UID;
 	public string Id;
+
+	/// <summary>
+	/// The item's row in its table, or null when Id is not in it (a bare item has none).
+	/// </summary>
+	public virtual ItemBase GetStaticInfo()
+	{
+		return null;
+	}
 
 	/// <summary>
 	/// The item's kind as the server names it: "Weapon", "Armor", "Accessory" or "Material".

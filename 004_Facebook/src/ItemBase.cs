@@ -4,5 +4,9 @@
 public class ItemBase : GameInfo
 {
 	public string Name;
+	public string Desc;
 	public string Icon;
+	// The item's kind: an armour's slot, an EquipSlot name ("Armor_Helmet", "Armor_Body", ...);
+	// a material's use ("Gather", "Dig", "GachaTicket", ...).
+	public string Type;
 }

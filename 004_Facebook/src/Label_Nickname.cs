@@ -1,13 +1,18 @@
 using UnityEngine;
 
 // The name label over an actor: its name and rank (the account level), kept over its head on
-// screen.
+// screen. Over a producing NPC it also holds the button that collects what is ready.
 public class Label_Nickname : HasParent<CActor, Label_Nickname>
 {
 	const float HeadOffset = 0.3f;
 
 	public UILabel m_Name;
 	public UILabel m_Rank;
+	public UIButton m_btnProduce;
+	public UISprite m_sprProduce;
+	public UILabel m_lblProduceCount;
+
+	ItemProduceInfo m_ProduceInfo;
 
 	// Makes the actor's label if it has none, and shows its name.
 	public static Label_Nickname Create(CActor actor)
@@ -31,6 +36,39 @@ public class Label_Nickname : HasParent<CActor, Label_Nickname>
 		{
 			label.Refresh();
 		}
+	}
+
+	void Awake()
+	{
+		m_btnProduce.gameObject.SetActive(false);
+		EventDelegate.Add(m_btnProduce.onClick, OnClickProduce);
+	}
+
+	// Shows the name and rank again, e.g. after the player's rank went up.
+	public void UpdateName()
+	{
+		Refresh();
+	}
+
+	// Shows the button for the count of info's material ready at the NPC; a null info or no count
+	// hides it.
+	public void SetProduceBtn(ItemProduceInfo info, int count)
+	{
+		m_ProduceInfo = info;
+		bool isShow = info != null && count > 0;
+		m_btnProduce.gameObject.SetActive(isShow);
+		if (!isShow)
+			return;
+
+		MaterialInfo material = GameData_EX<MaterialData, MaterialInfo>.GetData(info.MaterialId);
+		m_sprProduce.atlas = NGUIScene.GetAtlas("iconMaterial");
+		m_sprProduce.spriteName = material.Icon;
+		m_lblProduceCount.text = count.ToString();
+	}
+
+	void OnClickProduce()
+	{
+		LobbyUIPanel.GetProduceItem(null, m_ProduceInfo, null);
 	}
 
 	public void SetActiveUI(bool active)

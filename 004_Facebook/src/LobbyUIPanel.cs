@@ -1,11 +1,9 @@
 using UnityEngine;
-using A2Client;
 
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using fastJSON;
-using mytool;
 
 /// <summary>
 /// Lobby HUD; the static instance is set in Awake and cleared in OnDestroy, so static helpers must

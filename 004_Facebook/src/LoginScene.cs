@@ -4,9 +4,7 @@ using UnityEngine;
 using fastJSON;
 using System.Collections.Generic;
 using Dalsanex.Net;
-using Dalsanex.Net.Client;
 using Dalsanex.Net.Constants;
-using Dalsanex.Net.FieldActors;
 public class LoginScene : Scene
 {
     static public LoginScene Instance = null;

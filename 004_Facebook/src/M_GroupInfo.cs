@@ -6,6 +6,8 @@ using System.Collections.Generic;
 public class M_GroupInfo
 {
 	public int GroupId;
+	public int Grade;
+	public int MonsterMaxLv;
 	public List<M_Monsters> Monsters = new List<M_Monsters>();
 	public List<M_FieldItemInfo> MonsterDropMaterials = new List<M_FieldItemInfo>();
 	public List<M_DropFilter> MonsterDropFilters = new List<M_DropFilter>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,7 @@ using UnityEngine;
 public static class NGUIScene
 {
 	static GameObject ms_GuiRoot;
+	static Dictionary<string, UIAtlas> ms_Atlases = new Dictionary<string, UIAtlas>();
 
 	public static GameObject guiRoot
 	{
@@ -62,6 +64,36 @@ public static class NGUIScene
 	{
 		GameObject prefab = inAsset ? ResourceDB.GetResource(path) : Resources.Load<GameObject>(path);
 		return NGUITools.AddChild(guiRoot, prefab);
+	}
+
+	public static GameObject GetUIRoot()
+	{
+		return guiRoot;
+	}
+
+	/// <summary>
+	/// A new empty object under the UI root, on its layer.
+	/// </summary>
+	public static GameObject AddGameObject(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(guiRoot.transform, false);
+		go.layer = guiRoot.layer;
+		return go;
+	}
+
+	/// <summary>
+	/// The atlas game asset Atlas/name, loaded once.
+	/// </summary>
+	public static UIAtlas GetAtlas(string name)
+	{
+		UIAtlas atlas;
+		if (!ms_Atlases.TryGetValue(name, out atlas) || atlas == null)
+		{
+			atlas = ResourceDB.GetResource("Atlas/" + name).GetComponent<UIAtlas>();
+			ms_Atlases[name] = atlas;
+		}
+		return atlas;
 	}
 
 	/// <summary>

@@ -4,4 +4,6 @@
 public enum PLAYER_SCENE
 {
 	Login,
+	Create,
+	Lobby,
 }

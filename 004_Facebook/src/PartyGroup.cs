@@ -5,6 +5,9 @@ public class PartyGroup
 {
 	const int MAX_MEMBER = 5;
 
+	// The group's number, from 1.
+	public int Index;
+	public string team_skill_id;
 	// Slot order; an empty slot is null.
 	public CAlly[] Members = new CAlly[MAX_MEMBER];
 }

@@ -14,6 +14,8 @@ public static class PlayerControlManager
 	static GameObject ms_SkillLayerCamera;
 	static Camera ms_ZoomCamera;
 	static float ms_BaseFOV;
+	// The main camera SetMainCameraEnable turned off, which Camera.main no longer finds.
+	static Camera ms_MainCamera;
 
 	/// <summary>
 	/// True while the player's input drives the hero.
@@ -95,6 +97,59 @@ public static class PlayerControlManager
 				ms_CamDummy = found != null ? found.gameObject : GameObject.Find("CamDummy");
 			}
 			return ms_CamDummy;
+		}
+	}
+
+	/// <summary>
+	/// Turns the main camera off (under a full screen UI) or back on.
+	/// </summary>
+	public static void SetMainCameraEnable(bool enable)
+	{
+		Camera main = Camera.main;
+		if (main != null)
+			ms_MainCamera = main;
+		if (ms_MainCamera != null)
+			ms_MainCamera.enabled = enable;
+	}
+
+	/// <summary>
+	/// Takes the battle camera of the P_Dummy rig the battle scene has just placed: the previous
+	/// rig's objects and zoom are dropped, and the camera is tagged as the main camera, which the
+	/// camera shake looks for.
+	/// </summary>
+	public static void InitBattleCamera()
+	{
+		ms_PDummy = null;
+		ms_CamDummy = null;
+		ms_SkillLayerCamera = null;
+		ms_ZoomCamera = null;
+
+		GameObject battleCamera = BattleCamera;
+		if (battleCamera != null)
+			battleCamera.tag = "MainCamera";
+	}
+
+	/// <summary>
+	/// Makes the mode's camera the one that shows the world; the other main cameras are turned off.
+	/// </summary>
+	public static void ChangeCamera(CameraMode mode)
+	{
+		switch (mode)
+		{
+			case CameraMode.Battle:
+				GameObject battleCamera = BattleCamera;
+				if (battleCamera == null)
+					return;
+
+				foreach (Camera cam in Camera.allCameras)
+				{
+					if (cam.gameObject != battleCamera && cam.CompareTag("MainCamera"))
+						cam.enabled = false;
+				}
+				battleCamera.tag = "MainCamera";
+				battleCamera.SetActive(true);
+				battleCamera.GetComponent<Camera>().enabled = true;
+				break;
 		}
 	}
 

@@ -1,5 +1,7 @@
+using System;
 using fastJSON;
 using UnityEngine;
+using Dalsanex.Net.Constants;
 
 /// <summary>
 /// The signed-in player: the hero and the party in use.
@@ -18,18 +20,189 @@ public static class PlayerHeros
 		get { return Account.level; }
 	}
 
+	/// <summary>
+	/// Setting it also sets the account's level, the one its exp has reached.
+	/// </summary>
 	public static int EXP
 	{
 		get { return Account.exp; }
+		set
+		{
+			Account.exp = value;
+			Account.level = AccountLevelExpData.GetLvFromExp(value);
+			OnAccountModified();
+		}
 	}
+
+	public static int Gold
+	{
+		get { return Account.gold; }
+	}
+
+	public static int ElitePoint
+	{
+		get { return Account.elite_point; }
+	}
+
+	// Crystals held: the free ones and the paid ones.
+	public static int Crystal
+	{
+		get { return Account.free_crystal + Account.cash_crystal; }
+	}
+
+	// An achievement reward is waiting to be claimed.
+	public static bool is_achievement_reward;
 
 	public static void OnAccountModified()
 	{
+		if (Player != null)
+			Player.Status.RANK = Account.level;
 		if (ExpModifier != null)
 			ExpModifier(EXP);
 	}
 	public static CHero Player;
 	public static PartyGroup partyGroup;
+
+	/// <summary>
+	/// The party in use by slot; an empty slot is null.
+	/// </summary>
+	public static CAlly[] PlayMember
+	{
+		get { return partyGroup.Members; }
+	}
+
+	/// <summary>
+	/// Builds the signed-in player from the character login:
+	/// {account, character:{id, job_id, element_id, appearance, stats, team_skills:[{id, level}]},
+	/// allys:[{item_id, id, stats}], groups:[{group_num, team_skill, monsters:[{idx, is_hero, id}]}],
+	/// inven_items:[…PlayerInventory.AddItems…]}, stats as UpdateCharStat takes them. The party in
+	/// use is the account's group_num. onLoad runs when all is built.
+	/// </summary>
+	public static void InitializePlayer(JsonData data, Action onLoad)
+	{
+		Account = new AccountInfo();
+		Account.SetData(data.GetObject("account"), true);
+
+		JsonData character = data.GetObject("character");
+		CharDefault cdf = CharDefault.Create(character, false);
+		Player = ActorManager.CreateHero<CHero>(cdf.Gender);
+		UnityEngine.Object.DontDestroyOnLoad(Player.gameObject);
+		Player.Status.IFF = IFFType.Ally;
+		Player.Status.USN = Account.usn;
+		Player.Status.NAME = Account.nick_name;
+		Player.Status.RANK = Account.level;
+		Player.Status.SetData(cdf);
+		Player.Feature.SetData(cdf);
+		DressHero(Player);
+		UpdateCharStat(Player, character.GetObject("stats"));
+
+		PlayerTeamSkillList.Clear();
+		JsonData teamSkills = character.GetArray("team_skills");
+		for (int i = 0; i < teamSkills.Count; ++i)
+		{
+			JsonData one = (JsonData)teamSkills[i];
+			TeamSkill skill = new TeamSkill();
+			skill.Id = one.GetString("id");
+			skill.Level = one.GetInt("level");
+			PlayerTeamSkillList.Add(skill);
+		}
+
+		PlayerAllyCharacterList.Clear();
+		JsonData allys = data.GetArray("allys");
+		for (int i = 0; i < allys.Count; ++i)
+		{
+			JsonData one = (JsonData)allys[i];
+			CAlly ally = ActorManager.CreateAllyCharacter(one.GetString("id"));
+			ally.Status.CHARID = one.GetString("item_id");
+			UpdateCharStat(ally, one.GetObject("stats"));
+			PlayerAllyCharacterList.Add(ally, true);
+		}
+
+		PlayerPartyManager.Clear();
+		JsonData groups = data.GetArray("groups");
+		for (int i = 0; i < groups.Count; ++i)
+		{
+			JsonData one = (JsonData)groups[i];
+			PartyGroup group = new PartyGroup();
+			group.Index = one.GetInt("group_num");
+			group.team_skill_id = one.GetString("team_skill");
+			JsonData monsters = one.GetArray("monsters");
+			for (int j = 0; j < monsters.Count; ++j)
+			{
+				JsonData member = (JsonData)monsters[j];
+				group.Members[member.GetInt("idx")] = member.GetBool("is_hero") ? Player : PlayerAllyCharacterList.Find(member.GetString("id"));
+			}
+			PlayerPartyManager.Add(group);
+		}
+		ChangePartyGroup(Account.group_num);
+
+		PlayerInventory.Clear();
+		PlayerInventory.AddItems(data.GetArray("inven_items"));
+
+		onLoad();
+	}
+
+	// Puts on the hero's look: body, weapon, then the costume or else the armour.
+	static void DressHero(CHero hero)
+	{
+		hero.DefaultBody(hero.Feature);
+		if (string.IsNullOrEmpty(hero.Feature.WeaponId))
+			hero.EquipBaseModel(EquipSlot.Weapon);
+		else
+			hero.ChangeWeapon(hero.Feature.WeaponId);
+
+		if (string.IsNullOrEmpty(hero.Feature.CostumeID))
+			hero.ChangeArmor(hero.Feature.ArmorIds);
+		else
+			hero.SetCostume(hero.Feature.CostumeID);
+	}
+
+	/// <summary>
+	/// Takes the server's stats of the actor: {level, exp, hp, max_hp, mana, max_mana}.
+	/// </summary>
+	public static void UpdateCharStat(CActor actor, JsonData stats)
+	{
+		actor.Status.LV = stats.GetInt("level");
+		actor.Status.EXP = stats.GetInt("exp");
+		actor.Stats.HP = stats.GetInt("hp");
+		actor.Stats.MaxHP = stats.GetInt("max_hp");
+		actor.Stats.Mana = stats.GetInt("mana");
+		actor.Stats.MaxMana = stats.GetInt("max_mana");
+	}
+
+	/// <summary>
+	/// Puts the party group of that number (from 1) in use.
+	/// </summary>
+	public static void ChangePartyGroup(int index)
+	{
+		partyGroup = PlayerPartyManager.GetGroup(index);
+	}
+
+	/// <summary>
+	/// The party is back from a dungeon: everyone up again, at full HP, standing.
+	/// </summary>
+	public static void EndDungeon()
+	{
+		foreach (CAlly member in PlayMember)
+		{
+			if (member == null)
+				continue;
+			member.Status.IsDie = false;
+			member.Stats.HP = member.Stats.MaxHP;
+			member.FieldStand();
+		}
+	}
+
+	/// <summary>
+	/// Drops the hero and its party groups (a relogin builds them anew).
+	/// </summary>
+	public static void ClearHero()
+	{
+		if (Player != null)
+			UnityEngine.Object.Destroy(Player.gameObject);
+		Player = null;
+		partyGroup = null;
+	}
 
 	/// <summary>
 	/// True for the player's hero and the members of the party in use.
@@ -85,10 +258,9 @@ public static class PlayerHeros
 		if (ClientNet.webSocket != null)
 			ClientNet.webSocket.Disconnect();
 
-		if (Player != null)
-			UnityEngine.Object.Destroy(Player.gameObject);
-		Player = null;
-		partyGroup = null;
+		ClearHero();
+		PlayerAllyCharacterList.Clear();
+		PlayerPartyManager.Clear();
 		Account = null;
 		PlayerInventory.Clear();
 

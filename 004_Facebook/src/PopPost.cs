@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using PostMsg = PopPost.PostMsg;
 using MsgItem = PopPost.PostMsg.PostMsgItem;
 using fastJSON;
-using ClientCommon;
-using ServerCommon;
 
 
 using Random = UnityEngine.Random;

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 using fastJSON;
-using A2Client2X;
-using DalsanexMsg;
-using KeyValue;
 
 /// <summary>
 /// Post-battle result popup. Panels start hidden and are revealed in order by eSetData: character

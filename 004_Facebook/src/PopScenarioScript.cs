@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using A2Client2X;
-using DalsanexMsg;
-using KeyValue;
 
 /// <summary>
 /// Quest dialogue popup. State is kept in static fields, so only one instance is active at a time,

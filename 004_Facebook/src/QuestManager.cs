@@ -528,7 +528,7 @@ public class QuestManager : MonoSingleton<QuestManager>
 
     Coroutine                           m_coAutoBus;
     public bool isBus(){ return m_coAutoBus != null;}
-    public void DoAutoBus( bool start, string name )
+    public void DoAutoBus( bool start, string name = null )
     {
         A2X.Log("DoAutoBus : " + start);
         

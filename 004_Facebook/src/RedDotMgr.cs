@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,15 +7,80 @@ using UnityEngine;
 /// </summary>
 public static class RedDotMgr
 {
+	// New mail has come since the mailbox was last closed.
+	static bool ms_IsNewMailRecv = false;
+	// UIDs of the items got that the player has not looked at yet.
+	static HashSet<string> ms_NewItemUIDs = new HashSet<string>();
+
 	/// <summary>
 	/// How many units of an NPC's production are ready since last_at: one per GenMinute minutes,
 	/// at most AmountMax.
 	/// </summary>
 	public static int getProduceCount(ItemProduceInfo info, string last_at)
 	{
+		int canCount = 0;
+		return getProduceCount(info, last_at, ref canCount);
+	}
+
+	/// <summary>
+	/// canCount gets how many more units the NPC can make before it is full.
+	/// </summary>
+	public static int getProduceCount(ItemProduceInfo info, string last_at, ref int canCount)
+	{
 		TimeSpan elapsed = DateTime.Now - DateTime.Parse(last_at);
 		int count = (int)(elapsed.TotalMinutes / info.GenMinute);
-		return Mathf.Clamp(count, 0, info.AmountMax);
+		count = Mathf.Clamp(count, 0, info.AmountMax);
+		canCount = info.AmountMax - count;
+		return count;
+	}
+
+	/// <summary>
+	/// Has the red dots on go and under it check their state again.
+	/// </summary>
+	public static void UpdateRedDot(GameObject go)
+	{
+		foreach (RedDot redDot in go.GetComponentsInChildren<RedDot>(true))
+			redDot.UpdateData();
+	}
+
+	/// <summary>
+	/// UpdateRedDot on the component's object; a screen that is not open (null) has none.
+	/// </summary>
+	public static void UpdateRedDot(Component component)
+	{
+		if (component != null)
+			UpdateRedDot(component.gameObject);
+	}
+
+	/// <summary>
+	/// UpdateRedDot on every open T (a screen or panel).
+	/// </summary>
+	public static void UpdateList<T>() where T : Component
+	{
+		foreach (T ui in NGUIScene.guiRoot.GetComponentsInChildren<T>(true))
+			UpdateRedDot(ui.gameObject);
+	}
+
+	/// <summary>
+	/// The bag holds equipment nobody wears, for the equip tutorial.
+	/// </summary>
+	public static bool IsCanEquipTutorial()
+	{
+		return PlayerInventory.InvenItemList.Exists(item => item is EquipInvenItem && !((EquipInvenItem)item).is_equip);
+	}
+
+	/// <summary>
+	/// The player has looked at the item: it is no longer new, and the red dots check again.
+	/// </summary>
+	public static void RemoveNewItem(InvenItem item)
+	{
+		if (ms_NewItemUIDs.Remove(item.UID))
+			UpdateAllList();
+	}
+
+	public static void SetNewMailRecv(bool isNew)
+	{
+		ms_IsNewMailRecv = isNew;
 	}
 
 	/// <summary>

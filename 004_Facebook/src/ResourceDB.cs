@@ -19,6 +19,10 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 	public static float LoadingPrgs = 0f;
 	public static float DataPrgs = 0f;
 
+	// The asset bundles fetched this run. None can be had here (their assets come from Resources), so a fetch only
+	// notes the name.
+	static HashSet<string> ms_Bundles = new HashSet<string>();
+
 	void OnApplicationQuit()
 	{
 		IsApplicationQuit = true;
@@ -41,6 +45,45 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 	public static T GetResource<T>(string name, string bundle) where T : UnityEngine.Object
 	{
 		return Resources.Load<T>(name);
+	}
+
+	/// <summary>
+	/// The texture named name, from the textures bundle.
+	/// </summary>
+	public static Texture GetTextureData(string name)
+	{
+		return GetResource<Texture>(name, "textures");
+	}
+
+	/// <summary>
+	/// Whether the bundle is fetched (isCache) or loaded for use; a fetched bundle is both here.
+	/// </summary>
+	public static bool isLoadedAssetBundle(string bundleName, bool isCache)
+	{
+		return ms_Bundles.Contains(bundleName);
+	}
+
+	/// <summary>
+	/// Fetches one asset bundle, reporting its progress, then calls onComplete.
+	/// </summary>
+	public IEnumerator DownLoadOneAssetBundle(string bundleName, Action<float> onProgress, Action onComplete)
+	{
+		yield return null;
+		ms_Bundles.Add(bundleName);
+		onProgress(1f);
+		onComplete();
+	}
+
+	/// <summary>
+	/// Forgets the fetched bundles and the files cached in temporaryCachePath, and makes the next Download load
+	/// the data again.
+	/// </summary>
+	public static void CacheClear()
+	{
+		ms_Bundles.Clear();
+		foreach (string file in System.IO.Directory.GetFiles(Application.temporaryCachePath))
+			System.IO.File.Delete(file);
+		ClearFlag();
 	}
 
 	/// <summary>

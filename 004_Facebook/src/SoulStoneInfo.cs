@@ -4,4 +4,6 @@
 public class SoulStoneInfo
 {
 	public int Grade;
+	public int SummonSoulstone;		// soulstones a summon takes
+	public int EvolveGold;			// gold a summon or evolution costs
 }

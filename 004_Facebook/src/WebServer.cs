@@ -37,6 +37,26 @@ public class WebServer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Saves the account's record of the tutorials done on the server.
+	/// </summary>
+	public void REQ_TutorialUpdate(Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("tutorialOption", PlayerHeros.Account.tutorialOption);
+		Request("TutorialUpdate", args, onRecv);
+	}
+
+	/// <summary>
+	/// Renames the account.
+	/// </summary>
+	public void REQ_NickNameChange(string nickName, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("nick_name", nickName);
+		Request("NickNameChange", args, onRecv, true);
+	}
+
+	/// <summary>
 	/// Achievement progress; a background request shows no wait indicator.
 	/// </summary>
 	public void REQ_AchievementList(bool isBackGround, Action<int, JsonData> onRecv)
@@ -136,6 +156,289 @@ public class WebServer : MonoBehaviour
 	public void REQ_CharacterInfo(string type, string usn, bool isShowPrgs, bool isShowError, Action<int, JsonData> onRecv)
 	{
 		REQ_CharacterInfo(type, new List<string> { usn }, isShowPrgs, isShowError, onRecv);
+	}
+
+	/// <summary>
+	/// Signs in the saved device account: {usn, auth_token, lobby_host, lobby_port, grade,
+	/// is_first_user}. An unregistered device gets rcode 1000.
+	/// </summary>
+	public void REQ_Auth(Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("platform_id", UserAccount.accountID);
+		args.Add("platform_type", UserAccount.accountTYPE);
+		args.Add("platform", UserAccount.Platform);
+		Request("Auth", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Registers the device; a guest's id is made by the server: {platform_id}.
+	/// </summary>
+	public void REQ_DeviceCreate(string platformId, string platformType, bool isLink, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("platform_id", platformId);
+		args.Add("platform_type", platformType);
+		args.Add("platform", UserAccount.Platform);
+		args.Add("is_link", isLink);
+		Request("DeviceCreate", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// The signed-in player: {account, character, allys, groups, inven_items}. 1100 when the account
+	/// has no character yet.
+	/// </summary>
+	public void REQ_CharacterLogin(Action<int, JsonData> onRecv)
+	{
+		Request("CharacterLogin", new JsonData(), onRecv, true);
+	}
+
+	/// <summary>
+	/// Sends an error report; nothing is read back.
+	/// </summary>
+	public void REQ_Log(string log)
+	{
+		JsonData args = new JsonData();
+		args.Add("log", log);
+		Request("Log", args, null);
+	}
+
+	/// <summary>
+	/// Current stats of the hero and of the group's allies: {character:{stats}, allys:[{item_id, stats}]}.
+	/// </summary>
+	public void REQ_CharacterStats(PartyGroup group, Action<int, JsonData> onRecv)
+	{
+		List<string> itemIds = new List<string>();
+		if (group != null)
+		{
+			foreach (CAlly member in group.Members)
+			{
+				if (member != null)
+					itemIds.Add(member.Status.CHARID);
+			}
+		}
+		JsonData args = new JsonData();
+		args.Add("item_ids", itemIds);
+		Request("CharacterStats", args, onRecv);
+	}
+
+	/// <summary>
+	/// Saves the group as the account's party group in use: its number, team skill and members by
+	/// slot ({idx, is_hero, id}, id the member's CHARID), as the character login sends them back.
+	/// </summary>
+	public void REQ_GroupUpdate(PartyGroup group, Action<int, JsonData> onRecv)
+	{
+		List<JsonData> monsters = new List<JsonData>();
+		for (int i = 0; i < group.Members.Length; ++i)
+		{
+			CAlly member = group.Members[i];
+			if (member == null)
+				continue;
+			JsonData one = new JsonData();
+			one.Add("idx", i);
+			one.Add("is_hero", member == PlayerHeros.Player);
+			one.Add("id", member.Status.CHARID);
+			monsters.Add(one);
+		}
+		JsonData args = new JsonData();
+		args.Add("group_num", group.Index);
+		args.Add("team_skill", group.team_skill_id);
+		args.Add("monsters", monsters);
+		Request("GroupUpdate", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// The events on now: a list of events with their banners and metadata.
+	/// </summary>
+	public void REQ_EventList(Action<int, JsonData> onRecv)
+	{
+		Request("EventList", new JsonData(), onRecv);
+	}
+
+	/// <summary>
+	/// Attends the event today: {event_id, attend_id, cards}.
+	/// </summary>
+	public void REQ_EventAttend(string eventId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("event_id", eventId);
+		Request("EventAttend", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// A page (from 1) of the mailbox: {page, pages, list}.
+	/// </summary>
+	public void REQ_MailList(int page, int limit, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("page", page);
+		args.Add("limit", limit);
+		Request("MailList", args, onRecv);
+	}
+
+	/// <summary>
+	/// Takes one mail's contents: {items, account}.
+	/// </summary>
+	public void REQ_MailReceive(string mailId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("mail_id", mailId);
+		Request("MailReceive", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Takes a batch of mails from offset: {account, err_count, succ_count, items, offset (the next
+	/// batch's), limit, total, receive_flag (more to take)}.
+	/// </summary>
+	public void REQ_MailReceiveAll(int offset, int limit, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("offset", offset);
+		args.Add("limit", limit);
+		Request("MailReceiveAll", args, onRecv);
+	}
+
+	/// <summary>
+	/// Draws with a gacha ticket: {show_gachas} for allies, else {list}.
+	/// </summary>
+	public void REQ_GachaTicket(string gachaId, string productId, string collaboId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("gacha_id", gachaId);
+		args.Add("product_id", productId);
+		args.Add("collabo_id", collaboId);
+		Request("GachaTicket", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// The step-up gachas' current steps.
+	/// </summary>
+	public void REQ_ShopGachaStep(Action<int, JsonData> onRecv)
+	{
+		Request("ShopGachaStep", new JsonData(), onRecv);
+	}
+
+	/// <summary>
+	/// Collects what the lobby NPC made: {produce_count, new_material}.
+	/// </summary>
+	public void REQ_LobbyReceiveItem(string produceId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("produce_id", produceId);
+		Request("LobbyReceiveItem", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// The scenes of a chapter ("Event" for the event scenes): [{id, is_active, is_completed}].
+	/// </summary>
+	public void REQ_QuestChapterList(string chapterId, Action<int, JsonData> onRecv, bool isShowPrgs)
+	{
+		JsonData args = new JsonData();
+		args.Add("chapter_id", chapterId);
+		Request("QuestChapterList", args, onRecv, isShowPrgs);
+	}
+
+	/// <summary>
+	/// The quests of a scene: [{quest_id, status, is_new, is_completed, success_count, ...}].
+	/// </summary>
+	public void REQ_QuestList(string sceneId, Action<int, JsonData> onRecv, bool isShowPrgs)
+	{
+		JsonData args = new JsonData();
+		args.Add("scene_id", sceneId);
+		Request("QuestList", args, onRecv, isShowPrgs);
+	}
+
+	/// <summary>
+	/// {quest, delete_items:[{item_id, amount}]}: the entry cost taken from the bag.
+	/// </summary>
+	public void REQ_QuestStart(string questId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("quest_id", questId);
+		Request("QuestStart", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Marks a new quest as seen.
+	/// </summary>
+	public void REQ_QuestConfirm(string questId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("quest_id", questId);
+		Request("QuestConfirm", args, onRecv);
+	}
+
+	/// <summary>
+	/// One step of an objective done (its type, sub type and target id).
+	/// </summary>
+	public void REQ_QuestUpdate(string questId, string objType, string objSubType, string objId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("quest_id", questId);
+		args.Add("type", objType);
+		args.Add("sub_type", objSubType);
+		args.Add("id", objId);
+		Request("QuestUpdate", args, onRecv);
+	}
+
+	/// <summary>
+	/// {account, quest, new_items?, mail_items?}.
+	/// </summary>
+	public void REQ_QuestComplete(string questId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("quest_id", questId);
+		Request("QuestComplete", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// {account, quest}.
+	/// </summary>
+	public void REQ_QuestGiveUp(string questId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("quest_id", questId);
+		Request("QuestGiveUp", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Enters an open field with the chosen bag: {free_field_id, bag_id, delete_items:[{item_id, amount}]},
+	/// the rune cost taken from the bag.
+	/// </summary>
+	public void REQ_FreeFieldStart(string fieldId, string bagId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("free_field_id", fieldId);
+		args.Add("bag_id", bagId);
+		Request("FreeFieldStart", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Locks or unlocks a bag item; type is "Material", "Weapon", "Armor" or "Accessory". Only the
+	/// rcode is read.
+	/// </summary>
+	public void REQ_ItemLock(string type, string uid, bool isLock, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("item_type", type);
+		args.Add("item_id", uid);
+		args.Add("is_lock", isLock);
+		Request("ItemLock", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Puts the item on the actor (by its CHARID) in the item's slot, or takes it off. Only the rcode
+	/// is read; the client changes its own state.
+	/// </summary>
+	public void REQ_ItemChange(CAlly actor, EquipInvenItem item, bool isEquip, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("char_id", actor.Status.CHARID);
+		args.Add("item_id", item.UID);
+		args.Add("item_type", InvenItem.GetType(item));
+		args.Add("slot", CAlly.GetEquipSlot(item).ToString());
+		args.Add("is_equip", isEquip);
+		Request("ItemChange", args, onRecv, true);
 	}
 
 	/// <summary>

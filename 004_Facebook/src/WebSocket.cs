@@ -20,6 +20,8 @@ public class WebSocket : MonoBehaviour
 {
 	public static int channelId = 0;
 	static List<ServiceTypes> ms_EnteredServices = new List<ServiceTypes>();
+	// Handlers of the pushes named by a PacketIds.
+	static Dictionary<PacketIds, List<Action<A2XClientMessage>>> ms_Handlers = new Dictionary<PacketIds, List<Action<A2XClientMessage>>>();
 
 	TcpClient m_Client;
 	NetworkStream m_Stream;
@@ -52,6 +54,34 @@ public class WebSocket : MonoBehaviour
 	public bool IsConnectSocket
 	{
 		get { return m_Client != null && m_Client.Connected; }
+	}
+
+	/// <summary>
+	/// The field server and field the player last entered (given by the reply that entered it).
+	/// </summary>
+	public string EnterFieldServerKey { get; private set; }
+	public int EnterFieldId { get; private set; }
+
+	/// <summary>
+	/// handler gets each push of that id until it is unsubscribed.
+	/// </summary>
+	public static void SubscribeHandler(PacketIds id, Action<A2XClientMessage> handler)
+	{
+		List<Action<A2XClientMessage>> handlers;
+		if (!ms_Handlers.TryGetValue(id, out handlers))
+		{
+			handlers = new List<Action<A2XClientMessage>>();
+			ms_Handlers[id] = handlers;
+		}
+		if (!handlers.Contains(handler))
+			handlers.Add(handler);
+	}
+
+	public static void UnsubscribeHandler(PacketIds id, Action<A2XClientMessage> handler)
+	{
+		List<Action<A2XClientMessage>> handlers;
+		if (ms_Handlers.TryGetValue(id, out handlers))
+			handlers.Remove(handler);
 	}
 
 	public static bool IsEnteredService(ServiceTypes service)
@@ -87,6 +117,77 @@ public class WebSocket : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Moves the connection to the service, with no reply read.
+	/// </summary>
+	public void EnterService(ServiceTypes service)
+	{
+		REQ_EnterService(service, null);
+	}
+
+	/// <summary>
+	/// A chat line; a ChatTypes.Command line is a server command ("!gold").
+	/// </summary>
+	public void REQ_Chat(string msg, ChatTypes type)
+	{
+		JsonData data = new JsonData();
+		data.Add("type", type.ToString());
+		data.Add("msg", msg);
+		Send("Chat", data, null);
+	}
+
+	/// <summary>
+	/// Leaves the dungeon service.
+	/// </summary>
+	public void REQ_Dungeon_Leave(Action<int, JsonData> onRecv)
+	{
+		Send("DungeonLeave", new JsonData(), (rcode, recv) =>
+		{
+			if (rcode == 0)
+				ms_EnteredServices.Remove(ServiceTypes.Dungeon);
+			if (onRecv != null)
+				onRecv(rcode, recv);
+		});
+	}
+
+	/// <summary>
+	/// Places the player in the field it entered; a help battle's duel comes as pushes
+	/// (PacketIds.REQ_DUEL_START, then REQ_DUEL_REQUEST).
+	/// </summary>
+	public void REQ_FieldPlayerSpawn(Vector3 pos, Action<int, JsonData> onRecv)
+	{
+		JsonData at = new JsonData();
+		at.Add("x", pos.x);
+		at.Add("y", pos.y);
+		at.Add("z", pos.z);
+		JsonData data = new JsonData();
+		data.Add("pos", at);
+		Send("FieldPlayerSpawn", data, onRecv);
+	}
+
+	/// <summary>
+	/// Joins the field (helpUsn's, or the player's own with none) on the map: the reply is the
+	/// map's data, with the field_server_key and field_id entered.
+	/// </summary>
+	public void REQ_Accpet_Help(string fieldServerKey, int fieldId, string helpUsn, string mapId, Action<int, JsonData> onRecv)
+	{
+		JsonData data = new JsonData();
+		data.Add("field_server_key", fieldServerKey);
+		data.Add("field_id", fieldId);
+		data.Add("help_usn", helpUsn);
+		data.Add("map_id", mapId);
+		Send("AcceptHelp", data, (rcode, recv) =>
+		{
+			if (rcode == 0)
+			{
+				EnterFieldServerKey = recv.GetString("field_server_key");
+				EnterFieldId = recv.GetInt("field_id");
+			}
+			if (onRecv != null)
+				onRecv(rcode, recv);
+		});
+	}
+
+	/// <summary>
 	/// Forgets the callbacks of the requests still out, for a scene that starts anew; their replies
 	/// are dropped when they come.
 	/// </summary>
@@ -110,6 +211,7 @@ public class WebSocket : MonoBehaviour
 		});
 	}
 
+	// onRecv may be null for a request whose reply is not read.
 	void Send(string cmd, JsonData data, Action<int, JsonData> onRecv)
 	{
 		JsonData packet = new JsonData();
@@ -128,7 +230,8 @@ public class WebSocket : MonoBehaviour
 		{
 			A2X.LogError(cmd + " : " + e.Message);
 			Disconnect();
-			onRecv(WebServer.NETWORK_ERROR, null);
+			if (onRecv != null)
+				onRecv(WebServer.NETWORK_ERROR, null);
 		}
 	}
 
@@ -197,18 +300,20 @@ public class WebSocket : MonoBehaviour
 			int seq = packet.GetInt("seq");
 			if (seq == 0)
 			{
-				OnPush(packet.GetString("cmd"), packet.GetObject("data"));
+				OnPush(packet.GetString("cmd"), packet.GetInt("rcode"), packet.GetObject("data"));
 			}
 			else if (m_Waiting.TryGetValue(seq, out onRecv))
 			{
 				m_Waiting.Remove(seq);
-				onRecv(packet.GetInt("rcode"), packet.GetObject("data"));
+				if (onRecv != null)
+					onRecv(packet.GetInt("rcode"), packet.GetObject("data"));
 			}
 		}
 	}
 
-	// What the server sends unasked (seq 0), handed to the manager it is for.
-	static void OnPush(string cmd, JsonData data)
+	// What the server sends unasked (seq 0), handed to the manager it is for, or to the handlers
+	// subscribed to the PacketIds of that name.
+	static void OnPush(string cmd, int rcode, JsonData data)
 	{
 		switch (cmd)
 		{
@@ -238,8 +343,28 @@ public class WebSocket : MonoBehaviour
 				FriendManager.RecvFromGameServerFollowBack(data.GetString("usn"));
 				break;
 			default:
-				A2X.LogWarning("Unhandled push : " + cmd);
+				PacketIds id;
+				if (Enum.TryParse(cmd, out id))
+					Dispatch(id, new A2XClientMessage { Data = data, ReturnCode = rcode });
+				else
+					A2X.LogWarning("Unhandled push : " + cmd);
 				break;
+		}
+	}
+
+	static void Dispatch(PacketIds id, A2XClientMessage msg)
+	{
+		List<Action<A2XClientMessage>> handlers;
+		if (!ms_Handlers.TryGetValue(id, out handlers) || handlers.Count == 0)
+		{
+			A2X.LogWarning("No handler for push : " + id);
+			return;
+		}
+		// A handler may unsubscribe itself and others; those it removes are not called.
+		foreach (Action<A2XClientMessage> handler in handlers.ToArray())
+		{
+			if (handlers.Contains(handler))
+				handler(msg);
 		}
 	}
 

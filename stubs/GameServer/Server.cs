@@ -60,6 +60,8 @@ namespace GameServer
 			{
 				["FreeFieldList"] = FreeFieldList,
 				["OptionUpdate"] = OptionUpdate,
+				["TutorialUpdate"] = TutorialUpdate,
+				["NickNameChange"] = NickNameChange,
 				["AchievementList"] = AchievementList,
 				["AchievementReward"] = AchievementReward,
 				["FollowingList"] = FollowingList,
@@ -70,6 +72,30 @@ namespace GameServer
 				["FriendFollow"] = FriendFollow,
 				["FriendUnfollow"] = FriendUnfollow,
 				["CharacterInfo"] = CharacterInfo,
+				["Auth"] = Auth,
+				["DeviceCreate"] = DeviceCreate,
+				["CharacterLogin"] = CharacterLogin,
+				["Log"] = Log,
+				["CharacterStats"] = CharacterStats,
+				["GroupUpdate"] = GroupUpdate,
+				["EventList"] = EventList,
+				["EventAttend"] = EventAttend,
+				["MailList"] = MailList,
+				["MailReceive"] = MailReceive,
+				["MailReceiveAll"] = MailReceiveAll,
+				["GachaTicket"] = GachaTicket,
+				["ShopGachaStep"] = ShopGachaStep,
+				["LobbyReceiveItem"] = LobbyReceiveItem,
+				["QuestChapterList"] = QuestChapterList,
+				["QuestList"] = QuestList,
+				["QuestStart"] = QuestStart,
+				["QuestConfirm"] = QuestConfirm,
+				["QuestUpdate"] = QuestUpdate,
+				["QuestComplete"] = QuestComplete,
+				["QuestGiveUp"] = QuestGiveUp,
+				["FreeFieldStart"] = FreeFieldStart,
+				["ItemLock"] = ItemLock,
+				["ItemChange"] = ItemChange,
 			};
 
 			// Lobby socket commands.
@@ -78,6 +104,10 @@ namespace GameServer
 				["ChannelInfo"] = ChannelInfo,
 				["EnterService"] = EnterService,
 				["GlobalTime"] = GlobalTime,
+				["Chat"] = Chat,
+				["DungeonLeave"] = DungeonLeave,
+				["FieldPlayerSpawn"] = FieldPlayerSpawn,
+				["AcceptHelp"] = AcceptHelp,
 			};
 		}
 
@@ -391,6 +421,23 @@ namespace GameServer
 			return (0, new JsonObject { ["option"] = option.DeepClone() });
 		}
 
+		// Stores the tutorials done (the main step and the event tutorials) as the account's tutorialOption.
+		(int rcode, JsonNode data) TutorialUpdate(JsonObject body)
+		{
+			JsonObject account = Load("account.json").AsObject();
+			account["tutorialOption"] = body["tutorialOption"]?.DeepClone() ?? new JsonObject();
+			Save("account.json", account);
+			return (0, new JsonObject { ["tutorialOption"] = account["tutorialOption"].DeepClone() });
+		}
+
+		(int rcode, JsonNode data) NickNameChange(JsonObject body)
+		{
+			JsonObject account = Load("account.json").AsObject();
+			account["nick_name"] = (string)body["nick_name"] ?? "";
+			Save("account.json", account);
+			return (0, new JsonObject { ["nick_name"] = account["nick_name"].DeepClone() });
+		}
+
 		(int rcode, JsonNode data) AchievementList(JsonObject body)
 		{
 			return (0, Load("achievements.json"));
@@ -502,6 +549,694 @@ namespace GameServer
 			return (0, Players(UsnList(body["usns"])));
 		}
 
+		// ---- Sign-in: devices.json holds the registered devices, each on the data folder's account ----
+
+		static JsonObject FindDevice(JsonArray devices, string id, string type)
+		{
+			foreach (JsonNode device in devices)
+			{
+				if ((string)device["platform_id"] == id && (string)device["platform_type"] == type)
+				{
+					return device.AsObject();
+				}
+			}
+			return null;
+		}
+
+		// A registered device gets a new token and the lobby socket's address; an unknown one 1000.
+		(int rcode, JsonNode data) Auth(JsonObject body)
+		{
+			string id = (string)body["platform_id"] ?? "";
+			string type = (string)body["platform_type"] ?? "";
+			JsonArray devices = Load("devices.json").AsArray();
+			JsonObject device = FindDevice(devices, id, type);
+			if (id.Length == 0 || device == null)
+			{
+				return (1000, null);
+			}
+			bool firstUser = (bool?)device["is_first_user"] ?? false;
+			string token = Guid.NewGuid().ToString("N");
+			device["auth_token"] = token;
+			device["is_first_user"] = false;
+			Save("devices.json", devices);
+			return (0, new JsonObject
+			{
+				["usn"] = device["usn"]?.DeepClone(),
+				["auth_token"] = token,
+				["lobby_host"] = "127.0.0.1",
+				["lobby_port"] = Port + 1,
+				["grade"] = (int?)device["grade"] ?? 0,
+				["is_first_user"] = firstUser,
+			});
+		}
+
+		// Registers the device on the account; a device with no id (a new guest) is given one.
+		(int rcode, JsonNode data) DeviceCreate(JsonObject body)
+		{
+			string id = (string)body["platform_id"] ?? "";
+			string type = (string)body["platform_type"] ?? "";
+			if (id.Length == 0)
+			{
+				id = "guest-" + Guid.NewGuid().ToString("N");
+			}
+			JsonArray devices = Load("devices.json").AsArray();
+			if (FindDevice(devices, id, type) == null)
+			{
+				devices.Add(new JsonObject
+				{
+					["platform_id"] = id,
+					["platform_type"] = type,
+					["platform"] = body["platform"]?.DeepClone(),
+					["usn"] = Load("account.json")["usn"]?.DeepClone(),
+					["grade"] = 0,
+					["is_first_user"] = true,
+				});
+				Save("devices.json", devices);
+			}
+			return (0, new JsonObject { ["platform_id"] = id });
+		}
+
+		// The player: the account, its hero, allies and party groups, and the inventory. 1100 with no hero.
+		(int rcode, JsonNode data) CharacterLogin(JsonObject body)
+		{
+			JsonNode hero = Load("character.json");
+			if (!(hero["character"] is JsonObject))
+			{
+				return (1100, null);
+			}
+			return (0, new JsonObject
+			{
+				["account"] = Load("account.json"),
+				["character"] = hero["character"].DeepClone(),
+				["allys"] = hero["allys"]?.DeepClone() ?? new JsonArray(),
+				["groups"] = hero["groups"]?.DeepClone() ?? new JsonArray(),
+				["inven_items"] = Load("inventory.json"),
+			});
+		}
+
+		// The client's error reports, kept in logs.json.
+		(int rcode, JsonNode data) Log(JsonObject body)
+		{
+			JsonArray logs = LoadOr("logs.json", new JsonArray()).AsArray();
+			logs.Add(new JsonObject { ["usn"] = body["usn"]?.DeepClone(), ["log"] = body["log"]?.DeepClone() });
+			Save("logs.json", logs);
+			return (0, new JsonObject());
+		}
+
+		// The hero's stats, and those of the allies asked for.
+		(int rcode, JsonNode data) CharacterStats(JsonObject body)
+		{
+			JsonNode hero = Load("character.json");
+			List<string> itemIds = UsnList(body["item_ids"]);
+			JsonArray allys = new JsonArray();
+			foreach (JsonNode ally in hero["allys"]?.AsArray() ?? new JsonArray())
+			{
+				if (itemIds.Contains((string)ally["item_id"]))
+				{
+					allys.Add(new JsonObject { ["item_id"] = ally["item_id"].DeepClone(), ["stats"] = ally["stats"]?.DeepClone() });
+				}
+			}
+			return (0, new JsonObject
+			{
+				["character"] = new JsonObject { ["stats"] = hero["character"]?["stats"]?.DeepClone() },
+				["allys"] = allys,
+			});
+		}
+
+		// The group sent becomes the one of its group_num in character.json, and the account's group in use.
+		(int rcode, JsonNode data) GroupUpdate(JsonObject body)
+		{
+			int groupNum = (int?)body["group_num"] ?? 0;
+			if (groupNum < 1)
+			{
+				return (404, null);
+			}
+			JsonObject group = new JsonObject
+			{
+				["group_num"] = groupNum,
+				["team_skill"] = body["team_skill"]?.DeepClone() ?? "",
+				["monsters"] = body["monsters"]?.DeepClone() ?? new JsonArray(),
+			};
+			JsonObject hero = Load("character.json").AsObject();
+			if (!(hero["groups"] is JsonArray groups))
+			{
+				groups = new JsonArray();
+				hero["groups"] = groups;
+			}
+			int index = groups.Count;
+			for (int i = 0; i < groups.Count; i++)
+			{
+				if ((int?)groups[i]["group_num"] == groupNum)
+				{
+					index = i;
+				}
+			}
+			if (index < groups.Count)
+			{
+				groups[index] = group;
+			}
+			else
+			{
+				groups.Add(group);
+			}
+			JsonObject account = Load("account.json").AsObject();
+			account["group_num"] = groupNum;
+			Save("character.json", hero);
+			Save("account.json", account);
+			return (0, new JsonObject { ["group_num"] = groupNum, ["group"] = group.DeepClone() });
+		}
+
+		// ---- Events: events.json is the event list, attendance.json each attend event's cards ----
+
+		(int rcode, JsonNode data) EventList(JsonObject body)
+		{
+			return (0, Load("events.json"));
+		}
+
+		// Today's day (is_today) of the event's cards is marked as attended.
+		(int rcode, JsonNode data) EventAttend(JsonObject body)
+		{
+			string eventId = (string)body["event_id"] ?? "";
+			JsonObject attendance = Load("attendance.json").AsObject();
+			if (!(attendance[eventId] is JsonObject record))
+			{
+				return (404, null);
+			}
+			foreach (JsonNode card in record["cards"]?.AsArray() ?? new JsonArray())
+			{
+				foreach (JsonNode daily in card["dailys"]?.AsArray() ?? new JsonArray())
+				{
+					if ((bool?)daily["is_today"] == true)
+					{
+						daily["is_reward"] = true;
+					}
+				}
+			}
+			Save("attendance.json", attendance);
+			JsonObject reply = record.DeepClone().AsObject();
+			reply["event_id"] = eventId;
+			return (0, reply);
+		}
+
+		// ---- Mail: mails.json is the mailbox; a mail taken adds its goods to the account and inventory ----
+
+		// Pages count from 1.
+		(int rcode, JsonNode data) MailList(JsonObject body)
+		{
+			JsonArray mails = Load("mails.json").AsArray();
+			int page = Math.Max((int?)body["page"] ?? 1, 1);
+			int limit = Math.Max((int?)body["limit"] ?? 10, 1);
+			int pages = (mails.Count + limit - 1) / limit;
+			JsonArray list = new JsonArray();
+			for (int i = (page - 1) * limit; i < Math.Min(page * limit, mails.Count); i++)
+			{
+				list.Add(mails[i].DeepClone());
+			}
+			return (0, new JsonObject { ["page"] = page, ["pages"] = pages, ["list"] = list });
+		}
+
+		(int rcode, JsonNode data) MailReceive(JsonObject body)
+		{
+			string mailId = (string)body["mail_id"];
+			JsonArray mails = Load("mails.json").AsArray();
+			JsonNode mail = null;
+			foreach (JsonNode node in mails)
+			{
+				if ((string)node["id"] == mailId)
+				{
+					mail = node;
+				}
+			}
+			if (mail == null)
+			{
+				return (404, null);
+			}
+			mails.Remove(mail);
+			JsonObject account = Load("account.json").AsObject();
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject hero = Load("character.json").AsObject();
+			JsonArray items = new JsonArray();
+			TakeMail(mail, account, inventory, hero, items);
+			Save("mails.json", mails);
+			Save("account.json", account);
+			Save("inventory.json", inventory);
+			Save("character.json", hero);
+			return (0, new JsonObject { ["items"] = items, ["account"] = account.DeepClone() });
+		}
+
+		// Takes the mails from offset, limit of them; the next batch starts at the same offset, as
+		// the mails taken leave the box.
+		(int rcode, JsonNode data) MailReceiveAll(JsonObject body)
+		{
+			JsonArray mails = Load("mails.json").AsArray();
+			int offset = Math.Clamp((int?)body["offset"] ?? 0, 0, mails.Count);
+			int limit = Math.Max((int?)body["limit"] ?? 10, 1);
+			List<JsonNode> batch = new List<JsonNode>();
+			for (int i = offset; i < Math.Min(offset + limit, mails.Count); i++)
+			{
+				batch.Add(mails[i]);
+			}
+			JsonObject account = Load("account.json").AsObject();
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject hero = Load("character.json").AsObject();
+			JsonArray items = new JsonArray();
+			foreach (JsonNode mail in batch)
+			{
+				mails.Remove(mail);
+				TakeMail(mail, account, inventory, hero, items);
+			}
+			Save("mails.json", mails);
+			Save("account.json", account);
+			Save("inventory.json", inventory);
+			Save("character.json", hero);
+			return (0, new JsonObject
+			{
+				["account"] = account.DeepClone(),
+				["err_count"] = 0,
+				["succ_count"] = batch.Count,
+				["items"] = items,
+				["offset"] = offset,
+				["limit"] = limit,
+				["total"] = mails.Count,
+				["receive_flag"] = batch.Count > 0 && mails.Count > offset,
+			});
+		}
+
+		// A mail's gold, crystal and points go to the account, its item to the inventory (or the allies).
+		void TakeMail(JsonNode mail, JsonObject account, JsonArray inventory, JsonObject hero, JsonArray items)
+		{
+			AddTo(account, "gold", (int?)mail["gold"] ?? 0);
+			AddTo(account, "free_crystal", (int?)mail["crystal"] ?? 0);
+			AddTo(account, "friend_point", (int?)mail["friend_point"] ?? 0);
+			AddTo(account, "elite_point", (int?)mail["elite_point"] ?? 0);
+			JsonNode item = mail["item"];
+			if (item != null && !string.IsNullOrEmpty((string)item["id"]))
+			{
+				items.Add(AddItem(inventory, hero, (string)item["id"], (string)item["item_type"], (int?)item["amount"] ?? 1, (string)item["quality"]));
+			}
+		}
+
+		static void AddTo(JsonObject account, string key, int amount)
+		{
+			if (amount != 0)
+			{
+				account[key] = ((int?)account[key] ?? 0) + amount;
+			}
+		}
+
+		// Stores an item got and returns its entry: a material adds to its stack, an ally joins the
+		// allies (at level 1, with its first stats from ally_stats.json), anything else is a new entry.
+		JsonObject AddItem(JsonArray inventory, JsonObject hero, string id, string type, int count, string quality)
+		{
+			string itemId = Guid.NewGuid().ToString("N").Substring(0, 24);
+			long created = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			if (type == "Ally")
+			{
+				JsonObject ally = new JsonObject
+				{
+					["item_id"] = itemId,
+					["id"] = id,
+					["appearance"] = new JsonObject { ["weapon"] = new JsonObject { ["pk"] = 0, ["level"] = 0 }, ["costume"] = new JsonObject { ["pk"] = 0 } },
+					["stats"] = FirstStats(id),
+					["created"] = created,
+				};
+				if (!(hero["allys"] is JsonArray allys))
+				{
+					allys = new JsonArray();
+					hero["allys"] = allys;
+				}
+				allys.Add(ally);
+				JsonObject entry = ally.DeepClone().AsObject();
+				entry["type"] = type;
+				entry["count"] = 1;
+				return entry;
+			}
+			if (type == "Material")
+			{
+				foreach (JsonNode node in inventory)
+				{
+					if ((string)node["id"] == id && (string)node["type"] == type)
+					{
+						node["count"] = ((int?)node["count"] ?? 0) + count;
+						return node.DeepClone().AsObject();
+					}
+				}
+			}
+			JsonObject added = new JsonObject
+			{
+				["item_id"] = itemId,
+				["id"] = id,
+				["type"] = type,
+				["count"] = count,
+				["quality"] = quality ?? "",
+				["is_lock"] = false,
+				["created"] = created,
+			};
+			inventory.Add(added);
+			return added.DeepClone().AsObject();
+		}
+
+		// ---- Bag items: inventory.json entries by item_id ----
+
+		static JsonObject FindItem(JsonArray inventory, string itemId)
+		{
+			foreach (JsonNode item in inventory)
+			{
+				if ((string)item["item_id"] == itemId)
+				{
+					return item.AsObject();
+				}
+			}
+			return null;
+		}
+
+		// Stores the item's is_lock. 404 for an item not in the bag.
+		(int rcode, JsonNode data) ItemLock(JsonObject body)
+		{
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject item = FindItem(inventory, (string)body["item_id"] ?? "");
+			if (item == null)
+			{
+				return (404, null);
+			}
+			item["is_lock"] = (bool?)body["is_lock"] ?? false;
+			Save("inventory.json", inventory);
+			return (0, new JsonObject());
+		}
+
+		// Stores who wears the item (is_equip, equip_char = char_id) or that nobody does. When the hero
+		// wears it, its appearance's slot ("weapon", "armor_helmet", ...) names the item too, as the
+		// character login reads it. 404 for an item not in the bag.
+		(int rcode, JsonNode data) ItemChange(JsonObject body)
+		{
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject item = FindItem(inventory, (string)body["item_id"] ?? "");
+			if (item == null)
+			{
+				return (404, null);
+			}
+			bool isEquip = (bool?)body["is_equip"] ?? false;
+			string charId = (string)body["char_id"] ?? "";
+			item["is_equip"] = isEquip;
+			if (isEquip)
+			{
+				item["equip_char"] = charId;
+			}
+			else
+			{
+				item.Remove("equip_char");
+			}
+			Save("inventory.json", inventory);
+
+			JsonObject hero = Load("character.json").AsObject();
+			string slot = ((string)body["slot"] ?? "").ToLower();
+			if (hero["character"] is JsonObject character && (string)character["id"] == charId
+				&& character["appearance"] is JsonObject appearance && appearance.ContainsKey(slot))
+			{
+				JsonObject worn = new JsonObject { ["id"] = isEquip ? (string)item["id"] : "" };
+				if (slot == "weapon")
+				{
+					worn["level"] = isEquip ? (int?)item["level"] ?? 0 : 0;
+				}
+				appearance[slot] = worn;
+				Save("character.json", hero);
+			}
+			return (0, new JsonObject());
+		}
+
+		// A new ally's stats: level 1, with the hp and mana ally_stats.json gives its id (0 without).
+		JsonObject FirstStats(string allyId)
+		{
+			JsonNode stats = LoadOr("ally_stats.json", new JsonObject())[allyId];
+			return new JsonObject
+			{
+				["level"] = 1,
+				["exp"] = 0,
+				["hp"] = (int?)stats?["max_hp"] ?? 0,
+				["max_hp"] = (int?)stats?["max_hp"] ?? 0,
+				["mana"] = (int?)stats?["max_mana"] ?? 0,
+				["max_mana"] = (int?)stats?["max_mana"] ?? 0,
+			};
+		}
+
+		// ---- Entry costs: entry_costs.json gives what starting a quest ("quests": {quest_id: [...]})
+		// or a field ("free_fields": {free_field_id: {bag_id: [...]}}) takes from the bag, as [{id, amount}] ----
+
+		// Takes the cost from the inventory's stacks of each id (a stack left empty goes) and lists
+		// what was taken as delete_items; null when the bag holds too few, and nothing is taken.
+		static JsonArray TakeCost(JsonArray inventory, JsonNode cost)
+		{
+			JsonArray deleted = new JsonArray();
+			foreach (JsonNode one in cost?.AsArray() ?? new JsonArray())
+			{
+				string id = (string)one["id"];
+				int left = (int?)one["amount"] ?? 0;
+				foreach (JsonNode item in new List<JsonNode>(inventory))
+				{
+					if (left <= 0 || (string)item["id"] != id)
+					{
+						continue;
+					}
+					int count = (int?)item["count"] ?? 1;
+					int taken = Math.Min(count, left);
+					left -= taken;
+					if (count == taken)
+					{
+						inventory.Remove(item);
+					}
+					else
+					{
+						item["count"] = count - taken;
+					}
+					deleted.Add(new JsonObject { ["item_id"] = item["item_id"]?.DeepClone(), ["amount"] = taken });
+				}
+				if (left > 0)
+				{
+					return null;
+				}
+			}
+			return deleted;
+		}
+
+		// ---- Gacha: gacha.json holds what each ticket gacha gives, and the step-up gachas' steps ----
+
+		(int rcode, JsonNode data) GachaTicket(JsonObject body)
+		{
+			string gachaId = (string)body["gacha_id"] ?? "";
+			if (!(Load("gacha.json")["tickets"]?[gachaId] is JsonArray drawn))
+			{
+				return (404, null);
+			}
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject hero = Load("character.json").AsObject();
+			JsonArray list = new JsonArray();
+			JsonArray shown = new JsonArray();
+			foreach (JsonNode item in drawn)
+			{
+				list.Add(AddItem(inventory, hero, (string)item["id"], (string)item["type"], (int?)item["count"] ?? 1, (string)item["quality"]));
+				shown.Add(new JsonObject { ["id"] = item["id"].DeepClone() });
+			}
+			Save("inventory.json", inventory);
+			Save("character.json", hero);
+			JsonObject reply = new JsonObject { ["list"] = list };
+			if (gachaId == "Ally")
+			{
+				reply["show_gachas"] = shown;
+			}
+			return (0, reply);
+		}
+
+		(int rcode, JsonNode data) ShopGachaStep(JsonObject body)
+		{
+			return (0, new JsonObject { ["steps"] = Load("gacha.json")["steps"]?.DeepClone() ?? new JsonArray() });
+		}
+
+		// ---- Lobby production: produces.json gives each produce's material and count ----
+
+		// The material goes to the inventory, and the produce's last_at in the account is stamped now.
+		(int rcode, JsonNode data) LobbyReceiveItem(JsonObject body)
+		{
+			string produceId = (string)body["produce_id"] ?? "";
+			if (!(Load("produces.json")[produceId] is JsonObject produce))
+			{
+				return (404, null);
+			}
+			int count = (int?)produce["count"] ?? 1;
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonObject material = AddItem(inventory, null, (string)produce["material_id"], "Material", count, "");
+			JsonObject account = Load("account.json").AsObject();
+			if (!(account["item_produces"] is JsonArray produces))
+			{
+				produces = new JsonArray();
+				account["item_produces"] = produces;
+			}
+			JsonNode stamp = null;
+			foreach (JsonNode node in produces)
+			{
+				if ((string)node["produce_id"] == produceId)
+				{
+					stamp = node;
+				}
+			}
+			if (stamp == null)
+			{
+				stamp = new JsonObject { ["produce_id"] = produceId };
+				produces.Add(stamp);
+			}
+			stamp["last_at"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			Save("inventory.json", inventory);
+			Save("account.json", account);
+			return (0, new JsonObject { ["produce_count"] = count, ["new_material"] = material });
+		}
+
+		// ---- Quests: quests.json holds each chapter's scenes and each scene's quests ----
+
+		(int rcode, JsonNode data) QuestChapterList(JsonObject body)
+		{
+			string chapterId = (string)body["chapter_id"] ?? "";
+			return (0, Load("quests.json")["chapters"]?[chapterId]?.DeepClone() ?? new JsonArray());
+		}
+
+		(int rcode, JsonNode data) QuestList(JsonObject body)
+		{
+			string sceneId = (string)body["scene_id"] ?? "";
+			return (0, Load("quests.json")["scenes"]?[sceneId]?.DeepClone() ?? new JsonArray());
+		}
+
+		static JsonObject FindQuest(JsonNode quests, string questId)
+		{
+			if (quests["scenes"] is JsonObject scenes)
+			{
+				foreach (KeyValuePair<string, JsonNode> scene in scenes)
+				{
+					foreach (JsonNode quest in scene.Value.AsArray())
+					{
+						if ((string)quest["quest_id"] == questId)
+						{
+							return quest.AsObject();
+						}
+					}
+				}
+			}
+			return null;
+		}
+
+		// Runs the change on the quest asked for, saves, and answers {quest} (and the account if asked).
+		(int rcode, JsonNode data) ChangeQuest(JsonObject body, bool withAccount, Action<JsonObject, JsonObject> change)
+		{
+			JsonObject quests = Load("quests.json").AsObject();
+			JsonObject quest = FindQuest(quests, (string)body["quest_id"]);
+			if (quest == null)
+			{
+				return (404, null);
+			}
+			change(quests, quest);
+			Save("quests.json", quests);
+			JsonObject reply = new JsonObject { ["quest"] = quest.DeepClone() };
+			if (withAccount)
+			{
+				reply["account"] = Load("account.json");
+			}
+			return (0, reply);
+		}
+
+		// The quest becomes the one in progress, its objectives counted anew; its entry cost leaves
+		// the bag. 1300 when the bag holds too few.
+		(int rcode, JsonNode data) QuestStart(JsonObject body)
+		{
+			string questId = (string)body["quest_id"] ?? "";
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonArray deleted = TakeCost(inventory, LoadOr("entry_costs.json", new JsonObject())["quests"]?[questId]);
+			if (deleted == null)
+			{
+				return (1300, null);
+			}
+			(int rcode, JsonNode data) result = ChangeQuest(body, false, (quests, quest) =>
+			{
+				quests["current"] = quest["quest_id"].DeepClone();
+				quest["objectives"] = new JsonArray();
+			});
+			if (result.rcode == 0)
+			{
+				Save("inventory.json", inventory);
+				result.data["delete_items"] = deleted;
+			}
+			return result;
+		}
+
+		(int rcode, JsonNode data) QuestConfirm(JsonObject body)
+		{
+			return ChangeQuest(body, false, (quests, quest) => quest["is_new"] = false);
+		}
+
+		// Counts one more of the objective (type, sub_type, id).
+		(int rcode, JsonNode data) QuestUpdate(JsonObject body)
+		{
+			return ChangeQuest(body, false, (quests, quest) =>
+			{
+				if (!(quest["objectives"] is JsonArray objectives))
+				{
+					objectives = new JsonArray();
+					quest["objectives"] = objectives;
+				}
+				foreach (JsonNode objective in objectives)
+				{
+					if ((string)objective["type"] == (string)body["type"] && (string)objective["sub_type"] == (string)body["sub_type"] && (string)objective["id"] == (string)body["id"])
+					{
+						objective["count"] = ((int?)objective["count"] ?? 0) + 1;
+						return;
+					}
+				}
+				objectives.Add(new JsonObject { ["type"] = body["type"]?.DeepClone(), ["sub_type"] = body["sub_type"]?.DeepClone(), ["id"] = body["id"]?.DeepClone(), ["count"] = 1 });
+			});
+		}
+
+		(int rcode, JsonNode data) QuestComplete(JsonObject body)
+		{
+			return ChangeQuest(body, true, (quests, quest) =>
+			{
+				quests["current"] = null;
+				quest["is_completed"] = true;
+				quest["success_count"] = ((int?)quest["success_count"] ?? 0) + 1;
+			});
+		}
+
+		(int rcode, JsonNode data) QuestGiveUp(JsonObject body)
+		{
+			return ChangeQuest(body, true, (quests, quest) => quests["current"] = null);
+		}
+
+		// ---- Fields: field.json holds where the player is ----
+
+		// Enters the open field with the bag chosen; the entry cost of the field and bag leaves the
+		// bag. 1300 when the bag holds too few.
+		(int rcode, JsonNode data) FreeFieldStart(JsonObject body)
+		{
+			string fieldId = (string)body["free_field_id"] ?? "";
+			string bagId = (string)body["bag_id"] ?? "";
+			bool known = false;
+			foreach (JsonNode field in Load("free_fields.json").AsArray())
+			{
+				known |= (string)field["free_field_id"] == fieldId;
+			}
+			if (!known)
+			{
+				return (404, null);
+			}
+			JsonArray inventory = Load("inventory.json").AsArray();
+			JsonArray deleted = TakeCost(inventory, LoadOr("entry_costs.json", new JsonObject())["free_fields"]?[fieldId]?[bagId]);
+			if (deleted == null)
+			{
+				return (1300, null);
+			}
+			Save("inventory.json", inventory);
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			state["free_field_id"] = fieldId;
+			state["bag_id"] = bagId;
+			Save("field.json", state);
+			return (0, new JsonObject { ["free_field_id"] = fieldId, ["bag_id"] = bagId, ["delete_items"] = deleted });
+		}
+
 		// ---- Lobby commands ----
 
 		// The channel, with the users in the lobby now.
@@ -529,6 +1264,67 @@ namespace GameServer
 				session.AfterReply.Add(Push("EntryLobby", LobbyUsers()));
 			}
 			return (0, new JsonObject { ["service"] = service });
+		}
+
+		// A chat line; a command ("!gold") is only logged, as the stand-in has no cheats.
+		(int rcode, JsonNode data) Chat(Session session, JsonObject data)
+		{
+			Console.WriteLine("LOBBY chat " + (string)data["type"] + ": " + (string)data["msg"]);
+			return (0, new JsonObject { ["type"] = data["type"]?.DeepClone(), ["msg"] = data["msg"]?.DeepClone() });
+		}
+
+		// Leaves the dungeon: the player is on no map.
+		(int rcode, JsonNode data) DungeonLeave(Session session, JsonObject data)
+		{
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			state["map_id"] = null;
+			Save("field.json", state);
+			return (0, new JsonObject());
+		}
+
+		// The player is placed; the help battle of help_battle.json starts after the reply
+		// (REQ_DUEL_START with the battle, then REQ_DUEL_REQUEST), or with no battle there
+		// REQ_DUEL_REQUEST answers 404.
+		(int rcode, JsonNode data) FieldPlayerSpawn(Session session, JsonObject data)
+		{
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			state["pos"] = data["pos"]?.DeepClone();
+			Save("field.json", state);
+			JsonNode battle = LoadOr("help_battle.json", new JsonObject());
+			if (battle is JsonObject found && found.Count > 0)
+			{
+				session.AfterReply.Add(Push("REQ_DUEL_START", battle));
+				session.AfterReply.Add(Push("REQ_DUEL_REQUEST", new JsonObject()));
+			}
+			else
+			{
+				JsonObject refused = Push("REQ_DUEL_REQUEST", new JsonObject());
+				refused["rcode"] = 404;
+				session.AfterReply.Add(refused);
+			}
+			return (0, new JsonObject { ["pos"] = data["pos"]?.DeepClone() });
+		}
+
+		// Joins a field on the map: the map's data from maps.json, with the field entered.
+		(int rcode, JsonNode data) AcceptHelp(Session session, JsonObject data)
+		{
+			string mapId = (string)data["map_id"] ?? "";
+			if (!(Load("maps.json")[mapId] is JsonObject map))
+			{
+				return (404, null);
+			}
+			string key = (string)data["field_server_key"];
+			int fieldId = (int?)data["field_id"] ?? 0;
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			state["field_server_key"] = string.IsNullOrEmpty(key) ? "local" : key;
+			state["field_id"] = fieldId == 0 ? 1 : fieldId;
+			state["help_usn"] = data["help_usn"]?.DeepClone();
+			state["map_id"] = mapId;
+			Save("field.json", state);
+			JsonObject reply = map.DeepClone().AsObject();
+			reply["field_server_key"] = state["field_server_key"].DeepClone();
+			reply["field_id"] = state["field_id"].DeepClone();
+			return (0, reply);
 		}
 
 		// The server's clock: seconds since it started.
@@ -762,6 +1558,12 @@ namespace GameServer
 		JsonNode Load(string file)
 		{
 			return JsonNode.Parse(File.ReadAllText(DataPath(file)));
+		}
+
+		// A file a request creates when first it stores something there.
+		JsonNode LoadOr(string file, JsonNode empty)
+		{
+			return File.Exists(DataPath(file)) ? Load(file) : empty;
 		}
 
 		// For requests that change state, so the next start sees it.

@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
 		internal float m_WakeTime;
+		// The frame it last ran in.
+		internal int m_Frame;
 		internal bool m_Done;
 	}
 

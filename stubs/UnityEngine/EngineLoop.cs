@@ -29,6 +29,8 @@ namespace UnityEngine
 		static string ms_PendingScene;
 		static List<string> ms_PendingAdditive = new List<string>();
 		static List<string> ms_LoadedScenes = new List<string>();
+		static List<AsyncOperation> ms_SceneLoads = new List<AsyncOperation>();
+		static int ms_MainThreadId = -1;
 		// The scene being built: the objects made meanwhile belong to it.
 		static string ms_BuildingScene;
 		static string ms_DataFolder;
@@ -41,6 +43,15 @@ namespace UnityEngine
 		}
 
 		public static string ActiveScene { get; private set; } = "";
+
+		// Set once Application.Quit has run: the host stops running frames.
+		public static bool HasQuit { get; private set; }
+
+		// The thread that runs the frames (before the first frame, any thread).
+		internal static bool IsMainThread
+		{
+			get { return ms_MainThreadId < 0 || ms_MainThreadId == Environment.CurrentManagedThreadId; }
+		}
 
 		public static void RegisterScene(string name, Action build)
 		{
@@ -59,6 +70,7 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
+			ms_MainThreadId = Environment.CurrentManagedThreadId;
 			Time.frameCount++;
 			Time.unscaledDeltaTime = Time.Step;
 			Time.deltaTime = Time.Step * Time.timeScale;
@@ -89,6 +101,7 @@ namespace UnityEngine
 				ms_PendingAdditive.Remove(name);
 				BuildScene(name);
 			}
+			RunSceneLoads();
 		}
 
 		static bool Runs(MonoBehaviour mb)
@@ -113,6 +126,12 @@ namespace UnityEngine
 		internal static void RegisterBehaviour(MonoBehaviour mb)
 		{
 			ms_Behaviours.Add(mb);
+		}
+
+		// The objects at the top of the loaded scenes, for the host to show.
+		public static IEnumerable<GameObject> SceneRoots()
+		{
+			return SceneObjects().Where(go => go.transform.parent == null);
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
@@ -305,6 +324,7 @@ namespace UnityEngine
 					continue;
 				}
 				co.m_Wait = current;
+				co.m_Frame = Time.frameCount;
 				if (current is WaitForSeconds wait)
 					co.m_WakeTime = Time.time + wait.m_Seconds;
 				return;
@@ -319,7 +339,10 @@ namespace UnityEngine
 					continue;
 				object wait = co.m_Wait;
 				bool ready;
-				if (wait is WaitForEndOfFrame)
+				// As in Unity, a null or a wait in seconds resumes in a later frame than the one it was yielded in.
+				if ((wait == null || wait is WaitForSeconds) && co.m_Frame == Time.frameCount)
+					ready = false;
+				else if (wait is WaitForEndOfFrame)
 					ready = endOfFrame;
 				else if (endOfFrame)
 					ready = false;
@@ -439,6 +462,55 @@ namespace UnityEngine
 			{
 				ms_PendingScene = name;
 				ms_PendingAdditive.Clear();
+			}
+		}
+
+		internal static AsyncOperation LoadSceneAsync(string name, bool additive)
+		{
+			if (!ms_SceneBuilders.ContainsKey(name))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				return null;
+			}
+			AsyncOperation op = new AsyncOperation { m_SceneName = name, m_Additive = additive };
+			ms_SceneLoads.Add(op);
+			return op;
+		}
+
+		// In the order asked: a load is at 0.9 by the end of the frame it was asked in, and is built at the end of
+		// the first frame its allowSceneActivation is true; one waiting for that holds back those after it.
+		static void RunSceneLoads()
+		{
+			while (ms_SceneLoads.Count > 0)
+			{
+				AsyncOperation op = ms_SceneLoads[0];
+				op.progress = 0.9f;
+				if (!op.allowSceneActivation)
+					return;
+				ms_SceneLoads.RemoveAt(0);
+				if (op.m_Additive)
+					BuildScene(op.m_SceneName);
+				else
+				{
+					ms_PendingScene = op.m_SceneName;
+					ms_PendingAdditive.Clear();
+					SwapScene();
+				}
+				op.progress = 1f;
+				op.isDone = true;
+			}
+		}
+
+		// OnApplicationQuit to every behaviour of an active object, once.
+		internal static void Quit()
+		{
+			if (HasQuit)
+				return;
+			HasQuit = true;
+			foreach (MonoBehaviour mb in ms_Behaviours.ToArray())
+			{
+				if (mb.m_Awoken && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
+					Call(mb, "OnApplicationQuit", null);
 			}
 		}
 

@@ -28,6 +28,13 @@ namespace UnityEngine
 		{
 		}
 
+		// Made with these components added, in order.
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type type in components)
+				AddComponent(type);
+		}
+
 		internal GameObject(string name, bool isAsset)
 		{
 			this.name = name;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: there is no keyboard here, so no key ever goes down.
+// Stand-in for UnityEngine.Input: there is no keyboard or mouse here, so no key ever goes down and the pointer stays at the screen's origin.
 namespace UnityEngine
 {
 	public static class Input
@@ -6,6 +6,12 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return false;
+		}
+
+		// Pixel coordinates of the pointer, (0, 0) at the bottom left.
+		public static Vector3 mousePosition
+		{
+			get { return Vector3.zero; }
 		}
 	}
 }

@@ -4,6 +4,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		Return = 13,
+		Escape = 27,
 		Space = 32,
 		E = 101,
 		Q = 113,

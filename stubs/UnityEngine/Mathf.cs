@@ -31,6 +31,20 @@ namespace UnityEngine
 			return a < b ? a : b;
 		}
 
+		// The smallest of the values; 0 when there are none.
+		public static float Min(params float[] values)
+		{
+			if (values.Length == 0)
+				return 0f;
+			float min = values[0];
+			for (int i = 1; i < values.Length; ++i)
+			{
+				if (values[i] < min)
+					min = values[i];
+			}
+			return min;
+		}
+
 		public static float Max(float a, float b)
 		{
 			return a > b ? a : b;

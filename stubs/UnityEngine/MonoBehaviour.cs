@@ -19,6 +19,12 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, routine);
 		}
 
+		// Stops only the coroutines started by name; every coroutine here is started from an IEnumerator, so, as in
+		// Unity for those, none is stopped.
+		public void StopCoroutine(string methodName)
+		{
+		}
+
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines(this, null);

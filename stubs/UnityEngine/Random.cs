@@ -16,5 +16,16 @@ namespace UnityEngine
 		{
 			return min + (float)ms_Random.NextDouble() * (max - min);
 		}
+
+		// Unity's older names for Range, with the same ends.
+		public static int RandomRange(int min, int max)
+		{
+			return Range(min, max);
+		}
+
+		public static float RandomRange(float min, float max)
+		{
+			return Range(min, max);
+		}
 	}
 }

@@ -34,6 +34,21 @@ namespace UnityEngine
 			return Placeholder(path, systemTypeInstance);
 		}
 
+		// Frees the asset's loaded data; Resources.Load gives a fresh one each time here, so nothing stays held. As in
+		// Unity, objects of a scene or prefab can't be unloaded this way.
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			if (assetToUnload is GameObject || assetToUnload is Component || assetToUnload is AssetBundle)
+				Debug.LogError("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components / AssetBundles or GameManagers");
+		}
+
+		// Frees the assets nothing references. Loaded assets aren't kept here, so the collector frees them; done at once.
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			GC.Collect();
+			return new AsyncOperation { isDone = true, progress = 1f };
+		}
+
 		static string FindFile(string path)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Folder, path));

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Texture2D: keeps the image file's bytes it was loaded from and draws nothing.
 namespace UnityEngine
 {
-	public class Texture2D : Object
+	public class Texture2D : Texture
 	{
 		internal byte[] m_Bytes = new byte[0];
 

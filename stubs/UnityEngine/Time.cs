@@ -14,5 +14,11 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 		// Unity's default physics step; physics doesn't run here, so it is only a value.
 		public static float fixedDeltaTime = 0.02f;
+
+		// The time the latest fixed step began: the last whole step of fixedDeltaTime at or before time.
+		public static float fixedTime
+		{
+			get { return fixedDeltaTime > 0f ? Mathf.Floor(time / fixedDeltaTime) * fixedDeltaTime : time; }
+		}
 	}
 }

@@ -42,6 +42,17 @@ namespace UnityEngine
 			EngineLoop.Refresh(gameObject);
 		}
 
+		// True when this is parent or below it.
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.m_Parent)
+			{
+				if (t == parent)
+					return true;
+			}
+			return false;
+		}
+
 		public int childCount
 		{
 			get { return m_Children.Count; }

@@ -18,8 +18,8 @@ public static class NGUITools
 		return null;
 	}
 
-	// A copy of prefab under parent, at its origin, on the parent's layer.
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	// A copy of prefab under parent, at its origin, on the parent's layer; also called as parent.AddChild(prefab).
+	public static GameObject AddChild(this GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab);
 		Transform t = go.transform;

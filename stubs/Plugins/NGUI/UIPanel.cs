@@ -15,6 +15,21 @@ public class UIPanel : MonoBehaviour
 	public OnClippingMoved onClipMove;
 	[SerializeField] Vector2 m_ClipOffset;
 
+	[SerializeField] float m_Alpha = 1f;
+
+	// 0-1, multiplied into every widget it draws.
+	public float alpha
+	{
+		get { return m_Alpha; }
+		set { m_Alpha = Mathf.Clamp01(value); }
+	}
+
+	// The width of the view: the clip region's, or the screen's when it doesn't clip.
+	public float width
+	{
+		get { return GetViewSize().x; }
+	}
+
 	public Transform cachedTransform
 	{
 		get { return transform; }

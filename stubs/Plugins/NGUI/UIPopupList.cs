@@ -10,6 +10,12 @@ public class UIPopupList : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	string m_Value;
 
+	// Adds a choice to the end of the list; the selection stays.
+	public void AddItem(string text)
+	{
+		items.Add(text);
+	}
+
 	public string value
 	{
 		get { return m_Value; }

@@ -16,7 +16,7 @@ public class UIScrollBar : UIProgressBar
 			m_Size = val;
 			// NGUI fires onChange for a new bar size too.
 			if (isActiveAndEnabled)
-				EventDelegate.Execute(onChange);
+				Notify();
 		}
 	}
 }

@@ -12,7 +12,15 @@ public class UIScrollView : MonoBehaviour
 		Custom,
 	}
 
+	public delegate void OnDragNotification();
+
 	public Movement movement = Movement.Horizontal;
+	// The bar that shows and sets the horizontal scroll; NGUI keeps the two in step while dragging.
+	public UIProgressBar horizontalScrollBar;
+	// Called when a drag starts, when it is let go, and when the view comes to rest after one; nothing drags here, so they are held.
+	public OnDragNotification onDragStarted;
+	public OnDragNotification onDragFinished;
+	public OnDragNotification onStoppedMoving;
 	public Vector2 customMovement = new Vector2(1f, 0f);
 	public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
@@ -21,7 +29,7 @@ public class UIScrollView : MonoBehaviour
 	bool m_CalculatedBounds;
 
 	// NGUI requires a panel beside a scroll view.
-	UIPanel panel
+	public UIPanel panel
 	{
 		get
 		{

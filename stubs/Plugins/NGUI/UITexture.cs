@@ -4,5 +4,5 @@ using UnityEngine;
 public class UITexture : UIWidget
 {
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-	public Texture2D mainTexture;
+	public Texture mainTexture;
 }

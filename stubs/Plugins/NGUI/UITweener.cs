@@ -9,7 +9,8 @@ public abstract class UITweener : MonoBehaviour
 	public enum Method
 	{
 		Linear,
-		EaseOut = 2,
+		EaseIn,
+		EaseOut,
 	}
 
 	public Method method = Method.Linear;
@@ -90,7 +91,9 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Sample(float factor)
 	{
-		if (method == Method.EaseOut)
+		if (method == Method.EaseIn)
+			factor = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - factor));
+		else if (method == Method.EaseOut)
 			factor = Mathf.Sin(0.5f * Mathf.PI * factor);
 		OnUpdate(factor);
 	}

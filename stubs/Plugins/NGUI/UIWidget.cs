@@ -38,4 +38,10 @@ public class UIWidget : MonoBehaviour
 	public void UpdateAnchors()
 	{
 	}
+
+	// The game's addition: asks the panel to re-sort its widgets' draw order after a depth change. The order is the
+	// widgets' depths, which are held as set; nothing is drawn, so there is no other order to keep.
+	public void SortDepth()
+	{
+	}
 }

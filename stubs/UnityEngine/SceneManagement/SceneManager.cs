@@ -14,6 +14,18 @@ namespace UnityEngine.SceneManagement
 			EngineLoop.LoadScene(sceneName, mode == LoadSceneMode.Additive);
 		}
 
+		// Loaded at the end of the frame, like LoadScene, but only once allowSceneActivation is true; null for a
+		// scene the host has not registered.
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
+		}
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			return EngineLoop.LoadSceneAsync(sceneName, mode == LoadSceneMode.Additive);
+		}
+
 		// At once: destroys the objects of that loaded scene; false when it isn't loaded.
 		public static bool UnloadScene(string sceneName)
 		{

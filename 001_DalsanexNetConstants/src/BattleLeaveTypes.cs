@@ -1,0 +1,10 @@
+namespace Dalsanex.Net.Constants {
+    /// <summary>
+    /// Why a player leaves a battle.
+    /// </summary>
+    public enum BattleLeaveTypes {
+        Leave,
+        DungeonExit,
+        Die
+    }
+}

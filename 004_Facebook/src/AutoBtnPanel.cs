@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// The field's auto-play button: turning the toggle on lets the quest manager play one action after
+/// another; turning it off (the player's own move does so too) stops it.
+/// </summary>
+public class AutoBtnPanel : MonoBehaviour
+{
+	public static AutoBtnPanel instance = null;
+
+	public UIToggle autoToggle;
+
+	void Awake()
+	{
+		instance = this;
+		EventDelegate.Add(autoToggle.onChange, OnChangeAuto);
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+			instance = null;
+	}
+
+	void OnChangeAuto()
+	{
+		if (autoToggle.value)
+			QuestManager.instance.DoAutoQuestOne();
+		else if (QuestManager.instance.isNowAuto())
+			QuestManager.instance.StopAutoQuest();
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The battle HUD, over the dungeon HUD while a battle runs; Instance is set while it is up. It also
+/// shows the battle's end toasts (win, lose).
+/// </summary>
+public class BattlePanel : MonoBehaviour
+{
+	public static BattlePanel Instance = null;
+
+	// How long an end toast stays before it hides.
+	const float TOAST_TIME = 2f;
+
+	public static BattlePanel Create()
+	{
+		GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Dungeon/BattlePanel", true);
+		go.name = "BattlePanel";
+		BattlePanel panel = go.GetComponent<BattlePanel>();
+		if (panel == null)
+			panel = go.AddComponent<BattlePanel>();
+		return panel;
+	}
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+	}
+
+	/// <summary>
+	/// Shows the toast T (its prefab is named after it) on this panel; once it has hidden, onHide
+	/// runs as a coroutine.
+	/// </summary>
+	public void ShowToast<T>(Func<IEnumerator> onHide) where T : MonoBehaviour
+	{
+		gameObject.SetActive(true);
+		GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Dungeon/" + typeof(T).Name, transform);
+		go.name = typeof(T).Name;
+		if (go.GetComponent<T>() == null)
+			go.AddComponent<T>();
+		StartCoroutine(eShowToast(go, onHide));
+	}
+
+	IEnumerator eShowToast(GameObject toast, Func<IEnumerator> onHide)
+	{
+		yield return new WaitForSeconds(TOAST_TIME);
+		Destroy(toast);
+		if (onHide != null)
+			yield return StartCoroutine(onHide());
+	}
+}

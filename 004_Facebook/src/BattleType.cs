@@ -1,0 +1,5 @@
+// The kind of battle BattleManager.PrepareBattle sets up.
+public enum BattleType
+{
+	Helper,
+}

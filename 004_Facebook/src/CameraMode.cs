@@ -1,0 +1,5 @@
+// The camera PlayerControlManager.ChangeCamera switches to.
+public enum CameraMode
+{
+	Battle,
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// The illustrated book's ally list: every ally of AllyCharacterData, in table order, with the
+/// ones the player does not have greyed out.
+/// </summary>
+public class IllustBookCharList : MonoBehaviour
+{
+	public CUIListView m_ListView;
+
+	void Start()
+	{
+		m_ListView.OnGetItemCount += OnGetItemCount;
+		m_ListView.OnUpdateItem += OnUpdateItem;
+		m_ListView.Init();
+	}
+
+	int OnGetItemCount()
+	{
+		return AllyCharacterData.InfoList.Count;
+	}
+
+	// A row: the ally's face icon and name.
+	void OnUpdateItem(int index, GameObject go)
+	{
+		AllyCharacterInfo info = AllyCharacterData.InfoList[index];
+		bool isOwned = PlayerAllyCharacterList.AllyCharacterList.Exists(ally => ally != null && ally.Status.ID == info.Id);
+		Color color = isOwned ? Color.white : Color.gray;
+
+		UISprite icon = go.GetComponentInChildren<UISprite>();
+		icon.spriteName = "icon_" + info.CharacterId;
+		icon.color = color;
+
+		UILabel label = go.GetComponentInChildren<UILabel>();
+		label.text = info.Name;
+		label.color = color;
+	}
+}

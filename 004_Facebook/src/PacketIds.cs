@@ -1,0 +1,6 @@
+// The field server's messages that WebSocket hands to subscribed handlers.
+public enum PacketIds
+{
+	REQ_DUEL_START,
+	REQ_DUEL_REQUEST,
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// An equipment item's card. OpenType says where it opened: "MyInfo_Right" (a bag item on the hero
+/// screen, with an equip button), "MyInfo_Left" (a worn item, with an unequip button) or "inven"
+/// (the bag, card only). A left card sends "PopEquipItemInfo destroy left" when it goes.
+/// </summary>
+public class PopEquipItemInfo : A2X_PopupBase
+{
+	public UILabel m_lblName;
+	public UILabel m_lblType;
+	public UILabel m_lblGrade;
+	public UILabel m_lblLevel;
+	public UIButton m_btnEquip;
+	public UIButton m_btnUnEquip;
+	public UIButton m_btnClose;
+
+	[HideInInspector]
+	public string OpenType;
+
+	EquipInvenItem m_item;
+
+	public static PopEquipItemInfo Pop(EquipInvenItem item, string openType, MonoBehaviour under)
+	{
+		PopEquipItemInfo ui = AddUI<PopEquipItemInfo>("Prefabs/In_Asset/NGUI/PartyManager/PopEquipItemInfo");
+		ui.OpenType = openType;
+		ui.m_item = item;
+
+		EquipItemBase info = item.GetStaticInfo();
+		ui.m_lblName.text = info != null ? info.Name : item.Id;
+		ui.m_lblType.text = InvenItem.GetType(item);
+		ui.m_lblGrade.text = info != null ? info.Grade.ToString() : "0";
+		ui.m_lblLevel.text = item.ItemLv.ToString();
+		ui.m_btnEquip.gameObject.SetActive(openType == "MyInfo_Right");
+		ui.m_btnUnEquip.gameObject.SetActive(openType == "MyInfo_Left");
+
+		// A bag item on the hero screen lights the slot it would go into.
+		if (openType == "MyInfo_Right" && PopMyDetailInfo.m_Instance != null)
+			PopMyDetailInfo.m_Instance.m_EquipInfo.m_EquipInventory.SetEffect(item);
+
+		UI_Utill.SetPanelDepthUp(under != null ? under.gameObject : NGUIScene.guiRoot, ui.gameObject, 1, true);
+		return ui;
+	}
+
+	void Awake()
+	{
+		EventDelegate.Add(m_btnEquip.onClick, OnClickEquip);
+		EventDelegate.Add(m_btnUnEquip.onClick, OnClickUnEquip);
+		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
+	}
+
+	// The card closes once the server has taken the change.
+	void OnClickEquip()
+	{
+		PopMyDetailInfo.m_Instance.m_EquipInfo.EquipItem(m_item, (int rcode, fastJSON.JsonData data) => OnClosePopup());
+	}
+
+	void OnClickUnEquip()
+	{
+		PopMyDetailInfo.m_Instance.m_EquipInfo.UnEquipItem(m_item, (int rcode, fastJSON.JsonData data) => OnClosePopup());
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if (OpenType == "MyInfo_Right" && PopMyDetailInfo.m_Instance != null)
+			PopMyDetailInfo.m_Instance.m_EquipInfo.m_EquipInventory.HideEffect();
+		else if (OpenType == "MyInfo_Left")
+			EventManager.dispatchEvent("PopEquipItemInfo destroy left");
+	}
+}

@@ -1,0 +1,6 @@
+// The server's record of a chapter's scene (REQ_QuestChapterList).
+public class RecvSceneOpenInfo
+{
+	public string id;
+	public bool is_active;
+}

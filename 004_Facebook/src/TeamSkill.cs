@@ -1,0 +1,16 @@
+// A team skill the player owns, at its level.
+public class TeamSkill
+{
+	public string Id;
+	public int Level;
+
+	public TeamSkillInfo GetData()
+	{
+		return TeamSkillData.GetData(Id);
+	}
+
+	public SkillLevelEffect GetLvInfo()
+	{
+		return GetData().GetLevelEffect(Level);
+	}
+}

@@ -1,0 +1,167 @@
+// Stand-in for the Unity player, the program's start: registers the scenes the game loads, loads Splash, runs
+// frames, and takes a user's commands (wait, screen, click, send, type, quit) from standard input or a script.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string script = null;
+		string data = "PlayerData";
+		for (int i = 0; i < args.Length; ++i)
+		{
+			if (args[i] == "--data" && i + 1 < args.Length)
+				data = args[++i];
+			else
+				script = args[i];
+		}
+		EngineLoop.DataFolder = Path.GetFullPath(data);
+
+		RegisterScenes();
+		SceneManager.LoadScene("Splash");
+		EngineLoop.RunFrame();
+
+		TextReader input = script == null ? Console.In : new StreamReader(script);
+		string line;
+		while (!EngineLoop.HasQuit && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line);
+			if (!Run(line))
+				break;
+		}
+		return 0;
+	}
+
+	// Each scene the game loads, with its root carrying the scene's class. The roots are placeholders: the
+	// scenes' content is missing.
+	static void RegisterScenes()
+	{
+		Register<SplashScene>("Splash", "Splash");
+		Register<LoginScene>("Login", "Login");
+		Register<LoadingScene>("Loading", "LoadingScene");
+		Register<LobbyScene>("Lobby", "Lobby");
+		Register<HelpBattleScene>("HelpBattleScene", "HelpBattleScene");
+		Register<ForgeScene>("Forge", "Forge");
+		Register<GachaScene>("Summon_02", "Summon_02");
+		// Character creation is not in this code: its scene is an empty placeholder.
+		EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create"));
+	}
+
+	static void Register<T>(string scene, string root) where T : Component
+	{
+		EngineLoop.RegisterScene(scene, () => EngineLoop.CreatePlaceholder(root).AddComponent<T>());
+	}
+
+	static bool Run(string line)
+	{
+		string[] parts = line.Split(' ', 2);
+		string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+		switch (parts[0])
+		{
+			case "wait":
+				Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				return true;
+			case "screen":
+				Screen();
+				return true;
+			case "click":
+				WithObject(rest, go => go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver));
+				return true;
+			case "send":
+			{
+				string[] send = rest.Split(' ', 3);
+				if (send.Length < 2)
+					Console.WriteLine("usage: send PATH METHOD [ARG]");
+				else
+					WithObject(send[0], go => go.SendMessage(send[1], send.Length > 2 ? send[2] : null));
+				return true;
+			}
+			case "type":
+			{
+				string[] type = rest.Split(' ', 2);
+				WithObject(type[0], go =>
+				{
+					UIInput field = go.GetComponent<UIInput>();
+					if (field == null)
+						Console.WriteLine("no UIInput on " + type[0]);
+					else
+						field.value = type.Length > 1 ? type[1] : string.Empty;
+				});
+				return true;
+			}
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + parts[0]);
+				return true;
+		}
+	}
+
+	// Runs frames for that much game time, paced at the engine's step in real time so the network can answer.
+	static void Wait(float seconds)
+	{
+		float end = Time.time + seconds;
+		Stopwatch clock = Stopwatch.StartNew();
+		long frame = 0;
+		while (Time.time < end - 0.0001f && !EngineLoop.HasQuit)
+		{
+			EngineLoop.RunFrame();
+			++frame;
+			long ahead = (long)(frame * 1000 / 30f) - clock.ElapsedMilliseconds;
+			if (ahead > 0)
+				Thread.Sleep((int)ahead);
+		}
+	}
+
+	static void WithObject(string path, Action<GameObject> action)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null)
+			Console.WriteLine("not found: " + path);
+		else
+		{
+			action(go);
+			EngineLoop.RunFrame();
+		}
+	}
+
+	static void Screen()
+	{
+		foreach (GameObject root in EngineLoop.SceneRoots())
+			Print(root, root.name);
+	}
+
+	static void Print(GameObject go, string path)
+	{
+		if (!go.activeInHierarchy)
+			return;
+		StringBuilder line = new StringBuilder();
+		UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
+		if (label != null)
+			line.Append(" label=\"" + label.text.Replace("\n", "\\n") + "\"");
+		UISprite sprite = go.GetComponents<UISprite>().FirstOrDefault();
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+			line.Append(" sprite=" + sprite.spriteName);
+		UIButton button = go.GetComponents<UIButton>().FirstOrDefault();
+		if (button != null)
+			line.Append(button.isEnabled ? " [button]" : " [button, disabled]");
+		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
+		if (field != null)
+			line.Append(" input=\"" + field.value + "\"");
+		if (line.Length > 0)
+			Console.WriteLine(path + line);
+		foreach (Transform child in go.transform)
+			Print(child.gameObject, path + "/" + child.name);
+	}
+}
