@@ -13,14 +13,13 @@ public class FirstLoginDialog : MonoBehaviour
 
 	/// <summary>
 	/// Logs in as a new guest: the account has no id until the server makes one for this device.
-	/// The login screen's touch handler (under the UI root) starts the login with that account.
+	/// The login screen's touch starts the login with that account.
 	/// </summary>
 	public static void GuestLogin()
 	{
-		UserAccount.accountTYPE = "Guest";
+		UserAccount.accountTYPE = PLATFORM_ACCOUNT_TYPE.Guest.ToString();
 		UserAccount.accountID = string.Empty;
-		foreach (Transform t in NGUIScene.guiRoot.GetComponentsInChildren<Transform>())
-			t.SendMessage("OnClick_TouchScreen", null, SendMessageOptions.DontRequireReceiver);
+		FindObjectOfType<LoginPanel>().OnClick_TouchScreen();
 	}
 
 	public void OnBtnGuest()

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 
 // The sign-in service the account uses: one SocialAuth_* instance at a time, made by its class's
 // static InitInstance().
@@ -35,30 +34,15 @@ public static class PlatformServiceInst
 		ms_Social.Init(onInit);
 	}
 
+	// Sign-in services that can't be had here (Twitter, Game Center) are not offered.
 	static SocialAuthInterface CreateSocial(PLATFORM_ACCOUNT_TYPE type)
 	{
-		string className;
 		switch (type)
 		{
 			case PLATFORM_ACCOUNT_TYPE.Guest:
-				className = "SocialAuth_Guest";
-				break;
-			case PLATFORM_ACCOUNT_TYPE.Twitter:
-				className = "SocialAuth_Twitter";
-				break;
-			case PLATFORM_ACCOUNT_TYPE.GameCenter:
-				className = "SocialAuth_IOS_GameCenter";
-				break;
+				return SocialAuth_Guest.InitInstance();
 			default:
 				return null;
 		}
-
-		// The services are looked up by name, so a build without one of them still runs.
-		Type socialClass = typeof(PlatformServiceInst).Assembly.GetType(className);
-		if (socialClass == null)
-			return null;
-
-		MethodInfo initInstance = socialClass.GetMethod("InitInstance", BindingFlags.Public | BindingFlags.Static);
-		return (SocialAuthInterface)initInstance.Invoke(null, null);
 	}
 }

@@ -159,8 +159,7 @@ static class Program
 		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
 		if (field != null)
 			line.Append(" input=\"" + field.value + "\"");
-		if (line.Length > 0)
-			Console.WriteLine(path + line);
+		Console.WriteLine(path + line);
 		foreach (Transform child in go.transform)
 			Print(child.gameObject, path + "/" + child.name);
 	}
