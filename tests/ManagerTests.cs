@@ -454,6 +454,9 @@ public class ManagerTests
 		Assert.True(dialog == null);
 		Assert.False(LoginTermsDialog.IsTermsAccept);
 
+		var panel = new GameObject("m_LoginPanel").AddComponent<LoginPanel>();
+		int touched = 0;
+		panel.On_Touch = () => touched++;
 		LoginTermsDialog.Create();
 		dialog = UnityEngine.Object.FindObjectOfType<LoginTermsDialog>();
 		dialog.OnBtnOK();
@@ -462,6 +465,7 @@ public class ManagerTests
 		Assert.True(LoginTermsDialog.IsTermsAccept);
 		Assert.Equal("Guest", UserAccount.accountTYPE);
 		Assert.Equal("", UserAccount.accountID);
+		Assert.Equal(1, touched);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<FirstLoginDialog>());
 	}
 
