@@ -123,6 +123,12 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true))
 						continue;
 					Type ft = f.FieldType;
+					// A serialized array or list of a missing prefab is empty, not null.
+					if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && f.GetValue(c) == null)
+					{
+						f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (!IsNull(f.GetValue(c) as Object))
