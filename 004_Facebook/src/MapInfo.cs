@@ -198,7 +198,7 @@ public class MapInfo : GameInfo
             }
         }
 
-        items.OrderByDescending(item => ((MaterialInfo)item).Quality.ParseEnum<ItemQualitys>());
+        items = items.OrderByDescending(item => ((MaterialInfo)item).Quality.ParseEnum<ItemQualitys>()).ToList();
 
         return items;
     }
