@@ -344,18 +344,17 @@ public class QuestManager : MonoSingleton<QuestManager>
         if( m_sceneQuestInfoList.ContainsKey( scene_id ) ) {
             _list = m_sceneQuestInfoList[ scene_id ];
             int i;
-            // The loop does not stop at a match, so every entry with the same quest_id is
-            // replaced.
+            // The first entry with the same quest_id is replaced.
             for(i = 0; i < _list.Count; i++) {
                 
                 if( _list[i].quest_id == _data.quest_id ) {
                     
                     _list[i] = _data;
+                    break;
                 }
             }
             
-            // The loop always runs to the end, so i equals _list.Count here even when a match was
-            // replaced.
+            // Only a quest not in the list yet is added.
             if( i == _list.Count ) {
                 _list.Add(_data);
             }

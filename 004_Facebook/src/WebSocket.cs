@@ -24,6 +24,7 @@ public class WebSocket : MonoBehaviour
 	static Dictionary<PacketIds, List<Action<A2XClientMessage>>> ms_Handlers = new Dictionary<PacketIds, List<Action<A2XClientMessage>>>();
 
 	TcpClient m_Client;
+	volatile bool m_Closed;
 	NetworkStream m_Stream;
 	int m_Seq = 0;
 	Dictionary<int, Action<int, JsonData>> m_Waiting = new Dictionary<int, Action<int, JsonData>>();
@@ -53,7 +54,7 @@ public class WebSocket : MonoBehaviour
 
 	public bool IsConnectSocket
 	{
-		get { return m_Client != null && m_Client.Connected; }
+		get { return m_Client != null && m_Client.Connected && !m_Closed; }
 	}
 
 	/// <summary>
@@ -240,6 +241,7 @@ public class WebSocket : MonoBehaviour
 		if (IsConnectSocket)
 			return;
 		m_Client = new TcpClient();
+		m_Closed = false;
 		m_Client.Connect(UserAccount.LobbyIP, UserAccount.LobbyPORT);
 		m_Stream = m_Client.GetStream();
 		NetworkStream stream = m_Stream;
@@ -270,7 +272,8 @@ public class WebSocket : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			// The connection closed.
+			// The connection closed: the next request connects again.
+			m_Closed = true;
 		}
 	}
 
