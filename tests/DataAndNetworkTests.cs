@@ -56,6 +56,7 @@ public class DataAndNetworkTests
 		Assert.Equal("http://127.0.0.1:8090/cdn/biz/", GameSetting.ConnectPatchURL);
 		Assert.True(GameSetting.LoadConnectURL(ServerConnect.Service_jp_local_dev));
 		Assert.Equal("http://127.0.0.1:8090/cdn/dev/", GameSetting.ConnectPatchURL);
+		GameSetting.SaveServerURL(ServerConnect.Service_jp_live);
 	}
 
 	[Fact]

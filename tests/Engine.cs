@@ -26,6 +26,11 @@ static class Engine
 	// Loads an empty scene, so what earlier tests left behind is gone.
 	public static void NewScene()
 	{
+		// A fade an earlier test left running would load its scene in the middle of this one.
+		var fade = Object.FindObjectOfType<AutoFade>();
+		if (fade != null)
+			Object.DestroyImmediate(fade.gameObject);
+		LocalizeManager.CurrentLanguage = "jpn";
 		EngineLoop.RegisterScene("Empty", () => { });
 		SceneManager.LoadScene("Empty");
 		EngineLoop.RunFrame();

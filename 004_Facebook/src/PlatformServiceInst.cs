@@ -34,13 +34,25 @@ public static class PlatformServiceInst
 		ms_Social.Init(onInit);
 	}
 
-	// Sign-in services that can't be had here (Twitter, Game Center) are not offered.
+	// Releases the current service, so the next sign-in starts from a new one.
+	public static void ClearSocialInstance()
+	{
+		if (ms_Social != null)
+			ms_Social.Release();
+		ms_Social = null;
+		ms_SocialType = PLATFORM_ACCOUNT_TYPE.NONE;
+	}
+
 	static SocialAuthInterface CreateSocial(PLATFORM_ACCOUNT_TYPE type)
 	{
 		switch (type)
 		{
 			case PLATFORM_ACCOUNT_TYPE.Guest:
 				return SocialAuth_Guest.InitInstance();
+			case PLATFORM_ACCOUNT_TYPE.Twitter:
+				return SocialAuth_Twitter.InitInstance();
+			case PLATFORM_ACCOUNT_TYPE.GameCenter:
+				return SocialAuth_IOS_GameCenter.InitInstance();
 			default:
 				return null;
 		}

@@ -7,4 +7,6 @@ public interface SocialAuthInterface
 	string GetLoginID();
 	// onResult gets a SocialRCode and the service's message.
 	void Login(Action<int, object> onResult = null);
+	// Drops the service and its host object.
+	void Release();
 }

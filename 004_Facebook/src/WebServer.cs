@@ -172,6 +172,28 @@ public class WebServer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Signs in a guest account from another device with its id and guest code; answers like
+	/// REQ_Auth. A wrong code gets 1700, an unknown id 1000.
+	/// </summary>
+	public void REQ_Auth_GuestCode(string id, string code, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("platform_id", id);
+		args.Add("platform_type", PLATFORM_ACCOUNT_TYPE.Guest.ToString());
+		args.Add("platform", UserAccount.Platform);
+		args.Add("guest_code", code);
+		Request("Auth_GuestCode", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Issues a guest code for the signed-in account: {guest_code, guest_code_time}.
+	/// </summary>
+	public void REQ_GuestCode(Action<int, JsonData> onRecv)
+	{
+		Request("GuestCode", new JsonData(), onRecv);
+	}
+
+	/// <summary>
 	/// Registers the device; a guest's id is made by the server: {platform_id}.
 	/// </summary>
 	public void REQ_DeviceCreate(string platformId, string platformType, bool isLink, Action<int, JsonData> onRecv)

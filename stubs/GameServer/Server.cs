@@ -3,6 +3,7 @@ using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -74,6 +75,8 @@ namespace GameServer
 				["CharacterInfo"] = CharacterInfo,
 				["Auth"] = Auth,
 				["DeviceCreate"] = DeviceCreate,
+				["GuestCode"] = GuestCode,
+				["Auth_GuestCode"] = Auth_GuestCode,
 				["CharacterLogin"] = CharacterLogin,
 				["Log"] = Log,
 				["CharacterStats"] = CharacterStats,
@@ -574,12 +577,18 @@ namespace GameServer
 			{
 				return (1000, null);
 			}
+			return (0, SignIn(devices, device));
+		}
+
+		// Gives the device a new token, saves the devices, and answers what Auth answers.
+		JsonObject SignIn(JsonArray devices, JsonObject device)
+		{
 			bool firstUser = (bool?)device["is_first_user"] ?? false;
 			string token = Guid.NewGuid().ToString("N");
 			device["auth_token"] = token;
 			device["is_first_user"] = false;
 			Save("devices.json", devices);
-			return (0, new JsonObject
+			return new JsonObject
 			{
 				["usn"] = device["usn"]?.DeepClone(),
 				["auth_token"] = token,
@@ -587,7 +596,61 @@ namespace GameServer
 				["lobby_port"] = Port + 1,
 				["grade"] = (int?)device["grade"] ?? 0,
 				["is_first_user"] = firstUser,
-			});
+			};
+		}
+
+		// A new guest code for the device signed in with the request's token, kept on that device.
+		(int rcode, JsonNode data) GuestCode(JsonObject body)
+		{
+			string token = (string)body["auth_token"] ?? "";
+			JsonArray devices = Load("devices.json").AsArray();
+			JsonObject device = null;
+			foreach (JsonNode node in devices)
+			{
+				if (token.Length > 0 && (string)node["auth_token"] == token)
+				{
+					device = node.AsObject();
+				}
+			}
+			if (device == null)
+			{
+				return (1000, null);
+			}
+			const string letters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
+			char[] code = new char[8];
+			for (int i = 0; i < code.Length; i++)
+			{
+				code[i] = letters[Random.Shared.Next(letters.Length)];
+			}
+			string time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			device["guest_code"] = new string(code);
+			device["guest_code_time"] = time;
+			Save("devices.json", devices);
+			return (0, new JsonObject { ["guest_code"] = new string(code), ["guest_code_time"] = time });
+		}
+
+		// Signs in a guest account with its issued code and moves it to the asking device (its
+		// platform); the code is used up. A wrong code gets 1700, an unknown id 1000.
+		(int rcode, JsonNode data) Auth_GuestCode(JsonObject body)
+		{
+			string id = (string)body["platform_id"] ?? "";
+			string type = (string)body["platform_type"] ?? "";
+			string code = (string)body["guest_code"] ?? "";
+			JsonArray devices = Load("devices.json").AsArray();
+			JsonObject device = FindDevice(devices, id, type);
+			if (id.Length == 0 || device == null)
+			{
+				return (1000, null);
+			}
+			string issued = (string)device["guest_code"] ?? "";
+			if (issued.Length == 0 || !string.Equals(issued, code.Trim(), StringComparison.OrdinalIgnoreCase))
+			{
+				return (1700, null);
+			}
+			device["platform"] = body["platform"]?.DeepClone();
+			device.Remove("guest_code");
+			device.Remove("guest_code_time");
+			return (0, SignIn(devices, device));
 		}
 
 		// Registers the device on the account; a device with no id (a new guest) is given one.

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: holds the text typed into it; a change fires onChange with current set.
+// Stand-in for NGUI's UIInput: holds the text typed into it (and the placeholder shown while it is empty); a change fires onChange with current set.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +9,14 @@ public class UIInput : MonoBehaviour
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] string m_Value = "";
+	[SerializeField] string m_DefaultText = "";
+
+	// The placeholder shown while nothing is typed; it is not the value.
+	public string defaultText
+	{
+		get { return m_DefaultText; }
+		set { m_DefaultText = value ?? ""; }
+	}
 
 	public string value
 	{
