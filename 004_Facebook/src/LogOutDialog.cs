@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using A2Client;
 
 public class LogOutDialog : A2X_PopupBase {
     public GameObject	m_Page1;

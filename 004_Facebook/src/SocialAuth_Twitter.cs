@@ -2,8 +2,6 @@ using UnityEngine;
 
 
 using Fabric;
-using Fabric.Answers;
-using Fabric.Crashlytics;
 using Fabric.Internal;
 using Fabric.Internal.Twitter;
 using Fabric.Twitter;
