@@ -1632,7 +1632,10 @@ namespace GameServer
 		// For requests that change state, so the next start sees it.
 		void Save(string file, JsonNode node)
 		{
-			File.WriteAllText(DataPath(file), node.ToJsonString(s_fileOptions) + "\n");
+			// Written beside it and moved in place, so a reader never sees a half-written file.
+			string path = DataPath(file);
+			File.WriteAllText(path + ".tmp", node.ToJsonString(s_fileOptions) + "\n");
+			File.Move(path + ".tmp", path, true);
 		}
 	}
 }

@@ -10,9 +10,9 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
-	static int Main(string[] args)
+	public static int Main(string[] args)
 	{
 		string script = null;
 		string data = "PlayerData";
