@@ -75,6 +75,9 @@ public class LobbyScene : Scene
 			if (rcode != 0)
 				A2X.LogError("EnterService LOBBY : " + rcode);
 		});
+		GameEventManager.instance.ReqData();
+		FriendManager.instance.Init();
+		ChatManager.Initialize();
 		LobbyUIPanel.instance.SetNpcProduce();
 	}
 
