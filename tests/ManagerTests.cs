@@ -1,3 +1,4 @@
+using static TestServer;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,27 +10,6 @@ using Xunit;
 
 public class ManagerTests
 {
-	static void LoadTables()
-	{
-		ResourceDB.ClearFlag();
-		ResourceDB.Download();
-		TestServer.RunUntil(() => ResourceDB.IsLoadedFinish);
-	}
-
-	// The server stand-in, with the client's web requests pointed at it.
-	static GameServer.Server StartServer()
-	{
-		GameServer.Server server = TestServer.Start();
-		ClientNet.InitNet();
-		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
-		return server;
-	}
-
-	static JsonNode ServerData(string file)
-	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(TestServer.DataFolder, file)));
-	}
-
 	// A player as the server sends it (players.json's usn "2", Alice, level 12).
 	static JsonData FetchPlayer(string usn)
 	{

@@ -1,3 +1,4 @@
+using static TestServer;
 using System;
 using System.IO;
 using System.Text.Json.Nodes;
@@ -8,27 +9,6 @@ using Xunit;
 
 public class QuestAndResultTests
 {
-	static void LoadTables()
-	{
-		ResourceDB.ClearFlag();
-		ResourceDB.Download();
-		TestServer.RunUntil(() => ResourceDB.IsLoadedFinish);
-	}
-
-	// The server stand-in, with the client's web requests pointed at it.
-	static GameServer.Server StartServer()
-	{
-		GameServer.Server server = TestServer.Start();
-		ClientNet.InitNet();
-		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
-		return server;
-	}
-
-	static JsonNode ServerData(string file)
-	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(TestServer.DataFolder, file)));
-	}
-
 	static void EditServerData(string file, Action<JsonNode> edit)
 	{
 		string path = Path.Combine(TestServer.DataFolder, file);

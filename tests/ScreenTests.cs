@@ -1,3 +1,4 @@
+using static TestServer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,27 +12,6 @@ using Xunit;
 
 public class ScreenTests
 {
-	static void LoadTables()
-	{
-		ResourceDB.ClearFlag();
-		ResourceDB.Download();
-		TestServer.RunUntil(() => ResourceDB.IsLoadedFinish);
-	}
-
-	// The server stand-in, with the client's web requests pointed at it.
-	static GameServer.Server StartServer()
-	{
-		GameServer.Server server = TestServer.Start();
-		ClientNet.InitNet();
-		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
-		return server;
-	}
-
-	static JsonNode ServerData(string file)
-	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(TestServer.DataFolder, file)));
-	}
-
 	static void SetServerData(string file, JsonNode node)
 	{
 		File.WriteAllText(Path.Combine(TestServer.DataFolder, file), node.ToJsonString());

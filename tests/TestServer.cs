@@ -22,6 +22,27 @@ static class TestServer
 		return GameServer.Server.Start(0, data);
 	}
 
+	public static void LoadTables()
+	{
+		ResourceDB.ClearFlag();
+		ResourceDB.Download();
+		RunUntil(() => ResourceDB.IsLoadedFinish);
+	}
+
+	// The server stand-in, with the client's web requests pointed at it.
+	public static GameServer.Server StartServer()
+	{
+		GameServer.Server server = Start();
+		ClientNet.InitNet();
+		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
+		return server;
+	}
+
+	public static System.Text.Json.Nodes.JsonNode ServerData(string file)
+	{
+		return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, file)));
+	}
+
 	// Runs frames until done, for at most a few seconds of real time.
 	public static void RunUntil(Func<bool> done)
 	{
