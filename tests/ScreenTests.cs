@@ -44,19 +44,6 @@ public class ScreenTests
 		return rows;
 	}
 
-	// The list's layout, which the missing prefab holds: a 400x300 vertical view of 400x100 rows
-	// made from the row prefab. The popup built its rows without it, so they are built again.
-	static void LayOut(CUIListView view, string rowPrefab)
-	{
-		view.m_Item = EngineLoop.CreatePlaceholder(rowPrefab);
-		view.m_ItemList.GetComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 400, 300);
-		view.m_ItemList.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-		UIWidget row = view.m_Item.GetComponent<UIWidget>();
-		row.width = 400;
-		row.height = 100;
-		view.Init();
-	}
-
 	// ---- Mailbox ----
 
 	static JsonObject Mail(string id, string desc, int gold)
@@ -95,8 +82,6 @@ public class ScreenTests
 			PopPost pop = null;
 			TestServer.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<PopPost>()) != null);
 			Assert.Equal(12, pop.OnGetItemCount());
-			LayOut(pop.m_ListView, "PostSlot");
-			pop.SetData();
 			List<PostSlot> rows = Rows<PostSlot>(pop.m_ListView);
 			Assert.NotEmpty(rows);
 			Assert.Equal("Welcome gift", rows[0].m_lblDesc.text);
@@ -186,7 +171,6 @@ public class ScreenTests
 			PopAchievement pop = null;
 			TestServer.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<PopAchievement>()) != null);
 			Engine.Run(0.05f);
-			LayOut(pop.m_ListView, "AchievementSlot");
 			// The Daily tab, as its toggle in the prefab calls it.
 			pop.m_togDaily.value = false;
 			EventDelegate.Add(pop.m_togDaily.onChange, pop.OnToggleDaily);
@@ -327,15 +311,7 @@ public class ScreenTests
 			JsonNode dailys = ServerData("attendance.json")["ev_daily_01"]["cards"][0]["dailys"];
 			Assert.True((bool)dailys[1]["is_reward"]);
 
-			// The reward card of the missing prefab, and the first tab as its toggle calls it.
-			GameObject template = EngineLoop.CreatePlaceholder("RewardCard");
-			foreach (string part in new[] { "sprIcon", "Label", "sprSelected", "sprGet", "dimmed" })
-				EngineLoop.CreatePlaceholder(part).transform.SetParent(template.transform, false);
-			template.SetActive(false);
-			pop.m_rewardTemplate = template;
-			pop.m_togFirst.value = false;
-			EventDelegate.Add(pop.m_togFirst.onChange, pop.OnClickToggle1);
-			pop.m_togFirst.value = true;
+			// The first tab, as the prefab wires its toggle, has built the reward cards.
 			Engine.Run(1f);
 			var cards = new List<string>();
 			foreach (Transform card in pop.m_gridReward.transform)
@@ -343,6 +319,12 @@ public class ScreenTests
 			Assert.Equal(new[] { "Gold x1000 got", "Hoe x1 got today", "Lina" }, cards);
 			Assert.Equal("Log in every day for a reward.", pop.m_lblMsg.text);
 			Assert.False(string.IsNullOrEmpty(pop.m_lblCurState.text));
+
+			// The tabs are one group: the second turns the first off, and this event has no second card.
+			pop.m_togSecond.SendMessage("OnClick");
+			Engine.Run(0.1f);
+			Assert.False(pop.m_togFirst.value);
+			Assert.Equal(0, pop.m_gridReward.transform.childCount);
 		}
 		finally
 		{

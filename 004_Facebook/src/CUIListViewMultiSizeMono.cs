@@ -949,8 +949,8 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
     }
 
     /// <summary>
-    /// Offset of pooled slot index from the first slot; index must not exceed the pool size or
-    /// li[i] throws.
+    /// Offset of item index from the first slot; past the pool, items take the pooled slots'
+    /// sizes in turn.
     /// </summary>
     public Vector3 GetSlotPos(int index)
     {
@@ -969,7 +969,7 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
 
         for (int i = 0; i < index; ++i)
         {
-            var node = li[i];
+            var node = li[i % li.Count];
 
             var itemSize = Vector3.zero;
 

@@ -24,6 +24,7 @@ public static class Program
 				script = args[i];
 		}
 		EngineLoop.DataFolder = Path.GetFullPath(data);
+		EngineLoop.HasQuit = false;
 
 		RegisterScenes();
 		SceneManager.LoadScene("Splash");
@@ -40,6 +41,8 @@ public static class Program
 			if (!Run(line))
 				break;
 		}
+		// As Unity does on quit: OnApplicationQuit to every behaviour.
+		Application.Quit();
 		return 0;
 	}
 
@@ -126,7 +129,7 @@ public static class Program
 
 	static void WithObject(string path, Action<GameObject> action)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null)
 			Console.WriteLine("not found: " + path);
 		else
@@ -136,16 +139,49 @@ public static class Program
 		}
 	}
 
+	// The first active object whose path, as screen prints it, is PATH or ends in /PATH.
+	static GameObject Find(string path)
+	{
+		foreach (KeyValuePair<string, GameObject> entry in ActiveObjects())
+		{
+			if (entry.Key == path || entry.Key.EndsWith("/" + path))
+				return entry.Value;
+		}
+		return null;
+	}
+
+	// Each active object with its path. Of siblings that share a name, the second is name#1, the third name#2, ...
+	static IEnumerable<KeyValuePair<string, GameObject>> ActiveObjects()
+	{
+		return Walk(EngineLoop.SceneRoots(), null);
+	}
+
+	static IEnumerable<KeyValuePair<string, GameObject>> Walk(IEnumerable<GameObject> siblings, string parent)
+	{
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		foreach (GameObject go in siblings.ToArray())
+		{
+			int count;
+			seen.TryGetValue(go.name, out count);
+			seen[go.name] = count + 1;
+			if (!go.activeInHierarchy)
+				continue;
+			string name = count == 0 ? go.name : go.name + "#" + count;
+			string path = parent == null ? name : parent + "/" + name;
+			yield return new KeyValuePair<string, GameObject>(path, go);
+			foreach (KeyValuePair<string, GameObject> child in Walk(go.transform.Cast<Transform>().Select(t => t.gameObject), path))
+				yield return child;
+		}
+	}
+
 	static void Screen()
 	{
-		foreach (GameObject root in EngineLoop.SceneRoots())
-			Print(root, root.name);
+		foreach (KeyValuePair<string, GameObject> entry in ActiveObjects())
+			Print(entry.Value, entry.Key);
 	}
 
 	static void Print(GameObject go, string path)
 	{
-		if (!go.activeInHierarchy)
-			return;
 		StringBuilder line = new StringBuilder();
 		UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
 		if (label != null)
@@ -156,11 +192,12 @@ public static class Program
 		UIButton button = go.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null)
 			line.Append(button.isEnabled ? " [button]" : " [button, disabled]");
+		UIToggle toggle = go.GetComponents<UIToggle>().FirstOrDefault();
+		if (toggle != null)
+			line.Append(toggle.value ? " [toggle, on]" : " [toggle, off]");
 		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
 		if (field != null)
 			line.Append(" input=\"" + field.value + "\"");
 		Console.WriteLine(path + line);
-		foreach (Transform child in go.transform)
-			Print(child.gameObject, path + "/" + child.name);
 	}
 }

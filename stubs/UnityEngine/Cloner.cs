@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -89,6 +90,21 @@ namespace UnityEngine
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list)
 					copy.Add(CopyValue(item, map));
+				return copy;
+			}
+			// As Unity does, a [Serializable] class of the game's or a plug-in's is copied by value: its serialized fields.
+			Type type = value == null ? null : value.GetType();
+			if (type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !type.Assembly.GetName().Name.StartsWith("System") && type.Assembly != typeof(object).Assembly)
+			{
+				object copy = RuntimeHelpers.GetUninitializedObject(type);
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (IsSerialized(f))
+							f.SetValue(copy, CopyValue(f.GetValue(value), map));
+					}
+				}
 				return copy;
 			}
 			return value;

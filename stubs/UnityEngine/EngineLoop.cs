@@ -44,8 +44,8 @@ namespace UnityEngine
 
 		public static string ActiveScene { get; private set; } = "";
 
-		// Set once Application.Quit has run: the host stops running frames.
-		public static bool HasQuit { get; private set; }
+		// Set once Application.Quit has run: the host stops running frames (a host that starts again clears it).
+		public static bool HasQuit { get; set; }
 
 		// The thread that runs the frames (before the first frame, any thread).
 		internal static bool IsMainThread
@@ -66,7 +66,13 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal const int PlaceholderDepth = 4;
+		internal const int PlaceholderDepth = 6;
+
+		// Whether go stands for missing prefab or scene content (a placeholder, or a copy or child of one).
+		public static bool IsPlaceholder(GameObject go)
+		{
+			return go != null && go.m_Placeholder > 0;
+		}
 
 		public static void RunFrame()
 		{

@@ -113,7 +113,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Each null serialized GameObject or Component field gets a placeholder child named after the field.
+		// Each null serialized GameObject or Component field gets a placeholder child named after the field (the
+		// child of that name, where the prefab's description made one), and so does each null element of an array
+		// that the code created with a length.
 		static void FillPlaceholderFields(Component c, int depth)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
@@ -129,23 +131,43 @@ namespace UnityEngine
 						f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
 						continue;
 					}
-					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
+					if (ft.IsArray && IsReferenceType(ft.GetElementType()))
+					{
+						Array array = (Array)f.GetValue(c);
+						for (int i = 0; i < array.Length; ++i)
+						{
+							if (IsNull(array.GetValue(i) as Object))
+								array.SetValue(PlaceholderFor(c, f.Name + i, ft.GetElementType(), depth), i);
+						}
 						continue;
-					if (!IsNull(f.GetValue(c) as Object))
+					}
+					if (!IsReferenceType(ft) || !IsNull(f.GetValue(c) as Object))
 						continue;
-					if (ft != typeof(GameObject) && (ft.IsAbstract || ft.ContainsGenericParameters))
-						continue;
-					GameObject child = new GameObject(f.Name, c.gameObject.m_IsAsset);
-					child.m_Placeholder = depth;
-					child.transform.SetParent(c.transform, false);
-					if (ft == typeof(GameObject))
-						f.SetValue(c, child);
-					else if (ft == typeof(Transform))
-						f.SetValue(c, child.transform);
-					else
-						f.SetValue(c, child.AddComponent(ft));
+					f.SetValue(c, PlaceholderFor(c, f.Name, ft, depth));
 				}
 			}
+		}
+
+		static bool IsReferenceType(Type ft)
+		{
+			return ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters);
+		}
+
+		// The child of that name under c (made as a placeholder when there is none), as a GameObject or its component.
+		internal static object PlaceholderFor(Component c, string name, Type type, int depth)
+		{
+			Transform found = c.transform.m_Children.Find(ch => ch.name == name);
+			GameObject child = found != null ? found.gameObject : new GameObject(name, c.gameObject.m_IsAsset);
+			if (found == null)
+			{
+				child.m_Placeholder = depth;
+				child.transform.SetParent(c.transform, false);
+			}
+			if (type == typeof(GameObject))
+				return child;
+			if (type == typeof(Transform))
+				return child.transform;
+			return child.GetComponent(type) ?? child.AddComponent(type);
 		}
 
 		public T GetComponent<T>()

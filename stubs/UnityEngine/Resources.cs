@@ -58,16 +58,12 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == stem);
 		}
 
-		// A .prefab file is the plainest form of a prefab: the type names of its root's components, one a
-		// line. The rest of its content is missing, so the prefab is a placeholder.
+		// A .prefab file is the prefab's description (PrefabDescription); the rest of its content is missing, so
+		// the prefab is a placeholder.
 		static GameObject LoadPrefab(string path, string file)
 		{
 			GameObject prefab = (GameObject)Placeholder(path, typeof(GameObject));
-			foreach (string line in File.ReadAllLines(file))
-			{
-				if (line.Trim().Length > 0)
-					prefab.AddComponent(EngineLoop.FindType(line.Trim()));
-			}
+			PrefabDescription.Apply(prefab, file);
 			return prefab;
 		}
 

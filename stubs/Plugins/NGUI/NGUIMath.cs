@@ -25,7 +25,8 @@ public static class NGUIMath
 	}
 
 	// The box around the enabled widgets under trans (itself included), in trans's local space. A
-	// child panel that clips counts as its clip region. Zero-sized at the origin when there are none.
+	// child panel that clips counts as its clip region. Zero-sized at the origin when there are none, except
+	// for missing prefab content, which is a widget's default size (a list's row template has a size).
 	public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive)
 	{
 		Matrix4x4 toLocal = trans.worldToLocalMatrix;
@@ -34,7 +35,7 @@ public static class NGUIMath
 		bool isSet = false;
 		AddWidgetBounds(trans, considerInactive, true, ref toLocal, ref vMin, ref vMax, ref isSet);
 		if (!isSet)
-			return new Bounds(Vector3.zero, Vector3.zero);
+			return new Bounds(Vector3.zero, EngineLoop.IsPlaceholder(trans.gameObject) ? new Vector3(100f, 100f, 0f) : Vector3.zero);
 		return new Bounds((vMin + vMax) * 0.5f, vMax - vMin);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: holds the text typed into it (and the placeholder shown while it is empty); a change fires onChange with current set.
+// Stand-in for NGUI's UIInput: holds the text typed into it and shows it on its label (and the placeholder shown while it is empty); a change fires onChange with current set.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,6 +7,8 @@ public class UIInput : MonoBehaviour
 	// The input whose onChange is running.
 	public static UIInput current;
 
+	// The label that shows the text.
+	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] string m_Value = "";
 	[SerializeField] string m_DefaultText = "";
@@ -27,6 +29,8 @@ public class UIInput : MonoBehaviour
 			if (m_Value == value)
 				return;
 			m_Value = value;
+			if (label != null)
+				label.text = value;
 			if (current != null)
 				return;
 			current = this;

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIPanel: depth, render queue, and a clip region shifted by its clip offset; no draw calls.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -16,6 +17,17 @@ public class UIPanel : MonoBehaviour
 	[SerializeField] Vector2 m_ClipOffset;
 
 	[SerializeField] float m_Alpha = 1f;
+
+	// The view of a missing prefab's panel, for lists to lay out rows in: one default-sized row (100) across, and
+	// ten along the way its scroll view moves.
+	void Awake()
+	{
+		if (!EngineLoop.IsPlaceholder(gameObject) || baseClipRegion.z != 0f || baseClipRegion.w != 0f)
+			return;
+		UIScrollView view = GetComponents<UIScrollView>().FirstOrDefault();
+		bool vertical = view != null && view.movement == UIScrollView.Movement.Vertical;
+		baseClipRegion = vertical ? new Vector4(0f, 0f, 100f, 1000f) : new Vector4(0f, 0f, 1000f, 100f);
+	}
 
 	// 0-1, multiplied into every widget it draws.
 	public float alpha

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIToggle: holds its on/off state; a change fires onChange with current set. Before it starts, a value only sets startsActive, and Start applies that.
+// Stand-in for NGUI's UIToggle: holds its on/off state; a click flips it, and a change fires onChange with current set. Before it starts, a value only sets startsActive, and Start applies that.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,6 +6,10 @@ public class UIToggle : MonoBehaviour
 {
 	// The toggle whose onChange is running.
 	public static UIToggle current;
+
+	// Of the enabled toggles that share a group other than 0, one at most is on.
+	public int group;
+	static List<UIToggle> ms_Enabled = new List<UIToggle>();
 
 	// The state the toggle takes when it starts.
 	public bool startsActive;
@@ -36,11 +40,36 @@ public class UIToggle : MonoBehaviour
 		Set(startsActive);
 	}
 
+	void OnEnable()
+	{
+		ms_Enabled.Add(this);
+	}
+
+	void OnDisable()
+	{
+		ms_Enabled.Remove(this);
+	}
+
+	// A click flips the toggle while it is enabled; one that is on in a group stays on.
+	void OnClick()
+	{
+		if (enabled && !(group != 0 && value))
+			value = !value;
+	}
+
 	void Set(bool state)
 	{
 		if (m_IsActive == state)
 			return;
 		m_IsActive = state;
+		if (state && group != 0)
+		{
+			foreach (UIToggle other in ms_Enabled.ToArray())
+			{
+				if (other != this && other.group == group && other.m_Started)
+					other.Set(false);
+			}
+		}
 		if (current != null)
 			return;
 		current = this;
