@@ -16,7 +16,7 @@ using System.Threading.Tasks;
 
 namespace GameServer
 {
-	public class Server
+	public partial class Server
 	{
 		static readonly JsonSerializerOptions s_fileOptions = new JsonSerializerOptions { WriteIndented = true, IndentCharacter = '\t', IndentSize = 1, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -112,7 +112,24 @@ namespace GameServer
 				["FieldPlayerSpawn"] = FieldPlayerSpawn,
 				["AcceptHelp"] = AcceptHelp,
 			};
+
+			// Each area's file (Server.<Area>.cs) adds its own requests and commands.
+			AddLoginHandlers();
+			AddLobbyHandlers();
+			AddShopHandlers();
+			AddItemHandlers();
+			AddQuestHandlers();
+			AddBattleHandlers();
+			AddFieldObjectHandlers();
 		}
+
+		partial void AddLoginHandlers();
+		partial void AddLobbyHandlers();
+		partial void AddShopHandlers();
+		partial void AddItemHandlers();
+		partial void AddQuestHandlers();
+		partial void AddBattleHandlers();
+		partial void AddFieldObjectHandlers();
 
 		// Web on port, lobby on port + 1. Port 0 picks a free pair.
 		public static Server Start(int port, string dataFolder)
