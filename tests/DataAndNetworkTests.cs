@@ -14,7 +14,7 @@ public class DataAndNetworkTests
 		ResourceDB.Download();
 		TestServer.RunUntil(() => ResourceDB.IsLoadedFinish);
 		Assert.Equal(1f, ResourceDB.DataPrgs);
-		Assert.Equal("hero_archer", HeroData.GetDataByJob("archer").Id);
+		Assert.Equal("hero_archer", HeroData.GetDataByJob("Gunner").Id);
 		Assert.Equal(300, GameVarData.ITEM_COUNT_LIMIT);
 		Assert.Equal("A quiet field.\nBeginners welcome.", FreeFieldData.GetData("field_01").Desc);
 		Assert.Equal(MonsterTypes.Boss, MonsterEnemyData.GetData("mon_slime").eType);

@@ -264,7 +264,7 @@ public class ManagerTests
 			Assert.Equal("2", alice.Status.USN);
 			Assert.Equal(12, alice.Status.LV);
 			Assert.Equal(12, alice.Status.RANK);
-			Assert.Equal("warrior", alice.Status.JOB);
+			Assert.Equal("BlackKnight", alice.Status.JOB);
 			Assert.Equal("Woman", alice.Feature.Gender);
 			Assert.False(alice.Feature.IsHelmet);
 		}

@@ -21,16 +21,6 @@ public class CUIListView : CUIListViewMultiSizeMono
 	}
 
 	/// <summary>
-	/// Builds the rows, then scrolls to the row at focusIndex; -1 stays at the first row.
-	/// </summary>
-	public void Init(int focusIndex)
-	{
-		Init();
-		if (focusIndex >= 0 && m_Panel != null)
-			SetFocus(focusIndex);
-	}
-
-	/// <summary>
 	/// Scrolls to the row at index; immediate puts it there at once instead of springing over.
 	/// </summary>
 	public void SetFocus(int index, bool immediate)
@@ -52,16 +42,5 @@ public class CUIListView : CUIListViewMultiSizeMono
 		cr.y -= offset.y;
 		m_Panel.clipOffset = cr;
 		sp.enabled = false;
-	}
-
-	/// <summary>
-	/// Re-binds the rows; with resetPosition the list also goes back to its first row.
-	/// </summary>
-	public void Refresh(bool resetPosition)
-	{
-		if (resetPosition)
-			Reset();
-		else
-			Refresh();
 	}
 }

@@ -160,6 +160,16 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
         Reset();
     }
 
+    /// <summary>
+    /// Builds the rows, then scrolls to the row at focusIndex; -1 stays at the first row.
+    /// </summary>
+    public void Init(int focusIndex)
+    {
+        Init();
+        if (focusIndex >= 0 && m_Panel != null)
+            SetFocus(focusIndex);
+    }
+
     protected void Clear()
     {
         foreach (var itm in m_listItem)
@@ -821,6 +831,17 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
     /// Re-binds current rows in place and, if the content shrank, springs the view back so its far
     /// edge stays inside the content.
     /// </summary>
+    /// <summary>
+    /// Re-binds the rows; with resetPosition the list also goes back to its first row.
+    /// </summary>
+    public void Refresh(bool resetPosition)
+    {
+        if (resetPosition)
+            Reset();
+        else
+            Refresh();
+    }
+
     public void Refresh()
     {
         foreach (var node in m_listItem)
@@ -1003,9 +1024,9 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
     /// Springs the view so the item at index is at the leading edge, clamped to the scroll range so
     /// the view never passes either end.
     /// </summary>
-    public void SetFocus(int index)
+    public SpringPanel SetFocus(int index)
     {
-        if (index >= GetItemCount()) return;
+        if (index >= GetItemCount()) return null;
 
         var offsetPos = GetSlotPos(index);
 
@@ -1038,7 +1059,7 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
             localPos.y = clipSize - finalRegion.y;
         }
 
-        SpringPanel.Begin(m_Panel.cachedGameObject, m_Panel.cachedTransform.localPosition - localPos, 8);
+        return SpringPanel.Begin(m_Panel.cachedGameObject, m_Panel.cachedTransform.localPosition - localPos, 8);
     }
 
     public LinkedList<CListViewItem> GetList()

@@ -5,6 +5,8 @@ public class InvenItem
 {
 	public string UID;
 	public string Id;
+	// How many the stack holds; one for equipment.
+	public int Count = 1;
 
 	/// <summary>
 	/// The item's row in its table, or null when Id is not in it (a bare item has none).

@@ -3,8 +3,6 @@
 /// </summary>
 public class MaterialItem : InvenItem
 {
-	public int Count;
-
 	public MaterialItem()
 	{
 	}

@@ -407,6 +407,22 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The job's name in the current language; empty for a job the game doesn't know.
+	/// </summary>
+	public static string translateJob(string job)
+	{
+		switch (job)
+		{
+			case "BlackKnight":
+			case "Paladin":
+			case "Gunner":
+			case "Magician":
+				return LM.Tr("KEY_" + job);
+		}
+		return string.Empty;
+	}
+
+	/// <summary>
 	/// The hero's art base name by job: H001 to H004.
 	/// </summary>
 	public static string GetHeroJobBaseTxtrName(string job)

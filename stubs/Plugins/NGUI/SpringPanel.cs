@@ -1,4 +1,4 @@
-// Stand-in for NGUI's SpringPanel: eases a panel's local position toward a target each frame, moving its clip offset the opposite way, then disables itself.
+// Stand-in for NGUI's SpringPanel: eases a panel's local position toward a target each frame, moving its clip offset the opposite way, then disables itself and calls onFinished.
 using UnityEngine;
 
 [RequireComponent(typeof(UIPanel))]
@@ -6,6 +6,8 @@ public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
+	// Called once the panel has reached its target.
+	public System.Action onFinished;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
@@ -37,5 +39,7 @@ public class SpringPanel : MonoBehaviour
 		cr.x -= offset.x;
 		cr.y -= offset.y;
 		panel.clipOffset = cr;
+		if (!enabled && onFinished != null)
+			onFinished();
 	}
 }
