@@ -22,4 +22,10 @@ public class AccountLinkDialog : A2X_PopupBase
 	{
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
 	}
+
+	// A guest keeps the game with a code issued for it, taken to the other device.
+	public void OnBtnGuestCode()
+	{
+		GuestCodeIssuedDialog.Create();
+	}
 }

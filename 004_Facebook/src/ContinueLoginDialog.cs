@@ -18,4 +18,10 @@ public class ContinueLoginDialog : A2X_PopupBase
 	{
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
 	}
+
+	// A guest's id and code from the other device.
+	public void OnBtnGuestCode()
+	{
+		GuestCodeInputDialog.Create();
+	}
 }

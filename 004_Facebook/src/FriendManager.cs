@@ -77,14 +77,17 @@ public class FriendManager : MonoSingleton<FriendManager>
 	public static GameObject FriendsRoot;
 
 	/// <summary>
-	/// Must run once before any lookup, since the lists are indexed directly. A second call throws
-	/// because the keys already exist.
+	/// Must run before any lookup, since the lists are indexed directly. Each lobby entry runs it
+	/// again: the lists and the friends' heroes start afresh.
 	/// </summary>
 	public void Init()
 	{
+		if (FriendsRoot != null)
+			Destroy(FriendsRoot);
 		FriendsRoot = new GameObject("FriendsRoot");
 		DontDestroyOnLoad(FriendsRoot);
 
+		m_FriendList.Clear();
 		m_FriendList.Add(FriendListType.Follow, new List<FriendCharInfo>());
 		m_FriendList.Add(FriendListType.Follower, new List<FriendCharInfo>());
 		m_FriendList.Add(FriendListType.Helper_Party, new List<FriendCharInfo>());

@@ -12,7 +12,7 @@ public class LanguageSelectDialog : MonoBehaviour
     }
 
     UISprite m_SelectButton;
-    string m_SelectLanguage = string.Empty;
+    string m_SelectLanguage = LocalizeManager.CurrentLanguage;
 
     public void OnSelectKorean(GameObject btn)
     {        
@@ -31,7 +31,7 @@ public class LanguageSelectDialog : MonoBehaviour
 
     public void OnBtnOK()
     {
-        // If OK is pressed before any pick, the language is set to an empty string.
+        // If OK is pressed before any pick, the current language stays.
         LocalizeManager.CurrentLanguage = m_SelectLanguage;
         // Resource flags are cleared before the reload so that data is loaded again for the new
         // language.

@@ -253,7 +253,10 @@ public static class PlayerHeros
 	public static void Logout(bool isClearAccount)
 	{
 		if (isClearAccount)
+		{
 			UserAccount.ClearSavingAccount();
+			PlatformServiceInst.ClearSocialInstance();
+		}
 
 		if (ClientNet.webSocket != null)
 			ClientNet.webSocket.Disconnect();

@@ -19,4 +19,9 @@ public class PopMenu : A2X_PopupBase
 	{
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
 	}
+
+	public void OnBtnLogout()
+	{
+		LogOutDialog.Create();
+	}
 }

@@ -128,10 +128,12 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 
 	/// <summary>
 	/// Loads every data table from its JSON in Resources, one a frame, then runs the steps that
-	/// need all tables loaded.
+	/// need all tables loaded. A load already started (or done) since ClearFlag is not repeated.
 	/// </summary>
 	public static void Download()
 	{
+		if (IsLoadedAssets)
+			return;
 		instance.StartCoroutine(instance.Downloading());
 	}
 
