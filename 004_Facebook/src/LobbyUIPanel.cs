@@ -125,7 +125,8 @@ public class LobbyUIPanel : A2X_UI_Base {
 			// 1+1+1 = 3 triggers and resets to 0.
 			int count = (int)e._data;
 			nTimer += count;
-			if (nTimer > 2) {
+			// After a logout the lobby stays up for the fade, with no account.
+			if (nTimer > 2 && PlayerHeros.Account != null) {
 				nTimer = 0;
 				int nRefresh = 0;
 				for (int i = 0; i < PlayerHeros.Account.item_produces.Count; i++) {

@@ -43,6 +43,10 @@ class LocalPush
 			return;
 		}
 
+		// Signed out (the login screen): no account, nothing to remind of.
+		if (PlayerHeros.Account == null)
+			return;
+
 		string tittle 	= "エルクロ";
 		string strMsg 	= string.Empty;
 
