@@ -164,6 +164,14 @@ public static class PlayerControlManager
 	}
 
 	/// <summary>
+	/// Gives the player's control back after a Pause.
+	/// </summary>
+	public static void Resume()
+	{
+		IsControl = true;
+	}
+
+	/// <summary>
 	/// Shows or hides the camera that draws the skill layer over the dimmed battle camera.
 	/// </summary>
 	public static void ShowSkillLayerCamera(bool isShow)

@@ -13,9 +13,7 @@ public class Trap_LionFire : TimingTrap{
 	
 	void Start(){
 		if(EffectObj){
-			// FindChild returns null when the child is missing, so .gameObject throws before the
-			// check below is reached.
-			GameObject fireEffect = EffectObj.transform.FindChild("Magic_02").gameObject;
+			Transform fireEffect = EffectObj.transform.FindChild("Magic_02");
 			if(fireEffect){
 				m_fireEmitter = fireEffect.GetComponent<ParticleEmitter>();
 				m_fireEmitter.emit = false;

@@ -84,12 +84,12 @@ public class TriggerManager : MonoBehaviour
 			{
 				JsonData req_objects = dataLine.GetArray("req_objects");
 				
-				// Required objects only give an index, so their status keeps the Condition
-				// default.
+				// Required objects only give an index: they must be on.
 				foreach(int index in req_objects.m_ListData)
 				{
 					TriggerObject.Condition cond = new TriggerObject.Condition();
 					cond.index = index;
+					cond.status = true;
 					trigger.m_OpenConditions.Add(cond);
 				}
 			}
@@ -174,8 +174,7 @@ public class TriggerManager : MonoBehaviour
 				
 				System.Action call_now= null;
 				
-				// Relevant updates are wrapped in call_now for either user, but the shown code
-				// never runs it.
+				// Relevant updates are wrapped in call_now for either user.
 				if(isPlayer) {
 					player = PlayerHeros.Player;
 					if(relevants != null && relevants.Count > 0)
@@ -217,6 +216,10 @@ public class TriggerManager : MonoBehaviour
 				if(player != null)
 				{
 				}
+
+				target.SwitchOn(status == "ON", false);
+				if(call_now != null)
+					call_now();
 			}	
 		}
 	}

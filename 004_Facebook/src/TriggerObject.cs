@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dalsanex.Net.Constants;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,7 @@ public class TriggerObject : MonoBehaviour
 	}
 
     public int m_Index;                             ///< 트리거 인덱스.
-    public StaticTriggerType m_TriggerType = StaticTriggerType.MONSTER_KEY;  ///< 트리거 타입.
+    public TriggerObjectTypes m_TriggerType = TriggerObjectTypes.MONSTER_KEY;  ///< 트리거 타입.
 
     [HideInInspector]
     public List<Condition> m_OpenConditions = new List<Condition>();      ///< 여는 조건 인덱스.
@@ -48,10 +49,18 @@ public class TriggerObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Without an Animation component the call does nothing, and the state is not stored.
+    /// Without an Animation component only a key's hold is kept, and the state is not stored.
     /// </summary>
     public virtual void SwitchOn(bool isOn, bool isForce = false)
     {
+        // A key counts as held while it is on.
+        if (m_TriggerType == TriggerObjectTypes.KEY || m_TriggerType == TriggerObjectTypes.MONSTER_KEY)
+        {
+            TriggerManager.ms_Keys.Remove(m_Index);
+            if (isOn)
+                TriggerManager.ms_Keys.Add(m_Index);
+        }
+
         if (GetComponent<Animation>() == null)
             return;
 
@@ -105,7 +114,7 @@ public class TriggerObject : MonoBehaviour
         }
 
         // For gates, the first child collider blocks passage only while the gate is closed.
-        if (m_TriggerType == StaticTriggerType.GATE)
+        if (m_TriggerType == TriggerObjectTypes.GATE)
         {
             Collider collider = GetComponentInChildren<Collider>();
             if (collider)
@@ -125,7 +134,7 @@ public class TriggerObject : MonoBehaviour
 
         // A key disappears when picked up. Other types stop the player while the server request is
         // made.
-        if (m_TriggerType == StaticTriggerType.KEY)
+        if (m_TriggerType == TriggerObjectTypes.KEY)
             gameObject.SetActive(false);
         else
         {
@@ -175,7 +184,7 @@ public class TriggerObject : MonoBehaviour
 
             TriggerObject t = TriggerManager.ms_Triggers[cond.index];
 
-            if (t.m_TriggerType == StaticTriggerType.KEY || t.m_TriggerType == StaticTriggerType.MONSTER_KEY)
+            if (t.m_TriggerType == TriggerObjectTypes.KEY || t.m_TriggerType == TriggerObjectTypes.MONSTER_KEY)
             {
                 if (!TriggerManager.ms_Keys.Contains(cond.index))
                     return false;
@@ -222,23 +231,23 @@ public class TriggerObject : MonoBehaviour
         return str;
     }
 
-    string GetErrorString(StaticTriggerType type)
+    string GetErrorString(TriggerObjectTypes type)
     {
         string str = string.Empty;
 
         switch (type)
         {
-            case StaticTriggerType.KEY: 
-            case StaticTriggerType.MONSTER_KEY:
+            case TriggerObjectTypes.KEY: 
+            case TriggerObjectTypes.MONSTER_KEY:
                 str = LocalizeManager.Translate("이 문에 맞는 열쇠가 필요해.");
                 break;
 
-            case StaticTriggerType.LEVER:
+            case TriggerObjectTypes.LEVER:
                 str = LocalizeManager.Translate("이 문은 레버를 당겨야 열려.");
                 break;
 
-            case StaticTriggerType.OBELISK:
-            case StaticTriggerType.DYNAMITE:
+            case TriggerObjectTypes.OBELISK:
+            case TriggerObjectTypes.DYNAMITE:
                 str = LocalizeManager.Translate("문을 여는 장치를 찾아 작동시켜야돼.");
                 break;
         }

@@ -166,6 +166,16 @@ public class WebSocket : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Uses a field object (a lever, a key, a door, ...): the reply goes to TriggerManager.Res_Trigger.
+	/// </summary>
+	public void REQ_UseObject(int objectId)
+	{
+		JsonData data = new JsonData();
+		data.Add("object_id", objectId);
+		Send("UseObject", data, TriggerManager.Res_Trigger);
+	}
+
+	/// <summary>
 	/// Joins the field (helpUsn's, or the player's own with none) on the map: the reply is the
 	/// map's data, with the field_server_key and field_id entered.
 	/// </summary>
@@ -344,6 +354,10 @@ public class WebSocket : MonoBehaviour
 				break;
 			case "FollowBack":
 				FriendManager.RecvFromGameServerFollowBack(data.GetString("usn"));
+				break;
+			case "ReplicateTriggerObject":
+				// Another player's use of a field object.
+				TriggerManager.Res_ReplcateTriggerObject(rcode, data);
 				break;
 			default:
 				PacketIds id;

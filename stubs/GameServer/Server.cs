@@ -46,6 +46,8 @@ namespace GameServer
 			public NetworkStream Stream;
 			public readonly SemaphoreSlim WriteLock = new SemaphoreSlim(1, 1);
 			public bool InLobby;
+			// Whether it entered the dungeon service (a field), where other players' uses of objects reach it.
+			public bool InField;
 			// Pushes that go out after the reply to the command being handled.
 			public readonly List<JsonObject> AfterReply = new List<JsonObject>();
 		}
@@ -1338,6 +1340,7 @@ namespace GameServer
 		(int rcode, JsonNode data) EnterService(Session session, JsonObject data)
 		{
 			string service = (string)data["service"];
+			session.InField = service == "Dungeon";
 			if (service == "LOBBY")
 			{
 				session.InLobby = true;
@@ -1359,6 +1362,7 @@ namespace GameServer
 			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
 			state["map_id"] = null;
 			Save("field.json", state);
+			session.InField = false;
 			return (0, new JsonObject());
 		}
 

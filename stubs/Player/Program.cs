@@ -1,5 +1,6 @@
-// Stand-in for the Unity player, the program's start: registers the scenes the game loads, loads Splash, runs
-// frames, and takes a user's commands (wait, screen, click, send, type, quit) from standard input or a script.
+// Stand-in for the Unity player, the program's start: registers the scenes the game loads, loads Splash (or the
+// start scene given with --scene), runs frames, and takes a user's commands (wait, screen, click, send, type, quit)
+// from standard input or a script.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -16,10 +17,13 @@ public static class Program
 	{
 		string script = null;
 		string data = "PlayerData";
+		string start = "Splash";
 		for (int i = 0; i < args.Length; ++i)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length)
 				data = args[++i];
+			else if (args[i] == "--scene" && i + 1 < args.Length)
+				start = args[++i];
 			else
 				script = args[i];
 		}
@@ -27,7 +31,7 @@ public static class Program
 		EngineLoop.HasQuit = false;
 
 		RegisterScenes();
-		SceneManager.LoadScene("Splash");
+		SceneManager.LoadScene(start);
 		EngineLoop.RunFrame();
 
 		TextReader input = script == null ? Console.In : new StreamReader(script);
@@ -59,6 +63,9 @@ public static class Program
 		Register<GachaScene>("Summon_02", "Summon_02");
 		// Character creation is not in this code: its scene is an empty placeholder.
 		EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create"));
+		// Tool and boot scenes that no game flow loads; a start scene (--scene) reaches them.
+		Register<EffectToolScene>("EffectToolScene", "EffectToolScene");
+		Register<ardenScene>("ardenScene", "ardenScene");
 	}
 
 	static void Register<T>(string scene, string root) where T : Component

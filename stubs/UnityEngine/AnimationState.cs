@@ -27,5 +27,12 @@ namespace UnityEngine
 		{
 			get { return clip.length; }
 		}
+
+		// The speed in clip lengths per second.
+		public float normalizedSpeed
+		{
+			get { return speed / length; }
+			set { speed = value * length; }
+		}
 	}
 }

@@ -46,6 +46,7 @@ namespace fastJSON
 		public object this[string key]
 		{
 			get { return Get(key); }
+			set { m_DicData[key] = value; }
 		}
 
 		public bool ContainsKey(string key)
