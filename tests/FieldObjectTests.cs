@@ -27,6 +27,13 @@ public class FieldObjectTests
 		Assert.False(emitter.emit);
 		trap.Excute();
 		Assert.True(emitter.emit);
+
+		// An effect without its "Magic_02" child: the lion still takes its shape and fires nothing.
+		var bare = new GameObject("lion2").AddComponent<Trap_LionFire>();
+		bare.EffectObj = new GameObject("effect2");
+		Engine.Run(0.1f);
+		Assert.Equal(new Vector3(1f, 1f, 6.2f), bare.transform.localScale);
+		bare.Excute();
 	}
 
 	[Fact]

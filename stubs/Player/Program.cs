@@ -57,7 +57,14 @@ public static class Program
 		Register<SplashScene>("Splash", "Splash");
 		Register<LoginScene>("Login", "Login");
 		Register<LoadingScene>("Loading", "LoadingScene");
-		Register<LobbyScene>("Lobby", "Lobby");
+		EngineLoop.RegisterScene("Lobby", () =>
+		{
+			EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>();
+			// The lobby's world camera (PlayerControlManager.CurCamera), which the code turns off under full screens.
+			GameObject cam = new GameObject("Main Camera");
+			cam.AddComponent<Camera>();
+			cam.tag = "MainCamera";
+		});
 		Register<HelpBattleScene>("HelpBattleScene", "HelpBattleScene");
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
@@ -205,6 +212,12 @@ public static class Program
 		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
 		if (field != null)
 			line.Append(" input=\"" + field.value + "\"");
+		// A camera's post effects that are on.
+		foreach (ImageEffectBase effect in go.GetComponents<ImageEffectBase>())
+		{
+			if (effect.enabled)
+				line.Append(" effect=" + effect.GetType().Name);
+		}
 		Console.WriteLine(path + line);
 	}
 }
