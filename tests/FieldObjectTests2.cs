@@ -49,6 +49,19 @@ public class FieldObjectTests2
 		return trigger;
 	}
 
+	// A spear trap "spear_1" on the field, with its "start" clip.
+	static Animation Spear(GameObject field)
+	{
+		var go = new GameObject("spear");
+		go.transform.parent = field.transform;
+		var anim = go.AddComponent<Animation>();
+		var clip = new AnimationClip();
+		clip.name = "start";
+		anim.AddClip(clip, "start");
+		go.AddComponent<Trap_Spear>().m_Trap_Id = "spear_1";
+		return anim;
+	}
+
 	static JsonData Objects(string json)
 	{
 		return JSON.Parse("{\"objects\":" + json + "}").GetArray("objects");
@@ -196,13 +209,7 @@ public class FieldObjectTests2
 		Engine.NewScene();
 		ClientNet.InitNet();
 		GameObject field = Field();
-		var go = new GameObject("spear");
-		go.transform.parent = field.transform;
-		var anim = go.AddComponent<Animation>();
-		var clip = new AnimationClip();
-		clip.name = "start";
-		anim.AddClip(clip, "start");
-		go.AddComponent<Trap_Spear>().m_Trap_Id = "spear_1";
+		Animation anim = Spear(field);
 		float now = WebSocket.lobbyClient.GlobalTime;
 		TrapManager.Initialize(Data("{\"traps\":[{\"id\":\"spear_1\",\"type\":\"spear\",\"tick_time\":2,\"value1\":0,\"next_tick\":" + (now + 0.5f) + ",\"last_tick\":0}]}").GetArray("traps"), field);
 
@@ -348,13 +355,7 @@ public class FieldObjectTests2
 		Engine.NewScene();
 		ClientNet.InitNet();
 		GameObject field = Field();
-		var go = new GameObject("spear");
-		go.transform.parent = field.transform;
-		var anim = go.AddComponent<Animation>();
-		var clip = new AnimationClip();
-		clip.name = "start";
-		anim.AddClip(clip, "start");
-		go.AddComponent<Trap_Spear>().m_Trap_Id = "spear_1";
+		Animation anim = Spear(field);
 		float now = WebSocket.lobbyClient.GlobalTime;
 		TrapManager.Initialize(Data("{\"traps\":[{\"id\":\"other\",\"tick_time\":1,\"next_tick\":0},{\"id\":\"spear_1\",\"tick_time\":2,\"next_tick\":" + (now - 5f) + "}]}").GetArray("traps"), field);
 		Assert.Single(TrapManager.ms_TimingTrpas);
