@@ -274,6 +274,8 @@ public class FieldObjectTests2
 		}
 		finally
 		{
+			// The scene's table download runs on past the script's end.
+			TestServer.RunUntil(() => ResourceDB.IsLoadedFinish);
 			Engine.NewScene();
 			EngineLoop.DataFolder = dataFolder;
 		}
