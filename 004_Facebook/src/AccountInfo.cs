@@ -98,11 +98,17 @@ public class AccountInfo
 
 	/// <summary>
 	/// Takes the keys data holds; the others keep their values. isMine marks the signed-in
-	/// player's own account, whose change is passed on to PlayerHeros' listeners.
+	/// player's own account, whose change is passed on to PlayerHeros' listeners. A change of the
+	/// player's crystals is told to PlayerHeros.CrystalModifier.
 	/// </summary>
 	public void SetData(JsonData data, bool isMine = false)
 	{
+		int crystal = free_crystal + cash_crystal;
 		data.FillObject(this);
+		if (this == PlayerHeros.Account && crystal != free_crystal + cash_crystal)
+		{
+			PlayerHeros.OnCrystalModified();
+		}
 
 		if (isMine)
 		{

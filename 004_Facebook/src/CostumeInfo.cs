@@ -4,4 +4,7 @@
 public class CostumeInfo : GameInfo
 {
 	public string Model;
+	// When the costume's sale ends (a date), empty for one always on sale; IsOverDisplay keeps it listed after.
+	public string SaleEnd;
+	public bool IsOverDisplay;
 }

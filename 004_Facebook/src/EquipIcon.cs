@@ -61,6 +61,12 @@ public class EquipIcon : BaseIcon
 		SetData(info, quality);
 	}
 
+	// The frame of a reward at that quality.
+	public void SetFrameSprite(ItemQualitys quality)
+	{
+		m_FrameSprite.spriteName = GetFrameSpriteNameByQuality(quality);
+	}
+
 	public void SetData(EquipInvenItem item)
 	{
 		Item = item;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using fastJSON;
-using A2Client;
 
 public class ExchangeSlot : MonoBehaviour
 {
@@ -81,9 +80,8 @@ public class ExchangeSlot : MonoBehaviour
 		m_matIconTo.m_useDefaultClickHandler = false;
 		RedDot redDotItem = transform.Find("RedDot").GetComponent<RedDot>();
 		redDotItem.UpdateData();
-		// This handler is added on each setData call without being removed, so a reused slot
-		// gathers repeat handlers on m_matIconTo.
-		UIEventListener.Get(m_matIconTo.gameObject).onClick += OnClickIcon;
+		// Set, not added, as setData runs again on each reuse of the slot.
+		UIEventListener.Get(m_matIconTo.gameObject).onClick = OnClickIcon;
 
 		// ------------------------------------------------------------
 	}

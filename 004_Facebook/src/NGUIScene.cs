@@ -57,10 +57,10 @@ public static class NGUIScene
 	}
 
 	/// <summary>
-	/// A copy of the prefab at path under the UI root: a game asset when inAsset, else a Resources
+	/// A copy of the prefab at path under the UI root: a game asset when inAsset (the default), else a Resources
 	/// one.
 	/// </summary>
-	public static GameObject AddChild(string path, bool inAsset)
+	public static GameObject AddChild(string path, bool inAsset = true)
 	{
 		GameObject prefab = inAsset ? ResourceDB.GetResource(path) : Resources.Load<GameObject>(path);
 		return NGUITools.AddChild(guiRoot, prefab);

@@ -24,7 +24,7 @@ public class PlatformService : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs once; later calls do nothing. The desktop player has no platform SDK to start.
+	/// Runs once; later calls do nothing. It starts the platform's billing back end.
 	/// </summary>
 	public void Init()
 	{
@@ -32,5 +32,6 @@ public class PlatformService : MonoBehaviour
 			return;
 		m_IsInit = true;
 		A2X.Log("PlatformService Init : " + Application.platform);
+		PlatformServiceInst.InitIAPInstance();
 	}
 }

@@ -1,11 +1,29 @@
 using System;
+using UnityEngine;
 
 // The sign-in service the account uses: one SocialAuth_* instance at a time, made by its class's
-// static InitInstance().
+// static InitInstance(); and the billing back end of the platform.
 public static class PlatformServiceInst
 {
 	static SocialAuthInterface ms_Social;
 	static PLATFORM_ACCOUNT_TYPE ms_SocialType = PLATFORM_ACCOUNT_TYPE.NONE;
+	static IAPInterface ms_IAP;
+
+	// Null until InitIAPInstance made it.
+	public static IAPInterface GetIAP()
+	{
+		return ms_IAP;
+	}
+
+	// The store's billing on Android (OpenIAB); elsewhere no store, so every payment fails (IAP_Dummy).
+	public static void InitIAPInstance()
+	{
+		if (Application.platform == RuntimePlatform.Android)
+			ms_IAP = IAP_OpenIAB.InitInstance();
+		else
+			ms_IAP = IAP_Dummy.InitInstance();
+		ms_IAP.Init();
+	}
 
 	// Null until InitSocialInstance made one.
 	public static SocialAuthInterface GetSocial()

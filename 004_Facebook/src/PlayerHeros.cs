@@ -50,6 +50,17 @@ public static class PlayerHeros
 		get { return Account.free_crystal + Account.cash_crystal; }
 	}
 
+	/// <summary>
+	/// Told the crystals held whenever they change.
+	/// </summary>
+	public static event System.Action<int> CrystalModifier;
+
+	public static void OnCrystalModified()
+	{
+		if (CrystalModifier != null)
+			CrystalModifier(Crystal);
+	}
+
 	// An achievement reward is waiting to be claimed.
 	public static bool is_achievement_reward;
 

@@ -70,6 +70,23 @@ public static class RedDotMgr
 	}
 
 	/// <summary>
+	/// The bag holds every material the trade gives, in its amount; with isCheckStack, the stack of the
+	/// material taken also has room for one more.
+	/// </summary>
+	public static bool isCanExchangeItem(TradeInfo info, bool isCheckStack)
+	{
+		foreach (TradeInfo.GiveMaterial give in info.GiveMaterials)
+		{
+			if (PlayerInventory.GetMaterialCount(give.Id) < give.Amount)
+				return false;
+		}
+		if (!isCheckStack)
+			return true;
+		MaterialInfo take = MaterialData.GetData(info.TakeItemId);
+		return !take.IsStackable || PlayerInventory.GetMaterialCount(take.Id) < take.StackCount();
+	}
+
+	/// <summary>
 	/// The player has looked at the item: it is no longer new, and the red dots check again.
 	/// </summary>
 	public static void RemoveNewItem(InvenItem item)

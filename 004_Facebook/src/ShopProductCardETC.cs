@@ -19,7 +19,7 @@ public class ShopProductCardETC : ShopProductCard
     public override void OnClickBuy()
     {
         // Shared guard across all cards: while one purchase flow holds current, taps on any card
-        // are ignored.
+        // are ignored; each way out of the flow clears it.
         if (current != null)
             return;
         current = this;
@@ -33,6 +33,7 @@ public class ShopProductCardETC : ShopProductCard
         if (sInfo.quantity <= 0)
         {
             PopTitleMsgBox.Pop(string.Empty, LM.Tr("KEY_SoldOutDesc"), "MT_OK");
+            current = null;
             return;
         }
 
@@ -58,6 +59,7 @@ public class ShopProductCardETC : ShopProductCard
                         if (item.Count + itemInfo.Amount > material.StackCount())
                         {
                             PopTitleMsgBox.Pop(string.Empty, LM.Tr("KEY_RuneInvenFullMsg", material.StackCount()), "MT_OK");
+                            current = null;
                             return;
                         }
                     }
@@ -66,6 +68,7 @@ public class ShopProductCardETC : ShopProductCard
                         if (item.Count + itemInfo.Amount > material.StackCount())
                         {
                             PopTitleMsgBox.Pop(string.Empty, LM.Tr("KEY_InvenFullMsg"), "MT_OK");
+                            current = null;
                             return;
                         }
                     }
@@ -87,7 +90,8 @@ public class ShopProductCardETC : ShopProductCard
                     // without the second flag set.
                     AnalyticsTJ.TrackEvent("CyrtalUse", "BuyProduct", null, price.Price);
                 });
-            });
+            },
+            (o) => current = null);
     }
 
     /// <summary>

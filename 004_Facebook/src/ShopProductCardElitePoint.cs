@@ -38,7 +38,8 @@ public class ShopProductCardElitePoint : ShopProductCard
                 {
                 //결제 성공!
             });
-            });
+            },
+            (o) => current = null);
     }
 
     void Start()

@@ -36,7 +36,8 @@ public class ShopProductCardFriend : ShopProductCard
                 {
                 //결제 성공!
             });
-            });
+            },
+            (o) => current = null);
     }
 
     void Start()

@@ -69,6 +69,8 @@ public class ShopProductCardPackage : ShopProductCard
                 // the flow silently.
                 ClientNet.webServer.REQ_BillingCheck(cInfo.Id, (int rcode, JsonData data) =>
                 {
+                    // From here the age check and the store's payment hold the purchase.
+                    current = null;
                     if (rcode != 0)
                         return;
 
@@ -87,6 +89,8 @@ public class ShopProductCardPackage : ShopProductCard
             {
                 ClientNet.webServer.REQ_BillingCheck(cInfo.Id, (int rcode, JsonData data) =>
                 {
+                    // From here the age check and the store's payment hold the purchase.
+                    current = null;
                     if (rcode != 0)
                         return;
 

@@ -31,6 +31,11 @@ public class ShopProductList : MonoBehaviour
     }
 
 
+    public void ReqData(string type)
+    {
+        ReqData(type, false, null);
+    }
+
     /// <summary>
     /// With checkCache set and data already present, there is no request and the callback gets null
     /// instead of data.

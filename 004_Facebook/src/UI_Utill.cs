@@ -613,14 +613,69 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The step before leaving a result: the recommended product numbered recommendNo (GameVarData; 0 for none) is
-	/// offered, then onNext runs. No offer screen is part of the game here, so onNext runs at once.
+	/// The step before leaving a result: with a chance of recommendNo percent (GameVarData RECOMMEND_PRODUCT_*), one
+	/// product of the Package shop is offered once (PopRecommendUnique), picked by the products' RecommendProbability
+	/// weights. onNext runs when the offer closes, or at once when none is made.
 	/// </summary>
 	public void CheckRecommendShop(int recommendNo, Action onNext)
 	{
-		if (recommendNo > 0)
-			A2X.Log("CheckRecommendShop : no offer screen for " + recommendNo);
-		onNext();
+		if (Utils.RandomCount(100) >= recommendNo)
+		{
+			onNext();
+			return;
+		}
+
+		ClientNet.webServer.REQ_ShopList("Package", (int rcode, JsonData data) =>
+		{
+			ShopPropertyInfo offer = rcode == 0 ? PickRecommend(data) : null;
+			if (offer == null)
+			{
+				onNext();
+				return;
+			}
+
+			EventManager.addEventListener("PopRecommendUnique destroy", (e) =>
+			{
+				EventManager.removeEventListener(e);
+				onNext();
+			});
+			PopRecommendUnique.Pop(null, offer);
+		});
+	}
+
+	// A row of the Package category of a REQ_ShopList reply, by the weights of the rows that have one; null
+	// when none has.
+	static ShopPropertyInfo PickRecommend(JsonData data)
+	{
+		List<ShopPropertyInfo> offers = new List<ShopPropertyInfo>();
+		int total = 0;
+		for (int i = 0; i < data.Count; i++)
+		{
+			JsonData category = (JsonData)data[i];
+			if (category.GetString("category_id") != "Package")
+				continue;
+			JsonData list = category.GetObject("list");
+			for (int j = 0; j < list.Count; j++)
+			{
+				ShopPropertyInfo row = new ShopPropertyInfo();
+				((JsonData)list[j]).FillObject(row);
+				CashProductInfo info = CashProductData.GetData(row.product_id);
+				if (info.RecommendProbability > 0)
+				{
+					offers.Add(row);
+					total += info.RecommendProbability;
+				}
+			}
+		}
+
+		int pick = Utils.RandomCount(total);
+		foreach (ShopPropertyInfo row in offers)
+		{
+			pick -= CashProductData.GetData(row.product_id).RecommendProbability;
+			if (pick < 0)
+				return row;
+		}
+		return null;
 	}
 
 	/// <summary>

@@ -341,6 +341,104 @@ public class WebServer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A draw of the gacha's product (GachaProductData), paid in its CostType: {account, list (the items
+	/// drawn), show_gachas ([{id}], the allies drawn)}.
+	/// </summary>
+	public void REQ_ShopGacha(string gachaId, string productId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("gacha_id", gachaId);
+		args.Add("product_id", productId);
+		Request("ShopGacha", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// The shop's category: [{category_id, list, next_renew_time, next_renew_step}].
+	/// </summary>
+	public void REQ_ShopList(string categoryId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("category_id", categoryId);
+		Request("ShopList", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// New stock for the shop, paid in crystals by its renew step: {account, products: {list,
+	/// next_renew_time, next_renew_step}}.
+	/// </summary>
+	public void REQ_ShopRenew(string categoryId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("category_id", categoryId);
+		Request("ShopRenew", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Buys a row of the store ("Gold", "ItemShop", "FriendShop", "EliteShop"; productIdx is the row of an
+	/// item shop): {account, items, quantity (what is left of the row)}.
+	/// </summary>
+	public void REQ_ShopBuy(string storeType, string productId, int productIdx, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("store_type", storeType);
+		args.Add("product_id", productId);
+		args.Add("product_idx", productIdx);
+		Request("ShopBuy", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Whether the cash product may be bought now; only the rcode is read.
+	/// </summary>
+	public void REQ_BillingCheck(string cashId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("cash_id", cashId);
+		Request("BillingCheck", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// A payment code for the next store purchase, sent with it as its developer payload: {payment_code}.
+	/// </summary>
+	public void REQ_BillingPayload(Action<int, JsonData> onRecv)
+	{
+		Request("BillingPayload", new JsonData(), onRecv, true);
+	}
+
+	/// <summary>
+	/// Hands the store's receipt of a purchase to the server, which checks it and grants the goods:
+	/// {is_send_mail, items, list, account}.
+	/// </summary>
+	public void REQ_Billing(string cashId, string payload, string receiptJson, string signature, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("cash_id", cashId);
+		args.Add("payload", payload);
+		args.Add("receipt", receiptJson);
+		args.Add("signature", signature);
+		Request("Billing", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// A purchase without the store: {account, items, list}.
+	/// </summary>
+	public void REQ_BillingTest(string cashId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("cash_id", cashId);
+		Request("BillingTest", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Makes the trade (TradeData): {delete_items (the materials given), items (the one taken)}.
+	/// </summary>
+	public void REQ_ItemExchange(string tradeId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("trade_id", tradeId);
+		Request("ItemExchange", args, onRecv, true, true);
+	}
+
+	/// <summary>
 	/// Collects what the lobby NPC made: {produce_count, new_material}.
 	/// </summary>
 	public void REQ_LobbyReceiveItem(string produceId, Action<int, JsonData> onRecv)

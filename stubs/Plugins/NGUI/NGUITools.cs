@@ -30,4 +30,26 @@ public static class NGUITools
 		go.layer = parent.layer;
 		return go;
 	}
+
+	// Destroys the object (a GameObject or Transform: its whole object, taken off its parent at once).
+	public static void Destroy(Object obj)
+	{
+		if (obj == null)
+			return;
+		GameObject go = obj is Transform ? ((Transform)obj).gameObject : obj as GameObject;
+		if (go != null)
+		{
+			go.transform.SetParent(null, true);
+			Object.Destroy(go);
+		}
+		else
+			Object.Destroy(obj);
+	}
+
+	// Destroys every child of t, taken off it at once.
+	public static void DestroyChildren(this Transform t)
+	{
+		while (t.childCount != 0)
+			Destroy(t.GetChild(0));
+	}
 }

@@ -61,6 +61,11 @@ namespace TapjoyUnity
 			Record("TrackEvent(" + category + ", " + name + ", " + parameter1 + ", " + parameter2 + ", " + value + ")");
 		}
 
+		public static void TrackPurchase(string productId, string currencyCode, double productPrice, string campaignId)
+		{
+			Record("TrackPurchase(" + productId + ", " + currencyCode + ", " + productPrice + ", " + campaignId + ")");
+		}
+
 		internal static void Record(string call)
 		{
 			Debug.Log("[Tapjoy] " + call);

@@ -1,0 +1,3 @@
+public class CashProductData : GameData_EX<CashProductData, CashProductInfo>
+{
+}
