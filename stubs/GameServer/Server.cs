@@ -1100,31 +1100,21 @@ namespace GameServer
 			return deleted;
 		}
 
-		// ---- Gacha: gacha.json holds what each ticket gacha gives, and the step-up gachas' steps ----
+		// ---- Gacha: gacha.json holds the gacha table ("products") and the step-up gachas' steps ----
 
+		// A ticket's draw of the gacha's product, which costs nothing more (see Draw in Server.Shop.cs).
 		(int rcode, JsonNode data) GachaTicket(JsonObject body)
 		{
-			string gachaId = (string)body["gacha_id"] ?? "";
-			if (!(Load("gacha.json")["tickets"]?[gachaId] is JsonArray drawn))
+			JsonObject product = FindGachaProduct((string)body["gacha_id"], (string)body["product_id"]);
+			if (product == null)
 			{
 				return (404, null);
 			}
 			JsonArray inventory = Load("inventory.json").AsArray();
 			JsonObject hero = Load("character.json").AsObject();
-			JsonArray list = new JsonArray();
-			JsonArray shown = new JsonArray();
-			foreach (JsonNode item in drawn)
-			{
-				list.Add(AddItem(inventory, hero, (string)item["id"], (string)item["type"], (int?)item["count"] ?? 1, (string)item["quality"]));
-				shown.Add(new JsonObject { ["id"] = item["id"].DeepClone() });
-			}
+			JsonObject reply = Draw(product, inventory, hero);
 			Save("inventory.json", inventory);
 			Save("character.json", hero);
-			JsonObject reply = new JsonObject { ["list"] = list };
-			if (gachaId == "Ally")
-			{
-				reply["show_gachas"] = shown;
-			}
 			return (0, reply);
 		}
 
