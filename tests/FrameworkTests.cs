@@ -70,6 +70,8 @@ public class FrameworkTests
 	[Fact]
 	public void GameVarRowsSetTheNamedStaticFields()
 	{
+		// A row of another ValueType leaves its field as it was.
+		int lose = GameVarData.RECOMMEND_PRODUCT_LOSE;
 		GameVarData.LoadData(JSON.Parse(@"[
 			{""Id"":""TURN_MANA_RISE"",""ValueType"":""Single"",""Single"":1.5},
 			{""Id"":""ITEM_COUNT_LIMIT"",""ValueType"":""Int32"",""Int32"":300},
@@ -78,7 +80,7 @@ public class FrameworkTests
 		Assert.Equal(1.5f, GameVarData.TURN_MANA_RISE);
 		Assert.Equal(300, GameVarData.ITEM_COUNT_LIMIT);
 		Assert.Equal("https://store.example", GameVarData.STORE_APPLE_URL);
-		Assert.Equal(0, GameVarData.RECOMMEND_PRODUCT_LOSE);
+		Assert.Equal(lose, GameVarData.RECOMMEND_PRODUCT_LOSE);
 	}
 
 	[Fact]
