@@ -16,6 +16,11 @@ public class InvenItem
 		return null;
 	}
 
+	public T GetStaticInfo<T>() where T : ItemBase
+	{
+		return GetStaticInfo() as T;
+	}
+
 	/// <summary>
 	/// The item's kind as the server names it: "Weapon", "Armor", "Accessory" or "Material".
 	/// </summary>

@@ -15,7 +15,7 @@ public class MaterialIcon : BaseIcon
 	public bool m_useDefaultClickHandler = false;
 
 	// The material shown; null for a currency.
-	protected MaterialInfo m_info;
+	public MaterialInfo m_info;
 
 	// Soul stones have the piece look; anything else, a currency (null) too, the plain one.
 	public static GameObject CreatePrefab(MaterialInfo info)
