@@ -29,6 +29,12 @@ public class AccountInfo
 		public int expand_step;
 	}
 
+	// The open field's bag: is_status is true while it holds what the field gave, not yet collected.
+	public class InvenBag
+	{
+		public bool is_status;
+	}
+
 	// One NPC production: last_at is when it was last collected, as a date string.
 	public class ItemProduce
 	{
@@ -91,6 +97,7 @@ public class AccountInfo
 	public InvenInfo inven_weapon = new InvenInfo();
 	public InvenInfo inven_armor = new InvenInfo();
 	public InvenInfo inven_material = new InvenInfo();
+	public InvenBag inven_bag = new InvenBag();
 	public List<ItemProduce> item_produces = new List<ItemProduce>();
 	public MonthCard month_card = new MonthCard();
 	public List<FreeGacha> free_gachas = new List<FreeGacha>();

@@ -256,6 +256,16 @@ public class CHero : CAlly
 	}
 
 	/// <summary>
+	/// Stands idle on the field; isControl gives the player's input the hero back, or keeps it away (while a
+	/// screen over the field is up).
+	/// </summary>
+	public void FieldStand(bool isControl)
+	{
+		FieldStand();
+		PlayerControlManager.IsControl = isControl;
+	}
+
+	/// <summary>
 	/// The team view's pose: standing idle, facing the camera.
 	/// </summary>
 	public void SetMyInfoPose()

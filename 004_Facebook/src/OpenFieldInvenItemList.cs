@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Slot grid for the field inventory. Rows are the held items, then "empty" placeholders up to the
 /// bag's slot count, then one trailing null that renders the expand button.
 /// </summary>
-public class OpenFieldInvenItemList : CUIListViewMono
+public class OpenFieldInvenItemList : CUIListViewMultiSizeMono
 {
     public GameObject m_btnExpandRoot;
 

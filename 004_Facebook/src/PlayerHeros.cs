@@ -37,11 +37,13 @@ public static class PlayerHeros
 	public static int Gold
 	{
 		get { return Account.gold; }
+		set { Account.gold = value; }
 	}
 
 	public static int ElitePoint
 	{
 		get { return Account.elite_point; }
+		set { Account.elite_point = value; }
 	}
 
 	// Crystals held: the free ones and the paid ones.

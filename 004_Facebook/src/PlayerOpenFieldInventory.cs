@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 // What the player has gathered in the open field this run, handed over on leaving it.
@@ -16,5 +17,25 @@ public static class PlayerOpenFieldInventory
 		Gold = 0;
 		ItemList.Clear();
 		OverflowList.Clear();
+	}
+
+	// Enlarges the bag picked at the field's entry by its ExtendSlot, paid on the server; isShowExpand shows the new
+	// slots in the open bag popup. onExpand runs once the bag is larger.
+	public static void ExpandBag(bool isShowExpand, Action onExpand)
+	{
+		ClientNet.webServer.REQ_FreeFieldBagExpand((rcode, data) =>
+		{
+			if (rcode != 0)
+			{
+				ClientNet.popErrorMsgBox(rcode);
+				return;
+			}
+			PlayerHeros.Gold = data.GetObject("account").GetInt("gold");
+			PopOpenFieldCharge.selectBag.SlotCount = data.GetInt("slot_count");
+			if (isShowExpand && PopOpenFieldInven.Instance != null)
+				PopOpenFieldInven.Instance.m_itemList.ExpandSlot();
+			if (onExpand != null)
+				onExpand();
+		});
 	}
 }

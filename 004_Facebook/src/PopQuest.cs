@@ -2,14 +2,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The quest chapters. Its scene and quest lists are the quest list scripts; this frame shows the
-/// chapter and how many of its scenes the server has opened.
+/// The quest chapters: the chapter and how many of its scenes the server has opened, the chapter's
+/// scenes (SceneList) and the quests of the scene picked (QuestSlot rows).
 /// </summary>
 public class PopQuest : A2X_PopupBase
 {
 	public UILabel m_lblChapter;
 	public UILabel m_lblOpenScene;
 	public UIButton m_btnClose;
+	public SceneList m_sceneList;
+	public CUIListView m_questList;
+
+	QuestChapterInfo m_chapter;
+	SceneInfo m_scene;
+	List<QuestInfo> m_quests = new List<QuestInfo>();
 
 	public static PopQuest Pop()
 	{
@@ -21,6 +27,9 @@ public class PopQuest : A2X_PopupBase
 	void Awake()
 	{
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
+		m_questList.OnGetItemCount = () => m_quests.Count;
+		m_questList.OnUpdateItem = OnUpdateQuest;
+		m_questList.Init(-1);
 	}
 
 	/// <summary>
@@ -48,6 +57,33 @@ public class PopQuest : A2X_PopupBase
 			}
 			m_lblChapter.text = chapter.Name;
 			m_lblOpenScene.text = open + "/" + chapter.Scene.Count;
+
+			// The scene to go on with: the first not completed, else the first.
+			m_sceneList.setData(chapter);
+			SceneInfo scene = m_sceneList.GetCurrent();
+			SetQuestList(chapter, scene != null ? scene : chapter.Scene[0]);
 		});
+	}
+
+	/// <summary>
+	/// Lists the scene's quests with the server's record of each (SceneSlot's click).
+	/// </summary>
+	public void SetQuestList(QuestChapterInfo cInfo, SceneInfo sInfo)
+	{
+		QuestManager.GetQuestList(sInfo.Id, () =>
+		{
+			if (this == null)
+				return;
+			m_chapter = cInfo;
+			m_scene = sInfo;
+			m_quests = QuestData.GetSceneQuest(sInfo.Id);
+			m_questList.Reset();
+		});
+	}
+
+	void OnUpdateQuest(int index, GameObject go)
+	{
+		QuestInfo info = m_quests[index];
+		go.GetComponent<QuestSlot>().setData(info, QuestManager.GetQuestInfo(m_scene.Id, info.Id), m_chapter.Id == "Event");
 	}
 }

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PlayerHeros;
-using DalsanexInfo;
+using static PlayerHeros;
 
-public class QuestScriptList : CUIListViewMono
+public class QuestScriptList : CUIListViewMultiSizeMono
 {
     QuestInfo m_qInfo;
     private List<SpeechInfo> m_list;

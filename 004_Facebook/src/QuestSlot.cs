@@ -1,6 +1,5 @@
 using UnityEngine;
 using fastJSON;
-using DalsanexMsg;
 public class QuestSlot : MonoBehaviour
 {
     public UILabel m_lblTitle;

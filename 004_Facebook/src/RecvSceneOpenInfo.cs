@@ -3,4 +3,6 @@ public class RecvSceneOpenInfo
 {
 	public string id;
 	public bool is_active;
+	// Every quest of the scene is cleared.
+	public bool is_completed;
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using PlayerHeros;
-using DalsanexMsg;
 using fastJSON;
 
 /// <summary>

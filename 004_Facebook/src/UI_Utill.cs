@@ -448,6 +448,14 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
+	/// An event quest's difficulty mark: "quest_difficulty_1" for Difficulty 1.
+	/// </summary>
+	public static string GetQuestDifficultySprite(QuestInfo info)
+	{
+		return "quest_difficulty_" + info.Difficulty;
+	}
+
+	/// <summary>
 	/// Keeps where the player stands in the lobby, for PlaceLobbyPlayerCharacter; false forgets it.
 	/// </summary>
 	public static void SaveLobbyPlayerPlace(bool isSave)

@@ -534,6 +534,23 @@ public class WebServer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Leaves the open field with what its bag gathered: {account:{gold, elite_point}, inven_items:[…], mail_items:[{type,
+	/// id, amount}]}, what did not fit the bag going to the mailbox.
+	/// </summary>
+	public void REQ_FreeFieldInvenRecv(Action<int, JsonData> onRecv)
+	{
+		Request("FreeFieldInvenRecv", new JsonData(), onRecv, true);
+	}
+
+	/// <summary>
+	/// Enlarges the open field's bag by its extension, for its price in gold: {account:{gold}, slot_count}.
+	/// </summary>
+	public void REQ_FreeFieldBagExpand(Action<int, JsonData> onRecv)
+	{
+		Request("FreeFieldBagExpand", new JsonData(), onRecv, true);
+	}
+
+	/// <summary>
 	/// Locks or unlocks a bag item; type is "Material", "Weapon", "Armor" or "Accessory". Only the
 	/// rcode is read.
 	/// </summary>

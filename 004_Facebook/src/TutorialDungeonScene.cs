@@ -1,0 +1,6 @@
+/// <summary>
+/// The dungeon scene of the tutorial (DungeonSceneAttacher's TutorialScene type); it plays as the dungeon does.
+/// </summary>
+public class TutorialDungeonScene : DungeonScene
+{
+}
