@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The dungeon HUD: the chat and what the battles have gained so far. Instance is set while it is up.
+/// The dungeon HUD: the chat, what the battles have gained so far (in an open field, its button opens the field's
+/// bag) and the way out. Instance is set while it is up.
 /// </summary>
 public class DungeonPanel : MonoBehaviour
 {
@@ -29,5 +30,25 @@ public class DungeonPanel : MonoBehaviour
 	{
 		if (Instance == this)
 			Instance = null;
+	}
+
+	/// <summary>
+	/// The gains' button: in an open field, the field's bag.
+	/// </summary>
+	public void OnClickBag()
+	{
+		if (DungeonScene.IsOpenField)
+			PopOpenFieldInven.Pop(this);
+	}
+
+	/// <summary>
+	/// The way out: an open field is left with what its bag gathered; a quest ends (retired unless its goal is met).
+	/// </summary>
+	public void OnClickExit()
+	{
+		if (DungeonScene.IsOpenField)
+			PopOpenFieldExit.Pop(null);
+		else
+			QuestManager.QuestEnd();
 	}
 }

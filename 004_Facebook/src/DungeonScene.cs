@@ -42,7 +42,33 @@ public class DungeonScene : Scene
 		// The battle HUD waits hidden until a battle starts.
 		BattlePanel.Create().gameObject.SetActive(false);
 
+		BattleManager battleManager = gameObject.AddComponent<BattleManager>();
+		battleManager.On_BattleEnd = OnBattleEnd;
+		battleManager.On_BattleLeave = OnBattleLeave;
+
+		// The field's players who came while the map loaded take their places.
+		OtherPlayerManager.instance.Initilize();
+
 		PlayDungeonSound("World");
+	}
+
+	/// <summary>
+	/// A quest's fight won completes the quest; lost, the quest ends (retired unless its goal is met). An open
+	/// field goes on after its fights.
+	/// </summary>
+	void OnBattleEnd(bool isWin)
+	{
+		if (IsOpenField)
+			return;
+		if (isWin)
+			QuestManager.QuestComplete();
+		else
+			QuestManager.QuestEnd();
+	}
+
+	void OnBattleLeave(BattleLeaveTypes leaveType)
+	{
+		OnBattleEnd(false);
 	}
 
 	/// <summary>

@@ -134,7 +134,10 @@ public class LobbyScene : Scene
 			}
 
 			RandomTile.ms_MapDataJson = data;
+			DungeonData.guild_plrs = data.GetArray("guild_plrs");
 			DungeonScene.ms_MapInfo = map;
+			// The lobby's players stay behind; the field's come with the map.
+			OtherPlayerManager.instance.ClearOtherUsers_LobbyToDungeon();
 
 			AutoFade.LoadLevelWithLoadingScene(map.SceneName, 0f, 1f, 0f, Color.black);
 			// Read by the loading scene, so set after the load call.
@@ -143,7 +146,7 @@ public class LobbyScene : Scene
 				LoadingScene.AddAdditiveScene(map.BattleSceneName);
 			LoadingScene.AddLoadingInterface(DungeonDataPreLoading.Create());
 			LoadingScene.AddLoadingInterface(OtherPlayerManager.instance);
-		});
+		}, map.Id);
 	}
 
 	/// <summary>

@@ -99,6 +99,9 @@ public static class PlayerHeros
 		JsonData character = data.GetObject("character");
 		CharDefault cdf = CharDefault.Create(character, false);
 		Player = ActorManager.CreateHero<CHero>(cdf.Gender);
+		// What the hero walks into (the lobby's exit to the field, a field's traps) knows its body as "Player".
+		Player.gameObject.name = "Player";
+		Player.PrepareCollider();
 		UnityEngine.Object.DontDestroyOnLoad(Player.gameObject);
 		Player.Status.IFF = IFFType.Ally;
 		Player.Status.USN = Account.usn;

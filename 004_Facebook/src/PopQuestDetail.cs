@@ -26,16 +26,41 @@ public class PopQuestDetail : A2X_PopupBase
 	}
 
 	/// <summary>
-	/// Starts the quest on the server, then runs onStart and goes to its map.
+	/// Starts the quest on the server, then runs onStart and goes to its map. A quest with no map is not started;
+	/// that, or a start the server refuses, is told, and the detail's start works again.
 	/// </summary>
 	public static void StartQuest(QuestInfo info, Action onStart = null)
 	{
+		if (MapData.GetData(info.MapId) == null)
+		{
+			A2X.LogError("StartQuest : no map " + info.MapId);
+			PopTitleMsgBox.Pop(string.Empty, LM.Tr("KEY_QuestNoMap"));
+			StartFailed();
+			return;
+		}
+
 		QuestManager.StartQuest(info, (rcode, data) =>
 		{
+			if (rcode != 0)
+			{
+				ClientNet.popErrorMsgBox(rcode);
+				StartFailed();
+				return;
+			}
 			if (onStart != null)
 				onStart();
 			LobbyScene.GoToDungeon(info.MapId);
 		});
+	}
+
+	// The quest's dialogue, when it led here, closes; the detail can start again.
+	static void StartFailed()
+	{
+		if (PopScenarioScript.instance != null)
+			Destroy(PopScenarioScript.instance.gameObject);
+		PopQuestDetail detail = UI_Utill.GetA2XComponent<PopQuestDetail>();
+		if (detail != null)
+			UI_Utill.ButtonEnable(detail.m_btnStart, true);
 	}
 
 	void Awake()

@@ -216,7 +216,11 @@ public class QuestManager : MonoSingleton<QuestManager>
         ClientNet.webServer.REQ_QuestStart(info.Id, (rcode, data) =>
         {
             if (rcode != 0)
+            {
+                if( On_Recv != null )
+                    On_Recv(rcode, data);
                 return;
+            }
 
             // Written before the rest of the setup so that GetLastPlayQuestInfo and
             // GetNextQuestInfo resume from this quest even if a later step fails.
@@ -241,7 +245,7 @@ public class QuestManager : MonoSingleton<QuestManager>
                 });
             }
 
-            // Called only on success; the caller gets no callback for a failed start.
+            // A failed start calls back too, with its rcode and nothing set up.
             if( On_Recv != null )
                 On_Recv(rcode, data);
         });

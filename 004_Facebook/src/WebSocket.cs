@@ -104,10 +104,16 @@ public class WebSocket : MonoBehaviour
 		});
 	}
 
-	public void REQ_EnterService(ServiceTypes service, Action<int, JsonData> onRecv)
+	/// <summary>
+	/// Moves the connection to the service; a Dungeon entry with mapId enters that map's field, and the reply is the
+	/// map's data (objects, traps, the players to load).
+	/// </summary>
+	public void REQ_EnterService(ServiceTypes service, Action<int, JsonData> onRecv, string mapId = null)
 	{
 		JsonData data = new JsonData();
 		data.Add("service", service.ToString());
+		if (mapId != null)
+			data.Add("map_id", mapId);
 		Send("EnterService", data, (rcode, recv) =>
 		{
 			if (rcode == 0 && !ms_EnteredServices.Contains(service))
@@ -358,6 +364,21 @@ public class WebSocket : MonoBehaviour
 			case "ReplicateTriggerObject":
 				// Another player's use of a field object.
 				TriggerManager.Res_ReplcateTriggerObject(rcode, data);
+				break;
+			case "AddFieldUser":
+				OtherPlayerManager.instance.AddFieldUser(data);
+				break;
+			case "FieldPlayerPosition":
+				OtherPlayerManager.instance.SetFieldPlayerPosition(data);
+				break;
+			case "ReloadFieldPlayer":
+				OtherPlayerManager.instance.ReloadFieldPlayer(data);
+				break;
+			case "FieldBattleStart":
+				OtherPlayerManager.instance.OtherPlayerBattleStart(data.GetInt("player_object_id"), data.GetInt("monster_object_id"));
+				break;
+			case "FieldBattleEnd":
+				OtherPlayerManager.instance.OtherPlayerBattleEnd(data.GetString("usn"));
 				break;
 			default:
 				PacketIds id;

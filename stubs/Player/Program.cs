@@ -10,6 +10,7 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using fastJSON;
 
 public static class Program
 {
@@ -57,14 +58,7 @@ public static class Program
 		Register<SplashScene>("Splash", "Splash");
 		Register<LoginScene>("Login", "Login");
 		Register<LoadingScene>("Loading", "LoadingScene");
-		EngineLoop.RegisterScene("Lobby", () =>
-		{
-			EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>();
-			// The lobby's world camera (PlayerControlManager.CurCamera), which the code turns off under full screens.
-			GameObject cam = new GameObject("Main Camera");
-			cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
-		});
+		EngineLoop.RegisterScene("Lobby", BuildLobby);
 		Register<HelpBattleScene>("HelpBattleScene", "HelpBattleScene");
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
@@ -73,6 +67,55 @@ public static class Program
 		// Tool and boot scenes that no game flow loads; a start scene (--scene) reaches them.
 		Register<EffectToolScene>("EffectToolScene", "EffectToolScene");
 		Register<ardenScene>("ardenScene", "ardenScene");
+		RegisterMapScenes();
+	}
+
+	// The lobby, with its way out to the open field a few steps ahead of where the hero stands: a trigger the hero's body
+	// (its "Player" collider) walks into.
+	static void BuildLobby()
+	{
+		EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>();
+		// The lobby's world camera (PlayerControlManager.CurCamera), which the code turns off under full screens.
+		GameObject cam = new GameObject("Main Camera");
+		cam.AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		GameObject exit = EngineLoop.CreatePlaceholder("toOpenWorld");
+		exit.transform.position = new Vector3(0f, 0f, 2.5f);
+		BoxCollider box = exit.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0f, 1f, 0f);
+		box.size = new Vector3(4f, 2f, 1f);
+		exit.AddComponent<Rigidbody>().isKinematic = true;
+		exit.AddComponent<Trigger_toOpenWorld>();
+	}
+
+	// The scenes of the maps (MapInfo): a dungeon or field is rooted by DungeonSceneAttacher, with its map (RandomTile);
+	// a map with no battle scene of its own fights in its scene, rooted by ContinuousBattleScene. A battle scene loads
+	// beside its map, holding its battle field at Battle/Battle.
+	static void RegisterMapScenes()
+	{
+		JsonData maps = JSON.Parse(Resources.Load<TextAsset>("MapInfo").text);
+		foreach (JsonData map in maps.ListData)
+		{
+			string scene = map.GetString("SceneName");
+			string battleScene = map.GetString("BattleSceneName");
+			if (string.IsNullOrEmpty(battleScene))
+			{
+				Register<ContinuousBattleScene>(scene, scene);
+				continue;
+			}
+			EngineLoop.RegisterScene(scene, () =>
+			{
+				GameObject root = EngineLoop.CreatePlaceholder(scene);
+				root.AddComponent<RandomTile>();
+				root.AddComponent<DungeonSceneAttacher>();
+			});
+			EngineLoop.RegisterScene(battleScene, () =>
+			{
+				GameObject root = EngineLoop.CreatePlaceholder("Battle");
+				EngineLoop.CreatePlaceholder("Battle").transform.SetParent(root.transform, false);
+			});
+		}
 	}
 
 	static void Register<T>(string scene, string root) where T : Component

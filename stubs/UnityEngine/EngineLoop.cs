@@ -93,6 +93,7 @@ namespace UnityEngine
 						StartCoroutine(mb, routine);
 				}
 			}
+			Physics.UpdateTriggers();
 			CallAll("Update");
 			RunInvokes();
 			ResumeCoroutines(false);
