@@ -187,9 +187,10 @@ public class PopOpenField : A2X_Full_Popup
 
     public void SelectField(string fieldId)
     {
-        // Find returns null when no button has this id.
+        // A field with no button on the map is not picked.
         WorldButton btn = m_WorldButtons.Find (w => w.FieldId == fieldId);
-        OnClickWorldBtn(btn);
+        if (btn != null)
+            OnClickWorldBtn(btn);
     }
 
     public void SetData()

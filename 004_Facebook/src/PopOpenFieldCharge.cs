@@ -65,6 +65,8 @@ public class PopOpenFieldCharge : A2X_PopupBase
         m_recvInfo = recvInfo;
 
         m_lblDesc.text = LM.Tr("KEY_OpenFieldBagDesc");
+        // Start waits for a bag to be picked.
+        UI_Utill.ButtonEnable(m_btnStart, false);
 
         var evt = m_recvInfo.GetEvent("RunDiscount");
         if (evt != null) {

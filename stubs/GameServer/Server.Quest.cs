@@ -237,14 +237,12 @@ namespace GameServer
 
 		// ---- Open field bag: field.json holds the bag taken in (its slot_count) and what the field gave it ----
 
-		// The bag of field_bags.json taken into the field, empty; the account has a bag out until it is collected.
+		// The bag of field_bags.json taken into the field; the account has a bag out until it is collected. What the
+		// field gives the bag (items, gold, elite_point) is added to field.json by the fights, or by hand.
 		void TakeBagIn(string bagId)
 		{
 			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
 			state["slot_count"] = (int?)LoadOr("field_bags.json", new JsonObject())[bagId]?["slot_count"] ?? 0;
-			state["items"] = new JsonArray();
-			state["gold"] = 0;
-			state["elite_point"] = 0;
 			Save("field.json", state);
 			JsonObject account = Load("account.json").AsObject();
 			account["inven_bag"] = new JsonObject { ["is_status"] = true };
@@ -299,7 +297,10 @@ namespace GameServer
 				int count = (int?)gathered[i]["count"] ?? 1;
 				if (i < slotCount)
 				{
-					invenItems.Add(AddItem(inventory, hero, id, type, count, (string)gathered[i]["quality"]));
+					// The entry of the bag's stack it joined, with the count the field gave.
+					JsonObject entry = AddItem(inventory, hero, id, type, count, (string)gathered[i]["quality"]);
+					entry["count"] = count;
+					invenItems.Add(entry);
 					continue;
 				}
 				mails.Add(new JsonObject
