@@ -114,6 +114,16 @@ public class QuestTests
 		return DungeonScene.Instance;
 	}
 
+	// Back to the lobby; a shop offer may show on the way (the result's recommend chance), and the player closes it.
+	static void BackToLobby()
+	{
+		RunUntil(() => s_lobby || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
+		PopRecommendUnique offer = UnityEngine.Object.FindObjectOfType<PopRecommendUnique>();
+		if (offer != null)
+			UnityEngine.Object.Destroy(offer.gameObject);
+		RunUntil(() => s_lobby);
+	}
+
 	// ---- Quest list and start ----
 
 	[Fact]
@@ -163,7 +173,7 @@ public class QuestTests
 			Assert.Null(ServerData("quests.json")["current"]);
 			Engine.Run(1f);
 			retire.OnClosePopup();
-			RunUntil(() => s_lobby);
+			BackToLobby();
 			RunUntil(() => ServerData("field.json")["map_id"] == null);
 		}
 		finally
@@ -366,7 +376,7 @@ public class QuestTests
 			Engine.Run(3f);
 			Assert.Equal("250", exit.m_gainGold.m_lblValue.text);
 			Click(exit, "BtnClose");
-			RunUntil(() => s_lobby);
+			BackToLobby();
 			Assert.Equal(1250, PlayerHeros.Gold);
 		}
 		finally
