@@ -41,6 +41,7 @@ public class ActorManager : MonoSingleton<ActorManager> {
 		ally.Status.CLASS = allyInfo.ClassId;
 		ally.Status.ATTR = allyInfo.ElementId;
 		ally.Status.JOB = allyInfo.JobId;
+		ally.Status.GRADE = allyInfo.Grade;
 		// Feature is used right after AddComponent, so CAlly must set it up before this point.
 		ally.Feature.HairColor = allyInfo.Hair_Color;
 		ally.Feature.BodyColor = allyInfo.Body_Color;

@@ -149,6 +149,19 @@ public class CAlly : CActor
 		ActorModel.SetWeapon(GetWeaponModel(itemId));
 	}
 
+	public void ChangeWeapon(WeaponInfo info)
+	{
+		ChangeWeapon(info != null ? info.Id : string.Empty);
+	}
+
+	/// <summary>
+	/// Whether the actor's grade has opened the slot its skill sits in.
+	/// </summary>
+	public bool IsSkillActive(CSkill skill)
+	{
+		return IsSkillActive(skill.SkillInfo);
+	}
+
 	public void ChangeWeaponAsync(string itemId, Action onLoad)
 	{
 		Feature.WeaponId = itemId;

@@ -13,6 +13,9 @@ public class CSkill
 	public string ID;
 	// The slot the skill sits in; -1 when it sits in none.
 	public int Index = -1;
+	public int Level;
+	// Practice toward the next level; the next level's TargetMastery unlocks its reinforce.
+	public int Mastery;
 	public CActor Owner;
 
 	public BaseSkillInfo SkillInfo;
@@ -29,6 +32,7 @@ public class CSkill
 	public CSkill(string id, int level, string ani)
 	{
 		ID = id;
+		Level = level;
 		if (id == MOVE_ID)
 		{
 			return;

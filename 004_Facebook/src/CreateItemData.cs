@@ -87,7 +87,7 @@ public class CreateItemData
 
 }
 
-public class MaterialValue
+public class CreateItemMaterial
 {
 	public string Id;
 	public string Type;

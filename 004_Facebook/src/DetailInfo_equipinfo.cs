@@ -59,6 +59,7 @@ public class DetailInfo_EquipInfo : MonoBehaviour
         m_Actor = actor;
         OnEnable();
         
+        m_FilterList.Clear();
         m_FilterList.Add(LM.Tr("KEY_Sort_Star"));
         m_FilterList.Add(LM.Tr("KEY_Sort_BuildUp"));
 

@@ -12,6 +12,9 @@ public class EquipInvenIcon : BaseIcon
 	public UISprite m_sprGradeStar;
 	public UISprite m_sprLock;
 	public UISprite m_sprSelected;
+	// The bulk sale's tick, and the mark of an item the shop won't take.
+	public UISprite m_sprCheck;
+	public UISprite m_sprCantSell;
 
 	// On: a click shows what the item is; off, the host handles the click.
 	public bool m_useDefaultClickHandler = false;
@@ -69,6 +72,21 @@ public class EquipInvenIcon : BaseIcon
 	public void SetSelected(bool isSelected)
 	{
 		m_sprSelected.gameObject.SetActive(isSelected);
+	}
+
+	public void SetChecked(bool isChecked)
+	{
+		m_sprCheck.gameObject.SetActive(isChecked);
+	}
+
+	public bool isChecked()
+	{
+		return m_sprCheck.gameObject.activeSelf;
+	}
+
+	public void SetCantSell(bool isCantSell)
+	{
+		m_sprCantSell.gameObject.SetActive(isCantSell);
 	}
 
 	// The icon's red dot, a child named "RedDot"; its owner sets what it marks.

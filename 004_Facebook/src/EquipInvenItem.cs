@@ -1,3 +1,5 @@
+using Dalsanex.Net.Constants;
+
 /// <summary>
 /// A weapon, armour or accessory in the player's bag.
 /// </summary>
@@ -7,8 +9,7 @@ public abstract class EquipInvenItem : InvenItem
 	public bool is_equip;
 	// CHARID of who wears it; empty when nobody does.
 	public string equip_char;
-	// Locked items can't be sold or used up.
-	public bool is_lock;
+	public ItemQualitys Quality;
 	// Reinforce level, "+3".
 	public int ItemLv;
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The illustrated book's ally list: every ally of AllyCharacterData, in table order, with the
-/// ones the player does not have greyed out.
+/// ones the player does not have greyed out. A row opens the ally's info; its summon button
+/// (btnSummon, on the allies not had) the summon from soulstones.
 /// </summary>
 public class IllustBookCharList : MonoBehaviour
 {
@@ -34,5 +35,21 @@ public class IllustBookCharList : MonoBehaviour
 		UILabel label = go.GetComponentInChildren<UILabel>();
 		label.text = info.Name;
 		label.color = color;
+
+		UIEventListener.Get(go).onClick = OnClickAlly;
+		GameObject summon = go.transform.Find("btnSummon").gameObject;
+		summon.SetActive(!isOwned);
+		UIEventListener.Get(summon).onClick = OnClickSummon;
+	}
+
+	// Rows are named after the index they show.
+	void OnClickAlly(GameObject row)
+	{
+		PopAllyInfo.Pop(AllyCharacterData.InfoList[int.Parse(row.name)], this);
+	}
+
+	void OnClickSummon(GameObject btn)
+	{
+		PopAllySummon.Pop(AllyCharacterData.InfoList[int.Parse(btn.transform.parent.name)], gameObject);
 	}
 }

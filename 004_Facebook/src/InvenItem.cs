@@ -7,6 +7,8 @@ public class InvenItem
 	public string Id;
 	// How many the stack holds; one for equipment.
 	public int Count = 1;
+	// Locked items can't be sold or used up.
+	public bool is_lock;
 
 	/// <summary>
 	/// The item's row in its table, or null when Id is not in it (a bare item has none).
@@ -19,6 +21,14 @@ public class InvenItem
 	public T GetStaticInfo<T>() where T : ItemBase
 	{
 		return GetStaticInfo() as T;
+	}
+
+	/// <summary>
+	/// What the shop pays for one: its table row's Price.
+	/// </summary>
+	public int GetPrice()
+	{
+		return GetStaticInfo().Price;
 	}
 
 	/// <summary>

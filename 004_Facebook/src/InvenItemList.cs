@@ -8,7 +8,7 @@ using Dalsanex.Net.Constants;
 /// Inventory list that mixes equipment and material rows; m_selectList holds the UIDs chosen for
 /// bulk selling.
 /// </summary>
-public class InvenItemList : CUIListViewMono {
+public class InvenItemList : CUIListViewMultiSizeMono {
 
 	List<InvenItem> m_InvenItems = new List<InvenItem>();
 	public List<InvenItem> InvenItems {
@@ -160,7 +160,7 @@ public class InvenItemList : CUIListViewMono {
 			m_InvenItems = PlayerInventory.GetEquipItemList();
 			IOrderedEnumerable<InvenItem> invenitem = null;
 			invenitem = UI_Utill.GetEquipSortList(m_InvenItems, null);
-			invenitem.ThenByDescending( a => ((EquipItemBase)a.GetStaticInfo()).Grade)
+			invenitem = invenitem.ThenByDescending( a => ((EquipItemBase)a.GetStaticInfo()).Grade)
 				.ThenByDescending( a => ((EquipInvenItem)a).Quality);
 			m_InvenItems = invenitem.ToList();
 
@@ -212,7 +212,7 @@ public class InvenItemList : CUIListViewMono {
 			m_InvenItems = PlayerInventory.GetEquipItemList();
 			IOrderedEnumerable<InvenItem> invenitem = null;
 			invenitem = UI_Utill.GetEquipSortList(m_InvenItems, null);
-			invenitem.ThenByDescending( a => ((EquipItemBase)a.GetStaticInfo()).Grade)
+			invenitem = invenitem.ThenByDescending( a => ((EquipItemBase)a.GetStaticInfo()).Grade)
 				.ThenByDescending( a => ((EquipInvenItem)a).Quality);
 			m_InvenItems = invenitem.ToList();
 		}
@@ -313,7 +313,7 @@ public class InvenItemList : CUIListViewMono {
 			}
 			else if(m_sellType == "info")
 			{
-                InstantEquipItemInfoNoStat info = InstantEquipItemInfoNoStat.Pop(equipIcon.Item, matIcon , this);
+                InstantEquipItemInfoNoStat info = InstantEquipItemInfoNoStat.Pop(equipIcon.Item, equipIcon , this);
 			}
 			else
 			{

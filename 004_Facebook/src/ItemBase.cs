@@ -9,4 +9,7 @@ public class ItemBase : GameInfo
 	// The item's kind: an armour's slot, an EquipSlot name ("Armor_Helmet", "Armor_Body", ...);
 	// a material's use ("Gather", "Dig", "GachaTicket", ...).
 	public string Type;
+	// The shop buys it, at Price each.
+	public bool IsSaleable;
+	public int Price;
 }

@@ -11,11 +11,17 @@ public class MaterialIcon : BaseIcon
 	public UISprite m_FrameSprite;
 	public UILabel m_lblCount;
 	public UISprite m_sprLock;
+	public UISprite m_sprSelected;
+	// The bulk sale's tick, and the mark of an item the shop won't take.
+	public UISprite m_sprCheck;
+	public UISprite m_sprCantSell;
 
 	public bool m_useDefaultClickHandler = false;
 
 	// The material shown; null for a currency.
 	public MaterialInfo m_info;
+	// The bag's stack shown; null for a material not from the bag.
+	public MaterialItem m_item;
 
 	// Soul stones have the piece look; anything else, a currency (null) too, the plain one.
 	public static GameObject CreatePrefab(MaterialInfo info)
@@ -42,6 +48,7 @@ public class MaterialIcon : BaseIcon
 	// A count of 0 leaves the count label blank.
 	public void SetData(MaterialInfo info, int count = 0)
 	{
+		m_item = null;
 		m_info = info;
 		SetBaseSprite(info.Icon);
 		SetFrameSprite(info.Quality);
@@ -51,6 +58,7 @@ public class MaterialIcon : BaseIcon
 	public void SetData(MaterialItem item)
 	{
 		SetData(MaterialData.GetData(item.Id), item.Count);
+		m_item = item;
 	}
 
 	// type is a currency ("Gold", "Crystal", "friend_point", "elite_point", "AccountExp", any case)
@@ -71,6 +79,7 @@ public class MaterialIcon : BaseIcon
 			return;
 		}
 
+		m_item = null;
 		m_info = null;
 		SetBaseSprite(goodsSprite);
 		SetFrameSprite(ItemQualitys.Normal.ToString());
@@ -90,6 +99,26 @@ public class MaterialIcon : BaseIcon
 	public void SetLock(bool isLock)
 	{
 		m_sprLock.gameObject.SetActive(isLock);
+	}
+
+	public void SetSelected(bool isSelected)
+	{
+		m_sprSelected.gameObject.SetActive(isSelected);
+	}
+
+	public void SetChecked(bool isChecked)
+	{
+		m_sprCheck.gameObject.SetActive(isChecked);
+	}
+
+	public bool isChecked()
+	{
+		return m_sprCheck.gameObject.activeSelf;
+	}
+
+	public void SetCantSell(bool isCantSell)
+	{
+		m_sprCantSell.gameObject.SetActive(isCantSell);
 	}
 
 	void SetCount(int count)

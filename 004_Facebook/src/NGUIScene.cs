@@ -72,6 +72,14 @@ public static class NGUIScene
 	}
 
 	/// <summary>
+	/// The UI root's camera.
+	/// </summary>
+	public static Camera GetCamera()
+	{
+		return guiRoot.GetComponentInChildren<Camera>();
+	}
+
+	/// <summary>
 	/// A new empty object under the UI root, on its layer.
 	/// </summary>
 	public static GameObject AddGameObject(string name)

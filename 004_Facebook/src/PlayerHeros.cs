@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using fastJSON;
 using UnityEngine;
 using Dalsanex.Net.Constants;
@@ -108,20 +109,13 @@ public static class PlayerHeros
 		Player.Status.NAME = Account.nick_name;
 		Player.Status.RANK = Account.level;
 		Player.Status.SetData(cdf);
+		Player.Status.GRADE = character.GetInt("grade");
 		Player.Feature.SetData(cdf);
 		DressHero(Player);
 		UpdateCharStat(Player, character.GetObject("stats"));
 
 		PlayerTeamSkillList.Clear();
-		JsonData teamSkills = character.GetArray("team_skills");
-		for (int i = 0; i < teamSkills.Count; ++i)
-		{
-			JsonData one = (JsonData)teamSkills[i];
-			TeamSkill skill = new TeamSkill();
-			skill.Id = one.GetString("id");
-			skill.Level = one.GetInt("level");
-			PlayerTeamSkillList.Add(skill);
-		}
+		HeroSkillSetting(Player, character);
 
 		PlayerAllyCharacterList.Clear();
 		JsonData allys = data.GetArray("allys");
@@ -130,7 +124,10 @@ public static class PlayerHeros
 			JsonData one = (JsonData)allys[i];
 			CAlly ally = ActorManager.CreateAllyCharacter(one.GetString("id"));
 			ally.Status.CHARID = one.GetString("item_id");
+			if (one.ContainsKey("grade"))
+				ally.Status.GRADE = one.GetInt("grade");
 			UpdateCharStat(ally, one.GetObject("stats"));
+			AllySkillSetting(ally, one);
 			PlayerAllyCharacterList.Add(ally, true);
 		}
 
@@ -180,10 +177,70 @@ public static class PlayerHeros
 	{
 		actor.Status.LV = stats.GetInt("level");
 		actor.Status.EXP = stats.GetInt("exp");
-		actor.Stats.HP = stats.GetInt("hp");
-		actor.Stats.MaxHP = stats.GetInt("max_hp");
-		actor.Stats.Mana = stats.GetInt("mana");
-		actor.Stats.MaxMana = stats.GetInt("max_mana");
+		UpdateCharStat(actor.Stats, stats);
+	}
+
+	public static void UpdateCharStat(CStats stats, JsonData data)
+	{
+		stats.HP = data.GetInt("hp");
+		stats.MaxHP = data.GetInt("max_hp");
+		stats.Mana = data.GetInt("mana");
+		stats.MaxMana = data.GetInt("max_mana");
+	}
+
+	/// <summary>
+	/// Takes the hero's skills (as AllySkillSetting) and the team skills it owns
+	/// (team_skills:[{id, level, mastery}]); the team skills held are changed in place.
+	/// </summary>
+	public static void HeroSkillSetting(CHero hero, JsonData character)
+	{
+		AllySkillSetting(hero, character);
+
+		JsonData teamSkills = character.GetArray("team_skills");
+		for (int i = 0; i < teamSkills.Count; ++i)
+		{
+			JsonData one = (JsonData)teamSkills[i];
+			TeamSkill skill = PlayerTeamSkillList.GetTeamSkill(one.GetString("id"));
+			if (skill == null)
+			{
+				skill = new TeamSkill();
+				skill.Id = one.GetString("id");
+				PlayerTeamSkillList.Add(skill);
+			}
+			skill.Level = one.GetInt("level");
+			skill.Mastery = one.GetInt("mastery");
+		}
+	}
+
+	/// <summary>
+	/// Takes the actor's skills, skills:[{id, index, level, mastery}], index its slot: an active
+	/// skill's in ActiveSkills, any other's in PassiveSkills. The skills held are changed in place.
+	/// </summary>
+	public static void AllySkillSetting(CAlly ally, JsonData data)
+	{
+		JsonData skills = data.GetArray("skills");
+		for (int i = 0; i < skills.Count; ++i)
+		{
+			JsonData one = (JsonData)skills[i];
+			int index = one.GetInt("index");
+			int level = one.GetInt("level");
+			CSkill skill = new CSkill(one.GetString("id"), level, string.Empty);
+			Dictionary<int, CSkill> slots = skill.SkillInfo.eActivationType == ActivationTypes.Active ? ally.Skill.ActiveSkills : ally.Skill.PassiveSkills;
+			CSkill held;
+			if (slots.TryGetValue(index, out held) && held.ID == skill.ID)
+			{
+				skill = held;
+				skill.Level = level;
+				skill.LevelEffect = skill.SkillInfo.GetLevelEffect(level);
+			}
+			else
+			{
+				skill.Index = index;
+				skill.Owner = ally;
+				slots[index] = skill;
+			}
+			skill.Mastery = one.GetInt("mastery");
+		}
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using fastJSON;
+using Dalsanex.Net.Constants;
 
 /// <summary>
 /// The signed-in player's bag, and what the last battle dropped into it or sent to the mail.
@@ -36,6 +37,30 @@ public static class PlayerInventory
 	public static InvenItem GetItemByUID(string uid)
 	{
 		return ms_InvenItemList.Find(item => item.UID == uid);
+	}
+
+	/// <summary>
+	/// The bag's weapons, armour and accessories, in bag order.
+	/// </summary>
+	public static List<InvenItem> GetEquipItemList()
+	{
+		return ms_InvenItemList.FindAll(item => item is EquipInvenItem);
+	}
+
+	/// <summary>
+	/// The bag's materials but those of excludeType (MaterialInfo.Type), in bag order.
+	/// </summary>
+	public static List<InvenItem> GetMaterialItemList(string excludeType)
+	{
+		return ms_InvenItemList.FindAll(item => item is MaterialItem && item.GetStaticInfo().Type != excludeType);
+	}
+
+	/// <summary>
+	/// The bag's materials of that type (MaterialInfo.Type), in bag order.
+	/// </summary>
+	public static List<InvenItem> GetMaterialItemByType(string type)
+	{
+		return ms_InvenItemList.FindAll(item => item is MaterialItem && item.GetStaticInfo().Type == type);
 	}
 
 	// The bag's weapons, armour and accessories, in bag order.
@@ -158,10 +183,12 @@ public static class PlayerInventory
 		}
 		item.UID = data.GetString("item_id");
 		item.Id = data.GetString("id");
+		item.is_lock = data.GetBool("is_lock");
 		EquipInvenItem equip = item as EquipInvenItem;
 		if (equip != null)
 		{
-			equip.is_lock = data.GetBool("is_lock");
+			if (!string.IsNullOrEmpty(data.GetString("quality")))
+				equip.Quality = data.GetString("quality").ParseEnum<ItemQualitys>();
 			equip.ItemLv = data.GetInt("level");
 			equip.is_equip = data.GetBool("is_equip");
 			if (equip.is_equip)

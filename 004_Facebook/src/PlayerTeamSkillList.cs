@@ -15,6 +15,12 @@ public static class PlayerTeamSkillList
 		ms_TeamSkillList.Clear();
 	}
 
+	// The team skill of that id, or null when the player doesn't own it.
+	public static TeamSkill GetTeamSkill(string id)
+	{
+		return ms_TeamSkillList.Find(skill => skill.Id == id);
+	}
+
 	// The team skill of the party in use, or null when the player doesn't own it.
 	public static TeamSkill GetCurrentTeamSkill()
 	{

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// An equipment item's card. OpenType says where it opened: "MyInfo_Right" (a bag item on the hero
 /// screen, with an equip button), "MyInfo_Left" (a worn item, with an unequip button) or "inven"
-/// (the bag, card only). A left card sends "PopEquipItemInfo destroy left" when it goes.
+/// (the bag, card only). Its reinforce button opens the item's reinforce. A left card sends "PopEquipItemInfo destroy left" when it goes.
 /// </summary>
 public class PopEquipItemInfo : A2X_PopupBase
 {
@@ -13,6 +13,7 @@ public class PopEquipItemInfo : A2X_PopupBase
 	public UILabel m_lblLevel;
 	public UIButton m_btnEquip;
 	public UIButton m_btnUnEquip;
+	public UIButton m_btnReinforce;
 	public UIButton m_btnClose;
 
 	[HideInInspector]
@@ -46,6 +47,7 @@ public class PopEquipItemInfo : A2X_PopupBase
 	{
 		EventDelegate.Add(m_btnEquip.onClick, OnClickEquip);
 		EventDelegate.Add(m_btnUnEquip.onClick, OnClickUnEquip);
+		EventDelegate.Add(m_btnReinforce.onClick, () => PopItemReinforce.Pop(m_item, this));
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
 	}
 

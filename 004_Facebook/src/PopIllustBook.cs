@@ -1,13 +1,18 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The illustrated book of allies: the ally list, and how many of the allies the player has.
+/// The illustrated book: the ally list and how many of the allies the player has, and the
+/// equipment of the game (weapons, armour, accessories), whose rows open the item's book card.
 /// </summary>
 public class PopIllustBook : A2X_PopupBase
 {
 	public UILabel m_lblCollect;
 	public IllustBookCharList m_bookChar;
+	public CUIListView m_equipList;
 	public UIButton m_btnClose;
+
+	List<EquipItemBase> m_equips = new List<EquipItemBase>();
 
 	public static PopIllustBook Pop(MonoBehaviour under)
 	{
@@ -20,11 +25,26 @@ public class PopIllustBook : A2X_PopupBase
 	void Awake()
 	{
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
+		m_equipList.OnGetItemCount += () => m_equips.Count;
+		m_equipList.OnUpdateItem += OnUpdateEquip;
 	}
 
 	void SetData()
 	{
 		int total = GameData_EX<AllyCharacterData, AllyCharacterInfo>.InfoList.Count;
 		m_lblCollect.text = PlayerAllyCharacterList.AllyCharacterList.Count + "/" + total;
+
+		m_equips.Clear();
+		m_equips.AddRange(WeaponData.InfoList);
+		m_equips.AddRange(ArmorData.InfoList);
+		m_equips.AddRange(AccessoryData.InfoList);
+		m_equipList.Init();
+	}
+
+	// A row: the item's icon; rows are named after the index they show.
+	void OnUpdateEquip(int index, GameObject go)
+	{
+		go.GetComponent<EquipIcon>().SetData(m_equips[index], "Normal");
+		UIEventListener.Get(go).onClick = row => PopEquipItemBookInfo.Pop(m_equips[int.Parse(row.name)], this);
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Dalsanex.Net.Msgs.EquipInven;
-using Dalsanex.Net.Models;
 using Dalsanex.Net.Constants;
 
 /// <summary>

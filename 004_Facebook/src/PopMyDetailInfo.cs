@@ -1,8 +1,10 @@
 using UnityEngine;
+using fastJSON;
 
 /// <summary>
-/// Details of one of the player's characters: name, level, grade, job and element. Its equipment and
-/// skill tabs are the detail info scripts. m_Instance is the open one.
+/// Details of one of the player's characters: name, level, grade, job and element. Its equipment,
+/// skill and growth tabs are the detail info scripts; the evolve button evolves it. m_Instance is
+/// the open one.
 /// </summary>
 public class PopMyDetailInfo : A2X_PopupBase
 {
@@ -14,7 +16,10 @@ public class PopMyDetailInfo : A2X_PopupBase
 	public UILabel m_lblJob;
 	public UILabel m_lblElement;
 	public UIButton m_btnClose;
+	public UIButton m_btnEvolution;
 	public DetailInfo_EquipInfo m_EquipInfo;
+	public DetailInfo_SkillInfo m_SkillInfo;
+	public DetailInfo_GrowUp m_GrowUpInfo;
 
 	CAlly m_actor;
 
@@ -31,6 +36,7 @@ public class PopMyDetailInfo : A2X_PopupBase
 	{
 		m_Instance = this;
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
+		EventDelegate.Add(m_btnEvolution.onClick, OnClickEvolution);
 	}
 
 	protected override void OnDestroy()
@@ -51,5 +57,23 @@ public class PopMyDetailInfo : A2X_PopupBase
 		m_lblGrade.text = status.GRADE.ToString();
 		m_lblJob.text = status.JOB;
 		m_lblElement.text = status.ATTR;
+		m_EquipInfo.Initialize(m_actor);
+		m_SkillInfo.Initialize(m_actor);
+		m_GrowUpInfo.Initialize(m_actor);
+	}
+
+	// Evolution to the next grade takes the character's soulstones and gold (SoulStoneData of its
+	// grade); the server takes them, then the evolution plays.
+	void OnClickEvolution()
+	{
+		ClientNet.webServer.REQ_AllyEvolution(m_actor, (int rcode, JsonData data) =>
+		{
+			if (rcode != 0)
+				return;
+			PlayerHeros.Account.SetData(data.GetObject("account"), true);
+			UI_Utill.MakeDeleteItemList(data, true);
+			m_actor.Status.GRADE = data.GetInt("grade");
+			PopAllyEvolution.Pop(m_actor, this, null);
+		});
 	}
 }

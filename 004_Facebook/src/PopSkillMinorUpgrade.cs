@@ -128,6 +128,12 @@ public class PopSkillMinorUpgrade : A2X_PopupBase
 		bool l_IsEnable = true;
 
 		m_upgradeInfo = upgradeInfo;
+		// Past the last level there is no cost to show, and nothing to upgrade.
+		if (upgradeInfo == null)
+		{
+			UI_Utill.ButtonEnable(m_btnUpgrade , false , Color.gray);
+			return;
+		}
 		var l_material = upgradeInfo.MasteryCost.Material;
 		var l_minfo = GameData_EX<MaterialData , MaterialInfo>.GetData(l_material.Id.ToLower());
 

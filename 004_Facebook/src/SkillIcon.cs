@@ -18,6 +18,23 @@ public class SkillIcon : BaseIcon
 		SetSkill(skill.GetData(), skill.GetLvInfo());
 	}
 
+	public void SetSkill(CSkill skill)
+	{
+		SetSkill(skill.SkillInfo, skill.Level);
+	}
+
+	public virtual void SetSkill(BaseSkillInfo info, int level)
+	{
+		SetSkill(info, info.GetLevelEffect(level));
+	}
+
+	// Level 0 hides the level label.
+	public void SetLevel(int level)
+	{
+		m_lblLevel.gameObject.SetActive(level != 0);
+		m_lblLevel.text = "Lv " + level;
+	}
+
 	protected virtual void SetSkill(BaseSkillInfo info, SkillLevelEffect levelEffect)
 	{
 		m_skill_info = info;

@@ -6,7 +6,7 @@ using System.Linq;
 /// Shows every team skill, sorted by id, with draggable cards. A drag that starts as a scroll can
 /// turn into a card drag once it goes vertical or leaves the scroll area.
 /// </summary>
-public class TeamSettingSkillList : CUIListViewMono
+public class TeamSettingSkillList : CUIListViewMultiSizeMono
 {
     private List<TeamSkillInfo> m_List = new List<TeamSkillInfo>();
     public UIWidget m_scrollArea;

@@ -3,6 +3,7 @@ public class TeamSkill
 {
 	public string Id;
 	public int Level;
+	public int Mastery;
 
 	public TeamSkillInfo GetData()
 	{

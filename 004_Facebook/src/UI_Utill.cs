@@ -208,6 +208,20 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Destroys go's children: at once with isImmediate, else at the end of the frame.
+	/// </summary>
+	public static void DestroyAllChild(GameObject go, bool isImmediate)
+	{
+		if (!isImmediate)
+		{
+			DestroyAllChild(go);
+			return;
+		}
+		while (go.transform.childCount > 0)
+			DestroyImmediate(go.transform.GetChild(0).gameObject);
+	}
+
+	/// <summary>
 	/// The deepest panel on go and its parents with inParents, else on go and its children.
 	/// </summary>
 	public static UIPanel GetTopDepthPanel(GameObject go, bool inParents = false)
@@ -361,6 +375,25 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
+	/// True while the touch is over the widget: the object under it is the widget's or one inside
+	/// it. No widget is never hovered.
+	/// </summary>
+	public static bool IsHoverWidget(UIWidget widget)
+	{
+		GameObject hovered = UICamera.hoveredObject;
+		return widget != null && hovered != null && hovered.transform.IsChildOf(widget.transform);
+	}
+
+	/// <summary>
+	/// Items dragged (UIDragDropItem) go under go while they are dragged.
+	/// </summary>
+	public static void SetDragRoot(GameObject go)
+	{
+		if (go.GetComponent<UIDragDropRoot>() == null)
+			go.AddComponent<UIDragDropRoot>();
+	}
+
+	/// <summary>
 	/// Where a point of the 3D world shows on the UI: a UI world position, or local to parent when
 	/// one is given.
 	/// </summary>
@@ -494,6 +527,16 @@ public class UI_Utill : MonoBehaviour
 			allies[i].transform.localPosition = new Vector3((i + 1) * step, 0f, 0f);
 			allies[i].transform.localRotation = Quaternion.identity;
 		}
+	}
+
+	/// <summary>
+	/// Equipment ordered by slot (weapons, the armour slots, accessories), the job's own items
+	/// first when a job is given; the caller adds its own tie-breaks.
+	/// </summary>
+	public static IOrderedEnumerable<InvenItem> GetEquipSortList(List<InvenItem> list, string job)
+	{
+		return list.OrderByDescending(a => job != null && ((EquipItemBase)a.GetStaticInfo()).JobId == job)
+			.ThenBy(a => CAlly.GetEquipSlot((EquipInvenItem)a));
 	}
 
 	/// <summary>

@@ -579,6 +579,112 @@ public class WebServer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Sells count of each bag item (uids and counts pair up): {account, delete_items}.
+	/// </summary>
+	public void REQ_ItemSell(List<string> uids, List<int> counts, Action<int, JsonData> onRecv)
+	{
+		List<JsonData> items = new List<JsonData>();
+		for (int i = 0; i < uids.Count; ++i)
+		{
+			JsonData one = new JsonData();
+			one.Add("item_id", uids[i]);
+			one.Add("count", counts[i]);
+			items.Add(one);
+		}
+		JsonData args = new JsonData();
+		args.Add("items", items);
+		Request("ItemSell", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Enlarges the bag of that type ("Weapon", "Armor" or "Material") by its next step, for
+	/// crystals: {account}.
+	/// </summary>
+	public void REQ_InvenExpand(string type, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("type", type);
+		Request("InvenExpand", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// An ally's stats as the book shows them: {stats}.
+	/// </summary>
+	public void REQ_BookAlly(string allyId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("ally_id", allyId);
+		Request("BookAlly", args, onRecv, true);
+	}
+
+	/// <summary>
+	/// Reinforces the item for gold and material: {account, delete_items, item} (its new level and
+	/// quality).
+	/// </summary>
+	public void REQ_ItemReinforce(EquipInvenItem item, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("item_id", item.UID);
+		Request("ItemReinforce", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Raises the mastery of the owner's skill in slot index: {account, delete_items, character}
+	/// for the hero, {…, ally} for an ally.
+	/// </summary>
+	public void REQ_SkillUpgradeMastery(CAlly owner, string activationType, string index, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("char_id", owner.Status.CHARID);
+		args.Add("activation_type", activationType);
+		args.Add("index", index);
+		Request("SkillUpgradeMastery", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Raises the mastery of the team skill: {account, delete_items, character}.
+	/// </summary>
+	public void REQ_SkillupgradeMasteryTeam(string teamSkillId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("team_skill_id", teamSkillId);
+		Request("SkillUpgradeMasteryTeam", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Reinforces the owner's skill in slot index to its next level, its mastery full:
+	/// {character} for the hero, {ally} for an ally.
+	/// </summary>
+	public void REQ_SkillUpgrade(CAlly owner, string index, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("char_id", owner.Status.CHARID);
+		args.Add("index", index);
+		Request("SkillUpgrade", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Reinforces the team skill to its next level, its mastery full: {character}.
+	/// </summary>
+	public void REQ_SkillUpgradeTeam(string teamSkillId, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("team_skill_id", teamSkillId);
+		Request("SkillUpgradeTeam", args, onRecv, true, true);
+	}
+
+	/// <summary>
+	/// Evolves the hero or ally to the next grade for its soulstones and gold:
+	/// {account, delete_items, grade}.
+	/// </summary>
+	public void REQ_AllyEvolution(CAlly actor, Action<int, JsonData> onRecv)
+	{
+		JsonData args = new JsonData();
+		args.Add("char_id", actor.Status.CHARID);
+		Request("AllyEvolution", args, onRecv, true, true);
+	}
+
+	/// <summary>
 	/// isShowPrgs keeps the wait indicator up until the reply; isShowError shows a failed rcode in
 	/// the error box before the callback runs.
 	/// </summary>

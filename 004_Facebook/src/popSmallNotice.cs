@@ -31,6 +31,14 @@ public class popSmallNotice : MonoBehaviour
 		return notice;
 	}
 
+	// Shown over under's panels (isRenderQ: their render queue too).
+	public static popSmallNotice Pop(MonoBehaviour under, string msg, float duration, bool isOnlyOne, bool isRenderQ)
+	{
+		popSmallNotice notice = Pop(msg, duration, isOnlyOne);
+		UI_Utill.SetPanelDepthUp(under.gameObject, notice.gameObject, 1, isRenderQ);
+		return notice;
+	}
+
 	IEnumerator CloseAfter(float duration)
 	{
 		yield return new WaitForSeconds(duration);

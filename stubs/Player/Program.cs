@@ -1,6 +1,6 @@
 // Stand-in for the Unity player, the program's start: registers the scenes the game loads, loads Splash (or the
-// start scene given with --scene), runs frames, and takes a user's commands (wait, screen, click, send, type, quit)
-// from standard input or a script.
+// start scene given with --scene), runs frames, and takes a user's commands (wait, screen, click, send, longclick,
+// drag, type, quit) from standard input or a script.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -147,6 +147,25 @@ public static class Program
 					WithObject(send[0], go => go.SendMessage(send[1], send.Length > 2 ? send[2] : null));
 				return true;
 			}
+			case "longclick":
+			{
+				string[] hold = rest.Split(' ', 2);
+				if (hold.Length < 2)
+					Console.WriteLine("usage: longclick PATH METHOD");
+				else
+					WithObject(hold[0], go => LongClick(go, hold[1]));
+				return true;
+			}
+			case "drag":
+			{
+				string[] drag = rest.Split(' ', 2);
+				GameObject target = drag.Length > 1 ? Find(drag[1]) : null;
+				if (target == null)
+					Console.WriteLine("usage: drag PATH TARGET (both shown)");
+				else
+					WithObject(drag[0], go => Drag(go, target));
+				return true;
+			}
 			case "type":
 			{
 				string[] type = rest.Split(' ', 2);
@@ -182,6 +201,41 @@ public static class Program
 			if (ahead > 0)
 				Thread.Sleep((int)ahead);
 		}
+	}
+
+	// A long press on the button at go: as the missing prefab's long-press wiring does, method of the nearest
+	// component at or above it runs, with UIButton.current set to that button.
+	static void LongClick(GameObject go, string method)
+	{
+		const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		UIButton button = go.GetComponent<UIButton>();
+		MonoBehaviour target = null;
+		for (Transform t = go.transform; target == null && t != null; t = t.parent)
+			target = t.GetComponents<MonoBehaviour>().FirstOrDefault(mb => mb.GetType().GetMethod(method, flags, Type.EmptyTypes) != null);
+		if (button == null || target == null)
+		{
+			Console.WriteLine("no button with a long press to " + method + " at " + go.name);
+			return;
+		}
+		UIButton.current = button;
+		target.GetType().GetMethod(method, flags, Type.EmptyTypes).Invoke(target, null);
+		UIButton.current = null;
+	}
+
+	// A touch that goes down on go, drags it over target and lets go there, with NGUI's messages: OnPress and
+	// OnDragStart to go, OnDrag while target is under the touch (UICamera.hoveredObject), then OnDrop to target,
+	// OnDragEnd and OnPress(false) to go.
+	static void Drag(GameObject go, GameObject target)
+	{
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
+		UICamera.hoveredObject = target;
+		go.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.RunFrame();
+		target.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		UICamera.hoveredObject = null;
 	}
 
 	static void WithObject(string path, Action<GameObject> action)

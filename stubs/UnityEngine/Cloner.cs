@@ -37,6 +37,7 @@ namespace UnityEngine
 			copy.tag = original.tag;
 			copy.layer = original.layer;
 			copy.m_Placeholder = original.m_Placeholder;
+			copy.m_Described = original.m_Described;
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			Transform t = copy.transform;

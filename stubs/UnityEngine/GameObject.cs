@@ -15,6 +15,8 @@ namespace UnityEngine
 		internal string m_Scene;
 		// Placeholder for missing prefab or scene content: 0 = not a placeholder, else the nesting left + 1.
 		internal int m_Placeholder;
+		// A placeholder whose components a prefab's description lists: it holds those, and GetComponent adds none.
+		internal bool m_Described;
 		Transform m_Transform;
 
 		public string tag = "Untagged";
@@ -182,7 +184,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 					return c;
 			}
-			if (m_Placeholder > 0 && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
+			if (m_Placeholder > 0 && !m_Described && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
 				return AddComponent(type);
 			return null;
 		}

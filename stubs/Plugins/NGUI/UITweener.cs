@@ -19,6 +19,17 @@ public abstract class UITweener : MonoBehaviour
 	float m_Factor;
 	bool m_Forward = true;
 
+	// How far along the tween is, 0 at the start and 1 at the end; setting it moves the value there.
+	public float tweenFactor
+	{
+		get { return m_Factor; }
+		set
+		{
+			m_Factor = Mathf.Clamp01(value);
+			Sample(m_Factor);
+		}
+	}
+
 	// The object's tween of type T (added if it has none), set to run forward from its start over duration.
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
