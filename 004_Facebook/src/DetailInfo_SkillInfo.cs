@@ -40,7 +40,7 @@ public class DetailInfo_SkillInfo : MonoBehaviour
 	void OnUpdateItem(int index, GameObject go)
 	{
 		CSkill skill = m_Skills[index];
-		go.GetComponentInChildren<SkillIcon>().SetSkill(skill);
+		go.transform.Find("SkillIcon").GetComponent<SkillIcon>().SetSkill(skill);
 		go.transform.Find("lblName").GetComponent<UILabel>().text = skill.LevelEffect.Name;
 
 		SkillUpgradeChargeInfo next = SkillUpgradeChargeData.GetData(skill.Level + 1);

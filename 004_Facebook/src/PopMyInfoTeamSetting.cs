@@ -6,11 +6,11 @@ using fastJSON;
 
 /// <summary>
 /// Team setting: the current party group's members, or its team skill. The members stand in the
-/// team slots (TeamSlot3D, the children of m_gridSlots, one a party slot): a member dropped on
-/// another slot changes places with it, one dropped outside leaves the team (the leader stays).
-/// The skill tab lists the team skills (m_SkillList); an owned one dropped on m_TeamSkillArea
-/// becomes the team's. Each change is saved at once. Closing it dispatches
-/// "PopMyInfoTeamSetting destroy".
+/// team slots (TeamSlot3D, the children of m_gridSlots, one a party slot; the grid's parent, this
+/// popup, is where they are dropped): a member dropped on another slot changes places with it, one
+/// dropped outside the popup leaves the team (the leader stays). The skill tab lists the team
+/// skills (m_SkillList); an owned one dropped on m_TeamSkillArea becomes the team's. Each change is
+/// saved at once. Closing it dispatches "PopMyInfoTeamSetting destroy".
 /// </summary>
 public class PopMyInfoTeamSetting : A2X_PopupBase
 {
@@ -22,11 +22,10 @@ public class PopMyInfoTeamSetting : A2X_PopupBase
 	public UILabel m_lblTeam;
 	public UILabel m_lblMembers;
 	public UILabel m_lblTeamSkill;
-	public GameObject m_goTeamTab;
-	public GameObject m_goSkillTab;
 	public UIButton m_btnClose;
 	public TELSAVANGrid m_gridSlots;
 	public TeamSettingSkillList m_SkillList;
+	// The team's skill, where a card is dropped.
 	public UIWidget m_TeamSkillArea;
 	public TeamSkillCard m_TeamSkillCard;
 
@@ -75,12 +74,14 @@ public class PopMyInfoTeamSetting : A2X_PopupBase
 	void SetData(PartyGroup group, bool isSkillTab)
 	{
 		m_group = group;
-		m_goTeamTab.SetActive(!isSkillTab);
-		m_goSkillTab.SetActive(isSkillTab);
+		m_gridSlots.gameObject.SetActive(!isSkillTab);
+		m_SkillList.gameObject.SetActive(isSkillTab);
+		m_TeamSkillArea.gameObject.SetActive(isSkillTab);
 
 		// Groups are 1-based: group 1 is team A.
 		m_lblTeam.text = ((char)('A' + group.Index - 1)).ToString();
-		m_SkillList.SetData();
+		if (isSkillTab)
+			m_SkillList.SetData();
 		Refresh();
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player, the program's start: registers the scenes the game loads, loads Splash (or the
 // start scene given with --scene), runs frames, and takes a user's commands (wait, screen, click, send, longclick,
-// drag, type, quit) from standard input or a script.
+// press, move, release, drag, type, quit) from standard input or a script.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -156,14 +156,24 @@ public static class Program
 					WithObject(hold[0], go => LongClick(go, hold[1]));
 				return true;
 			}
+			case "press":
+				WithObject(rest, Press);
+				return true;
+			case "move":
+				WithObject(rest, Move);
+				return true;
+			case "release":
+				Release();
+				EngineLoop.RunFrame();
+				return true;
 			case "drag":
 			{
 				string[] drag = rest.Split(' ', 2);
-				GameObject target = drag.Length > 1 ? Find(drag[1]) : null;
-				if (target == null)
-					Console.WriteLine("usage: drag PATH TARGET (both shown)");
-				else
-					WithObject(drag[0], go => Drag(go, target));
+				WithObject(drag[0], Press);
+				if (drag.Length > 1)
+					WithObject(drag[1], Move);
+				Release();
+				EngineLoop.RunFrame();
 				return true;
 			}
 			case "type":
@@ -222,20 +232,48 @@ public static class Program
 		UIButton.current = null;
 	}
 
-	// A touch that goes down on go, drags it over target and lets go there, with NGUI's messages: OnPress and
-	// OnDragStart to go, OnDrag while target is under the touch (UICamera.hoveredObject), then OnDrop to target,
-	// OnDragEnd and OnPress(false) to go.
-	static void Drag(GameObject go, GameObject target)
+	// The touch, with NGUI's messages: it goes down on an object (OnPress, OnDragStart), moves over others (each
+	// move 100 pixels up the screen, the one under it UICamera.hoveredObject, OnDrag to the pressed one) and goes up
+	// (OnDrop to the one under it, OnDragEnd and OnPress(false) to the pressed one).
+	static GameObject ms_Pressed;
+	static readonly Vector3 TouchStart = new Vector3(320f, 240f, 0f);
+
+	static void Press(GameObject go)
 	{
+		ms_Pressed = go;
+		EngineLoop.PointerPosition = TouchStart;
+		UICamera.hoveredObject = go;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Move(GameObject target)
+	{
+		if (ms_Pressed == null)
+		{
+			Console.WriteLine("move: nothing pressed");
+			return;
+		}
+		EngineLoop.PointerPosition += new Vector3(0f, 100f, 0f);
 		UICamera.hoveredObject = target;
-		go.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
-		EngineLoop.RunFrame();
-		target.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
+		ms_Pressed.SendMessage("OnDrag", new Vector2(0f, 100f), SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Release()
+	{
+		GameObject go = ms_Pressed;
+		ms_Pressed = null;
+		if (go == null)
+		{
+			Console.WriteLine("release: nothing pressed");
+			return;
+		}
+		if (UICamera.hoveredObject != null)
+			UICamera.hoveredObject.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		UICamera.hoveredObject = null;
+		EngineLoop.PointerPosition = Vector3.zero;
 	}
 
 	static void WithObject(string path, Action<GameObject> action)

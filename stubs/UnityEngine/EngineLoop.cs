@@ -36,6 +36,9 @@ namespace UnityEngine
 		static string ms_DataFolder;
 
 		// The folder under which persistentDataPath, temporaryCachePath and the PlayerPrefs file live.
+		// Where the pointer is (Input.mousePosition); the host's input moves it.
+		public static Vector3 PointerPosition { get; set; }
+
 		public static string DataFolder
 		{
 			get { return ms_DataFolder ?? Path.Combine(AppContext.BaseDirectory, "PlayerData"); }

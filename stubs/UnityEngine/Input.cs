@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: there is no keyboard or mouse here, so no key ever goes down and the pointer stays at the screen's origin.
+// Stand-in for UnityEngine.Input: there is no keyboard here, so no key ever goes down; the pointer is where the host's input (EngineLoop.PointerPosition) puts it.
 namespace UnityEngine
 {
 	public static class Input
@@ -11,7 +11,7 @@ namespace UnityEngine
 		// Pixel coordinates of the pointer, (0, 0) at the bottom left.
 		public static Vector3 mousePosition
 		{
-			get { return Vector3.zero; }
+			get { return EngineLoop.PointerPosition; }
 		}
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIDragScrollView (this game's version): passes drags on its object to the scroll view and keeps the one last pressed in _current; nothing drags here, so it only holds that and whether it is enabled.
+// Stand-in for NGUI's UIDragScrollView (this game's version): passes the touch on its object to the scroll view above
+// it (the press, and the drag that starts it moving) and keeps the one last pressed in _current.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -11,5 +12,16 @@ public class UIDragScrollView : MonoBehaviour
 	{
 		if (pressed && enabled)
 			_current = this;
+		UIScrollView scrollView = GetComponentInParent<UIScrollView>();
+		if (scrollView != null)
+			scrollView.Press(pressed);
+	}
+
+	// NGUI's drag message.
+	void OnDrag(Vector2 delta)
+	{
+		UIScrollView scrollView = GetComponentInParent<UIScrollView>();
+		if (enabled && scrollView != null)
+			scrollView.Drag();
 	}
 }

@@ -73,6 +73,30 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
+	bool m_DragStarted;
+
+	// NGUI: the touch on one of its widgets went up; a drag in progress has finished.
+	public void Press(bool pressed)
+	{
+		if (!pressed && m_DragStarted)
+		{
+			m_DragStarted = false;
+			if (onDragFinished != null)
+				onDragFinished();
+		}
+	}
+
+	// NGUI: the touch on one of its widgets moved; the first move starts the drag. The view itself stays.
+	public void Drag()
+	{
+		if (!m_DragStarted && enabled)
+		{
+			m_DragStarted = true;
+			if (onDragStarted != null)
+				onDragStarted();
+		}
+	}
+
 	public void InvalidateBounds()
 	{
 		m_CalculatedBounds = false;
