@@ -7,13 +7,15 @@ public class PopAllyInfo : A2X_PopupBase
 	public static PopAllyInfo m_Instance = null;
  
 	/// <summary>
-	/// The popup opens only after the server returns the hero's book stats. If "stats" is missing,
-	/// default CStats are shown.
+	/// The popup opens only after the server returns the hero's book stats; a failed request opens
+	/// nothing. If "stats" is missing, default CStats are shown.
 	/// </summary>
 	public static void Pop(AllyCharacterInfo allyInfo, MonoBehaviour goUnder = null)
 	{
         ClientNet.webServer.REQ_BookAlly(allyInfo.Id, (int rcode, JsonData data)=>
         {
+            if (rcode != 0)
+                return;
             JsonData js = data.GetObject("stats");
             CStats stats = new CStats();
             if (js != null)

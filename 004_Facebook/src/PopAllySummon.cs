@@ -131,7 +131,7 @@ public class PopAllySummon : A2X_Full_Popup
 
         MaterialItem itmSoul = SoulStoneData.GetMaterial(itm);
 
-		MaterialIcon icon = MaterialIcon.CreateById(itmSoul.Id, m_GridMaterialList.transform);
+		MaterialIcon icon = MaterialIcon.Create(SoulStoneData.GetMaterialInfo(itm), m_GridMaterialList.transform);
         icon.GetComponent<UIButton>().enabled = true;
         
         
