@@ -15,7 +15,7 @@ public class InstantEquipItemInfoNoStat : A2X_PopupBase
 
 	public static InstantEquipItemInfoNoStat Pop(EquipInvenItem item, EquipInvenIcon icon, MonoBehaviour under)
 	{
-		InstantEquipItemInfoNoStat ui = AddUI<InstantEquipItemInfoNoStat>("Prefabs/In_Asset/NGUI/Inven/InstantEquipItemInfoNoStat", true);
+		InstantEquipItemInfoNoStat ui = AddUI<InstantEquipItemInfoNoStat>("Prefabs/In_Asset/NGUI/_BaseObj/InstantEquipItemInfoNoStat", true);
 		EquipItemBase info = item.GetStaticInfo();
 		ui.m_lblName.text = info.Name;
 		ui.m_lblType.text = item.Type;

@@ -13,7 +13,7 @@ public class InstantMaterialItemInfo : A2X_PopupBase
 
 	public static InstantMaterialItemInfo Pop(MaterialInfo info, MaterialIcon icon, MonoBehaviour under)
 	{
-		InstantMaterialItemInfo ui = AddUI<InstantMaterialItemInfo>("Prefabs/In_Asset/NGUI/Inven/InstantMaterialItemInfo", true);
+		InstantMaterialItemInfo ui = AddUI<InstantMaterialItemInfo>("Prefabs/In_Asset/NGUI/_BaseObj/InstantMaterialItemInfo", true);
 		ui.m_lblName.text = info.Name;
 		ui.m_lblDesc.text = info.Desc;
 		ui.m_lblGetDesc.text = info.GetDesc;
