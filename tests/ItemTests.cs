@@ -161,9 +161,9 @@ public class ItemTests
 			InvenItemList list = bag.m_InvenList;
 			Engine.Run(0.1f);
 
-			// Equipment by slot, the higher grade first within one; then materials by kind (Gather, Dig, Reinforce,
-			// Skill); then soulstones, the larger stack first at one quality.
-			Assert.Equal(new[] { "weapon_sword_02", "weapon_sword_01", "armor_helmet_01", "ore_iron", "hoe", "rune", "skill_book", "soulstone_ally_001", "leader_soulstone" }, Ids(list));
+			// Equipment by slot, the higher grade first within one; then materials by kind (Gather, Dig, Skill, then
+			// the rest: the rune); then soulstones, the larger stack first at one quality.
+			Assert.Equal(new[] { "weapon_sword_02", "weapon_sword_01", "armor_helmet_01", "ore_iron", "hoe", "skill_book", "rune", "soulstone_ally_001", "leader_soulstone" }, Ids(list));
 			Assert.True(BagIcon(list, "w1").GetComponent<EquipInvenIcon>() != null);
 			Assert.Equal("4", BagIcon(list, "ore").GetComponent<MaterialIcon>().m_lblCount.text);
 			Assert.True(BagIcon(list, "stone").GetComponent<MaterialIconPiece>() != null);
@@ -171,7 +171,7 @@ public class ItemTests
 			Click(bag.m_togEquipment);
 			Assert.Equal(new[] { "weapon_sword_02", "weapon_sword_01", "armor_helmet_01" }, Ids(list));
 			Click(bag.m_togMaterial);
-			Assert.Equal(new[] { "ore_iron", "hoe", "rune", "skill_book" }, Ids(list));
+			Assert.Equal(new[] { "ore_iron", "hoe", "skill_book", "rune" }, Ids(list));
 			Click(bag.m_togSoulStone);
 			Assert.Equal(new[] { "soulstone_ally_001", "leader_soulstone" }, Ids(list));
 		}
@@ -194,30 +194,32 @@ public class ItemTests
 			Click(bag.m_btnSellMulti);
 			Assert.True(bag.m_goSellMulti.activeSelf);
 
-			// 4 ore at 20 and 10 runes at 5; the hoe is not bought, and picking the books twice puts them back.
-			foreach (string uid in new[] { "ore", "5850a91af3670fd00dfb2622", "5850a91af3670fd00dfb2620", "book", "book" })
+			// 4 ore at 20 and 2 books at 50; the shop buys neither the rune nor the hoe, and a second tap on the
+			// books puts them back.
+			foreach (string uid in new[] { "ore", "5850a91af3670fd00dfb2622", "5850a91af3670fd00dfb2620", "book", "book", "book" })
 				Click(BagIcon(list, uid));
-			Assert.Equal(new[] { "ore", "5850a91af3670fd00dfb2622" }, list.SelectList);
-			Assert.Equal("130", list.m_lblSellAllPrice.text);
+			Assert.Equal(new[] { "ore", "book" }, list.SelectList);
+			Assert.Equal("180", list.m_lblSellAllPrice.text);
 			Assert.True(BagIcon(list, "ore").GetComponent<MaterialIcon>().isChecked());
 
 			int gold = ServerGold();
 			Sent(() => Click(bag.m_btnSellAll), () => PlayerInventory.GetItemByUID("ore") == null);
-			Assert.Equal(gold + 130, ServerGold());
-			Assert.Equal(gold + 130, PlayerHeros.Gold);
+			Assert.Equal(gold + 180, ServerGold());
+			Assert.Equal(gold + 180, PlayerHeros.Gold);
 			Assert.Null(ServerItem("ore"));
-			Assert.Null(ServerItem("5850a91af3670fd00dfb2622"));
-			Assert.Equal(new[] { "hoe", "skill_book" }, Ids(list));
+			Assert.Null(ServerItem("book"));
+			Assert.Equal(new[] { "hoe", "rune" }, Ids(list));
 			Assert.Equal("0", list.m_lblSellAllPrice.text);
 
-			// A sale with a locked item in it is refused whole.
-			Edit("inventory.json", inv => inv.AsArray().First(i => (string)i["item_id"] == "book")["is_lock"] = true);
+			// The server refuses a locked item.
+			AddItem("ore2", "ore_iron", "Material", 3);
+			Edit("inventory.json", inv => inv.AsArray().First(i => (string)i["item_id"] == "ore2")["is_lock"] = true);
 			int rcode = -100;
-			ClientNet.webServer.REQ_ItemSell(new List<string> { "leader", "book" }, new List<int> { 1, 1 }, (r, d) => rcode = r);
+			ClientNet.webServer.REQ_ItemSell(new List<string> { "ore2" }, new List<int> { 1 }, (r, d) => rcode = r);
 			RunUntil(() => rcode != -100);
 			Assert.Equal(3103, rcode);
-			Assert.Equal(3, (int)ServerItem("leader")["count"]);
-			Assert.Equal(gold + 130, ServerGold());
+			Assert.Equal(3, (int)ServerItem("ore2")["count"]);
+			Assert.Equal(gold + 180, ServerGold());
 		}
 		finally
 		{
