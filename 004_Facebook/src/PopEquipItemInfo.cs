@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// An equipment item's card. OpenType says where it opened: "MyInfo_Right" (a bag item on the hero
 /// screen, with an equip button), "MyInfo_Left" (a worn item, with an unequip button) or "inven"
-/// (the bag, card only). Its reinforce button opens the item's reinforce. A left card sends "PopEquipItemInfo destroy left" when it goes.
+/// (the bag, neither). Its reinforce button opens the item's reinforce. A left card sends
+/// "PopEquipItemInfo destroy left" when it goes.
 /// </summary>
 public class PopEquipItemInfo : A2X_PopupBase
 {
