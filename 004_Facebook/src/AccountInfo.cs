@@ -79,6 +79,8 @@ public class AccountInfo
 	public string nick_name;
 	public int level;
 	public int exp;
+	// Another player is signed in now (friend replies).
+	public bool is_online;
 	public int gold;
 	public int free_crystal;
 	// Crystals paid for.

@@ -194,6 +194,14 @@ public class ActorManager : MonoSingleton<ActorManager> {
 
 		SettingOtherHero(info, data);
 
+		// The stats the friend list sorts by, when the reply gives them.
+		JsonData stats = js.GetObject("stats");
+		if (stats != null) {
+			info.Stats[Constants.StatTypes.ST_HP] = stats.GetInt("max_hp");
+			info.Stats[Constants.StatTypes.ST_ATK] = stats.GetInt("atk");
+			info.Stats[Constants.StatTypes.ST_DEF] = stats.GetInt("def");
+		}
+
 		A2X.Log("[ CreateNoModelHero ] = " + info.Status.NAME);  //test log
 		return info;
 	}

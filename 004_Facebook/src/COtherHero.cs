@@ -52,6 +52,12 @@ public class COtherHero : CHero
 		executeState = new StateDelegator(State_Move);
 	}
 
+	// NGUI's click on the hero's collider: a tap on another player opens the character menu over them.
+	void OnClick()
+	{
+		CharMenu.Create(gameObject);
+	}
+
 	public void InstantAnimation(string clip)
 	{
 		AnimationPlay(clip);

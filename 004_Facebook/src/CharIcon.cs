@@ -6,6 +6,7 @@ using UnityEngine;
 public class CharIcon : BaseIcon
 {
 	public UISprite m_FrameSprite;
+	public UILabel m_LevelLabel;
 
 	// The ally character shown (AllyCharacterInfo.Id), empty for the hero or an empty slot.
 	string m_AllyId = string.Empty;

@@ -211,9 +211,8 @@ public class FriendManager : MonoSingleton<FriendManager>
 				return;
 
 			JsonData Players = data["plrs"] as JsonData;
-			// Each page replaces the list. Example: total 25 with a page of 10 reports false,
-			// while total 8 with 8 received reports true.
-			GetList(FriendListType.Follower).Clear();
+			// Each page adds to the list (isStart cleared it). Example: total 25 reports false
+			// after 10 or 20 received, and true once all 25 are in.
 
 			for (int ii = 0; ii < Players.Count; ++ii)
 			{

@@ -35,7 +35,23 @@ public class LobbyScene : Scene
 		LobbyUIPanel panel = A2X_UI_Base.AddUI<LobbyUIPanel>("Prefabs/In_Asset/NGUI/Lobby/LobbyUIPanel");
 		// Relogin keeps the UI root's child of this name.
 		panel.gameObject.name = "LobbyUIPanel";
+		CreateNpcs();
 		EnterLobby();
+	}
+
+	/// <summary>
+	/// The lobby's NPCs, one of each in the NPC data, with their name labels; each stands at the
+	/// scene's spawn marker of its id (NPCSpawnArea), or at the origin without one.
+	/// </summary>
+	void CreateNpcs()
+	{
+		NPCSpawnArea[] areas = GetComponentsInChildren<NPCSpawnArea>(true);
+		foreach (NPC_Info info in NPC_Data.InfoList)
+		{
+			NPCSpawnArea area = System.Array.Find(areas, a => a.m_Id == info.Id);
+			CNPC npc = ActorManager.CreateNPC(info.Id, area != null ? area.transform : null);
+			Label_Nickname.Create(npc);
+		}
 	}
 
 	/// <summary>

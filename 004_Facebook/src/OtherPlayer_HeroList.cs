@@ -6,7 +6,7 @@ using fastJSON;
 /// Scrolling list of another player's party members. Selecting an entry shows that hero in the
 /// parent PopOtherInfo.
 /// </summary>
-public class OtherPlayer_HeroList : CUIListViewMono
+public class OtherPlayer_HeroList : CUIListViewMultiSizeMono
 {
     private OtherPlayerInfo friendInfo;
 

@@ -10,4 +10,16 @@ public class PartyGroup
 	public string team_skill_id;
 	// Slot order; an empty slot is null.
 	public CAlly[] Members = new CAlly[MAX_MEMBER];
+	// The name shown for another player's party.
+	public string Name;
+
+	public PartyGroup()
+	{
+	}
+
+	public PartyGroup(int index, string name)
+	{
+		Index = index;
+		Name = name;
+	}
 }

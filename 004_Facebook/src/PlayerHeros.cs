@@ -297,6 +297,29 @@ public static class PlayerHeros
 	}
 
 	/// <summary>
+	/// Another player's ally from their summary: {item_id, id, stats, appearance:{weapon:{id, level},
+	/// costume:{id}}}, stats as UpdateCharStat takes them. loadModel dresses its model at once.
+	/// </summary>
+	public static CAlly JsonToOtherAllyCharacter(JsonData data, bool loadModel)
+	{
+		CAlly ally = ActorManager.CreateAllyCharacter(data.GetString("id"), false);
+		ally.Status.CHARID = data.GetString("item_id");
+		UpdateCharStat(ally, data.GetObject("stats"));
+
+		JsonData appearance = data.GetObject("appearance");
+		ally.Feature.CostumeID = appearance.GetObject("costume").GetString("id");
+		ally.WeaponLv = appearance.GetObject("weapon").GetInt("level");
+		if (loadModel)
+		{
+			ActorManager.MakeAllyModel(ally);
+			string weaponId = appearance.GetObject("weapon").GetString("id");
+			if (!string.IsNullOrEmpty(weaponId))
+				ally.ChangeWeapon(weaponId);
+		}
+		return ally;
+	}
+
+	/// <summary>
 	/// Dresses other in the appearance the field server sends, where each item is given by its
 	/// table PK: the weapon, the costume, and each armour slot (an empty slot shows the base body).
 	/// </summary>

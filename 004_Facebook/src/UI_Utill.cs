@@ -137,6 +137,11 @@ public class UI_Utill : MonoBehaviour
 		return null;
 	}
 
+	public static T GetComponentToParent<T>(Component component) where T : Component
+	{
+		return GetComponentToParent<T>(component.gameObject);
+	}
+
 	/// <summary>
 	/// Closes every UI of type T: with the popup close when isAnimation, else destroyed plainly.
 	/// </summary>

@@ -105,6 +105,14 @@ public class WebSocket : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The lobby's channels: {list:[{name, ch_id, count, max_count}]}.
+	/// </summary>
+	public void REQ_ChannelList(Action<int, JsonData> onRecv)
+	{
+		Send("ChannelList", new JsonData(), onRecv);
+	}
+
+	/// <summary>
 	/// Moves the connection to the service; a Dungeon entry with mapId enters that map's field, and the reply is the
 	/// map's data (objects, traps, the players to load).
 	/// </summary>
@@ -379,6 +387,12 @@ public class WebSocket : MonoBehaviour
 				break;
 			case "FieldBattleEnd":
 				OtherPlayerManager.instance.OtherPlayerBattleEnd(data.GetString("usn"));
+				break;
+			case "UpdateOtherPlayer":
+				OtherPlayerManager.instance.UpdateOtherPlayer(data);
+				break;
+			case "ChangeViewPlayer":
+				OtherPlayerManager.instance.ChangeViewPlayer(data);
 				break;
 			default:
 				PacketIds id;
