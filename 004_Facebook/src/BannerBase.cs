@@ -82,6 +82,7 @@ public class BannerBase : MonoBehaviour
             return;
         }
         gameObject.SetActive(true);
+        m_infoList.Clear();
 
         // Textures load asynchronously. loadCount counts every callback, failures included, so
         // slides and dots are built once, after the last one returns. Failed textures are dropped,

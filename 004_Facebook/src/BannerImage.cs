@@ -12,8 +12,9 @@ public class BannerImage : SliderImage {
 		m_info = info;
 		m_Texture.mainTexture = m_info.txtr;
 		
-		UILabel lbl = UI_Utill.findGameObjectRecursively(gameObject, "Label").GetComponent<UILabel>();
-		if (lbl != null) {
+		GameObject lblObj = UI_Utill.findGameObjectRecursively(gameObject, "Label");
+		if (lblObj != null) {
+			UILabel lbl = lblObj.GetComponent<UILabel>();
 			if (A2X.isLog()) {
 				lbl.text = m_info.parent.link;
 			}

@@ -54,6 +54,12 @@ public class ChatDialog : MonoBehaviour
 		ShowWindow(false);
 	}
 
+	// The channel button: the lobby's channels, to move to another.
+	public void OnBtnChannel()
+	{
+		PopChannelList.Pop();
+	}
+
 	void ShowWindow(bool isShow)
 	{
 		m_lblChat.gameObject.SetActive(isShow);

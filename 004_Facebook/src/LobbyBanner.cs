@@ -6,6 +6,7 @@ public class LobbyBanner : BannerBase {
 
 	public GameObject m_tweenRoot;
 	bool isShow = true;
+	Coroutine m_delaySetData;
 
 	public override void SetData()
 	{
@@ -14,10 +15,13 @@ public class LobbyBanner : BannerBase {
 		//이미지를 받아오지 못했을 떄 보이면 안됨. //이미지는 항상 받아서 오지만 혹시 모르니까
 		if(BannerList.Count <= 0 ) 
 		{
-			StartCoroutine(delaySetData());
+			m_delaySetData = StartCoroutine(delaySetData());
 		}
 		else
 		{
+			// The banners came (after their download): the wait for them is over.
+			if (m_delaySetData != null)
+				StopCoroutine(m_delaySetData);
 			gameObject.SetActive(true);
 			SetData( BannerList);
 		}

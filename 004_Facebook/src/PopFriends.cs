@@ -25,7 +25,7 @@ public class PopFriends : A2X_PopupBase
 	{
 		PopFriends ui = AddUI<PopFriends>("Prefabs/In_Asset/NGUI/Lobby/PopFriends", true);
 		UI_Utill.SetPanelDepthUp(under != null ? under.gameObject : NGUIScene.guiRoot, ui.gameObject, 1, true);
-		ui.ShowTab(FriendListType.Follow);
+		// The followed players' tab starts on, which asks for its list.
 		return ui;
 	}
 

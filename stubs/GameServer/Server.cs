@@ -48,6 +48,8 @@ namespace GameServer
 			public bool InLobby;
 			// Whether it entered the dungeon service (a field), where other players' uses of objects reach it.
 			public bool InField;
+			// The lobby channel it is in (ChannelInfo moves it).
+			public int Channel = 1;
 			// Pushes that go out after the reply to the command being handled.
 			public readonly List<JsonObject> AfterReply = new List<JsonObject>();
 		}
@@ -255,6 +257,11 @@ namespace GameServer
 				data = new JsonObject { ["base_url"] = "http://127.0.0.1:" + Port + "/api" };
 				Console.WriteLine(request.HttpMethod + " init -> 0");
 			}
+			else if (path.StartsWith("/web/"))
+			{
+				ServeWebFile(path.Substring(5), response);
+				return;
+			}
 			else if (path.StartsWith("/api/"))
 			{
 				JsonObject body;
@@ -402,6 +409,11 @@ namespace GameServer
 			{
 				foreach (JsonObject push in pushes)
 				{
+					// A push about a lobby user goes to that user's channel only.
+					if (push["channel"] != null && (int)push["channel"] != session.Channel)
+					{
+						continue;
+					}
 					Console.WriteLine("LOBBY push " + (string)push["cmd"]);
 					try
 					{
@@ -792,7 +804,7 @@ namespace GameServer
 
 		(int rcode, JsonNode data) EventList(JsonObject body)
 		{
-			return (0, Load("events.json"));
+			return (0, WithWebAddresses(Load("events.json").AsArray()));
 		}
 
 		// Today's day (is_today) of the event's cards is marked as attended.
@@ -1311,18 +1323,18 @@ namespace GameServer
 
 		// ---- Lobby commands ----
 
-		// The channel, with the users in the lobby now.
+		// Moves the session to the channel (0 stays in its own), with the users in it now.
 		(int rcode, JsonNode data) ChannelInfo(Session session, JsonObject data)
 		{
 			int channelId = (int?)data["channel_id"] ?? 0;
-			if (channelId == 0)
+			if (channelId != 0)
 			{
-				channelId = 1;
+				session.Channel = channelId;
 			}
 			return (0, new JsonObject
 			{
-				["channel_id"] = channelId,
-				["channel"] = new JsonObject { ["channel_id"] = channelId, ["user_list"] = LobbyUsers() },
+				["channel_id"] = session.Channel,
+				["channel"] = new JsonObject { ["channel_id"] = session.Channel, ["user_list"] = LobbyUsers(session.Channel) },
 			});
 		}
 
@@ -1334,7 +1346,7 @@ namespace GameServer
 			if (service == "LOBBY")
 			{
 				session.InLobby = true;
-				session.AfterReply.Add(Push("EntryLobby", LobbyUsers()));
+				session.AfterReply.Add(Push("EntryLobby", LobbyUsers(session.Channel)));
 			}
 			return (0, new JsonObject { ["service"] = service });
 		}
@@ -1469,12 +1481,16 @@ namespace GameServer
 
 		// ---- The lobby: lobby.json holds the other users in it and what they say ----
 
-		JsonArray LobbyUsers()
+		// The users in the channel.
+		JsonArray LobbyUsers(int channel)
 		{
 			JsonArray users = new JsonArray();
 			foreach (JsonObject user in m_lobbyUsers.Values)
 			{
-				users.Add(user.DeepClone());
+				if (UserChannel(user) == channel)
+				{
+					users.Add(user.DeepClone());
+				}
 			}
 			return users;
 		}
@@ -1525,6 +1541,7 @@ namespace GameServer
 				JsonObject user = node.DeepClone().AsObject();
 				string usn = (string)user["usn"];
 				user["move_time"] ??= 0;
+				int userPushes = pushes.Count;
 				if (m_lobbyUsers.TryGetValue(usn, out JsonObject old))
 				{
 					if (!SamePlace(old, user))
@@ -1536,6 +1553,7 @@ namespace GameServer
 					{
 						user["move_time"] = old["move_time"].DeepClone();
 					}
+					LookPushes(old, user, pushes);
 				}
 				else if (!first)
 				{
@@ -1543,13 +1561,19 @@ namespace GameServer
 					pushes.Add(Push("AddLobbyUser", new JsonObject { ["usn"] = usn, ["name"] = user["name"]?.DeepClone(), ["pos"] = user["pos"]?.DeepClone() }));
 					pushes.Add(Push(MoveCmd(user), MoveData(user)));
 				}
+				for (int i = userPushes; i < pushes.Count; i++)
+				{
+					pushes[i]["channel"] = UserChannel(user);
+				}
 				users[usn] = user;
 			}
-			foreach (string usn in m_lobbyUsers.Keys)
+			foreach (KeyValuePair<string, JsonObject> pair in m_lobbyUsers)
 			{
-				if (!users.ContainsKey(usn))
+				if (!users.ContainsKey(pair.Key))
 				{
-					pushes.Add(Push("DelLobbyUser", new JsonObject { ["usn"] = usn }));
+					JsonObject push = Push("DelLobbyUser", new JsonObject { ["usn"] = pair.Key });
+					push["channel"] = UserChannel(pair.Value);
+					pushes.Add(push);
 				}
 			}
 
