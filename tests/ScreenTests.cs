@@ -171,10 +171,7 @@ public class ScreenTests
 			PopAchievement pop = null;
 			TestServer.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<PopAchievement>()) != null);
 			Engine.Run(0.05f);
-			// The Daily tab, as its toggle in the prefab calls it.
-			pop.m_togDaily.value = false;
-			EventDelegate.Add(pop.m_togDaily.onChange, pop.OnToggleDaily);
-			pop.m_togDaily.value = true;
+			// The Daily tab, which has a reward to claim, is open.
 			Assert.True(pop.m_togDaily.value);
 			Assert.Equal(new[] { "Once", "Regular", "Streak", "Early" }, Titles(pop));
 			AchievementSlot once = Rows<AchievementSlot>(pop.m_ListView)[0];

@@ -6,7 +6,6 @@ using UnityEngine;
 public class CharInvenIcon : MonoBehaviour
 {
 	public CharIcon m_charIcon;
-	public UILabel m_lblLevel;
 
 	CActor m_Actor;
 
@@ -14,7 +13,7 @@ public class CharInvenIcon : MonoBehaviour
 	{
 		m_Actor = actor;
 		m_charIcon.SetActor(actor);
-		m_lblLevel.text = actor.Status.LV.ToString();
+		m_charIcon.m_LevelLabel.text = actor.Status.LV.ToString();
 	}
 
 	public CActor GetActor()

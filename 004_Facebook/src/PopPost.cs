@@ -482,13 +482,13 @@ public class PopPost : A2X_PopupBase
             {
                 popSmallNotice.Pop("KEY_PostShortageInven", 2f, false);
             }
-            // The mail list is reloaded after the rewards are shown, and the popup closes itself
-            // when nothing is left.
+            // The mail list is reloaded after the rewards are shown, and the mailbox it opens (a
+            // new one if this was closed meanwhile) closes when nothing is left.
             Pop(false,
                 (go) =>
                 {
                     if (m_List.Count == 0)
-                        OnClosePopup();
+                        go.GetComponent<PopPost>().OnClosePopup();
                 });
         });
     }

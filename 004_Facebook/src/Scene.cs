@@ -58,7 +58,7 @@ public class Scene : MonoBehaviour
 
     /// <summary>
     /// Going to the background saves any chat and schedules local pushes; coming back clears those
-    /// pushes so they do not fire while playing.
+    /// pushes so they do not fire while playing, and brings the lobby up to date.
     /// </summary>
     private void OnApplicationPause(bool pause)
     {
@@ -71,6 +71,16 @@ public class Scene : MonoBehaviour
         else
         {
             LocalPush.ClearAllPush();
+            // Back in the lobby after a while away: its channel's players are asked for again,
+            // or the lobby entered again when the socket went away meanwhile.
+            if (LobbyScene.Instance != null)
+            {
+                NetIdleProcess idle = ClientNet.instance.gameObject.AddComponent<NetIdleProcess>();
+                if (ClientNet.isConnected)
+                    idle.Recv_Awake();
+                else
+                    idle.Recv_Reconnect();
+            }
         }
     }
 

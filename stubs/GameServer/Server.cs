@@ -807,7 +807,8 @@ namespace GameServer
 			return (0, WithWebAddresses(Load("events.json").AsArray()));
 		}
 
-		// Today's day (is_today) of the event's cards is marked as attended.
+		// Today's day (is_today) of the event's cards is marked as attended; the day's reward mail
+		// ("mail", as mails.json holds them), if it has one, goes to the mailbox the first time.
 		(int rcode, JsonNode data) EventAttend(JsonObject body)
 		{
 			string eventId = (string)body["event_id"] ?? "";
@@ -816,16 +817,22 @@ namespace GameServer
 			{
 				return (404, null);
 			}
+			JsonArray mails = Load("mails.json").AsArray();
 			foreach (JsonNode card in record["cards"]?.AsArray() ?? new JsonArray())
 			{
 				foreach (JsonNode daily in card["dailys"]?.AsArray() ?? new JsonArray())
 				{
 					if ((bool?)daily["is_today"] == true)
 					{
+						if ((bool?)daily["is_reward"] != true && daily["mail"] != null)
+						{
+							mails.Add(daily["mail"].DeepClone());
+						}
 						daily["is_reward"] = true;
 					}
 				}
 			}
+			Save("mails.json", mails);
 			Save("attendance.json", attendance);
 			JsonObject reply = record.DeepClone().AsObject();
 			reply["event_id"] = eventId;
