@@ -30,8 +30,6 @@ public class LobbyTests
 		bool loaded = false;
 		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
 		RunUntil(() => loaded);
-		// A lobby entered by an earlier test has made the friend lists (FriendManager.Init adds them).
-		FriendManager.m_FriendList.Clear();
 		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>());
 		SceneManager.LoadScene("Lobby");
 		EngineLoop.RunFrame();
@@ -414,7 +412,6 @@ public class LobbyTests
 		GameServer.Server server = StartServer();
 		try
 		{
-			FriendManager.m_FriendList.Clear();
 			FriendManager.instance.Init();
 			// Twelve followers.
 			var usns = new List<string>();

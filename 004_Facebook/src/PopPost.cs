@@ -168,7 +168,7 @@ public class PopPost : A2X_PopupBase
         Inst = null;
         base.OnDestroy();
         // If another item-get popup is still open, the equip tutorial waits for that popup's close
-        // event. Otherwise it starts straight away.
+        // event, once. Otherwise it starts straight away.
         if (RedDotMgr.IsCanEquipTutorial() && !TutorialManager.isCompleteEventTutorial("equipItem"))
         {
             PopItemGetList itp = null;
@@ -180,6 +180,7 @@ public class PopPost : A2X_PopupBase
             else
             {
                 EventManager.addEventListener("PopItemGetList_Close", (e) => {
+                    EventManager.removeEventListener(e);
                     TutorialManager.TutorialStart("equipItem", true);
                 },null);
             }
