@@ -31,6 +31,8 @@ static class Engine
 		if (fade != null)
 			Object.DestroyImmediate(fade.gameObject);
 		LocalizeManager.CurrentLanguage = "jpn";
+		// A battle's speed or the debug overlay's speeder may have changed it.
+		Time.timeScale = 1f;
 		EngineLoop.RegisterScene("Empty", () => { });
 		SceneManager.LoadScene("Empty");
 		EngineLoop.RunFrame();

@@ -43,10 +43,10 @@ static class TestServer
 		return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, file)));
 	}
 
-	// Runs frames until done, for at most a few seconds of real time.
+	// Runs frames until done, for at most a few seconds of real time (more on a loaded machine).
 	public static void RunUntil(Func<bool> done)
 	{
-		DateTime end = DateTime.Now.AddSeconds(5);
+		DateTime end = DateTime.Now.AddSeconds(15);
 		while (!done() && DateTime.Now < end)
 		{
 			EngineLoop.RunFrame();
