@@ -15,12 +15,14 @@ static class Engine
 	// Runs frames for that much game time.
 	public static void Run(float seconds)
 	{
-		float end = Time.time + seconds;
+		// Counted frame by frame: late in a run, Time.time is too large a float to measure half a second exactly.
+		double elapsed = 0;
 		do
 		{
 			EngineLoop.RunFrame();
+			elapsed += Time.deltaTime;
 		}
-		while (Time.time < end - 0.0001f);
+		while (elapsed < seconds - 0.0001);
 	}
 
 	// Loads an empty scene, so what earlier tests left behind is gone.
@@ -32,6 +34,7 @@ static class Engine
 			Object.DestroyImmediate(fade.gameObject);
 		LocalizeManager.CurrentLanguage = "jpn";
 		// A battle's speed or the debug overlay's speeder may have changed it.
+		PopDebug.DebugTimeScale = 1f;
 		Time.timeScale = 1f;
 		EngineLoop.RegisterScene("Empty", () => { });
 		SceneManager.LoadScene("Empty");
