@@ -281,6 +281,101 @@ public class FieldObjectTests2
 		}
 	}
 
+	// ---- In the quest's dungeon, its field built as the Player builds the map's scene ----
+
+	// The signed-in player in the dungeon of Slime Hunt's map (map_0101), entered as the quest's start enters it.
+	static GameServer.Server IntoDungeon()
+	{
+		Engine.NewScene();
+		TestServer.LoadTables();
+		GameServer.Server server = TestServer.StartServer();
+		UserAccount.USN = "1";
+		UserAccount.LobbyIP = "127.0.0.1";
+		UserAccount.LobbyPORT = server.Port + 1;
+		bool loaded = false;
+		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+		TestServer.RunUntil(() => loaded);
+		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());
+		EngineLoop.RegisterScene("Dungeon_0101", () =>
+		{
+			GameObject root = EngineLoop.CreatePlaceholder("Dungeon_0101");
+			root.AddComponent<RandomTile>();
+			MapFields.Build("Dungeon_0101", root);
+			root.AddComponent<DungeonSceneAttacher>();
+		});
+		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle"));
+		PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+		TestServer.RunUntil(() => DungeonScene.Instance != null && TriggerManager.ms_Triggers.Count > 0);
+		Engine.Run(0.5f);
+		return server;
+	}
+
+	static void OutOfDungeon(GameServer.Server server)
+	{
+		ClientNet.webSocket.Disconnect();
+		server.Stop();
+		OtherPlayerManager.instance.ClearOtherUsers();
+		Engine.NewScene();
+		UnityEngine.Object.DestroyImmediate(PlayerHeros.Player.gameObject);
+		PlayerHeros.Player = null;
+		PlayerHeros.Account = null;
+		QuestManager.m_curQuestInfo = null;
+		QuestManager.m_progressQuestInfo = null;
+		QuestManager.ClearAllData();
+		DungeonScene.ms_MapInfo = null;
+		RandomTile.ms_MapDataJson = null;
+		Engine.NewScene();
+	}
+
+	[Fact]
+	public void TheHeroWalkingIntoTheDungeonsShutGateIsToldOfItsLeverAndPullingTheLeverOpensIt()
+	{
+		GameServer.Server server = IntoDungeon();
+		try
+		{
+			TriggerObject gate = TriggerManager.ms_Triggers[4];
+			PlayerHeros.Player.MoveBack(-6f);
+			Engine.Run(0.1f);
+			Assert.Equal(new[] { "この扉はレバーを引けば開く。" }, Bubbles());
+			Assert.False(gate.IsSwitchOn);
+
+			PlayerHeros.Player.MoveBack(-2f);
+			TestServer.RunUntil(() => gate.IsSwitchOn);
+			Assert.True(Opening(gate) && TriggerManager.ms_Triggers[1].IsSwitchOn);
+			Assert.False(gate.GetComponentInChildren<Collider>().enabled);
+			Assert.Equal("ON", ServerStatus(4));
+		}
+		finally
+		{
+			OutOfDungeon(server);
+		}
+	}
+
+	[Fact]
+	public void InTheDungeonAnotherPlayersUseArrivesAndTheSpearTrapStrikesOnTheServersTicks()
+	{
+		GameServer.Server server = IntoDungeon();
+		try
+		{
+			Animation spear = RandomTile.ms_Instance.transform.Find("Trap_Spear").GetComponent<Animation>();
+			Engine.Run(1f);
+			TestServer.RunUntil(() => spear.IsPlaying("start"));
+
+			// Another player presses the stone button: the server's map has it on.
+			string path = Path.Combine(TestServer.DataFolder, "maps.json");
+			JsonNode maps = JsonNode.Parse(File.ReadAllText(path));
+			maps["map_0101"]["objects"][1]["status"] = "ON";
+			File.WriteAllText(path, maps.ToJsonString());
+			ButtonTriggerObject button = (ButtonTriggerObject)TriggerManager.ms_Triggers[2];
+			TestServer.RunUntil(() => button.IsSwitchOn);
+			Assert.True(button.transform.Find("on").gameObject.activeSelf);
+		}
+		finally
+		{
+			OutOfDungeon(server);
+		}
+	}
+
 	// ---- Rules ----
 
 	[Fact]

@@ -165,7 +165,7 @@ public class QuestTests
 			Assert.Equal("map_0101", (string)ServerData("field.json")["map_id"]);
 			Assert.Equal("Q0102", (string)ServerData("quests.json")["current"]);
 			// The map's objects came with the entry, for the field's objects to take.
-			Assert.Equal(1, RandomTile.ms_MapDataJson.GetArray("objects").Count);
+			Assert.Equal(4, RandomTile.ms_MapDataJson.GetArray("objects").Count);
 			Assert.NotNull(RandomTile.ms_MapDataJson.GetArray("traps"));
 
 			Click(DungeonPanel.Instance, "BtnExit");

@@ -304,6 +304,27 @@ public class CHero : CAlly
 		Done(onArrive);
 	}
 
+	/// <summary>
+	/// The player's hero walking into a field object (a lever, a key, a door, a guide) uses it; a door whose
+	/// conditions are not met tells how it opens.
+	/// </summary>
+	void OnTriggerEnter(Collider other)
+	{
+		TriggerObject trigger = other.GetComponentInParent<TriggerObject>();
+		if (this != PlayerHeros.Player || trigger == null || trigger.IsIgonreTrigger)
+		{
+			return;
+		}
+		if (trigger.IsOpenCondition())
+		{
+			trigger.OnTrigger();
+		}
+		else
+		{
+			trigger.ShowOpenMethodString();
+		}
+	}
+
 	private void PutOnArmor(string itemId, bool isAsync, Action onLoad)
 	{
 		ArmorInfo info = ArmorData.GetData(itemId);

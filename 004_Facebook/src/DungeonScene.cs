@@ -49,6 +49,11 @@ public class DungeonScene : Scene
 		// The field's players who came while the map loaded take their places.
 		OtherPlayerManager.instance.Initilize();
 
+		// The map's field objects and traps take their states from the map data.
+		GameObject field = RandomTile.ms_Instance.gameObject;
+		TriggerManager.Initialize(RandomTile.ms_MapDataJson.GetArray("objects"), field);
+		TrapManager.Initialize(RandomTile.ms_MapDataJson.GetArray("traps"), field);
+
 		PlayDungeonSound("World");
 	}
 

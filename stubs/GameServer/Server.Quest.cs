@@ -65,6 +65,7 @@ namespace GameServer
 			Save("field.json", state);
 
 			session.InLobby = false;
+			session.InField = true;
 			lock (m_fieldSessions)
 			{
 				m_fieldSessions[session] = mapId;

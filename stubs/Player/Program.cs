@@ -108,6 +108,7 @@ public static class Program
 			{
 				GameObject root = EngineLoop.CreatePlaceholder(scene);
 				root.AddComponent<RandomTile>();
+				MapFields.Build(scene, root);
 				root.AddComponent<DungeonSceneAttacher>();
 			});
 			EngineLoop.RegisterScene(battleScene, () =>
@@ -347,6 +348,16 @@ public static class Program
 		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
 		if (field != null)
 			line.Append(" input=\"" + field.value + "\"");
+		// The clips an Animation is playing (a door opening, a trap striking).
+		Animation anim = go.GetComponents<Animation>().FirstOrDefault();
+		if (anim != null)
+		{
+			foreach (AnimationState state in anim)
+			{
+				if (anim.IsPlaying(state.name))
+					line.Append(" anim=" + state.name + (state.speed < 0f ? " backward" : ""));
+			}
+		}
 		// A camera's post effects that are on.
 		foreach (ImageEffectBase effect in go.GetComponents<ImageEffectBase>())
 		{
