@@ -114,6 +114,10 @@ public class ActorManager : MonoSingleton<ActorManager> {
 		// size.
 		go.transform.localScale = go.transform.localScale * monsterInfo.Scale; //몬스터 크기 조절
 		monster.Skill.SetBaseAttack(monsterInfo.BasicSkillId, monsterInfo.BasicSkillAni);
+		for (int i = 0; i < monsterInfo.ActiveSkills.Count; ++i) {
+			EnemyActiveSkillInfo skill = monsterInfo.ActiveSkills[i];
+			monster.Skill.ActiveSkills[i] = new CMonActiveSkill(skill.SkillId, skill.SkillLevel, skill.RepeatTurn);
+		}
 		return monster;
 	}
 

@@ -65,6 +65,12 @@ public class BattleCell : MonoBehaviour
 		m_IsShow = false;
 	}
 
+	// A tap on the cell picks it: the member there to act, or the target of the chosen action.
+	void OnClick()
+	{
+		BattleManager.instance.OnClickCell(this);
+	}
+
 	void SetMark(GameObject mark, bool isShow)
 	{
 		if (mark != null)

@@ -33,7 +33,20 @@ public class BattleGroup
 		return member;
 	}
 
-	// Called by the actor when its action of this turn is over.
+	// A new turn: every member that stands ready and alive is to act again.
+	public virtual void StartBattleTurn()
+	{
+		for (int i = 0; i < m_BattleMembers.Length; ++i)
+		{
+			BattleMember member = m_BattleMembers[i];
+			if (member != null && member.Actor != null)
+			{
+				member.InitStatus(member.IsDied || member.BattleReady == false);
+			}
+		}
+	}
+
+	// Called by the actor when its action of this turn is over; the battle may be over with it.
 	public virtual void OnActorTurnComplete(CActor actor)
 	{
 		BattleMember member = GetMember(actor.BattleObjectId);
@@ -44,5 +57,46 @@ public class BattleGroup
 		}
 
 		member.IsActionEnd = true;
+		BattleManager.instance.CheckBattleEnd();
+	}
+
+	// Called when the attacker's hits are over (its On_HitEnd).
+	public virtual void HitEnd(CActor attacker)
+	{
+	}
+
+	// Every member has acted: the group's part of the turn is over.
+	protected virtual void EndAction()
+	{
+		BattleManager.instance.OnGroupActionEnd(this);
+	}
+
+	// The battle is over for the group: it has no members left.
+	public virtual void Finish()
+	{
+		m_BattleMembers = new BattleMember[0];
+	}
+
+	// Whether every member (of the local user's only, with isMyMemberOnly) is done for this turn.
+	protected bool IsAllMemberActionEnd(bool isMyMemberOnly)
+	{
+		for (int i = 0; i < m_BattleMembers.Length; ++i)
+		{
+			BattleMember member = m_BattleMembers[i];
+			if (member == null || member.Actor == null || (isMyMemberOnly && PlayerHeros.IsMyMember(member.Actor) == false))
+			{
+				continue;
+			}
+			if (member.IsActionEnd == false)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	public void Log_IsAllPlayerActionEnd()
+	{
+		LogTool<BattleStateTool>.Log("[{0}] all members' actions are over - turn {1}", GetType().Name, BattleManager.instance.TurnCount);
 	}
 }

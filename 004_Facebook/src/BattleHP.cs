@@ -1,8 +1,9 @@
 using System.Collections;
 using UnityEngine;
+using Dalsanex.Net.Constants;
 
-// The HP bar over an actor in battle: its HP, its attribute icon and, for a while, the name of the
-// skill it uses.
+// The HP bar over an actor in battle: its HP, its attribute icon, the battle turn, the turns until
+// its skill and, for a while, the name of the skill it uses. A boss has the boss bar.
 public class BattleHP : HasParent<CActor, BattleHP>
 {
 	const float HeadOffset = 0.5f;
@@ -11,13 +12,17 @@ public class BattleHP : HasParent<CActor, BattleHP>
 	public UIProgressBar m_HPBar;
 	public UISprite m_AttrIcon;
 	public UILabel m_SkillName;
+	public UILabel m_lblTurn;
+	public UILabel m_lblSkillTurn;
 
 	Coroutine m_SkillNameRoutine;
 
 	public static BattleHP Create(CActor actor)
 	{
-		GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Dungeon/BattleHP", GetRoot(NGUIScene.guiRoot.transform));
-		BattleHP hp = go.GetComponent<BattleHP>();
+		CMonster monster = actor as CMonster;
+		bool isBoss = monster != null && monster.Type == MonsterTypes.Boss;
+		GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Dungeon/" + (isBoss ? "BattleHP_Boss" : "BattleHP"), GetRoot(NGUIScene.guiRoot.transform));
+		BattleHP hp = isBoss ? go.GetComponent<BattleHP_Boss>() : go.GetComponent<BattleHP>();
 		hp.Attach(actor);
 		hp.SetAttrbuteIcon(actor.Status.ATTR);
 		hp.m_SkillName.gameObject.SetActive(false);
@@ -29,6 +34,16 @@ public class BattleHP : HasParent<CActor, BattleHP>
 	public void SetAttrbuteIcon(string attr)
 	{
 		m_AttrIcon.spriteName = "attribute_icon_" + attr.ToLower();
+	}
+
+	public void UpdateTurn(int turn)
+	{
+		m_lblTurn.text = turn.ToString();
+	}
+
+	public void SetSkillTurnCount(int turnCount)
+	{
+		m_lblSkillTurn.text = turnCount.ToString();
 	}
 
 	public void ShowSkillName(string skillName)

@@ -2,15 +2,32 @@ using UnityEngine;
 using System.Collections.Generic;
 using fastJSON;
 using Dalsanex.Net.Constants;
+using Dalsanex.Net.Protobuf;
 
 // Runs a battle in the scene that adds it: its groups, users and cells, and the HP logs the
-// server sent for each actor.
+// server sent for each actor. A turn: the players' members act (the local user picks each one's
+// action and target, which goes to the server as a ZP_ message; the server's ZSP_ answer is played),
+// then the enemies act as the server pushes, then the next turn starts.
 public class BattleManager : MonoBehaviour
 {
+	// What the local user's member does: its basic attack, its skill or the party's team skill.
+	public enum ActionTypes
+	{
+		BasicAttack,
+		Skill,
+		TeamSkill
+	}
+
 	public static BattleManager instance;
 
 	public static bool IsBattle = false;
 	public static bool IsBattleEnd = false;
+
+	// The scene fights its battles turn by turn here (a party field fights without a manager).
+	public static bool IsBattleMode
+	{
+		get { return instance != null; }
+	}
 
 	// The speed the battle plays at; BattleSpeedRate scales it for a moment.
 	public static float BattleSpeed = 1f;
@@ -47,6 +64,9 @@ public class BattleManager : MonoBehaviour
 
 	public bool IsPartyBattle = false;
 
+	// The turn being fought, from 1.
+	public int TurnCount = 0;
+
 	public bool IsSoloBattle
 	{
 		get { return m_BattleUsers.Count <= 1; }
@@ -62,13 +82,35 @@ public class BattleManager : MonoBehaviour
 
 	private bool m_IsWaitOtherPlayerAttack = false;
 
+	private BattleType m_BattleType;
+	// The other side: a MonsterGroup, or in PvP a PvpTargetGroup.
+	private BattleGroup m_EnemyGroup = null;
+
+	// The local user's choice: the member to act (null: the first one waiting) and its action.
+	private BattleMember m_SelectMember = null;
+	private ActionTypes m_SelectAction = ActionTypes.BasicAttack;
+
+	// The server's answers (ZSP_) not played yet, in the order they came. The players' play during
+	// their part of the turn, the enemies' one at a time in theirs.
+	private Queue<PB_ABSTRACT_MSG> m_Actions = new Queue<PB_ABSTRACT_MSG>();
+	private bool m_IsEnemyTurn = false;
+	private CActor m_EnemyInAction = null;
+
 	void Awake()
 	{
 		instance = this;
+		WebSocket.SubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
+		WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
+		WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
+		WebSocket.SubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
 	}
 
 	void OnDestroy()
 	{
+		WebSocket.UnsubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
+		WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
+		WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
+		WebSocket.UnsubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
 		if (instance == this)
 		{
 			instance = null;
@@ -84,7 +126,7 @@ public class BattleManager : MonoBehaviour
 	//			user's ally: AllyCharacterInfo id), cell, hp, max_hp}]}]
 	//	mobs:	[{object_id, id (MonsterEnemyInfo id), cell, hp, max_hp}]
 	//	help_gacha: the helper's reward (optional)
-	// A member without hp or max_hp keeps its own.
+	// A member without hp or max_hp keeps its own; a member's skills [{id, level}] fill its slots.
 	public void BattleRequest(JsonData data, int mobObjectId)
 	{
 		m_BattleData = data;
@@ -149,7 +191,8 @@ public class BattleManager : MonoBehaviour
 	}
 
 	// Puts the users' members on the Ally cells and the mobs on the Enemy cells, as the requested
-	// battle says, and the battle begins.
+	// battle says, and the battle begins with its first turn. The mobs of a PvP battle are the
+	// opponent's, in a PvpTargetGroup.
 	public void PrepareBattle(BattleType battleType)
 	{
 		if (m_Cells.Count == 0)
@@ -159,8 +202,10 @@ public class BattleManager : MonoBehaviour
 
 		LogTool<BattleStateTool>.Log("[PrepareBattle] {0} mob {1}", battleType, m_MobObjectId);
 
+		m_BattleType = battleType;
 		PlayerGroup players = new PlayerGroup();
-		MonsterGroup monsters = new MonsterGroup();
+		BattleGroup monsters = battleType == BattleType.Pvp ? (BattleGroup)new PvpTargetGroup() : new MonsterGroup();
+		m_EnemyGroup = monsters;
 		m_BattleGroups.Add(players);
 		m_BattleGroups.Add(monsters);
 
@@ -185,6 +230,10 @@ public class BattleManager : MonoBehaviour
 
 		IsBattle = true;
 		IsBattleEnd = false;
+		TurnCount = 0;
+
+		BattlePanel.Instance.gameObject.SetActive(true);
+		StartTurn();
 	}
 
 	void PrepareUser(PlayerGroup players, JsonData user)
@@ -260,6 +309,23 @@ public class BattleManager : MonoBehaviour
 		member.IsDied = actor.Stats.HP <= 0;
 		actor.Status.IsDie = member.IsDied;
 
+		// The player's own characters get their attacks here: the basic attack of their job, and
+		// the skills the battle gives them.
+		if (actor.Skill.BaseAttack == null)
+		{
+			HeroInfo job = HeroData.GetDataByJob(actor.Status.JOB);
+			actor.Skill.SetBaseAttack(job.BasicSkillId, job.BasicSkillAni);
+		}
+		JsonData skills = memberData.GetArray("skills");
+		for (int i = 0; skills != null && i < skills.Count; ++i)
+		{
+			JsonData skillData = (JsonData)skills[i];
+			CSkill skill = new CSkill(skillData.GetString("id"), skillData.GetInt("level"), string.Empty);
+			skill.Index = i;
+			skill.Owner = actor;
+			actor.Skill.ActiveSkills[i] = skill;
+		}
+
 		BattleCell cell = GetCell(teamType, memberData.GetInt("cell"));
 		if (cell == null)
 		{
@@ -271,6 +337,372 @@ public class BattleManager : MonoBehaviour
 		actor.SetActive(member.IsDied == false);
 		actor.ShowBattleHP(member.IsDied == false);
 		actor.BattleStand();
+		member.BattleReady = true;
+	}
+
+	// A new turn: every group readies its members, and the local user's members wait for their
+	// actions.
+	void StartTurn()
+	{
+		++TurnCount;
+		m_IsEnemyTurn = false;
+		foreach (BattleUser user in m_BattleUsers.Values)
+		{
+			user.IsAttackEnd = false;
+		}
+		SetWaitOtherPlayerAttack(false);
+
+		for (int i = 0; i < m_BattleGroups.Count; ++i)
+		{
+			m_BattleGroups[i].StartBattleTurn();
+		}
+
+		m_SelectMember = null;
+		m_SelectAction = ActionTypes.BasicAttack;
+		BattlePanel.Instance.SetTurn(TurnCount);
+		ShowSelectAction();
+		GetGroup<PlayerGroup>().AttackReady();
+
+		LogTool<BattleStateTool>.Log("[StartTurn] {0}", TurnCount);
+		PlayActions();
+	}
+
+	// A group's part of the turn is over: after the players' the enemies act, after theirs the
+	// next turn starts.
+	public void OnGroupActionEnd(BattleGroup group)
+	{
+		if (IsBattleEnd)
+		{
+			return;
+		}
+
+		if (group == m_EnemyGroup)
+		{
+			StartTurn();
+		}
+		else
+		{
+			m_IsEnemyTurn = true;
+			PlayActions();
+		}
+	}
+
+	// The button of an action on the battle HUD.
+	public void SelectAction(ActionTypes action)
+	{
+		m_SelectAction = action;
+		ShowSelectAction();
+	}
+
+	// A tap on a cell. The local user's member waiting there becomes the one to act; a cell of the
+	// team its action aims at, with someone standing there, is the target, and the action goes to
+	// the server.
+	public void OnClickCell(BattleCell cell)
+	{
+		if (IsBattle == false || IsBattleEnd || m_IsEnemyTurn)
+		{
+			return;
+		}
+
+		PlayerGroup players = GetGroup<PlayerGroup>();
+		BattleMember actor = GetSelectMember();
+		SkillLevelEffect levelEffect = GetSelectLevelEffect(actor);
+		BattleCell.TeamTypes targetTeam = levelEffect == null ? BattleCell.TeamTypes.Enemy
+			: m_BattleType == BattleType.Pvp ? PvpTargetGroup.ConvertCellType(levelEffect) : PlayerGroup.ConvertCellType(levelEffect);
+
+		if (cell.m_TeamType == BattleCell.TeamTypes.Ally && players.IsWaitingMember(cell.Member) && targetTeam != BattleCell.TeamTypes.Ally)
+		{
+			m_SelectMember = cell.Member;
+			m_SelectAction = ActionTypes.BasicAttack;
+			ShowSelectAction();
+			return;
+		}
+
+		if (actor == null || levelEffect == null || cell.m_TeamType != targetTeam || cell.Member == null || cell.Member.IsDied)
+		{
+			return;
+		}
+		SendAction(actor, cell);
+	}
+
+	// The member the local user's choice is for: the one picked, or the first one waiting.
+	BattleMember GetSelectMember()
+	{
+		PlayerGroup players = GetGroup<PlayerGroup>();
+		if (m_SelectMember != null && players.IsWaitingMember(m_SelectMember))
+		{
+			return m_SelectMember;
+		}
+		foreach (BattleMember member in players.m_BattleMembers)
+		{
+			if (players.IsWaitingMember(member))
+			{
+				return member;
+			}
+		}
+		return null;
+	}
+
+	// The skill a member casts with the skill button: the one in its first slot, null with none.
+	static CSkill GetSelectSkill(BattleMember member)
+	{
+		CSkill first = null;
+		foreach (KeyValuePair<int, CSkill> pair in member.Actor.Skill.ActiveSkills)
+		{
+			if (first == null || pair.Key < first.Index)
+			{
+				first = pair.Value;
+			}
+		}
+		return first;
+	}
+
+	// What the chosen action does at its level; null when the member cannot do it.
+	SkillLevelEffect GetSelectLevelEffect(BattleMember member)
+	{
+		if (member == null)
+		{
+			return null;
+		}
+		switch (m_SelectAction)
+		{
+		case ActionTypes.TeamSkill:
+			TeamSkill teamSkill = PlayerTeamSkillList.GetCurrentTeamSkill();
+			return teamSkill != null ? teamSkill.GetLvInfo() : null;
+		case ActionTypes.Skill:
+			CSkill skill = GetSelectSkill(member);
+			return skill != null ? skill.LevelEffect : null;
+		default:
+			return member.Actor.Skill.BaseAttack.LevelEffect;
+		}
+	}
+
+	// The HUD names the chosen action.
+	void ShowSelectAction()
+	{
+		SkillLevelEffect levelEffect = GetSelectLevelEffect(GetSelectMember());
+		BattlePanel.Instance.ShowAction(levelEffect != null ? levelEffect.Name : string.Empty);
+	}
+
+	// The chosen action goes to the server; a team skill is the action of every member still to
+	// act. After a basic attack the next member waits for its choice; after a skill, when the
+	// skill is over.
+	void SendAction(BattleMember member, BattleCell target)
+	{
+		ActionTypes action = m_SelectAction;
+		PB_ABSTRACT_MSG packet;
+		if (action == ActionTypes.TeamSkill)
+		{
+			packet = new ZP_CAST_TEAM_SKILL { TeamSkillId = PlayerTeamSkillList.GetCurrentTeamSkill().Id, Target = target.m_CellIndex };
+			PlayerGroup players = GetGroup<PlayerGroup>();
+			foreach (BattleMember caster in players.m_BattleMembers)
+			{
+				if (players.IsWaitingMember(caster))
+				{
+					StartMemberTurn(caster);
+				}
+			}
+		}
+		else if (action == ActionTypes.Skill)
+		{
+			packet = new ZP_CAST_SKILL { ActorObjectId = member.BattleObjectId, TargetObjectId = target.m_CellIndex, SkillId = GetSelectSkill(member).ID };
+		}
+		else
+		{
+			packet = new ZP_BASIC_ATTACK { ActorObjectId = member.BattleObjectId, TargetObjectId = target.m_CellIndex };
+		}
+		StartMemberTurn(member);
+		LogTool<BattleStateTool>.Log("[SendAction] {0} {1}", packet.GetType().Name, packet);
+		ClientNet.webSocket.SendPacket(packet);
+
+		m_SelectMember = null;
+		m_SelectAction = ActionTypes.BasicAttack;
+		ShowSelectAction();
+		if (action == ActionTypes.BasicAttack)
+		{
+			GetGroup<PlayerGroup>().NextMemberProcess();
+		}
+	}
+
+	void StartMemberTurn(BattleMember member)
+	{
+		member.StartTurn = true;
+		BattleCell cell = member.GetBattleCell();
+		if (cell != null)
+		{
+			cell.Hide();
+		}
+	}
+
+	void OnRecvAction(A2XClientMessage msg)
+	{
+		m_Actions.Enqueue(msg.Packet);
+		PlayActions();
+	}
+
+	// The local hero's stats in this battle.
+	void OnRecvStatUpdate(A2XClientMessage msg)
+	{
+		ZSP_STAT_UPDATE stat = (ZSP_STAT_UPDATE)msg.Packet;
+		PlayerHeros.Player.SetMaxHP(stat.MaxHP);
+	}
+
+	// Plays the answers that are due: the players' while it is their part of the turn, an enemy's
+	// when it is theirs and no other enemy is acting.
+	void PlayActions()
+	{
+		while (IsBattle && IsBattleEnd == false && m_Actions.Count > 0)
+		{
+			PB_ABSTRACT_MSG packet = m_Actions.Peek();
+			BattleMember member = GetBattleMember(GetActorObjectId(packet));
+			bool isEnemy = member != null && member.Actor.m_MyGroup == m_EnemyGroup;
+			if (isEnemy != m_IsEnemyTurn || (isEnemy && m_EnemyInAction != null))
+			{
+				return;
+			}
+			m_Actions.Dequeue();
+			PlayAction(packet, member);
+		}
+	}
+
+	static int GetActorObjectId(PB_ABSTRACT_MSG packet)
+	{
+		if (packet is ZSP_BASIC_ATTACK)
+		{
+			return ((ZSP_BASIC_ATTACK)packet).ActorObjectId;
+		}
+		if (packet is ZSP_CAST_SKILL)
+		{
+			return ((ZSP_CAST_SKILL)packet).ActorObjectId;
+		}
+		List<int> casters = ((ZSP_CAST_TEAM_SKILL)packet).Casters;
+		return casters.Count > 0 ? casters[0] : 0;
+	}
+
+	// The actor plays the server's answer: its hits are registered, On_HitEnd goes to its group.
+	// A refused action is chosen again.
+	void PlayAction(PB_ABSTRACT_MSG packet, BattleMember member)
+	{
+		ZSP_BASIC_ATTACK attack = packet as ZSP_BASIC_ATTACK;
+		ZSP_CAST_SKILL skill = packet as ZSP_CAST_SKILL;
+		ZSP_CAST_TEAM_SKILL team = packet as ZSP_CAST_TEAM_SKILL;
+		int rcode = attack != null ? attack.ReturnCode : skill != null ? skill.ReturnCode : team.ReturnCode;
+		if (rcode != 0 || member == null)
+		{
+			A2X.LogError("Battle action refused : " + packet);
+			RetryInput();
+			return;
+		}
+
+		LogTool<BattleStateTool>.Log("[PlayAction] {0}", packet);
+		CActor actor = member.Actor;
+		member.StartTurn = true;
+		actor.On_HitEnd = actor.m_MyGroup.HitEnd;
+		if (actor.m_MyGroup == m_EnemyGroup)
+		{
+			m_EnemyInAction = actor;
+			actor.On_TurnActionEnd = OnEnemyActionEnd;
+		}
+
+		if (attack != null)
+		{
+			RegisterHits(attack.ActorObjectId, attack.Targets);
+			actor.BasicAttack(attack);
+		}
+		else if (skill != null)
+		{
+			RegisterHits(skill.ActorObjectId, skill.Targets);
+			actor.CastSkill(skill);
+		}
+		else
+		{
+			PlayTeamSkill(team, actor);
+		}
+	}
+
+	void OnEnemyActionEnd(CActor actor)
+	{
+		m_EnemyInAction = null;
+		PlayActions();
+	}
+
+	// The local user's members whose action the server refused wait for a choice again.
+	void RetryInput()
+	{
+		PlayerGroup players = GetGroup<PlayerGroup>();
+		foreach (BattleMember member in players.m_BattleMembers)
+		{
+			if (PlayerHeros.IsMyMember(member.Actor) && member.StartTurn && member.IsActionEnd == false && member.Actor.m_CurrentAttack == null)
+			{
+				member.StartTurn = false;
+			}
+		}
+		BattleUser localUser = GetBattleUser(PlayerHeros.Player.BattleObjectId);
+		if (localUser != null)
+		{
+			localUser.IsAttackEnd = false;
+		}
+		players.AttackReady();
+	}
+
+	// The first caster casts the team skill; the others strike their team pose meanwhile and are
+	// done when it is over.
+	void PlayTeamSkill(ZSP_CAST_TEAM_SKILL team, CActor caster)
+	{
+		List<BattleMember> others = new List<BattleMember>();
+		for (int i = 1; i < team.Casters.Count; ++i)
+		{
+			BattleMember other = GetBattleMember(team.Casters[i]);
+			other.StartTurn = true;
+			other.Actor.PlayTeamSkillAnimation();
+			others.Add(other);
+		}
+		caster.On_TurnActionEnd = delegate(CActor actor)
+		{
+			foreach (BattleMember other in others)
+			{
+				other.Actor.BattleStand();
+				other.Actor.m_MyGroup.OnActorTurnComplete(other.Actor);
+			}
+		};
+
+		ZSP_CAST_SKILL cast = new ZSP_CAST_SKILL { ActorObjectId = caster.BattleObjectId, TargetObjectId = team.Target, SkillId = team.TeamSkillId, SkillLevel = team.TeamSkillLevel };
+		cast.Targets.AddRange(team.Targets);
+		RegisterHits(caster.BattleObjectId, cast.Targets);
+		caster.CastSkill(cast);
+	}
+
+	// Each target's result: its HP logs wait for the actor to apply them, and a damage hit tells
+	// the target its HP after the hits and whether it dies of them.
+	void RegisterHits(int attackerObjectId, List<PB_TARGET_RESULT> targets)
+	{
+		foreach (PB_TARGET_RESULT target in targets)
+		{
+			JsonData ext = JSON.Parse(target.ExtJson);
+			JsonData logs = ext.GetArray("logs");
+			for (int i = 0; logs != null && i < logs.Count; ++i)
+			{
+				AddUpdateHpState(target.ObjectId, (JsonData)logs[i]);
+			}
+
+			BattleMember member = GetBattleMember(target.ObjectId);
+			if (member != null && ext.ContainsKey("damage"))
+			{
+				member.Actor.SetHitMeAttacker(attackerObjectId);
+				member.Actor.SetRegistHitDamage(ext.GetInt("hp"), ext.GetBool("is_died"));
+			}
+		}
+	}
+
+	void AddUpdateHpState(int battleObjectId, JsonData log)
+	{
+		List<JsonData> datas;
+		if (m_UpdateHpStates.TryGetValue(battleObjectId, out datas) == false)
+		{
+			datas = new List<JsonData>();
+			m_UpdateHpStates[battleObjectId] = datas;
+		}
+		datas.Add(log);
 	}
 
 	public T GetGroup<T>() where T : BattleGroup
@@ -284,6 +716,7 @@ public class BattleManager : MonoBehaviour
 	{
 		for (int i = 0; i < m_BattleGroups.Count; ++i)
 		{
+			BattleGroup group = m_BattleGroups[i];
 			foreach (BattleMember member in m_BattleGroups[i].m_BattleMembers)
 			{
 				if (member == null || member.Actor == null)
@@ -302,6 +735,7 @@ public class BattleManager : MonoBehaviour
 					actor.DungeonFinish();
 				}
 			}
+			group.Finish();
 		}
 
 		foreach (BattleCell[] cells in m_Cells.Values)
@@ -320,6 +754,9 @@ public class BattleManager : MonoBehaviour
 		m_BattleUsers.Clear();
 		m_UpdateHpStates.Clear();
 		m_CreatedActors.Clear();
+		m_Actions.Clear();
+		m_EnemyGroup = null;
+		m_EnemyInAction = null;
 		IsBattle = false;
 	}
 
@@ -470,9 +907,10 @@ public class BattleManager : MonoBehaviour
 		CheckBattleEnd();
 	}
 
-	// The mobs all dead is a win, the players' members all dead a loss; the local user's members all
-	// dead while others fight on takes the local user out (a helper's death).
-	void CheckBattleEnd()
+	// Run after each action and each death. The mobs all dead is a win, the players' members all
+	// dead a loss; the local user's members all dead while others fight on takes the local user out
+	// (a helper's death).
+	public void CheckBattleEnd()
 	{
 		if (IsBattleEnd)
 		{
@@ -480,7 +918,7 @@ public class BattleManager : MonoBehaviour
 		}
 
 		PlayerGroup players = GetGroup<PlayerGroup>();
-		if (IsAllDied(GetGroup<MonsterGroup>(), null))
+		if (IsAllDied(m_EnemyGroup, null))
 		{
 			EndBattle(true);
 		}
@@ -520,6 +958,35 @@ public class BattleManager : MonoBehaviour
 			++count;
 		}
 		return count > 0;
+	}
+
+	// The local user's fallen members come back (the retry panel's revive): the server revives
+	// them and charges the account, and the battle goes on with a new turn.
+	public void SendRevive()
+	{
+		ClientNet.webSocket.REQ_Battle_Revive((rcode, data) =>
+		{
+			if (rcode != 0)
+			{
+				ClientNet.popErrorMsgBox(rcode);
+				return;
+			}
+
+			JsonData members = data.GetArray("members");
+			for (int i = 0; i < members.Count; ++i)
+			{
+				JsonData revived = (JsonData)members[i];
+				BattleMember member = GetBattleMember(revived.GetInt("object_id"));
+				member.RetryBattle(revived.GetInt("hp"));
+				member.Actor.ShowBattleHP(true);
+			}
+			PlayerHeros.Account.SetData(data.GetObject("account"), true);
+
+			m_Actions.Clear();
+			m_EnemyInAction = null;
+			IsBattleEnd = false;
+			StartTurn();
+		});
 	}
 
 	void EndBattle(bool isWin)

@@ -6,9 +6,15 @@ public class BattleMember
 	public CActor	Actor;
 	public bool		IsPlayerMember;		// on a player's side (not a monster)
 
+	public bool		BattleReady = false;	// standing on its cell, ready to fight
 	public bool		IsDied = false;
 	public bool		StartTurn = false;	// its action of this turn has started
 	public bool		IsActionEnd = false;	// done for this turn: acted, or cannot act
+
+	public int BattleObjectId
+	{
+		get { return Actor.BattleObjectId; }
+	}
 
 	public BattleCell GetBattleCell()
 	{

@@ -3,12 +3,19 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The battle HUD, over the dungeon HUD while a battle runs; Instance is set while it is up. It also
-/// shows the battle's end toasts (win, lose).
+/// The battle HUD, over the dungeon HUD while a battle runs; Instance is set while it is up. It shows
+/// the turn, the action chosen for the member to act and the buttons that choose it (basic attack,
+/// skill, team skill), and the battle's end toasts (win, lose).
 /// </summary>
 public class BattlePanel : MonoBehaviour
 {
 	public static BattlePanel Instance = null;
+
+	public UILabel m_lblTurn;
+	public UILabel m_lblAction;
+	public UIButton m_btnAttack;
+	public UIButton m_btnSkill;
+	public UIButton m_btnTeamSkill;
 
 	// How long an end toast stays before it hides.
 	const float TOAST_TIME = 2f;
@@ -26,6 +33,35 @@ public class BattlePanel : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		EventDelegate.Add(m_btnAttack.onClick, OnBtnAttack);
+		EventDelegate.Add(m_btnSkill.onClick, OnBtnSkill);
+		EventDelegate.Add(m_btnTeamSkill.onClick, OnBtnTeamSkill);
+	}
+
+	void OnBtnAttack()
+	{
+		BattleManager.instance.SelectAction(BattleManager.ActionTypes.BasicAttack);
+	}
+
+	void OnBtnSkill()
+	{
+		BattleManager.instance.SelectAction(BattleManager.ActionTypes.Skill);
+	}
+
+	void OnBtnTeamSkill()
+	{
+		BattleManager.instance.SelectAction(BattleManager.ActionTypes.TeamSkill);
+	}
+
+	public void SetTurn(int turn)
+	{
+		m_lblTurn.text = turn.ToString();
+	}
+
+	// The name of the action the member to act will do.
+	public void ShowAction(string actionName)
+	{
+		m_lblAction.text = actionName;
 	}
 
 	void OnDestroy()

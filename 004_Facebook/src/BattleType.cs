@@ -2,4 +2,5 @@
 public enum BattleType
 {
 	Helper,
+	Pvp,
 }

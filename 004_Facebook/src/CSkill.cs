@@ -38,7 +38,9 @@ public class CSkill
 			return;
 		}
 
-		SkillInfo = GameData_EX<SkillData, SkillInfo>.GetData(id);
+		// A team skill (the party casts it through one member) has its row in TeamSkillData.
+		bool isTeamSkill = TeamSkillData.InfoList != null && TeamSkillData.InfoContents.ContainsKey(id);
+		SkillInfo = isTeamSkill ? (BaseSkillInfo)TeamSkillData.GetData(id) : GameData_EX<SkillData, SkillInfo>.GetData(id);
 		if (SkillInfo != null)
 		{
 			LevelEffect = SkillInfo.GetLevelEffect(level);

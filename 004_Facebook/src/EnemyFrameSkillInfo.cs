@@ -1,6 +1,8 @@
 /// <summary>
-/// Enemy skill used on a turn schedule (MonsterEnemyInfo.FrameSkills), kept as raw master-data fields.
+/// Enemy skill used on a turn schedule (MonsterEnemyInfo.FrameSkills): on every battle turn that is
+/// a multiple of Frame.
 /// </summary>
 public class EnemyFrameSkillInfo : EnemySkillInfo
 {
+    public int Frame;
 }

@@ -5,6 +5,7 @@ using fastJSON;
 using Dalsanex.Net.Constants;
 
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 
 public class HelpBattleScene:Scene
@@ -73,6 +74,34 @@ public class HelpBattleScene:Scene
     // =========================================================================
     // Functions
     // =========================================================================
+
+    /// <summary>
+    /// A friend asks for help (a push of the lobby socket): on OK the player joins the friend's
+    /// field on its map, and the help battle loads over the scene the player is in, which it
+    /// returns to.
+    /// </summary>
+    public static void RecvHelpRequest(JsonData request)
+    {
+        PopTitleMsgBox.Pop(string.Empty, LM.Tr("KEY_HelpRequestMsg", request.GetString("nick_name")), PopTitleMsgBox.MT_OK_CANCEL, (obj) =>
+        {
+            ClientNet.webSocket.REQ_Accpet_Help(request.GetString("field_server_key"), request.GetInt("field_id"), request.GetString("usn"), request.GetString("map_id"), (rcode, data) =>
+            {
+                if (rcode != 0)
+                {
+                    ClientNet.popErrorMsgBox(rcode);
+                    return;
+                }
+
+                ms_HelpRequest = new BattleHelpRequest { help_gender = request.GetString("gender"), help_jobid = request.GetString("job_id") };
+                ms_MapDataJson = data;
+                ms_PrevSceneName = SceneManager.GetActiveScene().name;
+                WebSocket.lobbyClient.EnterService(ServiceTypes.Dungeon);
+
+                AutoFade.LoadLevelWithLoadingScene("HelpBattleScene", 0.0f, 1.0f, 0.0f, Color.black);
+                LoadingScene.AddLoadingInterface(OtherPlayerManager.instance);
+            });
+        }, null);
+    }
 
     public void Res_DuelStart( A2XClientMessage msg )
     {

@@ -41,7 +41,19 @@ public class PlayerGroup : BattleGroup
 		BattleManager.instance.SetWaitOtherPlayerAttack(BattleManager.instance.IsSoloBattle == false);
 	}
 
-	bool IsWaitingMember(BattleMember member)
+	// When every member of the players (the other users' too) has acted, their part of the turn ends.
+	public override void OnActorTurnComplete(CActor actor)
+	{
+		base.OnActorTurnComplete(actor);
+
+		if (IsAllMemberActionEnd(false))
+		{
+			Log_IsAllPlayerActionEnd();
+			EndAction();
+		}
+	}
+
+	public bool IsWaitingMember(BattleMember member)
 	{
 		return member != null && member.Actor != null && PlayerHeros.IsMyMember(member.Actor)
 			&& member.IsDied == false && member.StartTurn == false && member.IsActionEnd == false;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Dalsanex.Net.Client;
 using Dalsanex.Net.Constants;
 using fastJSON;
 using UnityEngine;
@@ -157,13 +156,13 @@ public class PvpBattleScene : Scene
 
     IEnumerator onHide_Complete_Win()
     {
-        QuestManager.QuestComplete();
+        ReturnToLobby();
         yield return null;
     }
 
     IEnumerator onHide_Complete_Lose()
     {
-        QuestManager.QuestEnd();
+        ReturnToLobby();
         yield return null;
     }
 
@@ -182,12 +181,13 @@ public class PvpBattleScene : Scene
 
 
     /// <summary>
-    /// Static and reached through Instance, so it must run while this scene still exists.
+    /// Runs once the lobby is loading, after this scene is gone; the battle's actors are released
+    /// through its manager.
     /// </summary>
-    public static void CleanDungeonScene()
+    public void CleanDungeonScene()
     {
-		Instance.m_BattleManager.ReleaseBattle();
-		Instance.m_BattleManager.CleanEndBattle();
+		m_BattleManager.ReleaseBattle();
+		m_BattleManager.CleanEndBattle();
 		PlayerHeros.EndDungeon();
         BattleGainItemUI.ClearCount();
         PlayerInventory.ClearCacheData();

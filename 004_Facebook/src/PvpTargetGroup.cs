@@ -2,8 +2,6 @@ using UnityEngine;
 
 using Dalsanex.Net.Constants;
 
-using A2S;
-
 
 public class PvpTargetGroup : BattleGroup
 {

@@ -1,3 +1,5 @@
+using Dalsanex.Net.Constants;
+
 // One effect of a skill level: which SkillEffectInfo it applies and to whom.
 public class SkillEffectEntry
 {
@@ -10,4 +12,6 @@ public class SkillEffectEntry
     public bool IsMain { get { return Index == 0; } }
 
     public bool IsAllyTarget { get { return Target == "Single_Ally" || Target == "SKill_All_Ally"; } }
+
+    public TargetTypes eTarget { get { return Target.ParseEnum<TargetTypes>(); } }
 }

@@ -22,6 +22,8 @@ public class WebSocket : MonoBehaviour
 	static List<ServiceTypes> ms_EnteredServices = new List<ServiceTypes>();
 	// Handlers of the pushes named by a PacketIds.
 	static Dictionary<PacketIds, List<Action<A2XClientMessage>>> ms_Handlers = new Dictionary<PacketIds, List<Action<A2XClientMessage>>>();
+	// The precompiled model of the field messages.
+	static BelvoRia ms_Model = new BelvoRia();
 
 	TcpClient m_Client;
 	volatile bool m_Closed;
@@ -168,7 +170,7 @@ public class WebSocket : MonoBehaviour
 	/// Places the player in the field it entered; a help battle's duel comes as pushes
 	/// (PacketIds.REQ_DUEL_START, then REQ_DUEL_REQUEST).
 	/// </summary>
-	public void REQ_FieldPlayerSpawn(Vector3 pos, Action<int, JsonData> onRecv)
+	public void REQ_FieldPlayerSpawn(Vector3 pos, Action<int, JsonData> onRecv = null)
 	{
 		JsonData at = new JsonData();
 		at.Add("x", pos.x);
@@ -187,6 +189,27 @@ public class WebSocket : MonoBehaviour
 		JsonData data = new JsonData();
 		data.Add("object_id", objectId);
 		Send("UseObject", data, TriggerManager.Res_Trigger);
+	}
+
+	/// <summary>
+	/// A field message (ZP_…) to the battle, written with BelvoRia; its answer comes as a push of
+	/// the PacketIds of its ZSP_ name.
+	/// </summary>
+	public void SendPacket(PB_ABSTRACT_MSG packet)
+	{
+		MemoryStream stream = new MemoryStream();
+		ms_Model.Serialize(stream, packet);
+		JsonData data = new JsonData();
+		data.Add("pb", Convert.ToBase64String(stream.ToArray()));
+		Send(packet.GetType().Name, data, null);
+	}
+
+	/// <summary>
+	/// Brings the player's fallen members in the battle back: {members: [{object_id, hp}], account}.
+	/// </summary>
+	public void REQ_Battle_Revive(Action<int, JsonData> onRecv)
+	{
+		Send("BattleRevive", new JsonData(), onRecv);
 	}
 
 	/// <summary>
@@ -394,10 +417,13 @@ public class WebSocket : MonoBehaviour
 			case "ChangeViewPlayer":
 				OtherPlayerManager.instance.ChangeViewPlayer(data);
 				break;
+			case "HelpRequest":
+				HelpBattleScene.RecvHelpRequest(data);
+				break;
 			default:
 				PacketIds id;
 				if (Enum.TryParse(cmd, out id))
-					Dispatch(id, new A2XClientMessage { Data = data, ReturnCode = rcode });
+					Dispatch(id, new A2XClientMessage { Data = data, ReturnCode = rcode, Packet = ReadPacket(cmd, data) });
 				else
 					A2X.LogWarning("Unhandled push : " + cmd);
 				break;
@@ -418,6 +444,16 @@ public class WebSocket : MonoBehaviour
 			if (handlers.Contains(handler))
 				handler(msg);
 		}
+	}
+
+	// A field message's push carries it in "pb", written with BelvoRia; other pushes have none.
+	static PB_ABSTRACT_MSG ReadPacket(string cmd, JsonData data)
+	{
+		if (data == null || !data.ContainsKey("pb"))
+			return null;
+		Type type = typeof(PB_ABSTRACT_MSG).Assembly.GetType("Dalsanex.Net.Protobuf." + cmd);
+		MemoryStream stream = new MemoryStream(Convert.FromBase64String(data.GetString("pb")));
+		return (PB_ABSTRACT_MSG)ms_Model.Deserialize(stream, null, type);
 	}
 
 	// {type (a ChatTypes name), usn, name, char_id, char_type, gender, msg}.
