@@ -99,18 +99,11 @@ public class BattleManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		WebSocket.SubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
-		WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
-		WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
-		WebSocket.SubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
 	}
 
 	void OnDestroy()
 	{
-		WebSocket.UnsubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
-		WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
-		WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
-		WebSocket.UnsubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
+		Subscribe(false);
 		if (instance == this)
 		{
 			instance = null;
@@ -231,6 +224,7 @@ public class BattleManager : MonoBehaviour
 		IsBattle = true;
 		IsBattleEnd = false;
 		TurnCount = 0;
+		Subscribe(true);
 
 		BattlePanel.Instance.gameObject.SetActive(true);
 		StartTurn();
@@ -534,6 +528,25 @@ public class BattleManager : MonoBehaviour
 		}
 	}
 
+	// The server's answers and stat updates come while a battle is up.
+	void Subscribe(bool isSubscribe)
+	{
+		if (isSubscribe)
+		{
+			WebSocket.SubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
+			WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
+			WebSocket.SubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
+			WebSocket.SubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
+		}
+		else
+		{
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, OnRecvAction);
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_SKILL, OnRecvAction);
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_CAST_TEAM_SKILL, OnRecvAction);
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_STAT_UPDATE, OnRecvStatUpdate);
+		}
+	}
+
 	void OnRecvAction(A2XClientMessage msg)
 	{
 		m_Actions.Enqueue(msg.Packet);
@@ -757,6 +770,7 @@ public class BattleManager : MonoBehaviour
 		m_Actions.Clear();
 		m_EnemyGroup = null;
 		m_EnemyInAction = null;
+		Subscribe(false);
 		IsBattle = false;
 	}
 

@@ -98,7 +98,6 @@ public class HelpBattleScene:Scene
                 WebSocket.lobbyClient.EnterService(ServiceTypes.Dungeon);
 
                 AutoFade.LoadLevelWithLoadingScene("HelpBattleScene", 0.0f, 1.0f, 0.0f, Color.black);
-                LoadingScene.AddLoadingInterface(OtherPlayerManager.instance);
             });
         }, null);
     }

@@ -92,7 +92,9 @@ public class LobbyScene : Scene
 				A2X.LogError("EnterService LOBBY : " + rcode);
 		});
 		GameEventManager.instance.ReqData();
-		FriendManager.instance.Init();
+		// Once a run: a return to the lobby (from a battle) finds the friend lists made.
+		if (FriendManager.FriendsRoot == null)
+			FriendManager.instance.Init();
 		ChatManager.Initialize();
 		LobbyUIPanel.instance.SetNpcProduce();
 	}

@@ -1345,7 +1345,7 @@ namespace GameServer
 			});
 		}
 
-		// Entering the lobby brings its users, after the reply.
+		// Entering the lobby brings its users, after the reply, and a call for help waiting.
 		(int rcode, JsonNode data) EnterService(Session session, JsonObject data)
 		{
 			string service = (string)data["service"];
@@ -1354,6 +1354,7 @@ namespace GameServer
 			{
 				session.InLobby = true;
 				session.AfterReply.Add(Push("EntryLobby", LobbyUsers(session.Channel)));
+				AskForHelp(session);
 			}
 			return (0, new JsonObject { ["service"] = service });
 		}
@@ -1375,26 +1376,13 @@ namespace GameServer
 			return (0, new JsonObject());
 		}
 
-		// The player is placed; the help battle of help_battle.json starts after the reply
-		// (REQ_DUEL_START with the battle, then REQ_DUEL_REQUEST), or with no battle there
-		// REQ_DUEL_REQUEST answers 404.
+		// The player is placed; the duel it is there for starts after the reply (SpawnDuel).
 		(int rcode, JsonNode data) FieldPlayerSpawn(Session session, JsonObject data)
 		{
 			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
 			state["pos"] = data["pos"]?.DeepClone();
 			Save("field.json", state);
-			JsonNode battle = LoadOr("help_battle.json", new JsonObject());
-			if (battle is JsonObject found && found.Count > 0)
-			{
-				session.AfterReply.Add(Push("REQ_DUEL_START", battle));
-				session.AfterReply.Add(Push("REQ_DUEL_REQUEST", new JsonObject()));
-			}
-			else
-			{
-				JsonObject refused = Push("REQ_DUEL_REQUEST", new JsonObject());
-				refused["rcode"] = 404;
-				session.AfterReply.Add(refused);
-			}
+			SpawnDuel(session, state);
 			return (0, new JsonObject { ["pos"] = data["pos"]?.DeepClone() });
 		}
 

@@ -60,6 +60,7 @@ public static class Program
 		Register<LoadingScene>("Loading", "LoadingScene");
 		EngineLoop.RegisterScene("Lobby", BuildLobby);
 		Register<HelpBattleScene>("HelpBattleScene", "HelpBattleScene");
+		Register<PvpBattleScene>("PvpBattleScene", "PvpBattleScene");
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
 		// Character creation is not in this code: its scene is an empty placeholder.
