@@ -1,0 +1,394 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using Dalsanex.Net.Constants;
+using Dalsanex.Net.Protobuf;
+using fastJSON;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	static void EditServerData(string file, Action<JsonNode> edit)
+	{
+		string path = Path.Combine(TestServer.DataFolder, file);
+		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
+		edit(node);
+		File.WriteAllText(path, node.ToJsonString());
+	}
+
+	// The player signed in as the server's account (its hero, allies and party), its socket on the
+	// server's lobby port, and the scenes the battles go through registered as the Player does.
+	static GameServer.Server SignIn()
+	{
+		Engine.NewScene();
+		TestServer.LoadTables();
+		GameServer.Server server = TestServer.StartServer();
+		UserAccount.USN = "1";
+		UserAccount.LobbyIP = "127.0.0.1";
+		UserAccount.LobbyPORT = server.Port + 1;
+		bool loaded = false;
+		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+		TestServer.RunUntil(() => loaded);
+		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());
+		EngineLoop.RegisterScene("HelpBattleScene", () => EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>());
+		EngineLoop.RegisterScene("PvpBattleScene", () => EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>());
+		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby"));
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");
+		EngineLoop.RunFrame();
+		return server;
+	}
+
+	static void SignOut(GameServer.Server server)
+	{
+		ClientNet.webSocket.Disconnect();
+		server.Stop();
+		UnityEngine.Object.DestroyImmediate(AutoFade.instance.gameObject);
+		foreach (CActor actor in new List<CActor>(CActor.AllActorList))
+		{
+			UnityEngine.Object.DestroyImmediate(actor.gameObject);
+		}
+		PlayerHeros.Player = null;
+		Engine.NewScene();
+	}
+
+	// A help request is pushed as the lobby is entered; its OK joins the battle.
+	static void AcceptHelp()
+	{
+		File.WriteAllText(Path.Combine(TestServer.DataFolder, "help_request.json"),
+			"{\"usn\": \"2\", \"nick_name\": \"Alice\", \"gender\": \"Woman\", \"job_id\": \"BlackKnight\", \"map_id\": \"map_0101\", \"field_server_key\": \"field_2\", \"field_id\": 2}");
+		ClientNet.webSocket.REQ_EnterService(ServiceTypes.LOBBY, null);
+		TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>() != null);
+		PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
+		Assert.Contains("Alice", box.transform.Find("_msg").GetComponent<UILabel>().text);
+		box.transform.Find("_btnOk").SendMessage("OnClick");
+		WaitForBattle();
+	}
+
+	static void WaitForBattle()
+	{
+		TestServer.RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+	}
+
+	static CActor Actor(int objectId)
+	{
+		return BattleManager.instance.GetBattleMember(objectId).Actor;
+	}
+
+	// Once the actor plays the server's answer up to its attack clip, the user sends the clip's hit
+	// event, as the clip has none.
+	static void Hit(CActor actor)
+	{
+		TestServer.RunUntil(() => actor.m_CurrentAttack != null && actor.IsPlayingAnimation(actor.m_CurrentAttack.VisualInfo.AnimClip));
+		actor.SendMessage("On_Event", "hit1");
+	}
+
+	static void Click(BattleCell.TeamTypes team, int cell)
+	{
+		BattleManager.instance.GetCell(team, cell).SendMessage("OnClick");
+	}
+
+	static void WaitForLobby()
+	{
+		TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby");
+	}
+
+	static List<string> DamagePopups()
+	{
+		var popups = new List<string>();
+		foreach (DamageValue value in NGUIScene.guiRoot.GetComponentsInChildren<DamageValue>())
+		{
+			popups.Add(value.m_Label.text);
+		}
+		return popups;
+	}
+
+	// ---- Jobs ----
+
+	[Fact]
+	public void AHelpRequestAcceptedFromTheLobbyIsFoughtToItsRewardAndBackToTheLobby()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			EditServerData("help_battle.json", battle => battle["mobs"][0]["hp"] = 200);
+			AcceptHelp();
+			Assert.Equal("Lobby", HelpBattleScene.ms_PrevSceneName);
+			Assert.Equal("Woman", HelpBattleScene.ms_HelpRequest.help_gender);
+			Assert.True(BattlePanel.Instance.gameObject.activeSelf);
+
+			// Alice, who asked, attacks by herself (200 - 110); the hero's attack finishes the slime.
+			Hit(Actor(11));
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			Assert.True(BattleManager.instance.GetBattleMember(2001).IsDied);
+
+			// After the win toast, the helper's reward, then the lobby; the server stored it.
+			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopHelpResult>() != null);
+			PopHelpResult result = UnityEngine.Object.FindObjectOfType<PopHelpResult>();
+			Assert.Equal("Hoe x2", result.m_lblReward.text);
+			result.m_btnOk.SendMessage("OnClick");
+			WaitForLobby();
+			Assert.Equal(7, (int)TestServer.ServerData("inventory.json")[0]["count"]);
+			Assert.Null(TestServer.ServerData("field.json")["map_id"]);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void TestPvpFightsTheServersDuelAndAWinOrALossEndsBackInTheLobby()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			EditServerData("pvp_battle.json", battle => battle["mobs"][0]["hp"] = 100);
+			LobbyScene.TestGoToPvpDungeon();
+			WaitForBattle();
+			Assert.IsType<PvpTargetGroup>(Actor(3001).m_MyGroup);
+
+			// The ally (cell 1) strikes the slime on cell 1, the hero the one on cell 4, which dies.
+			Click(BattleCell.TeamTypes.Ally, 1);
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(Actor(2));
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => BattleManager.instance.GetBattleMember(3001).IsDied);
+			Assert.False(BattleManager.IsBattleEnd);
+
+			// The other slime strikes back; in turn 2 the team skill of both finishes it.
+			Hit(Actor(3002));
+			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
+			Assert.Equal("Fire Blast", BattlePanel.Instance.m_lblAction.text);
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			WaitForLobby();
+
+			// A duel lost (the slimes strike too hard) ends in the lobby too.
+			EditServerData("pvp_battle.json", battle =>
+			{
+				battle["mobs"][0]["hp"] = 400;
+				battle["mobs"][0]["atk"] = 5000;
+				battle["mobs"][1]["atk"] = 5000;
+			});
+			LobbyScene.TestGoToPvpDungeon();
+			WaitForBattle();
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Hit(PlayerHeros.Player);
+			Hit(Actor(2));
+			Hit(Actor(3001));
+			Hit(Actor(3002));
+			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			Assert.True(BattleManager.instance.GetBattleMember(1).IsDied);
+			WaitForLobby();
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	// ---- Rules ----
+
+	[Fact]
+	public void ALostHelpBattleTellsTheHelperItFellAndReturnsToTheLobby()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			EditServerData("help_battle.json", battle => battle["mobs"][0]["atk"] = 5000);
+			AcceptHelp();
+			Hit(Actor(11));
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(PlayerHeros.Player);
+			Hit(Actor(2));
+			// The slime fells the ally, then next turn the hero; Alice still stands.
+			Hit(Actor(2001));
+			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Hit(Actor(11));
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(PlayerHeros.Player);
+			Hit(Actor(2001));
+			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>() != null);
+			Assert.False(BattleManager.instance.GetBattleMember(11).IsDied);
+			PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
+			Assert.Equal(LM.Tr("KEY_HelperDieMsg"), box.transform.Find("_msg").GetComponent<UILabel>().text);
+			box.transform.Find("_btnOk").SendMessage("OnClick");
+			WaitForLobby();
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ATurnIsThePlayersActionsThenTheEnemiesThenANewTurnWithTheDamageTheAnswersGive()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			AcceptHelp();
+			CActor alice = Actor(11), ally = Actor(2), slime = Actor(2001);
+			BattleCell heroCell = BattleManager.instance.GetCell(BattleCell.TeamTypes.Ally, 4);
+			Assert.True(heroCell.IsShow);
+
+			// Alice's answer plays at once: her 120 attack less the slime's 10 defence.
+			Hit(alice);
+			Assert.Equal(490, slime.Stats.HP);
+			Assert.Contains("110", DamagePopups());
+
+			// The hero's attack goes to the server and its cell waits no more; the ally is next.
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Assert.False(heroCell.IsShow);
+			Hit(PlayerHeros.Player);
+			Assert.Equal(350, slime.Stats.HP);
+
+			// The slime's answer has come with the last player's, but it waits for the players' part.
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			TestServer.RunUntil(() => ally.m_CurrentAttack != null);
+			Engine.Run(0.5f);
+			Assert.Null(slime.m_CurrentAttack);
+			Hit(ally);
+			Assert.Equal(260, slime.Stats.HP);
+
+			// Then it strikes the first of the players by cell (the ally: 90 - 10), and turn 2 begins.
+			Hit(slime);
+			Assert.Equal(820, ally.Stats.HP);
+			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Assert.True(heroCell.IsShow);
+			Assert.Equal("2", BattlePanel.Instance.m_lblTurn.text);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ACellPicksTheMemberToActOrItsTargetAndAnEmptyCellIsNoTarget()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			LobbyScene.TestGoToPvpDungeon();
+			WaitForBattle();
+			CActor ally = Actor(2);
+			Assert.Equal("Slash", BattlePanel.Instance.m_lblAction.text);
+
+			// Nobody stands on enemy cell 0, and an ally cell is no target for an attack: it picks
+			// the ally (waiting on cell 1) to act.
+			Click(BattleCell.TeamTypes.Enemy, 0);
+			Click(BattleCell.TeamTypes.Ally, 1);
+			Engine.Run(0.5f);
+			Assert.Null(ally.m_CurrentAttack);
+			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
+
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			TestServer.RunUntil(() => ally.m_CurrentAttack != null);
+			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
+
+			// The hero's skill aims at the enemies' cells, as its effect is an enemy's (an ally-aimed
+			// one would aim at the Ally cells).
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Assert.Equal("Flame Burst", BattlePanel.Instance.m_lblAction.text);
+			Assert.Equal(BattleCell.TeamTypes.Enemy, PvpTargetGroup.ConvertCellType(PlayerHeros.Player.Skill.GetActiveSkill("skill_fire_01").LevelEffect));
+			Assert.Equal(BattleCell.TeamTypes.Ally, PvpTargetGroup.ConvertCellType(TargetTypes.Single_Ally));
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack != null);
+			Assert.Equal("skill_fire_01", PlayerHeros.Player.m_CurrentAttack.ID);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void FieldMessagesGoThroughBelvoRiaOnTheSocketAndTheServerAnswersFromTheStats()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			var answers = new List<A2XClientMessage>();
+			Action<A2XClientMessage> onAnswer = msg => answers.Add(msg);
+			WebSocket.SubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, onAnswer);
+			WebSocket.SubscribeHandler(PacketIds.ZSP_STAT_UPDATE, onAnswer);
+			// Outside any map the spawn starts the PvP duel, with the hero's stats.
+			ClientNet.webSocket.REQ_FieldPlayerSpawn(Vector3.zero);
+			TestServer.RunUntil(() => answers.Count == 1);
+			Assert.Equal(1200, ((ZSP_STAT_UPDATE)answers[0].Packet).MaxHP);
+
+			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 1, TargetObjectId = 4 });
+			TestServer.RunUntil(() => answers.Count == 2);
+			ZSP_BASIC_ATTACK answer = Assert.IsType<ZSP_BASIC_ATTACK>(answers[1].Packet);
+			Assert.Equal(0, answer.ReturnCode);
+			Assert.Equal(4, answer.TargetObjectId);
+			PB_TARGET_RESULT target = Assert.Single(answer.Targets);
+			Assert.Equal(3001, target.ObjectId);
+			JsonData ext = JSON.Parse(target.ExtJson);
+			Assert.Equal(140, ext.GetInt("damage"));
+			Assert.Equal(260, ext.GetInt("hp"));
+
+			// A member acts once a turn; a cell with no one standing is no target.
+			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 1, TargetObjectId = 4 });
+			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 2, TargetObjectId = 0 });
+			TestServer.RunUntil(() => answers.Count == 4);
+			Assert.Equal(1, ((ZSP_BASIC_ATTACK)answers[2].Packet).ReturnCode);
+			Assert.Equal(2, ((ZSP_BASIC_ATTACK)answers[3].Packet).ReturnCode);
+
+			// The ally's strike ends the players' part: both slimes answer, on the ally (cell 1).
+			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 2, TargetObjectId = 1 });
+			TestServer.RunUntil(() => answers.Count == 7);
+			Assert.Equal(3001, ((ZSP_BASIC_ATTACK)answers[5].Packet).ActorObjectId);
+			Assert.Equal(1, ((ZSP_BASIC_ATTACK)answers[5].Packet).TargetObjectId);
+			Assert.Equal(700, JSON.Parse(((ZSP_BASIC_ATTACK)answers[6].Packet).Targets[0].ExtJson).GetInt("hp"));
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, onAnswer);
+			WebSocket.UnsubscribeHandler(PacketIds.ZSP_STAT_UPDATE, onAnswer);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void AMonstersSkillComesRoundEveryRepeatTurnAndItsBarCountsDown()
+	{
+		Engine.NewScene();
+		TestServer.LoadTables();
+		BattleManager manager = new GameObject("battle").AddComponent<BattleManager>();
+		CMonster slime = ActorManager.CreateEnemyMonster("mon_slime");
+		var skill = new CMonActiveSkill("skill_fire_01", 1, 2);
+		slime.Skill.ActiveSkills[0] = skill;
+		var monsters = new MonsterGroup();
+		monsters.AddMember(slime, false).BattleReady = true;
+		slime.ShowBattleHP(true);
+		var bar = (BattleHP_Boss)HasParent<CActor, BattleHP>.Find(slime);
+
+		manager.TurnCount = 1;
+		monsters.StartBattleTurn();
+		Assert.Equal(1, skill.CurrentTurn);
+		Assert.Equal("1", bar.m_lblTurn.text);
+		slime.m_MyGroup.OnActorTurnComplete(slime);
+		Assert.Equal("1", bar.m_SkillGrid.transform.Find("skill_fire_01").GetComponent<UILabel>().text);
+
+		// On the turn it comes round it is used and starts again.
+		manager.TurnCount = 2;
+		monsters.StartBattleTurn();
+		Assert.Equal(0, skill.CurrentTurn);
+		Assert.Equal(0, slime.GetFastestSkillTurnCount(2));
+		slime.m_MyGroup.OnActorTurnComplete(slime);
+		Assert.Equal(2, skill.CurrentTurn);
+		Assert.Equal("2", bar.m_SkillGrid.transform.Find("skill_fire_01").GetComponent<UILabel>().text);
+		UnityEngine.Object.DestroyImmediate(slime.gameObject);
+	}
+}
