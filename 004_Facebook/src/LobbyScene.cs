@@ -92,9 +92,7 @@ public class LobbyScene : Scene
 				A2X.LogError("EnterService LOBBY : " + rcode);
 		});
 		GameEventManager.instance.ReqData();
-		// Once a run: a return to the lobby (from a battle) finds the friend lists made.
-		if (FriendManager.FriendsRoot == null)
-			FriendManager.instance.Init();
+		FriendManager.instance.Init();
 		ChatManager.Initialize();
 		LobbyUIPanel.instance.SetNpcProduce();
 	}

@@ -144,18 +144,6 @@ namespace GameServer
 			};
 		}
 
-		static JsonNode FindById(JsonNode list, string key, string id)
-		{
-			foreach (JsonNode node in list?.AsArray() ?? new JsonArray())
-			{
-				if ((string)node[key] == id)
-				{
-					return node;
-				}
-			}
-			return null;
-		}
-
 		// The help battle's reward (help_gacha.list [{id, type, count}]) as the client shows it: the
 		// entries as the bag will hold them after a win, which stores them.
 		void SetUpReward(Duel duel, JsonObject help)
