@@ -169,6 +169,8 @@ public class BattleTests
 			Hit(PlayerHeros.Player);
 			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
 			WaitForLobby();
+			// The fade into the lobby ends.
+			Engine.Run(1.5f);
 
 			// A duel lost (the slimes strike too hard) ends in the lobby too.
 			EditServerData("pvp_battle.json", battle =>

@@ -119,7 +119,7 @@ public class BattleManager : MonoBehaviour
 	//			user's ally: AllyCharacterInfo id), cell, hp, max_hp}]}]
 	//	mobs:	[{object_id, id (MonsterEnemyInfo id), cell, hp, max_hp}]
 	//	help_gacha: the helper's reward (optional)
-	// A member without hp or max_hp keeps its own; a member's skills [{id, level}] fill its slots.
+	// A member without hp or max_hp keeps its own.
 	public void BattleRequest(JsonData data, int mobObjectId)
 	{
 		m_BattleData = data;
@@ -303,21 +303,11 @@ public class BattleManager : MonoBehaviour
 		member.IsDied = actor.Stats.HP <= 0;
 		actor.Status.IsDie = member.IsDied;
 
-		// The player's own characters get their attacks here: the basic attack of their job, and
-		// the skills the battle gives them.
+		// The player's own characters get their basic attack here, their job's.
 		if (actor.Skill.BaseAttack == null)
 		{
 			HeroInfo job = HeroData.GetDataByJob(actor.Status.JOB);
 			actor.Skill.SetBaseAttack(job.BasicSkillId, job.BasicSkillAni);
-		}
-		JsonData skills = memberData.GetArray("skills");
-		for (int i = 0; skills != null && i < skills.Count; ++i)
-		{
-			JsonData skillData = (JsonData)skills[i];
-			CSkill skill = new CSkill(skillData.GetString("id"), skillData.GetInt("level"), string.Empty);
-			skill.Index = i;
-			skill.Owner = actor;
-			actor.Skill.ActiveSkills[i] = skill;
 		}
 
 		BattleCell cell = GetCell(teamType, memberData.GetInt("cell"));
@@ -440,15 +430,12 @@ public class BattleManager : MonoBehaviour
 	// The skill a member casts with the skill button: the one in its first slot, null with none.
 	static CSkill GetSelectSkill(BattleMember member)
 	{
-		CSkill first = null;
-		foreach (KeyValuePair<int, CSkill> pair in member.Actor.Skill.ActiveSkills)
+		int firstSlot = int.MaxValue;
+		foreach (int slot in member.Actor.Skill.ActiveSkills.Keys)
 		{
-			if (first == null || pair.Key < first.Index)
-			{
-				first = pair.Value;
-			}
+			firstSlot = Mathf.Min(firstSlot, slot);
 		}
-		return first;
+		return firstSlot == int.MaxValue ? null : member.Actor.Skill.ActiveSkills[firstSlot];
 	}
 
 	// What the chosen action does at its level; null when the member cannot do it.

@@ -89,12 +89,11 @@ namespace GameServer
 			}
 		}
 
-		// The battle data as the client reads it, filled in: another user's hero data from
-		// players.json, the player's members' skills from character.json. Its fighters make the duel.
+		// The battle data as the client reads it, filled in with another user's hero data from
+		// players.json. Its fighters make the duel.
 		Duel StartDuel(Session session, JsonObject battle)
 		{
 			string localUsn = (string)Load("account.json")["usn"];
-			JsonNode hero = Load("character.json");
 			Duel duel = new Duel();
 			foreach (JsonNode user in battle["users"]?.AsArray() ?? new JsonArray())
 			{
@@ -111,12 +110,6 @@ namespace GameServer
 				}
 				foreach (JsonNode member in user["members"]?.AsArray() ?? new JsonArray())
 				{
-					if (isLocal && member["skills"] == null)
-					{
-						bool isHero = (int?)member["object_id"] == (int?)user["object_id"];
-						JsonNode owner = isHero ? hero["character"] : FindById(hero["allys"], "item_id", (string)member["item_id"]);
-						member["skills"] = owner?["skills"]?.DeepClone() ?? new JsonArray();
-					}
 					duel.Fighters.Add(NewFighter(member, false, isLocal));
 				}
 			}
