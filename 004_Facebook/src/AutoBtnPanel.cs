@@ -22,6 +22,12 @@ public class AutoBtnPanel : MonoBehaviour
 			instance = null;
 	}
 
+	// Turns auto play off (a panel over the battle stops it).
+	public void OnBtnAutoClose()
+	{
+		autoToggle.value = false;
+	}
+
 	void OnChangeAuto()
 	{
 		if (autoToggle.value)

@@ -461,8 +461,10 @@ public class BattleManager : MonoBehaviour
 	// The HUD names the chosen action.
 	void ShowSelectAction()
 	{
-		SkillLevelEffect levelEffect = GetSelectLevelEffect(GetSelectMember());
+		BattleMember member = GetSelectMember();
+		SkillLevelEffect levelEffect = GetSelectLevelEffect(member);
 		BattlePanel.Instance.ShowAction(levelEffect != null ? levelEffect.Name : string.Empty);
+		BattlePanel.Instance.ShowSkills(member != null ? GetSelectSkill(member) : null, PlayerTeamSkillList.GetCurrentTeamSkill());
 	}
 
 	// The chosen action goes to the server; a team skill is the action of every member still to
@@ -988,6 +990,26 @@ public class BattleManager : MonoBehaviour
 			IsBattleEnd = false;
 			StartTurn();
 		});
+	}
+
+	// The server let the local user out of the battle (REQ_Duel_Leave): the scene's leave.
+	public static void RECV_DuelLeave(int rcode, JsonData data)
+	{
+		if (rcode != 0)
+		{
+			ClientNet.popErrorMsgBox(rcode);
+			return;
+		}
+		if (instance == null)
+		{
+			return;
+		}
+
+		IsBattleEnd = true;
+		if (instance.On_BattleLeave != null)
+		{
+			instance.On_BattleLeave(data.GetString("leave_type").ParseEnum<BattleLeaveTypes>());
+		}
 	}
 
 	void EndBattle(bool isWin)

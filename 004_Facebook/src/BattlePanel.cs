@@ -16,6 +16,9 @@ public class BattlePanel : MonoBehaviour
 	public UIButton m_btnAttack;
 	public UIButton m_btnSkill;
 	public UIButton m_btnTeamSkill;
+	// The skills the skill buttons cast; a press on one shows its tooltip.
+	public BattleSkillIcon m_SkillIcon;
+	public BattleSkillIcon m_TeamSkillIcon;
 
 	// How long an end toast stays before it hides.
 	const float TOAST_TIME = 2f;
@@ -62,6 +65,17 @@ public class BattlePanel : MonoBehaviour
 	public void ShowAction(string actionName)
 	{
 		m_lblAction.text = actionName;
+	}
+
+	// The skill of the member to act and the party's team skill on their buttons; none hides its icon.
+	public void ShowSkills(CSkill skill, TeamSkill teamSkill)
+	{
+		m_SkillIcon.gameObject.SetActive(skill != null);
+		if (skill != null)
+			m_SkillIcon.SetSkill(skill);
+		m_TeamSkillIcon.gameObject.SetActive(teamSkill != null);
+		if (teamSkill != null)
+			m_TeamSkillIcon.SetSkill(teamSkill.GetData(), teamSkill.Level);
 	}
 
 	void OnDestroy()

@@ -1,6 +1,6 @@
 /// <summary>
-/// A skill's icon on the battle panel; its tooltip (SkillToolTip) reads the skill and level shown.
-/// The battle panel that holds it comes with the battle screens.
+/// A skill's icon on the battle panel; while it is pressed its tooltip (SkillToolTip) shows the
+/// skill and level shown.
 /// </summary>
 public class BattleSkillIcon : SkillIcon
 {
@@ -15,5 +15,13 @@ public class BattleSkillIcon : SkillIcon
 	{
 		Level = level;
 		base.SetSkill(info, level);
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (isPressed)
+			SkillToolTip.ShowPopup(this);
+		else
+			SkillToolTip.HidePopup();
 	}
 }

@@ -3,4 +3,5 @@ public enum BattleType
 {
 	Helper,
 	Pvp,
+	Dungeon,
 }

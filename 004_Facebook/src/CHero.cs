@@ -306,10 +306,16 @@ public class CHero : CAlly
 
 	/// <summary>
 	/// The player's hero walking into a field object (a lever, a key, a door, a guide) uses it; a door whose
-	/// conditions are not met tells how it opens.
+	/// conditions are not met tells how it opens. Walking into a field monster fights it.
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
+		CFieldMonster monster = other.GetComponentInParent<CFieldMonster>();
+		if (this == PlayerHeros.Player && monster != null && DungeonScene.Instance != null)
+		{
+			DungeonScene.Instance.FieldBattleStart(monster);
+			return;
+		}
 		TriggerObject trigger = other.GetComponentInParent<TriggerObject>();
 		if (this != PlayerHeros.Player || trigger == null || trigger.IsIgonreTrigger)
 		{

@@ -25,26 +25,38 @@ public class DungeonScene : Scene
 		DebugButton.Pop();
 	}
 
+	BattleManager m_BattleManager;
+	// The battle scene's field (Battle/Battle); null when the map has none.
+	Transform m_BattleField;
+
 	void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;
+		WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
+		WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequest);
 	}
 
 	public override void SceneStart()
 	{
 		Initialize();
+
+		// A fight with a field monster comes as the duel's pushes.
+		WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
+		WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequest);
 	}
 
 	protected override void InitScene()
 	{
+		InitBattleObject();
+
 		DungeonPanel.Create();
 		// The battle HUD waits hidden until a battle starts.
 		BattlePanel.Create().gameObject.SetActive(false);
 
-		BattleManager battleManager = gameObject.AddComponent<BattleManager>();
-		battleManager.On_BattleEnd = OnBattleEnd;
-		battleManager.On_BattleLeave = OnBattleLeave;
+		m_BattleManager = gameObject.AddComponent<BattleManager>();
+		m_BattleManager.On_BattleEnd = OnBattleEnd;
+		m_BattleManager.On_BattleLeave = OnBattleLeave;
 
 		// The field's players who came while the map loaded take their places.
 		OtherPlayerManager.instance.Initilize();
@@ -54,11 +66,92 @@ public class DungeonScene : Scene
 		TriggerManager.Initialize(RandomTile.ms_MapDataJson.GetArray("objects"), field);
 		TrapManager.Initialize(RandomTile.ms_MapDataJson.GetArray("traps"), field);
 
+		SpawnFieldMonsters(RandomTile.ms_MapDataJson.GetArray("mobs"));
+
 		PlayDungeonSound("World");
 	}
 
+	// The battle scene's field gets its camera dummy and cells, as the battle scenes set theirs up.
+	void InitBattleObject()
+	{
+		GameObject battle = GameObject.Find("Battle/Battle");
+		if (battle == null)
+			return;
+
+		m_BattleField = battle.transform;
+		CreateObject("Prefabs/In_Asset/_Camera/P_Dummy", m_BattleField.parent);
+		CreateObject("Prefabs/In_Asset/_BattlePos/pos", m_BattleField);
+		AssetBundleManager.RefreshShader(m_BattleField.gameObject);
+
+		PlayerControlManager.InitBattleCamera();
+	}
+
+	// A copy of the prefab under parent, named after the path's last part.
+	static void CreateObject(string path, Transform parent)
+	{
+		GameObject go = Instantiate(ResourceDB.GetResource(path)) as GameObject;
+		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
+		string[] items = path.Split('/');
+		go.name = items[items.Length - 1];
+	}
+
 	/// <summary>
-	/// A quest's fight won completes the quest; lost, the quest ends (retired unless its goal is met). An open
+	/// The monsters standing in the field, from the map data: mobs [{object_id, id (MonsterEnemyInfo), pos}].
+	/// </summary>
+	static void SpawnFieldMonsters(JsonData mobs)
+	{
+		for (int i = 0; mobs != null && i < mobs.Count; ++i)
+		{
+			JsonData mob = (JsonData)mobs[i];
+			CMonster monster = ActorManager.CreateEnemyMonster(mob.GetString("id"), false);
+			if (monster == null)
+				continue;
+			monster.BattleObjectId = mob.GetInt("object_id");
+			monster.PrepareGravity();
+			monster.PrepareCollider();
+			monster.Position = Utils.JsonToVector3(mob.GetObject("pos"));
+			monster.FieldStand();
+		}
+	}
+
+	/// <summary>
+	/// The player has reached a field monster: the server starts their fight.
+	/// </summary>
+	public void FieldBattleStart(CFieldMonster monster)
+	{
+		if (BattleManager.IsBattle)
+			return;
+		AutoMoveManager.StopAll();
+		ClientNet.webSocket.REQ_FieldBattleStart(monster.BattleObjectId);
+		WaitPrgs.show(true, false);
+	}
+
+	// The duel with the field monster (mob_object_id): it leaves the field while the battle is fought.
+	void Res_DuelStart(A2XClientMessage msg)
+	{
+		WaitPrgs.hide();
+		int mobObjectId = msg.Data.GetInt("mob_object_id");
+		RandomTile.FieldMonsterData fieldMonster = RandomTile.ms_Instance.GetFieldMonsterData(mobObjectId);
+		if (fieldMonster != null)
+			fieldMonster.Monster.SetActive(false);
+
+		m_BattleManager.BattleRequest(msg.Data, mobObjectId);
+		PlayDungeonSound("Battle");
+		PlayerControlManager.ChangeCamera(CameraMode.Battle);
+		m_BattleManager.SetBattleField(m_BattleField);
+		m_BattleManager.PrepareBattle(BattleType.Dungeon);
+	}
+
+	void Res_DuelRequest(A2XClientMessage msg)
+	{
+		WaitPrgs.hide();
+		if (msg.ReturnCode != 0)
+			ClientNet.popErrorMsgBox(msg.ReturnCode);
+	}
+
+	/// <summary>
+	/// A quest's fight won completes the quest; lost, the retry panel offers a revive or the way out. An open
 	/// field goes on after its fights.
 	/// </summary>
 	void OnBattleEnd(bool isWin)
@@ -67,13 +160,32 @@ public class DungeonScene : Scene
 			return;
 		if (isWin)
 			QuestManager.QuestComplete();
+		else if (PartyGameManager.IsPartyGame)
+			RetryPanelInPartyField.Create(IsBossBattle());
 		else
-			QuestManager.QuestEnd();
+			RetryPanel.Create();
 	}
 
+	// Whether a boss stands among the enemies.
+	bool IsBossBattle()
+	{
+		foreach (BattleMember member in m_BattleManager.GetGroup<MonsterGroup>().m_BattleMembers)
+		{
+			CMonster monster = member != null ? member.Actor as CMonster : null;
+			if (monster != null && monster.Type == MonsterTypes.Boss)
+				return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Out of the quest's fight (the retry panel's exit): the quest ends, retired unless its goal is met.
+	/// </summary>
 	void OnBattleLeave(BattleLeaveTypes leaveType)
 	{
-		OnBattleEnd(false);
+		if (IsOpenField)
+			return;
+		QuestManager.QuestEnd();
 	}
 
 	/// <summary>

@@ -20,6 +20,14 @@ public class PartyGameManager
 
 	public static PartyRoom PartyRoomData = null;
 
+	/// <summary>
+	/// The local user in the party room; null outside one.
+	/// </summary>
+	public static PartyGamePlayer MyPartyRoomPlayer
+	{
+		get { return PartyRoomData != null ? PartyRoomData.GetPlayer(UserAccount.USN) : null; }
+	}
+
 	public static bool IsPartyGame
 	{
 		get { return PartyRoomData != null; }

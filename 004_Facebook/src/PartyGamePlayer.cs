@@ -5,4 +5,5 @@ public class PartyGamePlayer
 {
 	public string usn;
 	public CHero PlayerActor;
+	public PartyBattleMeta battle_meta = new PartyBattleMeta();
 }

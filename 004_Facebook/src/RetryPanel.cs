@@ -53,7 +53,7 @@ public class RetryPanel : MonoBehaviour
         this.SetCrystalValueColor(PlayerHeros.Crystal);
     }
 
-    void OnDestroy()
+    protected virtual void OnDestroy()
     {
         PlayerHeros.CrystalModifier -= SetCrystalValueColor;        
     }

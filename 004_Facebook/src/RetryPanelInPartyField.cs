@@ -43,8 +43,9 @@ public class RetryPanelInPartyField : RetryPanel
         }
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         PostEffectMgr.PostEffectGrayscaleOff();
     }
 

@@ -282,6 +282,15 @@ public class UI_Utill : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Greys out the object's widgets (a button that can no longer be pressed).
+	/// </summary>
+	public static void SetGrayScale(GameObject go)
+	{
+		foreach (UIWidget widget in go.GetComponentsInChildren<UIWidget>(true))
+			widget.color = Color.gray;
+	}
+
+	/// <summary>
 	/// "RRGGBB" or "RRGGBBAA", with or without a leading '#'.
 	/// </summary>
 	public static Color HexToColor(string hex)

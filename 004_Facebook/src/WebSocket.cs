@@ -213,6 +213,48 @@ public class WebSocket : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Brings the player's fallen members in the field back, for crystals: the reply's account
+	/// (its crystals) is the player's.
+	/// </summary>
+	public void REQ_Revive_All(Action<int, JsonData> onRecv)
+	{
+		Send("ReviveAll", new JsonData(), (rcode, recv) =>
+		{
+			if (rcode == 0)
+				PlayerHeros.Account.SetData(recv.GetObject("account"), true);
+			if (onRecv != null)
+				onRecv(rcode, recv);
+		});
+	}
+
+	/// <summary>
+	/// The player leaves the battle it is in; once the server has let it out, the battle's scene
+	/// hears of it (BattleManager.RECV_DuelLeave).
+	/// </summary>
+	public void REQ_Duel_Leave(BattleLeaveTypes leaveType)
+	{
+		JsonData data = new JsonData();
+		data.Add("leave_type", leaveType.ToString());
+		Send("DuelLeave", data, BattleManager.RECV_DuelLeave);
+	}
+
+	/// <summary>
+	/// A fight with the field monster the player reached: its duel comes as pushes
+	/// (PacketIds.REQ_DUEL_START, then REQ_DUEL_REQUEST).
+	/// </summary>
+	public void REQ_FieldBattleStart(int monsterObjectId)
+	{
+		JsonData data = new JsonData();
+		data.Add("monster_object_id", monsterObjectId);
+		Send("FieldBattleStart", data, null);
+	}
+
+	public void REQ_LeaveParty(Action<int, JsonData> onRecv)
+	{
+		Send("LeaveParty", new JsonData(), onRecv);
+	}
+
+	/// <summary>
 	/// Joins the field (helpUsn's, or the player's own with none) on the map: the reply is the
 	/// map's data, with the field_server_key and field_id entered.
 	/// </summary>

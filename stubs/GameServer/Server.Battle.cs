@@ -1,6 +1,6 @@
 // Stand-in for the game's server: its battles on the field socket. A spawn starts the duel that the
 // data folder sets up (help_battle.json after an accepted call for help, pvp_battle.json outside any
-// map); each field message (ZP_, written with BelvoRia) is answered with its ZSP_, computed from the
+// map), and a field monster that the player reaches its own (maps.json's mobs); each field message (ZP_, written with BelvoRia) is answered with its ZSP_, computed from the
 // fighters' stats and battle.json's skills; the other users' members and the enemies act on their own.
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ namespace GameServer
 		class Fighter
 		{
 			public int ObjectId;
+			public string ItemId;
 			public bool IsEnemy;
 			public bool IsLocal;
 			public int Cell;
@@ -35,6 +36,8 @@ namespace GameServer
 			public bool IsOver;
 			public JsonArray RewardInventory;
 			public JsonNode RewardHero;
+			// A field monster's battle: the exp a win gives the account and each of the player's fighters.
+			public int RewardExp;
 		}
 
 		readonly Dictionary<Session, Duel> m_duels = new Dictionary<Session, Duel>();
@@ -46,6 +49,10 @@ namespace GameServer
 			m_commands["ZP_CAST_SKILL"] = CastSkill;
 			m_commands["ZP_CAST_TEAM_SKILL"] = CastTeamSkill;
 			m_commands["BattleRevive"] = BattleRevive;
+			m_commands["ReviveAll"] = ReviveAll;
+			m_commands["FieldBattleStart"] = FieldBattleStart;
+			m_commands["DuelLeave"] = DuelLeave;
+			m_commands["LeaveParty"] = (session, data) => (0, new JsonObject());
 		}
 
 		// A friend's call for help (help_request.json: {usn, nick_name, gender, job_id, map_id,
@@ -89,6 +96,40 @@ namespace GameServer
 			}
 		}
 
+		// The fight with a monster of the map the player is on (maps.json's mobs [{object_id, id, pos,
+		// battle}]): its battle, as the help battle's, for mob_object_id. 404 for a monster not there.
+		(int rcode, JsonNode data) FieldBattleStart(Session session, JsonObject data)
+		{
+			string mapId = (string)LoadOr("field.json", new JsonObject())["map_id"] ?? "";
+			int objectId = (int?)data["monster_object_id"] ?? 0;
+			JsonNode mob = null;
+			foreach (JsonNode m in Load("maps.json")[mapId]?["mobs"]?.AsArray() ?? new JsonArray())
+			{
+				if ((int?)m["object_id"] == objectId)
+				{
+					mob = m;
+				}
+			}
+			if (!(mob?["battle"]?.DeepClone() is JsonObject battle))
+			{
+				return (404, null);
+			}
+			battle["mob_object_id"] = objectId;
+			Duel duel = StartDuel(session, battle);
+			duel.RewardExp = (int?)battle["exp"] ?? 0;
+			session.AfterReply.Add(Push("REQ_DUEL_START", battle));
+			session.AfterReply.Add(Push("REQ_DUEL_REQUEST", new JsonObject()));
+			BeginDuel(session, duel, battle);
+			return (0, new JsonObject());
+		}
+
+		// The player is out of its duel.
+		(int rcode, JsonNode data) DuelLeave(Session session, JsonObject data)
+		{
+			m_duels.Remove(session);
+			return (0, new JsonObject { ["leave_type"] = data["leave_type"]?.DeepClone() });
+		}
+
 		// The battle data as the client reads it, filled in with another user's hero data from
 		// players.json. Its fighters make the duel.
 		Duel StartDuel(Session session, JsonObject battle)
@@ -127,6 +168,7 @@ namespace GameServer
 			return new Fighter
 			{
 				ObjectId = (int)member["object_id"],
+				ItemId = (string)member["item_id"],
 				IsEnemy = isEnemy,
 				IsLocal = isLocal,
 				Cell = (int?)member["cell"] ?? 0,
@@ -351,7 +393,33 @@ namespace GameServer
 				Save("inventory.json", duel.RewardInventory);
 				Save("character.json", duel.RewardHero);
 			}
+			if (isWin && duel.RewardExp > 0)
+			{
+				GiveExp(duel);
+			}
 			return duel.IsOver;
+		}
+
+		// The win's exp: to the account, and to the player's hero and allies that fought (by item_id, the
+		// hero's its id).
+		void GiveExp(Duel duel)
+		{
+			JsonObject account = Load("account.json").AsObject();
+			account["exp"] = ((int?)account["exp"] ?? 0) + duel.RewardExp;
+			Save("account.json", account);
+			JsonNode hero = Load("character.json");
+			List<JsonNode> chars = new List<JsonNode> { hero["character"] };
+			chars.AddRange(hero["allys"]?.AsArray() ?? new JsonArray());
+			foreach (Fighter fighter in duel.Fighters.FindAll(f => f.IsLocal))
+			{
+				JsonNode found = chars.Find(c => ((string)c["item_id"] ?? (string)c["id"]) == fighter.ItemId);
+				JsonNode stats = found?["stats"];
+				if (stats != null)
+				{
+					stats["exp"] = ((int?)stats["exp"] ?? 0) + duel.RewardExp;
+				}
+			}
+			Save("character.json", hero);
 		}
 
 		// The player's fallen members come back at full HP for battle.json's revive_crystal (free
@@ -363,17 +431,11 @@ namespace GameServer
 			{
 				return (404, null);
 			}
-			int price = (int?)LoadOr("battle.json", new JsonObject())["revive_crystal"] ?? 0;
-			JsonObject account = Load("account.json").AsObject();
-			int free = (int?)account["free_crystal"] ?? 0;
-			int cash = (int?)account["cash_crystal"] ?? 0;
-			if (free + cash < price)
+			JsonObject account = ChargeRevive();
+			if (account == null)
 			{
 				return (1400, null);
 			}
-			account["free_crystal"] = Math.Max(0, free - price);
-			account["cash_crystal"] = cash - Math.Max(0, price - free);
-			Save("account.json", account);
 
 			JsonArray members = new JsonArray();
 			foreach (Fighter member in duel.Fighters.FindAll(f => f.IsLocal && f.Hp == 0))
@@ -389,6 +451,39 @@ namespace GameServer
 				["members"] = members,
 				["account"] = new JsonObject { ["free_crystal"] = account["free_crystal"].DeepClone(), ["cash_crystal"] = account["cash_crystal"].DeepClone() },
 			});
+		}
+
+		// The player's fallen ones in the field come back, for the same crystals: {account}; 1400 when
+		// they are too few.
+		(int rcode, JsonNode data) ReviveAll(Session session, JsonObject data)
+		{
+			JsonObject account = ChargeRevive();
+			if (account == null)
+			{
+				return (1400, null);
+			}
+			return (0, new JsonObject
+			{
+				["account"] = new JsonObject { ["free_crystal"] = account["free_crystal"].DeepClone(), ["cash_crystal"] = account["cash_crystal"].DeepClone() },
+			});
+		}
+
+		// Takes battle.json's revive_crystal from the account, free crystals first; null (nothing
+		// taken) when they are too few.
+		JsonObject ChargeRevive()
+		{
+			int price = (int?)LoadOr("battle.json", new JsonObject())["revive_crystal"] ?? 0;
+			JsonObject account = Load("account.json").AsObject();
+			int free = (int?)account["free_crystal"] ?? 0;
+			int cash = (int?)account["cash_crystal"] ?? 0;
+			if (free + cash < price)
+			{
+				return null;
+			}
+			account["free_crystal"] = Math.Max(0, free - price);
+			account["cash_crystal"] = cash - Math.Max(0, price - free);
+			Save("account.json", account);
+			return account;
 		}
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A party room player's battle state: the revives it has left.
+/// </summary>
+public class PartyBattleMeta
+{
+	public int revival_count;
+}
