@@ -712,8 +712,8 @@ public class BattleManager : MonoBehaviour
 		return m_BattleGroups.Find(group => group is T) as T;
 	}
 
-	// The members leave the battle: the local party goes back to the field, the actors the battle made
-	// are destroyed, and the groups, users and cells are emptied.
+	// The members leave the battle: the local party goes back to the field (the allies it showed hidden
+	// again), the actors the battle made are destroyed, and the groups, users and cells are emptied.
 	public void ReleaseBattle()
 	{
 		for (int i = 0; i < m_BattleGroups.Count; ++i)
@@ -735,6 +735,10 @@ public class BattleManager : MonoBehaviour
 				else
 				{
 					actor.DungeonFinish();
+					if (actor != PlayerHeros.Player)
+					{
+						actor.SetActive(false);
+					}
 				}
 			}
 			group.Finish();
