@@ -50,7 +50,53 @@ public class BattleTests
 			UnityEngine.Object.DestroyImmediate(actor.gameObject);
 		}
 		PlayerHeros.Player = null;
+		QuestManager.m_curQuestInfo = null;
+		QuestManager.m_progressQuestInfo = null;
+		QuestManager.ClearAllData();
+		DungeonScene.ms_MapInfo = null;
 		Engine.NewScene();
+	}
+
+	// Slime Hunt into its dungeon (its map scene and battle scene registered as the Player registers them);
+	// the hero then walks into the field's slime, whose duel starts.
+	static void FightTheSlimeHunt()
+	{
+		EngineLoop.RegisterScene("Dungeon_0101", () =>
+		{
+			GameObject root = EngineLoop.CreatePlaceholder("Dungeon_0101");
+			root.AddComponent<RandomTile>();
+			root.AddComponent<DungeonSceneAttacher>();
+		});
+		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle"));
+		PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+		TestServer.RunUntil(() => DungeonScene.Instance != null && UnityEngine.Object.FindObjectOfType<CFieldMonster>() != null);
+		CFieldMonster slime = UnityEngine.Object.FindObjectOfType<CFieldMonster>();
+		Assert.Equal(5001, slime.BattleObjectId);
+		PlayerHeros.Player.Position = slime.Position;
+		WaitForBattle();
+		Assert.False(slime.IsActive);
+	}
+
+	static T Open<T>() where T : Component
+	{
+		TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	static void Click(Component host, string path)
+	{
+		host.transform.Find(path).SendMessage("OnClick");
+	}
+
+	// The first turn's strikes (the hero's on cell 4, the ally's on cell 1) and the slimes' answers.
+	static void StrikeAndTakeTheSlimesBlows()
+	{
+		Click(BattleCell.TeamTypes.Enemy, 4);
+		Click(BattleCell.TeamTypes.Enemy, 1);
+		Hit(PlayerHeros.Player);
+		Hit(Actor(2));
+		Hit(Actor(5101));
+		Hit(Actor(5102));
 	}
 
 	// A help request is pushed as the lobby is entered; its OK joins the battle.
@@ -190,6 +236,131 @@ public class BattleTests
 			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
 			Assert.True(BattleManager.instance.GetBattleMember(1).IsDied);
 			WaitForLobby();
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ADungeonFightWonWithAttacksASkillAndATeamSkillCompletesTheQuestToItsResult()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			FightTheSlimeHunt();
+
+			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), then the ally strikes the other.
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => BattleManager.instance.GetBattleMember(5101).IsDied && PlayerHeros.Player.m_CurrentAttack == null);
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Hit(Actor(2));
+			Hit(Actor(5102));
+
+			// Turn 2: the team skill of both ((150 + 100) * 1.5 - 10) finishes it.
+			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+
+			// The quest completes through its clear dialogue; the result shows the win's exp.
+			Click(Open<PopScenarioScript>(), "BtnSkip");
+			PopQuestResult result = Open<PopQuestResult>();
+			TestServer.RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
+			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
+			Assert.Equal(30, (int)TestServer.ServerData("character.json")["allys"][0]["stats"]["exp"]);
+			Assert.Equal(0, (int)TestServer.ServerData("character.json")["allys"][1]["stats"]["exp"]);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ADungeonFightLostOpensTheRetryPanelWhoseReviveChargesCrystalsAndWhoseExitRetiresTheQuest()
+	{
+		GameServer.Server server = SignIn();
+		int crystals = -1;
+		Action<int> onCrystal = value => crystals = value;
+		try
+		{
+			EditServerData("maps.json", maps =>
+			{
+				foreach (JsonNode mob in maps["map_0101"]["mobs"][0]["battle"]["mobs"].AsArray())
+				{
+					mob["hp"] = 2000;
+					mob["max_hp"] = 2000;
+					mob["atk"] = 5000;
+				}
+			});
+			EditServerData("account.json", account => account["free_crystal"] = 30);
+			PlayerHeros.Account.free_crystal = 30;
+			PlayerHeros.CrystalModifier += onCrystal;
+			FightTheSlimeHunt();
+			StrikeAndTakeTheSlimesBlows();
+
+			// The party down: the revive costs ALL_REVIVE_CRYSTAL_CHARGE; the server takes it, the party stands
+			// again and the next turn begins.
+			RetryPanel panel = Open<RetryPanel>();
+			Assert.Equal("20", panel.m_CrystalLabel.text);
+			Click(panel, "m_btnRetry");
+			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Assert.Equal(10, crystals);
+			Assert.Equal(10, (int)TestServer.ServerData("account.json")["free_crystal"]);
+			Assert.False(BattleManager.instance.GetBattleMember(1).IsDied);
+
+			// Down again, 10 crystals are too few: the shop is offered, nothing is charged.
+			StrikeAndTakeTheSlimesBlows();
+			panel = Open<RetryPanel>();
+			Assert.Equal(Color.red, panel.m_CrystalLabel.color);
+			Click(panel, "m_btnRetry");
+			PopTitleMsgBox box = Open<PopTitleMsgBox>();
+			Assert.Equal(LM.Tr("KEY_NotEnoughRevivePriceTitle"), box.transform.Find("_title").GetComponent<UILabel>().text);
+			Click(box, "_btnOk");
+			Open<PopSimpleCrystalShop>();
+			Assert.Equal(10, (int)TestServer.ServerData("account.json")["free_crystal"]);
+
+			// The exit leaves the duel and retires the quest; its result goes back to the lobby.
+			Click(panel, "m_btnExit");
+			PopQuestRetire retire = Open<PopQuestRetire>();
+			Assert.Null(TestServer.ServerData("quests.json")["current"]);
+			Engine.Run(1f);
+			retire.OnClosePopup();
+			TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
+		}
+		finally
+		{
+			PlayerHeros.CrystalModifier -= onCrystal;
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ASkillIconOnTheBattleHudShowsItsTooltipWhilePressed()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			LobbyScene.TestGoToPvpDungeon();
+			WaitForBattle();
+
+			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", true);
+			SkillToolTip tooltip = SkillToolTip.Instance;
+			Assert.True(tooltip.gameObject.activeSelf);
+			Assert.Equal("Flame Burst", tooltip.m_NameLabel.text);
+			Assert.Equal("30", tooltip.m_ManaLabel.text);
+			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", false);
+			TestServer.RunUntil(() => !tooltip.gameObject.activeSelf);
+
+			// The team skill's has no mana cost to show.
+			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
+			Assert.Equal("Fire Blast", tooltip.m_NameLabel.text);
+			Assert.False(tooltip.m_ManaLabel.transform.parent.gameObject.activeSelf);
 		}
 		finally
 		{

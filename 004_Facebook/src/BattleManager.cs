@@ -989,11 +989,24 @@ public class BattleManager : MonoBehaviour
 			}
 			PlayerHeros.Account.SetData(data.GetObject("account"), true);
 
+			// The enemy's blow that ended the battle plays out first, so its end does not count in the new turn.
 			m_Actions.Clear();
-			m_EnemyInAction = null;
-			IsBattleEnd = false;
-			StartTurn();
+			if (m_EnemyInAction != null)
+			{
+				m_EnemyInAction.On_TurnActionEnd = actor => ResumeBattle();
+			}
+			else
+			{
+				ResumeBattle();
+			}
 		});
+	}
+
+	void ResumeBattle()
+	{
+		m_EnemyInAction = null;
+		IsBattleEnd = false;
+		StartTurn();
 	}
 
 	// The server let the local user out of the battle (REQ_Duel_Leave): the scene's leave.
