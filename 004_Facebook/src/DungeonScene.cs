@@ -19,31 +19,29 @@ public class DungeonScene : Scene
 		get { return ms_MapInfo != null && ms_MapInfo.eType == MapTypes.Field; }
 	}
 
+	BattleManager m_BattleManager;
+	// The battle scene's field (Battle/Battle); null when the map has none.
+	Transform m_BattleField;
+
 	void Awake()
 	{
 		Instance = this;
 		DebugButton.Pop();
 	}
 
-	BattleManager m_BattleManager;
-	// The battle scene's field (Battle/Battle); null when the map has none.
-	Transform m_BattleField;
-
 	void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;
 		WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
-		WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequest);
 	}
 
 	public override void SceneStart()
 	{
 		Initialize();
 
-		// A fight with a field monster comes as the duel's pushes.
+		// A fight with a field monster comes as the duel's push.
 		WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
-		WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequest);
 	}
 
 	protected override void InitScene()
@@ -123,8 +121,14 @@ public class DungeonScene : Scene
 		if (BattleManager.IsBattle)
 			return;
 		AutoMoveManager.StopAll();
-		ClientNet.webSocket.REQ_FieldBattleStart(monster.BattleObjectId);
 		WaitPrgs.show(true, false);
+		ClientNet.webSocket.REQ_FieldBattleStart(monster.BattleObjectId, (rcode, data) =>
+		{
+			if (rcode == 0)
+				return;
+			WaitPrgs.hide();
+			ClientNet.popErrorMsgBox(rcode);
+		});
 	}
 
 	// The duel with the field monster (mob_object_id): it leaves the field while the battle is fought.
@@ -141,13 +145,6 @@ public class DungeonScene : Scene
 		PlayerControlManager.ChangeCamera(CameraMode.Battle);
 		m_BattleManager.SetBattleField(m_BattleField);
 		m_BattleManager.PrepareBattle(BattleType.Dungeon);
-	}
-
-	void Res_DuelRequest(A2XClientMessage msg)
-	{
-		WaitPrgs.hide();
-		if (msg.ReturnCode != 0)
-			ClientNet.popErrorMsgBox(msg.ReturnCode);
 	}
 
 	/// <summary>

@@ -239,14 +239,14 @@ public class WebSocket : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A fight with the field monster the player reached: its duel comes as pushes
-	/// (PacketIds.REQ_DUEL_START, then REQ_DUEL_REQUEST).
+	/// A fight with the field monster the player reached: its duel comes as a push
+	/// (PacketIds.REQ_DUEL_START) after the reply.
 	/// </summary>
-	public void REQ_FieldBattleStart(int monsterObjectId)
+	public void REQ_FieldBattleStart(int monsterObjectId, Action<int, JsonData> onRecv)
 	{
 		JsonData data = new JsonData();
 		data.Add("monster_object_id", monsterObjectId);
-		Send("FieldBattleStart", data, null);
+		Send("FieldBattleStart", data, onRecv);
 	}
 
 	public void REQ_LeaveParty(Action<int, JsonData> onRecv)

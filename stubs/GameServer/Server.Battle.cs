@@ -118,7 +118,6 @@ namespace GameServer
 			Duel duel = StartDuel(session, battle);
 			duel.RewardExp = (int?)battle["exp"] ?? 0;
 			session.AfterReply.Add(Push("REQ_DUEL_START", battle));
-			session.AfterReply.Add(Push("REQ_DUEL_REQUEST", new JsonObject()));
 			BeginDuel(session, duel, battle);
 			return (0, new JsonObject());
 		}
