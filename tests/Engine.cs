@@ -32,6 +32,8 @@ static class Engine
 		var fade = Object.FindObjectOfType<AutoFade>();
 		if (fade != null)
 			Object.DestroyImmediate(fade.gameObject);
+		// A tutorial an earlier test started (the mailbox's equipItem) runs on the singleton and blocks the screens it names.
+		TutorialManager.Stop();
 		LocalizeManager.CurrentLanguage = "jpn";
 		// A battle's speed or the debug overlay's speeder may have changed it.
 		PopDebug.DebugTimeScale = 1f;

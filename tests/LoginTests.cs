@@ -47,6 +47,10 @@ public class LoginTests
 		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>());
 		ClientNet.InitNet();
 		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
+		// Its server list too (after the settings' one load, which would set it back): the built-in one is StartTests'
+		// fixed port, where another run's server may answer.
+		GameSetting.Init();
+		GameSetting.ConnectInitURL = "http://127.0.0.1:" + server.Port + "/init";
 		SceneManager.LoadScene("Login");
 		EngineLoop.RunFrame();
 		Assert.NotNull(LoginScene.Instance);

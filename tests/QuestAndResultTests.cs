@@ -239,6 +239,8 @@ public class QuestAndResultTests
 	{
 		ClientNet.InitNet();
 		ClientNet.webServer.BaseURL = null;
+		// After the settings' one load, which would set it back to the built-in server list.
+		GameSetting.Init();
 		GameSetting.ConnectInitURL = "http://127.0.0.1:" + server.Port + "/init";
 		EngineLoop.RegisterScene("Login", () => EngineLoop.CreatePlaceholder("Login").AddComponent<LoginScene>());
 		SceneManager.LoadScene("Login");

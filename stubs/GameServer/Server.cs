@@ -148,11 +148,14 @@ namespace GameServer
 				}
 				catch (Exception)
 				{
-					server.Stop();
 					if (port != 0 || tries == 20)
 					{
+						server.Stop();
 						throw;
 					}
+					// A taken port: only the listeners close; Stop would end the data watchers for good.
+					server.m_http?.Close();
+					server.m_lobby?.Stop();
 				}
 			}
 			lock (server.m_lock)
