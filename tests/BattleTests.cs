@@ -178,7 +178,8 @@ public class BattleTests
 			result.m_btnOk.SendMessage("OnClick");
 			WaitForLobby();
 			Assert.Equal(7, (int)TestServer.ServerData("inventory.json")[0]["count"]);
-			Assert.Null(TestServer.ServerData("field.json")["map_id"]);
+			// The socket's leave goes out as the lobby loads; the server stores it on its own thread.
+			TestServer.RunUntil(() => TestServer.ServerData("field.json")["map_id"] == null);
 		}
 		finally
 		{
