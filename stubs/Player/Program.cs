@@ -76,10 +76,7 @@ public static class Program
 	static void BuildLobby()
 	{
 		EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>();
-		// The lobby's world camera (PlayerControlManager.CurCamera), which the code turns off under full screens.
-		GameObject cam = new GameObject("Main Camera");
-		cam.AddComponent<Camera>();
-		cam.tag = "MainCamera";
+		CreateMainCamera();
 		GameObject exit = EngineLoop.CreatePlaceholder("toOpenWorld");
 		exit.transform.position = new Vector3(0f, 0f, 2.5f);
 		BoxCollider box = exit.AddComponent<BoxCollider>();
@@ -88,6 +85,15 @@ public static class Program
 		box.size = new Vector3(4f, 2f, 1f);
 		exit.AddComponent<Rigidbody>().isKinematic = true;
 		exit.AddComponent<Trigger_toOpenWorld>();
+	}
+
+	// A scene's world camera (Camera.main, PlayerControlManager.CurCamera), which the code turns off under full screens
+	// and dims in battle.
+	static void CreateMainCamera()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.AddComponent<Camera>();
+		cam.tag = "MainCamera";
 	}
 
 	// The scenes of the maps (MapInfo): a dungeon or field is rooted by DungeonSceneAttacher, with its map (RandomTile);
@@ -108,6 +114,7 @@ public static class Program
 			EngineLoop.RegisterScene(scene, () =>
 			{
 				GameObject root = EngineLoop.CreatePlaceholder(scene);
+				CreateMainCamera();
 				root.AddComponent<RandomTile>();
 				MapFields.Build(scene, root);
 				root.AddComponent<DungeonSceneAttacher>();
