@@ -22,15 +22,7 @@ public class BattleTests
 	// server's lobby port, and the scenes the battles go through registered as the Player does.
 	static GameServer.Server SignIn()
 	{
-		Engine.NewScene();
-		TestServer.LoadTables();
-		GameServer.Server server = TestServer.StartServer();
-		UserAccount.USN = "1";
-		UserAccount.LobbyIP = "127.0.0.1";
-		UserAccount.LobbyPORT = server.Port + 1;
-		bool loaded = false;
-		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
-		TestServer.RunUntil(() => loaded);
+		GameServer.Server server = TestServer.SignInWithSocket();
 		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());
 		EngineLoop.RegisterScene("HelpBattleScene", () => EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>());
 		EngineLoop.RegisterScene("PvpBattleScene", () => EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>());

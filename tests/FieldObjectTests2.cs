@@ -286,15 +286,7 @@ public class FieldObjectTests2
 	// The signed-in player in the dungeon of Slime Hunt's map (map_0101), entered as the quest's start enters it.
 	static GameServer.Server IntoDungeon()
 	{
-		Engine.NewScene();
-		TestServer.LoadTables();
-		GameServer.Server server = TestServer.StartServer();
-		UserAccount.USN = "1";
-		UserAccount.LobbyIP = "127.0.0.1";
-		UserAccount.LobbyPORT = server.Port + 1;
-		bool loaded = false;
-		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
-		TestServer.RunUntil(() => loaded);
+		GameServer.Server server = TestServer.SignInWithSocket();
 		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());
 		EngineLoop.RegisterScene("Dungeon_0101", () =>
 		{

@@ -28,15 +28,7 @@ public class QuestTests
 	// at the server; the scenes a run goes through are registered as the Player registers them.
 	static void SignIn()
 	{
-		Engine.NewScene();
-		LoadTables();
-		s_server = StartServer();
-		UserAccount.USN = "1";
-		UserAccount.LobbyIP = "127.0.0.1";
-		UserAccount.LobbyPORT = s_server.Port + 1;
-		bool loaded = false;
-		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
-		RunUntil(() => loaded);
+		s_server = SignInWithSocket();
 
 		s_lobby = false;
 		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());

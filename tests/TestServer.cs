@@ -38,6 +38,22 @@ static class TestServer
 		return server;
 	}
 
+	// The server's account signed in as the character login builds it (its hero, allies and party), with the socket
+	// pointed at the server's lobby port.
+	public static GameServer.Server SignInWithSocket()
+	{
+		Engine.NewScene();
+		LoadTables();
+		GameServer.Server server = StartServer();
+		UserAccount.USN = "1";
+		UserAccount.LobbyIP = "127.0.0.1";
+		UserAccount.LobbyPORT = server.Port + 1;
+		bool loaded = false;
+		ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+		RunUntil(() => loaded);
+		return server;
+	}
+
 	public static System.Text.Json.Nodes.JsonNode ServerData(string file)
 	{
 		return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, file)));
