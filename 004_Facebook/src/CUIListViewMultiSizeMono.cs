@@ -828,10 +828,6 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-binds current rows in place and, if the content shrank, springs the view back so its far
-    /// edge stays inside the content.
-    /// </summary>
-    /// <summary>
     /// Re-binds the rows; with resetPosition the list also goes back to its first row.
     /// </summary>
     public void Refresh(bool resetPosition)
@@ -842,6 +838,10 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
             Refresh();
     }
 
+    /// <summary>
+    /// Re-binds current rows in place and, if the content shrank, springs the view back so its far
+    /// edge stays inside the content.
+    /// </summary>
     public void Refresh()
     {
         foreach (var node in m_listItem)
