@@ -47,8 +47,8 @@ public class LoginTests
 		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>());
 		ClientNet.InitNet();
 		ClientNet.webServer.BaseURL = "http://127.0.0.1:" + server.Port + "/api";
-		// Its server list too (after the settings' one load, which would set it back): the built-in one is StartTests'
-		// fixed port, where another run's server may answer.
+		// Its server list too (after the settings' one load, which would set it back): the built-in one is the fixed
+		// port 8090, where another run's server may answer.
 		GameSetting.Init();
 		GameSetting.ConnectInitURL = "http://127.0.0.1:" + server.Port + "/init";
 		SceneManager.LoadScene("Login");
@@ -193,6 +193,12 @@ public class LoginTests
 				LogOutDialog dialog = Find<LogOutDialog>();
 				Assert.Equal("ログアウトするとゲストデータは利用できなくなります。", dialog.m_Desc1.text);
 				Click(dialog.gameObject, "m_Page1/BtnLogout");
+				Assert.Matches("^[1-9][0-9]{4}$", dialog.m_RandomCount.text);
+				// Another code than the one shown: the error box, still signed in.
+				dialog.m_Input.value = dialog.m_RandomCount.text == "12345" ? "54321" : "12345";
+				Click(dialog.gameObject, "m_Page2/BtnLogout");
+				Assert.Equal(LocalizeManager.Translate("KEY_LogoutInputError"), Find<PopTitleMsgBox>()._msg.text);
+				Assert.NotNull(PlayerHeros.Account);
 				dialog.m_Input.value = dialog.m_RandomCount.text;
 				Click(dialog.gameObject, "m_Page2/BtnLogout");
 				TestServer.RunUntil(() => EngineLoop.ActiveScene == "Login" && LoginScene.Instance != null);
@@ -468,11 +474,22 @@ public class LoginTests
 		PlayerHeros.Account = null;
 		GameObject login = new GameObject("Login");
 		login.AddComponent<Scene>();
-		Assert.Empty(Exceptions(() =>
+		// A log build: a scheduled push would log its "after minutes" line.
+		var logged = new List<string>();
+		Application.LogCallback log = (condition, stack, type) => logged.Add(condition);
+		Application.logMessageReceived += log;
+		A2X.SetLog(true);
+		try
 		{
 			login.SendMessage("OnApplicationPause", true);
 			login.SendMessage("OnApplicationQuit");
-		}));
+		}
+		finally
+		{
+			A2X.SetLog(false);
+			Application.logMessageReceived -= log;
+		}
+		Assert.Empty(logged);
 		Engine.NewScene();
 	}
 

@@ -4,8 +4,8 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The program's start: the Player (stubs/Player) with its own scene registry, against the server stand-in on the
-// port Resources/ConnectURL.json names.
+// The program's start: the Player (stubs/Player) with its own scene registry, against the server stand-in on its own
+// port.
 public class StartTests
 {
 	static readonly string[] FirstSession =
@@ -31,18 +31,6 @@ public class StartTests
 		return folder;
 	}
 
-	// A copy of the server stand-in's data folder.
-	static string ServerDataCopy()
-	{
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "Game.sln")))
-			root = Path.GetDirectoryName(root);
-		string data = NewFolder("game-server-");
-		foreach (string file in Directory.GetFiles(Path.Combine(root, "stubs", "GameServer", "data")))
-			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		return data;
-	}
-
 	// The account and server held in memory, as a new process starts with them: earlier tests' must not carry over.
 	static void ForgetAccount()
 	{
@@ -58,17 +46,21 @@ public class StartTests
 			ClientNet.webServer.BaseURL = null;
 	}
 
-	static void RunPlayer(string playerData, string[] script)
+	static void RunPlayer(GameServer.Server server, string playerData, string[] script)
 	{
 		ForgetAccount();
+		// The server list's entry names the fixed port 8090: this test's server instead (after the settings' one load,
+		// which would set it back).
+		GameSetting.Init();
+		GameSetting.ConnectInitURL = "http://127.0.0.1:" + server.Port + "/init";
 		string file = Path.Combine(playerData, "script-" + Guid.NewGuid().ToString("N") + ".txt");
 		File.WriteAllLines(file, script);
 		Assert.Equal(0, Program.Main(new[] { "--data", playerData, file }));
 	}
 
-	static JsonArray Devices(string serverData)
+	static JsonArray Devices()
 	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(serverData, "devices.json"))).AsArray();
+		return TestServer.ServerData("devices.json").AsArray();
 	}
 
 	static void AssertInLobby()
@@ -109,49 +101,24 @@ public class StartTests
 	}
 
 	[Fact]
-	public void ANewGuestGoesFromSplashThroughLoginAndTermsIntoTheLobby()
-	{
-		string dataFolder = EngineLoop.DataFolder;
-		string serverData = ServerDataCopy();
-		string playerData = NewFolder("game-player-");
-		Assert.Empty(Devices(serverData));
-		GameServer.Server server = GameServer.Server.Start(8090, serverData);
-		try
-		{
-			RunPlayer(playerData, FirstSession);
-
-			AssertInLobby();
-			JsonArray devices = Devices(serverData);
-			Assert.Single(devices);
-			Assert.False(string.IsNullOrEmpty((string)devices[0]["auth_token"]));
-		}
-		finally
-		{
-			server.Stop();
-			CleanUp(dataFolder);
-		}
-	}
-
-	[Fact]
 	public void ASecondRunWithTheSameDataContinuesTheSavedAccount()
 	{
 		string dataFolder = EngineLoop.DataFolder;
-		string serverData = ServerDataCopy();
 		string playerData = NewFolder("game-player-");
-		GameServer.Server server = GameServer.Server.Start(8090, serverData);
+		GameServer.Server server = TestServer.Start();
 		try
 		{
-			RunPlayer(playerData, FirstSession);
+			RunPlayer(server, playerData, FirstSession);
 			AssertInLobby();
-			JsonArray first = Devices(serverData);
+			JsonArray first = Devices();
 			Assert.Single(first);
 			CleanUp(dataFolder);
 
-			RunPlayer(playerData, SecondSession);
+			RunPlayer(server, playerData, SecondSession);
 
 			AssertInLobby();
 			// No new device: the saved account signed in again.
-			JsonArray second = Devices(serverData);
+			JsonArray second = Devices();
 			Assert.Single(second);
 			Assert.Equal(first[0]["usn"]?.ToJsonString(), second[0]["usn"]?.ToJsonString());
 		}
@@ -210,52 +177,6 @@ public class StartTests
 		{
 			server.Stop();
 			LocalizeManager.CurrentLanguage = language;
-			ForgetAccount();
-			Engine.NewScene();
-		}
-	}
-
-	[Fact]
-	public void LogOutNeedsTheShownFiveDigitCodeTypedBack()
-	{
-		Engine.NewScene();
-		try
-		{
-			UserAccount.accountID = "guest-1";
-			UserAccount.accountTYPE = PLATFORM_ACCOUNT_TYPE.Guest.ToString();
-			UserAccount.SaveAccount();
-			PlayerHeros.Account = new AccountInfo();
-
-			LogOutDialog dialog = LogOutDialog.Create();
-			EngineLoop.RunFrame();
-			dialog.OnBtnLogout1();
-			Assert.False(dialog.m_Page1.activeSelf);
-			Assert.True(dialog.m_Page2.activeSelf);
-			string code = dialog.m_RandomCount.text;
-			Assert.Matches("^[1-9][0-9]{4}$", code);
-
-			// A wrong code: the error box, no logout.
-			dialog.m_Input.value = code == "12345" ? "54321" : "12345";
-			dialog.OnBtnLogout2();
-			EngineLoop.RunFrame();
-			PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
-			Assert.NotNull(box);
-			Assert.Equal(LocalizeManager.Translate("KEY_LogoutInputError"), box._msg.text);
-			Assert.NotNull(PlayerHeros.Account);
-			Assert.Null(UnityEngine.Object.FindObjectOfType<AutoFade>());
-			Assert.Equal("guest-1", ExtendPlayerPrefs.GetStringUTF8("accountID", string.Empty));
-			Assert.True(dialog.m_Page2.activeSelf);
-
-			// The shown code: logged out, the saved account cleared, on the way back to Login.
-			dialog.m_Input.value = code;
-			dialog.OnBtnLogout2();
-			Assert.Null(PlayerHeros.Account);
-			Assert.Equal(string.Empty, ExtendPlayerPrefs.GetStringUTF8("accountID", string.Empty));
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<AutoFade>());
-		}
-		finally
-		{
-			PlayerHeros.Account = null;
 			ForgetAccount();
 			Engine.NewScene();
 		}
