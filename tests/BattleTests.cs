@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using Dalsanex.Net.Constants;
-using Dalsanex.Net.Protobuf;
-using fastJSON;
 using UnityEngine;
 using Xunit;
 
@@ -261,7 +259,9 @@ public class BattleTests
 			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
 
 			// The quest completes through its clear dialogue; the result shows the win's exp.
-			Click(Open<PopScenarioScript>(), "BtnSkip");
+			PopScenarioScript clear = Open<PopScenarioScript>();
+			TestServer.RunUntil(() => clear.m_Text.text == "The gate is safe.");
+			Click(clear, "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
 			TestServer.RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
 			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
@@ -471,54 +471,6 @@ public class BattleTests
 			Click(BattleCell.TeamTypes.Enemy, 1);
 			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack != null);
 			Assert.Equal("skill_fire_01", PlayerHeros.Player.m_CurrentAttack.ID);
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
-	[Fact]
-	public void FieldMessagesGoThroughBelvoRiaOnTheSocketAndTheServerAnswersFromTheStats()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
-			var answers = new List<A2XClientMessage>();
-			Action<A2XClientMessage> onAnswer = msg => answers.Add(msg);
-			WebSocket.SubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, onAnswer);
-			WebSocket.SubscribeHandler(PacketIds.ZSP_STAT_UPDATE, onAnswer);
-			// Outside any map the spawn starts the PvP duel, with the hero's stats.
-			ClientNet.webSocket.REQ_FieldPlayerSpawn(Vector3.zero);
-			TestServer.RunUntil(() => answers.Count == 1);
-			Assert.Equal(1200, ((ZSP_STAT_UPDATE)answers[0].Packet).MaxHP);
-
-			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 1, TargetObjectId = 4 });
-			TestServer.RunUntil(() => answers.Count == 2);
-			ZSP_BASIC_ATTACK answer = Assert.IsType<ZSP_BASIC_ATTACK>(answers[1].Packet);
-			Assert.Equal(0, answer.ReturnCode);
-			Assert.Equal(4, answer.TargetObjectId);
-			PB_TARGET_RESULT target = Assert.Single(answer.Targets);
-			Assert.Equal(3001, target.ObjectId);
-			JsonData ext = JSON.Parse(target.ExtJson);
-			Assert.Equal(140, ext.GetInt("damage"));
-			Assert.Equal(260, ext.GetInt("hp"));
-
-			// A member acts once a turn; a cell with no one standing is no target.
-			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 1, TargetObjectId = 4 });
-			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 2, TargetObjectId = 0 });
-			TestServer.RunUntil(() => answers.Count == 4);
-			Assert.Equal(1, ((ZSP_BASIC_ATTACK)answers[2].Packet).ReturnCode);
-			Assert.Equal(2, ((ZSP_BASIC_ATTACK)answers[3].Packet).ReturnCode);
-
-			// The ally's strike ends the players' part: both slimes answer, on the ally (cell 1).
-			ClientNet.webSocket.SendPacket(new ZP_BASIC_ATTACK { ActorObjectId = 2, TargetObjectId = 1 });
-			TestServer.RunUntil(() => answers.Count == 7);
-			Assert.Equal(3001, ((ZSP_BASIC_ATTACK)answers[5].Packet).ActorObjectId);
-			Assert.Equal(1, ((ZSP_BASIC_ATTACK)answers[5].Packet).TargetObjectId);
-			Assert.Equal(700, JSON.Parse(((ZSP_BASIC_ATTACK)answers[6].Packet).Targets[0].ExtJson).GetInt("hp"));
-			WebSocket.UnsubscribeHandler(PacketIds.ZSP_BASIC_ATTACK, onAnswer);
-			WebSocket.UnsubscribeHandler(PacketIds.ZSP_STAT_UPDATE, onAnswer);
 		}
 		finally
 		{

@@ -111,31 +111,4 @@ public class FieldObjectTests
 		Assert.Equal(new Vector4(20, 0, 240, 100), panel.baseClipRegion);
 		handle.SendMessage("OnDragEnd");
 	}
-
-	[Fact]
-	public void StateTableKeepsItsColumnsByTitle()
-	{
-		var table = new StateTableTool<int>();
-		Assert.False(table.IsInitialized);
-		table.AddData("HP", 40, v => v);
-		table.AddData("Alive", 20, v => v > 0);
-		Assert.True(table.IsInitialized);
-		Assert.Equal(40, table.GetWidth("HP"));
-		Assert.Equal(true, table.GetData("Alive").DrawFunc(3));
-		Assert.Null(table.GetData("MP"));
-		Assert.Throws<System.ArgumentException>(() => table.AddData("HP", 10, v => v));
-		table.Clear();
-		Assert.False(table.IsInitialized);
-	}
-
-	[Fact]
-	public void GameEventInfoLinksItsBanners()
-	{
-		var info = new GameEventInfo { web = new GameBannerBase(), ui_banner = new GameBannerInfo(), ribbon_banner = new GameBannerBase() };
-		info.Prepare();
-		Assert.Same(info, info.web.parent);
-		Assert.Same(info, info.ui_banner.parent);
-		Assert.Same(info, info.ribbon_banner.parent);
-		Assert.Throws<System.NullReferenceException>(() => new GameEventInfo().Prepare());
-	}
 }

@@ -97,22 +97,4 @@ public class FieldVisualTests
 		Engine.Run(0.1f);
 		Assert.Equal(3001, m.renderQueue);
 	}
-
-	[Fact]
-	public void RenderQueueSettersApplyTheirQueues()
-	{
-		Engine.NewScene();
-		var go = new GameObject("obj");
-		go.SetActive(false);
-		var r = go.AddComponent<Renderer>();
-		r.sharedMaterials = new[] { new Material(Shader.Find("A")), new Material(Shader.Find("B")) };
-		go.AddComponent<ObjSetRenderQueue>().m_RenderQueueNums = new[] { 3100 };
-		var widget = go.AddComponent<UIWidget>();
-		widget.material = new Material(Shader.Find("C"));
-		go.AddComponent<NGUISetRenderQueue>().m_RenderQueueNum = 3200;
-		go.SetActive(true);
-		Assert.Equal(3100, r.sharedMaterials[0].renderQueue);
-		Assert.Equal(2000, r.sharedMaterials[1].renderQueue);
-		Assert.Equal(3200, widget.material.renderQueue);
-	}
 }

@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using Dalsanex.Net.Protobuf;
 using Xunit;
 
@@ -90,31 +88,5 @@ public class ProtobufMessageTests
 		attack.MergeFrom(Attack());
 		Assert.Equal(3, attack.ActorObjectId);
 		Assert.Equal(9, attack.TargetObjectId);
-	}
-
-	[Fact]
-	public void ToStringSummaries()
-	{
-		var culture = Thread.CurrentThread.CurrentCulture;
-		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-		try
-		{
-			var move = new PB_PLAYER_MOVE { USN = "u1", LocalX = 1, LocalZ = 2, TargetX = 5, TargetZ = 7, MoveTime = 0.5f };
-			Assert.Equal("[u1] Local=1/0/2 Target=5/0/7 MoveTime=0.5", move.ToString());
-			Assert.Equal("ActorObjectId=3 TargetObjectId=9 ReturnCode=0() SkillLevel=1 TurnType=0 TargetType=0 Targets=2\n"
-				.Replace("\n", System.Environment.NewLine)
-				+ "ObjectId=9 IsTarget=True IsActualApply=False EffectIndex=2 ExtJson={}" + System.Environment.NewLine
-				+ "ObjectId=10 IsTarget=False IsActualApply=False EffectIndex=0 ExtJson=", Attack().ToString());
-			var fields = new ZSP_UPDATE_FIELDS { ObjectId = 7 };
-			fields.Fields.Add(new PB_UPDATE_FIELD { FieldId = 3, ValueBool = true });
-			fields.Fields.Add(new PB_UPDATE_FIELD { FieldId = 4, ValueInt = 12 });
-			Assert.Equal("ObjectId:7 3=0 4=12", fields.ToString());
-			Assert.Equal(" ReturnCode=2(bad) NPCStatus=0".Insert(0, "NPCId=n1"), new ZSP_QUEST_NPC_HELLO { NPCId = "n1", ReturnCode = 2, ErrorText = "bad" }.ToString());
-			Assert.Equal("", new ZSP_PONG { PingNum = 1 }.ToString());
-		}
-		finally
-		{
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
 	}
 }

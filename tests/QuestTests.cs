@@ -175,28 +175,6 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AQuestsFightWonInItsDungeonCompletesItThroughItsClearDialogueToTheResult()
-	{
-		SignIn();
-		try
-		{
-			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
-			InDungeon();
-			// As the battle's end calls the scene's end.
-			BattleManager.instance.On_BattleEnd(true);
-			PopScenarioScript clear = Open<PopScenarioScript>();
-			RunUntil(() => clear.m_Text.text == "The gate is safe.");
-			Click(clear, "BtnSkip");
-			Open<PopQuestResult>();
-			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
-		}
-		finally
-		{
-			SignOut();
-		}
-	}
-
-	[Fact]
 	public void AQuestWithNoMapIsNotStartedAndItsDetailSaysSoAndCanStartAgain()
 	{
 		SignIn();

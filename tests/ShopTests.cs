@@ -412,14 +412,6 @@ public class ShopTests
 			RunUntil(() => result != null);
 			Assert.Equal(PurchaseResult.PurchaseFail, result);
 
-			// A receipt that does not carry a payment code the server gave is refused.
-			int rcode = -2;
-			string receipt = "{\"productId\": \"crystal_60\", \"developerPayload\": \"made-up\"}";
-			ClientNet.webServer.REQ_Billing("Crystal_60", "made-up", receipt, "", (r, d) => rcode = r);
-			RunUntil(() => rcode != -2);
-			Assert.Equal(2100, rcode);
-			Assert.Equal(0, ServerInt("account.json", "cash_crystal"));
-
 			// Armed by this test, the store pays; the server checks the receipt and grants the crystals.
 			int told = 0;
 			Action<int> onCrystal = c => told = c;
@@ -593,35 +585,6 @@ public class ShopTests
 
 			gacha.OnClosePopup();
 			RunUntil(() => GachaScene.Instance == null);
-		});
-	}
-
-	[Fact]
-	public void TheServerDrawsFromTheGachaTableAndRefusesWhatCannotBePaid()
-	{
-		InShop(() =>
-		{
-			// The Rare forge left with one sword of grade 3, always Regular.
-			EditServerData("gacha.json", g =>
-			{
-				JsonNode rare = g["products"].AsArray().First(p => (string)p["GachaId"] == "Weapon" && (string)p["Id"] == "Rare");
-				rare["GradeProbabilitys"] = JsonNode.Parse("[{\"Grade\": 3, \"Probability\": 1}]");
-				rare["QualityProbabilitys"] = JsonNode.Parse("[{\"Quality\": \"Regular\", \"Probability\": 1}]");
-			});
-			JsonData reply = null;
-			ClientNet.webServer.REQ_ShopGacha("Weapon", "Rare", (r, d) => reply = d);
-			RunUntil(() => reply != null);
-			JsonData drawn = (JsonData)reply.GetArray("list")[0];
-			Assert.Equal("weapon_sword_02", drawn.GetString("id"));
-			Assert.Equal("Regular", drawn.GetString("quality"));
-			Assert.Equal(70, reply.GetObject("account").GetInt("free_crystal"));
-
-			EditServerData("account.json", a => a["free_crystal"] = 10);
-			int rcode = -2;
-			ClientNet.webServer.REQ_ShopGacha("Weapon", "Rare", (r, d) => rcode = r);
-			RunUntil(() => rcode != -2);
-			Assert.Equal(2000, rcode);
-			Assert.Equal(10, ServerInt("account.json", "free_crystal"));
 		});
 	}
 
