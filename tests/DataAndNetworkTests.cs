@@ -60,51 +60,6 @@ public class DataAndNetworkTests
 	}
 
 	[Fact]
-	public void ServerSelectDialogSavesTheChosenServer()
-	{
-		Engine.NewScene();
-		ClientNet.InitNet();
-		ClientNet.webServer.BaseURL = "http://127.0.0.1:1/api";
-		GameSetting.SaveServerURL(ServerConnect.Service_jp_live);
-		ServerSelectDialog.Create();
-		Engine.Run(0.05f);
-		var dialog = Object.FindObjectOfType<ServerSelectDialog>();
-		Assert.Equal(3, dialog.OnGetItemCount());
-
-		var row = new GameObject("row");
-		row.AddComponent<UIButton>();
-		var label = new GameObject("label").AddComponent<UILabel>();
-		label.transform.parent = row.transform;
-		label.text = "Local dev";
-		UIButton.current = row.GetComponent<UIButton>();
-		dialog.OnClickBtn();
-		UIButton.current = null;
-		Assert.Equal("http://127.0.0.1:8090/init", dialog.server.text);
-
-		dialog.OnBtnOK();
-		Assert.Equal("Service_jp_local_dev", PlayerPrefs.GetString("ConnectServer"));
-		Assert.Equal(string.Empty, ClientNet.webServer.BaseURL);
-	}
-
-	[Fact]
-	public void LanguageSelectDialogSavesTheLanguage()
-	{
-		Engine.NewScene();
-		LanguageSelectDialog.Create();
-		var dialog = Object.FindObjectOfType<LanguageSelectDialog>();
-		var kor = new GameObject("kor").AddComponent<UISprite>();
-		var jpn = new GameObject("jpn").AddComponent<UISprite>();
-		dialog.OnSelectJapanese(jpn.gameObject);
-		dialog.OnSelectKorean(kor.gameObject);
-		Assert.Equal(Color.red, kor.color);
-		Assert.Equal(Color.white, jpn.color);
-		dialog.OnBtnOK();
-		Assert.Equal("kor", LocalizeManager.CurrentLanguage);
-		Assert.Equal("kor", ExtendPlayerPrefs.GetString("language"));
-		LocalizeManager.CurrentLanguage = "jpn";
-	}
-
-	[Fact]
 	public void WebRequestsReachTheServerAndComeBack()
 	{
 		Engine.NewScene();

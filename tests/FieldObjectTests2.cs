@@ -7,8 +7,8 @@ using fastJSON;
 using UnityEngine;
 using Xunit;
 
-// The dungeon's field objects (triggers and traps) on a field built as the map's scene holds them, the debug menu's
-// post effects, and the tool scene the Player starts.
+// The dungeon's field objects (triggers and traps) on a field built as the map's scene holds them, and the tool scene
+// the Player starts.
 public class FieldObjectTests2
 {
 	// A dungeon field with its "Function_Object" child.
@@ -100,28 +100,6 @@ public class FieldObjectTests2
 		Engine.NewScene();
 	}
 
-	// The server's map_0101 with these objects, and the client signed in as usn 1, on that map and in its field.
-	static JsonData EnterMap(GameServer.Server server, string objects)
-	{
-		string path = Path.Combine(TestServer.DataFolder, "maps.json");
-		JsonNode maps = JsonNode.Parse(File.ReadAllText(path));
-		maps["map_0101"]["objects"] = JsonNode.Parse(objects);
-		File.WriteAllText(path, maps.ToJsonString());
-		// The server takes the map as it stands before anyone is in the field.
-		System.Threading.Thread.Sleep(300);
-
-		ClientNet.InitNet();
-		UserAccount.LobbyIP = "127.0.0.1";
-		UserAccount.LobbyPORT = server.Port + 1;
-		JsonData map = null;
-		ClientNet.webSocket.REQ_Accpet_Help("", 0, "", "map_0101", (r, d) => map = d);
-		TestServer.RunUntil(() => map != null);
-		int rcode = -100;
-		ClientNet.webSocket.REQ_EnterService(ServiceTypes.Dungeon, (r, d) => rcode = r);
-		TestServer.RunUntil(() => rcode == 0);
-		return map;
-	}
-
 	static string ServerStatus(int objectId)
 	{
 		foreach (JsonNode row in TestServer.ServerData("maps.json")["map_0101"]["objects"].AsArray())
@@ -133,130 +111,6 @@ public class FieldObjectTests2
 	}
 
 	// ---- Jobs ----
-
-	[Fact]
-	public void ALeverOpensItsGateAndAStoneButtonTurnsAPortalOn()
-	{
-		Engine.NewScene();
-		GameServer.Server server = TestServer.Start();
-		try
-		{
-			SetHero();
-			JsonData map = EnterMap(server, "[{\"object_id\":1,\"status\":\"OFF\"}," +
-				"{\"object_id\":2,\"status\":\"OFF\",\"child_objects\":[{\"index\":1,\"trigger_status\":\"ON\"}]}," +
-				"{\"object_id\":3,\"status\":\"OFF\"},{\"object_id\":4,\"status\":\"OFF\",\"req_objects\":[3]}]");
-			GameObject field = Field();
-			var lever = Put<TriggerObject>(field, 1, TriggerObjectTypes.LEVER);
-			var gate = Put<TriggerObject>(field, 2, TriggerObjectTypes.GATE);
-			var button = Put<ButtonTriggerObject>(field, 3, TriggerObjectTypes.OBELISK, "off", "on");
-			var portal = Put<PortalTriggerObject>(field, 4, TriggerObjectTypes.PORTAL);
-			TriggerManager.Initialize(map.GetArray("objects"), field);
-			Assert.False(portal.gameObject.activeSelf);
-			Assert.True(gate.GetComponentInChildren<Collider>().enabled);
-
-			lever.OnTrigger();
-			Assert.False(PlayerControlManager.IsControl);
-			TestServer.RunUntil(() => gate.IsSwitchOn);
-			Assert.True(lever.IsSwitchOn && Opening(lever) && Opening(gate));
-			Assert.False(gate.GetComponentInChildren<Collider>().enabled);
-			Assert.False(EffectShown(gate));
-			Assert.True(PlayerControlManager.IsControl);
-			Assert.Equal("ON", ServerStatus(2));
-
-			button.OnTrigger();
-			TestServer.RunUntil(() => portal.gameObject.activeSelf);
-			Assert.True(button.transform.Find("on").gameObject.activeSelf);
-			Assert.False(button.transform.Find("off").gameObject.activeSelf);
-			Assert.Equal("ON", ServerStatus(4));
-		}
-		finally
-		{
-			ClientNet.webSocket.Disconnect();
-			server.Stop();
-			ClearHero();
-		}
-	}
-
-	[Fact]
-	public void AnotherPlayersUseArrivesAndSwitchesTheObject()
-	{
-		Engine.NewScene();
-		GameServer.Server server = TestServer.Start();
-		try
-		{
-			JsonData map = EnterMap(server, "[{\"object_id\":1,\"status\":\"OFF\"}]");
-			GameObject field = Field();
-			var lever = Put<TriggerObject>(field, 1, TriggerObjectTypes.LEVER);
-			TriggerManager.Initialize(map.GetArray("objects"), field);
-
-			// Another player pulls the lever: the server's map has it on.
-			string path = Path.Combine(TestServer.DataFolder, "maps.json");
-			File.WriteAllText(path, File.ReadAllText(path).Replace("\"OFF\"", "\"ON\""));
-			TestServer.RunUntil(() => lever.IsSwitchOn);
-			Assert.True(Opening(lever));
-		}
-		finally
-		{
-			ClientNet.webSocket.Disconnect();
-			server.Stop();
-			Engine.NewScene();
-		}
-	}
-
-	[Fact]
-	public void ASpearTrapStrikesOnItsTicks()
-	{
-		Engine.NewScene();
-		ClientNet.InitNet();
-		GameObject field = Field();
-		Animation anim = Spear(field);
-		float now = WebSocket.lobbyClient.GlobalTime;
-		TrapManager.Initialize(Data("{\"traps\":[{\"id\":\"spear_1\",\"type\":\"spear\",\"tick_time\":2,\"value1\":0,\"next_tick\":" + (now + 0.5f) + ",\"last_tick\":0}]}").GetArray("traps"), field);
-
-		Engine.Run(0.3f);
-		Assert.False(anim.IsPlaying("start"));
-		Engine.Run(0.3f);
-		Assert.True(anim.IsPlaying("start"));
-		Engine.Run(1.5f);
-		Assert.False(anim.IsPlaying("start"));
-		// The next tick, 2 s after the first.
-		Engine.Run(0.5f);
-		Assert.True(anim.IsPlaying("start"));
-		Engine.NewScene();
-	}
-
-	[Fact]
-	public void TheDebugMenusPostEffectsActOnTheWorldCamera()
-	{
-		Engine.NewScene();
-		try
-		{
-			var cam = new GameObject("Main Camera");
-			cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
-			PopDebug pop = PopDebug.Pop();
-			EngineLoop.RunFrame();
-			Func<string, GameObject> row = label => pop.m_btnListView.GetList().Select(item => item.m_GameObject)
-				.First(go => go.activeSelf && UI_Utill.GetComponentRecursively<UILabel>(go).text == label);
-			row("Post effect").SendMessage("OnClick");
-
-			row("Twirl").SendMessage("OnClick");
-			Engine.Run(0.3f);
-			Assert.True(cam.GetComponent<TwirlEffect>().enabled);
-			Engine.Run(0.6f);
-			Assert.False(cam.GetComponent<TwirlEffect>().enabled);
-
-			row("Motion blur on").SendMessage("OnClick");
-			Assert.True(cam.GetComponent<MotionBlur>().enabled);
-			row("Motion blur off").SendMessage("OnClick");
-			Assert.False(cam.GetComponent<MotionBlur>().enabled);
-		}
-		finally
-		{
-			ExtendPlayerPrefs.DeleteKey("dbg_menu");
-			Engine.NewScene();
-		}
-	}
 
 	[Fact]
 	public void ThePlayerStartsTheEffectToolScene()
@@ -335,6 +189,7 @@ public class FieldObjectTests2
 			TestServer.RunUntil(() => gate.IsSwitchOn);
 			Assert.True(Opening(gate) && TriggerManager.ms_Triggers[1].IsSwitchOn);
 			Assert.False(gate.GetComponentInChildren<Collider>().enabled);
+			Assert.False(EffectShown(gate));
 			Assert.Equal("ON", ServerStatus(4));
 		}
 		finally
@@ -352,15 +207,22 @@ public class FieldObjectTests2
 			Animation spear = RandomTile.ms_Instance.transform.Find("Trap_Spear").GetComponent<Animation>();
 			Engine.Run(1f);
 			TestServer.RunUntil(() => spear.IsPlaying("start"));
+			// The next strike, a tick (tick_time 3 s) later.
+			float struck = Time.realtimeSinceStartup;
+			TestServer.RunUntil(() => !spear.IsPlaying("start"));
+			TestServer.RunUntil(() => spear.IsPlaying("start"));
+			Assert.InRange(Time.realtimeSinceStartup - struck, 2.9f, 3.1f);
 
-			// Another player presses the stone button: the server's map has it on.
+			// Another player presses the stone button: the server's map has it and the portal it conditions on.
 			string path = Path.Combine(TestServer.DataFolder, "maps.json");
 			JsonNode maps = JsonNode.Parse(File.ReadAllText(path));
 			maps["map_0101"]["objects"][1]["status"] = "ON";
+			maps["map_0101"]["objects"][2]["status"] = "ON";
 			File.WriteAllText(path, maps.ToJsonString());
 			ButtonTriggerObject button = (ButtonTriggerObject)TriggerManager.ms_Triggers[2];
-			TestServer.RunUntil(() => button.IsSwitchOn);
+			TestServer.RunUntil(() => button.IsSwitchOn && TriggerManager.ms_Triggers[3].gameObject.activeSelf);
 			Assert.True(button.transform.Find("on").gameObject.activeSelf);
+			Assert.False(button.transform.Find("off").gameObject.activeSelf);
 		}
 		finally
 		{

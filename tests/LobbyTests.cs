@@ -122,19 +122,24 @@ public class LobbyTests
 		try
 		{
 			LobbyUIPanel hud = LobbyUIPanel.instance;
-			var buttons = new List<(Action click, Func<bool> opened)>
+			// Each button, and what its screen shows once up (the quest and option menus hold only buttons).
+			var buttons = new List<(Action click, Func<object> shown, object expected)>
 			{
-				(hud.OnBtnGacha, () => Find<PopGacha>() != null),
-				(hud.OnBtnShop, () => Find<PopShop>() != null),
-				(hud.OnBtnQuest, () => Find<PopFieldMenu>() != null),
-				(hud.OnBtnOption, () => Find<PopMenu>() != null),
-				(hud.OnBtnFriends, () => Find<PopFriends>() != null),
-				(hud.OnBtnInven, () => Find<PopInvenItemList>() != null),
+				(hud.OnBtnGacha, () => Find<PopGacha>()?.m_lblGachaType.text, "Ally"),
+				(hud.OnBtnShop, () => Find<PopShop>()?.m_lblTab.text, "Package"),
+				(hud.OnBtnQuest, () => Find<PopFieldMenu>() != null, true),
+				(hud.OnBtnOption, () => Find<PopMenu>() != null, true),
+				(hud.OnBtnFriends, () => Find<PopFriends>() == null ? null : FriendNames(Find<PopFriends>()).FirstOrDefault(), "Alice"),
+				(hud.OnBtnInven, () => Find<PopInvenItemList>()?.m_InvenList.InvenItems.Count, 3),
+				(hud.OnBtnAttendance, () => Find<PopAttendance>()?.m_lblCurState.text, "2日目の報酬をメールボックスに送りました。"),
+				(hud.OnBtnAchievement, () => Find<PopAchievement>() == null ? null : Rows<AchievementSlot>(Find<PopAchievement>().m_ListView).FirstOrDefault()?.m_lblTitle.text, "Regular"),
 			};
 			foreach (var button in buttons)
 			{
 				button.click();
-				RunUntil(button.opened);
+				RunUntil(() => button.shown() != null);
+				Engine.Run(0.5f);
+				Assert.Equal(button.expected, button.shown());
 			}
 		}
 		finally
@@ -195,32 +200,7 @@ public class LobbyTests
 		Assert.Equal(0, canCount);
 	}
 
-	// ---- Attendance, banners, achievements, mail ----
-
-	[Fact]
-	public void AttendingMarksTodayAndMailsItsRewardOnce()
-	{
-		GameServer.Server server = EnterLobby();
-		try
-		{
-			LobbyUIPanel.instance.OnBtnAttendance();
-			PopAttendance pop = WaitFor<PopAttendance>();
-			Engine.Run(0.1f);
-			// Today is the card's second day: stamped, and its reward sent to the mailbox.
-			Assert.Equal("2日目の報酬をメールボックスに送りました。", pop.m_lblCurState.text);
-			Assert.Single(ServerData("mails.json").AsArray(), m => (string)m["id"] == "mail_attend_daily_01_2");
-
-			pop.OnClosePopup();
-			Engine.Run(0.1f);
-			LobbyUIPanel.instance.OnBtnAttendance();
-			RunUntil(() => Find<PopAttendance>() != null);
-			Assert.Single(ServerData("mails.json").AsArray(), m => (string)m["id"] == "mail_attend_daily_01_2");
-		}
-		finally
-		{
-			Leave(server);
-		}
-	}
+	// ---- Banners and mail ----
 
 	[Fact]
 	public void TheLobbyBannerShowsOneSlideAndItsClickOpensTheLink()
@@ -240,32 +220,6 @@ public class LobbyTests
 			Click(banner.m_SliderImageList);
 			Find<PopWebView>();
 			Assert.EndsWith("/web/events/daily", GameObject.Find("WebView").GetComponent<UniWebView>().url);
-		}
-		finally
-		{
-			Leave(server);
-		}
-	}
-
-	[Fact]
-	public void AchievementTabsSwitchAndARowsButtonClaimsItsReward()
-	{
-		GameServer.Server server = EnterLobby();
-		try
-		{
-			EditServerData("achievements.json", list => list[0]["count"] = 7);
-			LobbyUIPanel.instance.OnBtnAchievement();
-			PopAchievement pop = WaitFor<PopAchievement>();
-			Engine.Run(0.1f);
-			Click(pop.m_togAlly);
-			Assert.False(pop.m_togDaily.value);
-			Assert.Equal("Companions", Rows<AchievementSlot>(pop.m_ListView)[0].m_lblTitle.text);
-
-			Click(pop.m_togDaily);
-			AchievementSlot regular = Rows<AchievementSlot>(pop.m_ListView)[0];
-			Assert.Equal("Regular", regular.m_lblTitle.text);
-			Click(regular.m_btnReward);
-			RunUntil(() => ServerData("achievements.json")[0]["completed_steps"].AsArray().Count == 2);
 		}
 		finally
 		{

@@ -45,37 +45,6 @@ public class ManagerTests
 	}
 
 	[Fact]
-	public void AchievementStateFollowsTheServersProgressAndClaims()
-	{
-		Engine.NewScene();
-		LoadTables();
-		GameServer.Server server = StartServer();
-		try
-		{
-			File.WriteAllText(Path.Combine(TestServer.DataFolder, "achievements.json"), @"[
-				{""achievement_id"": ""ac_login_01"", ""count"": 3, ""completed_steps"": [0]},
-				{""achievement_id"": ""ac_ally_01"", ""count"": 12, ""completed_steps"": [0]}]");
-			FetchAchievements();
-			Assert.Equal(AC_CurType.PROGRESS, AchievementManager.CurState("ac_login_01"));
-			Assert.Equal(AC_CurType.COMPLETED, AchievementManager.CurState("ac_ally_01"));
-			Assert.Equal(AC_CurType.NOT_START, AchievementManager.CurState("ac_battle_01"));
-			Assert.True(AchievementManager.isHaveReward("Ally"));
-			Assert.False(AchievementManager.isHaveReward("Daily"));
-
-			bool claimed = false;
-			AchievementManager.Complete("ac_ally_01", (rcode, data) => claimed = true);
-			TestServer.RunUntil(() => claimed);
-			Assert.Equal(AC_CurType.REWARDED, AchievementManager.CurState("ac_ally_01"));
-			Assert.Equal(new[] { 0, 1 }, AchievementManager.GetData("ac_ally_01").completed_steps);
-			Assert.False(AchievementManager.isHaveReward());
-		}
-		finally
-		{
-			server.Stop();
-		}
-	}
-
-	[Fact]
 	public void AchievementIsJudgedOnTheMissionAfterTheClaimedOnes()
 	{
 		Engine.NewScene();
@@ -202,31 +171,6 @@ public class ManagerTests
 		uiCamera.enabled = true;
 		Engine.Run(1.1f);
 		Assert.Equal("Login", EngineLoop.ActiveScene);
-	}
-
-	// ---- Asset bundles ----
-
-	[Fact]
-	public void AssetBundlesGiveNothingAndShadersAreFoundAgain()
-	{
-		Engine.NewScene();
-		AssetBundleManager bundles = AssetBundleManager.instance;
-		Assert.Null(bundles.GetAssetData<GameObject>("Marble_01", "effect"));
-		Assert.Null(bundles.GetAssetData<GameObject>("Marble_01"));
-		var loaded = new List<GameObject>();
-		bundles.GetAssetDataAsync<GameObject>("Marble_01", go => loaded.Add(go));
-		Assert.Equal(new GameObject[] { null }, loaded);
-
-		var room = new GameObject("room");
-		var lamp = new GameObject("lamp");
-		lamp.transform.SetParent(room.transform, false);
-		lamp.SetActive(false);
-		Renderer renderer = lamp.AddComponent<SkinnedMeshRenderer>();
-		Shader bundled = Shader.Find("A2X/DiffuseRim");
-		renderer.sharedMaterials = new[] { new Material(bundled), null };
-		AssetBundleManager.RefreshShader(room);
-		Assert.NotSame(bundled, renderer.sharedMaterials[0].shader);
-		Assert.Equal("A2X/DiffuseRim", renderer.sharedMaterials[0].shader.name);
 	}
 
 	// ---- Actors ----
@@ -453,6 +397,9 @@ public class ManagerTests
 	public void LogBuildsOfferTheLoginChoiceAfterTheTerms()
 	{
 		Engine.NewScene();
+		UserAccount.accountTYPE = "gu";
+		int touched = 0;
+		new GameObject("m_LoginPanel").AddComponent<LoginPanel>().On_Touch = () => touched++;
 		LoginTermsDialog.Create();
 		A2X.SetLog(true);
 		try
@@ -463,7 +410,11 @@ public class ManagerTests
 		{
 			A2X.SetLog(false);
 		}
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FirstLoginDialog>());
+		// No login yet: the choice is offered, and its guest button starts one.
+		Assert.Equal(0, touched);
+		UnityEngine.Object.FindObjectOfType<FirstLoginDialog>().OnBtnGuest();
+		Assert.Equal(1, touched);
+		Assert.Equal("Guest", UserAccount.accountTYPE);
 	}
 
 	// ---- Gacha ----

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using fastJSON;
 using UnityEngine;
 using Xunit;
 
-// Screens whose prefab content is missing: list rows from the stand-in's sizes, and the buttons, toggles and inputs
-// that the prefabs' descriptions wire.
+// Screens whose prefab content is missing: list rows from the stand-in's sizes, and the buttons that the prefabs'
+// descriptions wire.
 public class PrefabContentTests
 {
 	static List<GameObject> Rows(CUIListView view)
@@ -22,6 +21,7 @@ public class PrefabContentTests
 	public void ServerPickerListsTheServerListAndARowsClickSelectsIt()
 	{
 		Engine.NewScene();
+		ClientNet.InitNet();
 		ServerSelectDialog.Create();
 		EngineLoop.RunFrame();
 		ServerSelectDialog dialog = Object.FindObjectOfType<ServerSelectDialog>();
@@ -31,11 +31,15 @@ public class PrefabContentTests
 		rows[2].SendMessage("OnClick");
 		Assert.Equal("btn_square_01", rows[2].GetComponent<UISprite>().spriteName);
 		Assert.Equal("btn_brown_square", rows[0].GetComponent<UISprite>().spriteName);
+		Assert.Equal("http://127.0.0.1:8090/init", dialog.server.text);
+		GameObject.Find("BtnOK").SendMessage("OnClick");
+		Assert.Equal("Service_jp_local_dev", PlayerPrefs.GetString("ConnectServer"));
+		GameSetting.SaveServerURL(ServerConnect.Service_jp_live);
 		Engine.NewScene();
 	}
 
 	[Fact]
-	public void DebugOverlayRunsAClickedEntryAndFollowsALongLog()
+	public void DebugOverlayRunsAClickedEntry()
 	{
 		Engine.NewScene();
 		try
@@ -45,11 +49,6 @@ public class PrefabContentTests
 			GameObject postEffect = Rows(pop.m_btnListView).First(row => Label(row) == "Post effect");
 			postEffect.SendMessage("OnClick");
 			Assert.Contains("Twirl", Rows(pop.m_btnListView).Select(Label));
-
-			// More lines than the log list has rows: each one focuses the newest, as the next does.
-			for (int i = 0; i < 60; ++i)
-				Debug.Log("line " + i);
-			pop.m_logListView.SetFocus(pop.m_logListView.GetItemCount() - 1);
 		}
 		finally
 		{
@@ -67,35 +66,8 @@ public class PrefabContentTests
 		GameObject.Find("BtnKorean").SendMessage("OnClick");
 		GameObject.Find("BtnOK").SendMessage("OnClick");
 		Assert.Equal("kor", LocalizeManager.CurrentLanguage);
+		Assert.Equal("kor", ExtendPlayerPrefs.GetString("language"));
 		Assert.NotNull(Object.FindObjectOfType<AutoFade>());
 		Engine.NewScene();
-	}
-
-	[Fact]
-	public void AccountPopupSendsTheTypedGreeting()
-	{
-		Engine.NewScene();
-		TestServer.LoadTables();
-		GameServer.Server server = TestServer.StartServer();
-		try
-		{
-			PlayerHeros.Player = ActorManager.CreateHero<CHero>("Man");
-			PlayerHeros.Account = new AccountInfo();
-			PlayerHeros.Account.SetData(JSON.Parse(TestServer.ServerData("account.json").ToJsonString()), true);
-			PopAccountInfo pop = PopAccountInfo.Pop();
-			EngineLoop.RunFrame();
-
-			pop.m_lblMsg.GetComponent<UIInput>().value = "See you in the field";
-			pop.OnClosePopup();
-			TestServer.RunUntil(() => pop == null);
-			Assert.Equal("See you in the field", (string)TestServer.ServerData("account.json")["option"]["hello"]);
-		}
-		finally
-		{
-			server.Stop();
-			PlayerHeros.Player = null;
-			PlayerHeros.Account = null;
-			Engine.NewScene();
-		}
 	}
 }

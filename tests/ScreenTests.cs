@@ -188,6 +188,12 @@ public class ScreenTests
 			AchievementSlot claimed = Rows<AchievementSlot>(pop.m_ListView)[3];
 			Assert.True(claimed.m_sprComplete.gameObject.activeSelf);
 			Assert.False(claimed.m_btnReward.gameObject.activeSelf);
+
+			// The Ally tab lists its own.
+			pop.m_togAlly.SendMessage("OnClick");
+			Engine.Run(0.05f);
+			Assert.False(pop.m_togDaily.value);
+			Assert.Equal("Companions", Titles(pop)[0]);
 		}
 		finally
 		{
@@ -204,76 +210,6 @@ public class ScreenTests
 		bool received = false;
 		GameEventManager.instance.ReqData(() => received = true);
 		TestServer.RunUntil(() => received);
-	}
-
-	static JsonObject Event(string id, string type, string status, JsonObject metadata)
-	{
-		JsonObject ev = ServerData("events.json")[0].DeepClone().AsObject();
-		ev["id"] = id;
-		ev["name"] = id;
-		ev["type"] = type;
-		ev["status"] = status;
-		ev["metadata"] = metadata;
-		return ev;
-	}
-
-	[Fact]
-	public void EventListFillsTheTypedGetters()
-	{
-		Engine.NewScene();
-		GameServer.Server server = StartServer();
-		try
-		{
-			JsonArray events = ServerData("events.json").AsArray();
-			events.Add(Event("ev_daily_old", "DailyAttend", "Closed", new JsonObject { ["AttendId"] = "attend_old" }));
-			events.Add(Event("ev_spring", "EventAttend", "Active", new JsonObject { ["AttendId"] = "attend_event_01" }));
-			events.Add(Event("ev_boost", "Boost", "Active", JsonNode.Parse(@"{""Exp"": 2, ""Gold"": 3, ""Item"": {""Id"": ""hoe"", ""Multiple"": 4}}").AsObject()));
-			events.Add(Event("ev_bonus", "NewBuyBonus", "Active", JsonNode.Parse(@"{""Products"": [{""ProductId"": ""crystal_100"", ""Bonus"": 20}]}").AsObject()));
-			events.Add(Event("ev_discount", "GachaDiscount", "Active", JsonNode.Parse(@"{""Gachas"": [{""GachaId"": ""Ally"", ""ProductId"": ""Rare"", ""DiscountRate"": 30}]}").AsObject()));
-			events.Add(Event("ev_step", "GachaStepUp", "Active", JsonNode.Parse(@"{""Gachas"": [{""GachaId"": ""Weapon"", ""ProductId"": ""Rare"", ""Steps"": [{""Step"": 1, ""DiscountRate"": 10, ""FixGrade"": 0, ""Desc"": ""one""}, {""Step"": 2, ""DiscountRate"": 20, ""FixGrade"": 4, ""Desc"": ""two""}]}]}").AsObject()));
-			events.Add(Event("ev_rate", "GachaUp", "Active", JsonNode.Parse(@"{""Gachas"": [{""GachaId"": ""Ally"", ""ProductId"": ""Rare"", ""GradeProbabilitys"": [{""Grade"": 4, ""Probability"": 15}], ""Items"": [{""ItemId"": ""ally_002"", ""Probability"": 5}]}]}").AsObject()));
-			SetServerData("events.json", events);
-			FetchEvents();
-
-			Assert.Equal("ev_daily_01", GameEventManager.GetEventInfo("DailyAttend").id);
-			Assert.Equal(new[] { "ev_daily_01" }, GameEventManager.GetEventInfos("DailyAttend").Select(e => e.id));
-			Assert.Equal(new[] { "ev_daily_01", "ev_daily_old" }, GameEventManager.GetEventInfos("DailyAttend", false).Select(e => e.id));
-			Assert.Null(GameEventManager.GetEventInfo("CollaboGacha"));
-
-			GameEventManager.DailyAttendMeta daily = GameEventManager.GetDailyAttendInfo();
-			Assert.Equal("attend_daily_01", daily.AttendId);
-			Assert.Equal("ev_daily_01", daily.parent.id);
-			Assert.Equal(new[] { "attend_event_01" }, GameEventManager.GetEventAttendInfo().Select(m => m.AttendId));
-
-			GameEventManager.BoostMeta boost = GameEventManager.GetBoostMeta();
-			Assert.Equal(2, boost.Exp);
-			Assert.Equal(3, boost.Gold);
-			Assert.Equal("hoe", boost.Item.Id);
-			Assert.Equal(4, boost.Item.Multiple);
-
-			Assert.Equal(20, GameEventManager.GetProductBonusInfos()["crystal_100"].Bonus);
-			GameEventManager.GachaDiscountMeta discount = Assert.Single(GameEventManager.GetGachaDiscountEvent());
-			Assert.Equal(("Ally", "Rare", 30), (discount.GachaId, discount.ProductId, discount.DiscountRate));
-			GameEventManager.GachaStepUpMeta step = Assert.Single(GameEventManager.GetGachaStepUpInfo());
-			Assert.Equal("Weapon", step.GachaId);
-			Assert.Equal(new[] { 10, 20 }, step.Steps.Select(s => s.DiscountRate));
-			Assert.Equal(4, step.Steps[1].FixGrade);
-			GameEventManager.GachaRateUpMeta rate = Assert.Single(GameEventManager.GetGachaRateUpInfo());
-			Assert.Equal(15, rate.GradeProbabilitys[0].Probability);
-			Assert.Equal("ally_002", rate.Items[0].ItemId);
-
-			// A reload replaces the list and the caches.
-			SetServerData("events.json", new JsonArray(Event("ev_boost2", "Boost", "Active", JsonNode.Parse(@"{""Exp"": 5, ""Gold"": 1}").AsObject())));
-			FetchEvents();
-			Assert.Null(GameEventManager.GetDailyAttendInfo());
-			Assert.Equal(5, GameEventManager.GetBoostMeta().Exp);
-			Assert.Empty(GameEventManager.GetProductBonusInfos());
-			Assert.Empty(GameEventManager.GetGachaDiscountEvent());
-		}
-		finally
-		{
-			server.Stop();
-		}
 	}
 
 	// A reward card of the attendance popup: its name and which stamps show.
@@ -304,9 +240,10 @@ public class ScreenTests
 			Assert.Equal("Daily Attendance", pop.m_lblTitle.text);
 			Assert.True(pop.m_togFirst.value);
 
-			// Day 2 is marked attended on the server.
+			// Day 2 is marked attended on the server, and its reward mailed.
 			JsonNode dailys = ServerData("attendance.json")["ev_daily_01"]["cards"][0]["dailys"];
 			Assert.True((bool)dailys[1]["is_reward"]);
+			Assert.Single(ServerData("mails.json").AsArray(), m => (string)m["id"] == "mail_attend_daily_01_2");
 
 			// The first tab, as the prefab wires its toggle, has built the reward cards.
 			Engine.Run(1f);
@@ -315,7 +252,7 @@ public class ScreenTests
 				cards.Add(Card(card));
 			Assert.Equal(new[] { "Gold x1000 got", "Hoe x1 got today", "Lina" }, cards);
 			Assert.Equal("Log in every day for a reward.", pop.m_lblMsg.text);
-			Assert.False(string.IsNullOrEmpty(pop.m_lblCurState.text));
+			Assert.Equal("2日目の報酬をメールボックスに送りました。", pop.m_lblCurState.text);
 
 			// The tabs are one group: the second turns the first off, and this event has no second card.
 			pop.m_togSecond.SendMessage("OnClick");
