@@ -673,4 +673,20 @@ public class ShopTests
 			PlayerHeros.Account.SetData(JSON.Parse("{\"cash_crystal\": 0}"));
 		});
 	}
+
+	[Fact]
+	public void DrawnAlliesComeWithTheNextLogin()
+	{
+		InShop(() =>
+		{
+			JsonData drawn = null;
+			ClientNet.webServer.REQ_ShopGacha("Ally", "RareTriple", (r, d) => drawn = d);
+			RunUntil(() => drawn != null);
+			bool loaded = false;
+			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+			RunUntil(() => loaded);
+			Assert.Equal(2 + 3, PlayerAllyCharacterList.AllyCharacterList.Count);
+			PlayerPartyManager.Clear();
+		});
+	}
 }

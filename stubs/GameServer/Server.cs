@@ -949,7 +949,7 @@ namespace GameServer
 		}
 
 		// Stores an item got and returns its entry: a material adds to its stack, an ally joins the
-		// allies (at level 1, with its first stats from ally_stats.json), anything else is a new entry.
+		// allies (at level 1, with its first stats from ally_stats.json and no skills), anything else is a new entry.
 		JsonObject AddItem(JsonArray inventory, JsonObject hero, string id, string type, int count, string quality)
 		{
 			string itemId = Guid.NewGuid().ToString("N").Substring(0, 24);
@@ -962,6 +962,7 @@ namespace GameServer
 					["id"] = id,
 					["appearance"] = new JsonObject { ["weapon"] = new JsonObject { ["pk"] = 0, ["level"] = 0 }, ["costume"] = new JsonObject { ["pk"] = 0 } },
 					["stats"] = FirstStats(id),
+					["skills"] = new JsonArray(),
 					["created"] = created,
 				};
 				if (!(hero["allys"] is JsonArray allys))
