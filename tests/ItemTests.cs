@@ -614,4 +614,55 @@ public class ItemTests
 			SignOut(server);
 		}
 	}
+
+	[Fact]
+	public void AWornItemOpensItsCardWhoseUnequipEmptiesTheSlot()
+	{
+		GameServer.Server server = SignIn(() => Edit("inventory.json", inv =>
+		{
+			inv[1]["is_equip"] = true;
+			inv[1]["equip_char"] = "c_101";
+		}));
+		try
+		{
+			DetailInfo_EquipInfo info = PopMyDetailInfo.Pop(PlayerHeros.Player).m_EquipInfo;
+			Click(info.m_EquipInventory.m_Items[0]);
+			PopEquipItemInfo card = Open<PopEquipItemInfo>();
+			Assert.Equal("Flame Sword", card.m_lblName.text);
+			Assert.True(card.m_btnUnEquip.gameObject.activeSelf);
+			Sent(() => Click(card.m_btnUnEquip), () => PlayerHeros.Player.GetEquipedItem(EquipSlot.Weapon) == null);
+			Assert.False((bool)ServerItem("5850a91af3670fd00dfb2621")["is_equip"]);
+			Assert.False(info.m_EquipInventory.m_Items[0].gameObject.activeSelf);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void TheHeroDetailShowsTheGearUnderTheWornCostumeWhileOpen()
+	{
+		GameServer.Server server = SignIn(() => Edit("character.json", c =>
+		{
+			c["character"]["appearance"]["costume"] = new JsonObject { ["id"] = "costume_summer_01", ["item_id"] = "cos1" };
+			c["character"]["appearance"]["armor_helmet"]["id"] = "armor_helmet_01";
+		}));
+		try
+		{
+			Transform model = PlayerHeros.Player.ActorModel.transform;
+			Assert.False(model.Find("Armor_Helmet").gameObject.activeSelf);
+			PopMyDetailInfo detail = PopMyDetailInfo.Pop(PlayerHeros.Player);
+			Assert.Null(model.Find("Costume"));
+			Assert.True(model.Find("Armor_Helmet").gameObject.activeSelf);
+
+			detail.OnClosePopup();
+			RunUntil(() => model.Find("Costume") != null);
+			Assert.False(model.Find("Armor_Helmet").gameObject.activeSelf);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
 }

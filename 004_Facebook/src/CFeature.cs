@@ -35,6 +35,7 @@ public class CFeature
 		HairColorId = cdf.HairColorId;
 		WeaponId = cdf.WeaponId;
 		CostumeID = cdf.CostumeID;
+		CostumeUID = cdf.CostumeUID;
 		ArmorIds = new Dictionary<EquipSlot, string>(cdf.ArmorIds);
 	}
 }

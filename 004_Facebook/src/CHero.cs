@@ -11,7 +11,7 @@ public class CHero : CAlly
 {
 	private const string FACE_SLOT = "Face";
 	private const string HAIR_SLOT = "Hair";
-	private const string COSTUME_SLOT = "Costume";
+	public const string COSTUME_SLOT = "Costume";
 
 	private static readonly EquipSlot[] ms_ArmorSlots =
 	{
@@ -20,8 +20,6 @@ public class CHero : CAlly
 
 	private const float WALK_SPEED = 5f;
 	private const float TALK_RANGE = 2f;
-
-	private bool m_IsCostume;
 
 	// What the player last walked to on a touch (an NPC); null when nothing.
 	[NonSerialized]
@@ -391,7 +389,7 @@ public class CHero : CAlly
 		{
 			model.SetPart(COSTUME_SLOT, resId, false);
 		}
-		m_IsCostume = resId != null;
+		model.IsCostume = resId != null;
 		RefreshArmorVisible();
 	}
 
@@ -406,7 +404,7 @@ public class CHero : CAlly
 
 		foreach (EquipSlot slot in ms_ArmorSlots)
 		{
-			bool show = !m_IsCostume && (slot != EquipSlot.Armor_Helmet || Feature.IsHelmet);
+			bool show = !model.IsCostume && (slot != EquipSlot.Armor_Helmet || Feature.IsHelmet);
 			model.ShowPart(slot.ToString(), show);
 		}
 	}

@@ -15,6 +15,9 @@ public class CHeroModel : CActorModel
 	private Dictionary<string, string> m_PartMaterials = new Dictionary<string, string>();
 	private string m_SkinMaterial;
 
+	// A costume is worn: CHero keeps the armour under it out of sight.
+	public bool IsCostume { get; set; }
+
 	/// <summary>
 	/// Builds the base body of gender ("Man", "Woman") as the child "model" of parent.
 	/// </summary>
@@ -108,6 +111,20 @@ public class CHeroModel : CActorModel
 		if (m_Parts.TryGetValue(slot, out part))
 		{
 			SetMaterial(part, LoadMaterial(materialId));
+		}
+	}
+
+	/// <summary>
+	/// Takes the costume off and shows the armour under it, the helmet as feature shows it
+	/// (CHero.SetCostume puts the costume on again).
+	/// </summary>
+	public override void DetachCostume(CFeature feature = null)
+	{
+		IsCostume = false;
+		PutPart(CHero.COSTUME_SLOT, null, false);
+		foreach (string slot in new List<string>(m_HiddenSlots))
+		{
+			ShowPart(slot, slot != EquipSlot.Armor_Helmet.ToString() || feature == null || feature.IsHelmet);
 		}
 	}
 

@@ -26,6 +26,7 @@ public class CharDefault
 	public string HairColorId;
 	public string WeaponId;
 	public string CostumeID;
+	public string CostumeUID;
 	public Dictionary<EquipSlot, string> ArmorIds = new Dictionary<EquipSlot, string>();
 
 	/// <summary>
@@ -47,6 +48,7 @@ public class CharDefault
 		cdf.HairColorId = appearance.GetString("hair_color");
 		cdf.WeaponId = ItemId(appearance.GetObject("weapon"), byPk, pk => WeaponData.GetData(pk));
 		cdf.CostumeID = ItemId(appearance.GetObject("costume"), byPk, pk => CostumeData.GetData(pk));
+		cdf.CostumeUID = appearance.GetObject("costume").GetString("item_id");
 		foreach (EquipSlot slot in ms_ArmorSlots)
 		{
 			cdf.ArmorIds[slot] = ItemId(appearance.GetObject(slot.ToString().ToLower()), byPk, pk => ArmorData.GetData(pk));

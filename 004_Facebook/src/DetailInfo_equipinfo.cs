@@ -382,7 +382,7 @@ public class DetailInfo_EquipInfo : MonoBehaviour
     public void OnClickEquipItem()
     {
         A2X.Log("OnClickInven");
-        EquipInvenIcon itm = UIButton.current.GetComponent<EquipInvenIcon>();
+        EquipIcon itm = UIButton.current.GetComponent<EquipIcon>();
         PopEquipItemInfo pop = PopEquipItemInfo.Pop(itm.Item, "MyInfo_Left", UI_Utill.GetComponentToParent<A2X_UI_Base>(gameObject));
         UI_Utill.SetPanelDepthUp(transform.parent.parent.gameObject, pop.gameObject, 1, true);
 

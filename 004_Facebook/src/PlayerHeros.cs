@@ -155,7 +155,7 @@ public static class PlayerHeros
 		onLoad();
 	}
 
-	// Puts on the hero's look: body, weapon, then the costume or else the armour.
+	// Puts on the hero's look: body, weapon, the armour, then any costume over it.
 	static void DressHero(CHero hero)
 	{
 		hero.DefaultBody(hero.Feature);
@@ -164,9 +164,8 @@ public static class PlayerHeros
 		else
 			hero.ChangeWeapon(hero.Feature.WeaponId);
 
-		if (string.IsNullOrEmpty(hero.Feature.CostumeID))
-			hero.ChangeArmor(hero.Feature.ArmorIds);
-		else
+		hero.ChangeArmor(hero.Feature.ArmorIds);
+		if (!string.IsNullOrEmpty(hero.Feature.CostumeID))
 			hero.SetCostume(hero.Feature.CostumeID);
 	}
 

@@ -16,6 +16,9 @@ public class PopEquipItemInfo : A2X_PopupBase
 	public UIButton m_btnUnEquip;
 	public UIButton m_btnReinforce;
 	public UIButton m_btnClose;
+	// A bag item's card moves along the hero screen's list.
+	public UIButton m_btnNext;
+	public UIButton m_btnPrev;
 
 	[HideInInspector]
 	public string OpenType;
@@ -26,19 +29,11 @@ public class PopEquipItemInfo : A2X_PopupBase
 	{
 		PopEquipItemInfo ui = AddUI<PopEquipItemInfo>("Prefabs/In_Asset/NGUI/PartyManager/PopEquipItemInfo");
 		ui.OpenType = openType;
-		ui.m_item = item;
-
-		EquipItemBase info = item.GetStaticInfo();
-		ui.m_lblName.text = info != null ? info.Name : item.Id;
-		ui.m_lblType.text = InvenItem.GetType(item);
-		ui.m_lblGrade.text = info != null ? info.Grade.ToString() : "0";
-		ui.m_lblLevel.text = item.ItemLv.ToString();
+		ui.SetItem(item);
 		ui.m_btnEquip.gameObject.SetActive(openType == "MyInfo_Right");
 		ui.m_btnUnEquip.gameObject.SetActive(openType == "MyInfo_Left");
-
-		// A bag item on the hero screen lights the slot it would go into.
-		if (openType == "MyInfo_Right" && PopMyDetailInfo.m_Instance != null)
-			PopMyDetailInfo.m_Instance.m_EquipInfo.m_EquipInventory.SetEffect(item);
+		ui.m_btnNext.gameObject.SetActive(openType == "MyInfo_Right");
+		ui.m_btnPrev.gameObject.SetActive(openType == "MyInfo_Right");
 
 		UI_Utill.SetPanelDepthUp(under != null ? under.gameObject : NGUIScene.guiRoot, ui.gameObject, 1, true);
 		return ui;
@@ -50,6 +45,22 @@ public class PopEquipItemInfo : A2X_PopupBase
 		EventDelegate.Add(m_btnUnEquip.onClick, OnClickUnEquip);
 		EventDelegate.Add(m_btnReinforce.onClick, () => PopItemReinforce.Pop(m_item, this));
 		EventDelegate.Add(m_btnClose.onClick, OnClosePopup);
+		EventDelegate.Add(m_btnNext.onClick, () => SetItem(PopMyDetailInfo.m_Instance.m_EquipInfo.GetNext(m_item)));
+		EventDelegate.Add(m_btnPrev.onClick, () => SetItem(PopMyDetailInfo.m_Instance.m_EquipInfo.GetPrev(m_item)));
+	}
+
+	void SetItem(EquipInvenItem item)
+	{
+		m_item = item;
+		EquipItemBase info = item.GetStaticInfo();
+		m_lblName.text = info != null ? info.Name : item.Id;
+		m_lblType.text = InvenItem.GetType(item);
+		m_lblGrade.text = info != null ? info.Grade.ToString() : "0";
+		m_lblLevel.text = item.ItemLv.ToString();
+
+		// A bag item on the hero screen lights the slot it would go into.
+		if (OpenType == "MyInfo_Right" && PopMyDetailInfo.m_Instance != null)
+			PopMyDetailInfo.m_Instance.m_EquipInfo.m_EquipInventory.SetEffect(item);
 	}
 
 	// The card closes once the server has taken the change.
