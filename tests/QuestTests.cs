@@ -566,4 +566,81 @@ public class QuestTests
 			SignOut();
 		}
 	}
+
+	[Fact]
+	public void AQuestClearedInItsDungeonShowsItsRankInTheQuestListBackInTheLobby()
+	{
+		SignIn();
+		try
+		{
+			bool listed = false;
+			QuestManager.GetQuestList("scene_0101", () => listed = true);
+			RunUntil(() => listed);
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+			InDungeon();
+			BattleManager.instance.On_BattleEnd(true);
+			Click(Open<PopScenarioScript>(), "BtnSkip");
+			PopQuestResult result = Open<PopQuestResult>();
+			Engine.Run(1f);
+			Click(result, "BtnClose");
+			BackToLobby();
+
+			PopQuest pop = PopQuest.Pop();
+			RunUntil(() => Rows(pop.m_questList).Count == 2);
+			Assert.Equal("clear_rank_s", Rows(pop.m_questList)[1].transform.Find("m_sprClear").GetComponent<UISprite>().spriteName);
+		}
+		finally
+		{
+			SignOut();
+		}
+	}
+
+	[Fact]
+	public void AFieldPlayerWhoLeavesIsGoneWithHisNameAndOneWhoStaysIsNot()
+	{
+		SignIn();
+		try
+		{
+			EditServerData("field_players.json", players => players.AsArray().Add(JsonNode.Parse(
+				"{\"usn\": \"3\", \"map_id\": \"map_field_01\", \"object_id\": 202, \"pos\": [-3.0, 0.0, 4.0]}")));
+			EnterField();
+			CActor alice = OtherPlayerManager.instance.FindOtherPlayer("2").Actor;
+			CActor bruno = OtherPlayerManager.instance.FindOtherPlayer("3").Actor;
+			RunUntil(() => Label_Nickname.Find(bruno) != null);
+
+			EditServerData("field_players.json", players => players.AsArray().RemoveAt(0));
+			RunUntil(() => alice == null);
+			Assert.Null(Label_Nickname.Find(alice));
+			Assert.NotNull(bruno);
+			Assert.Equal("Bruno", Label_Nickname.Find(bruno).m_Name.text);
+		}
+		finally
+		{
+			SignOut();
+		}
+	}
+
+	[Fact]
+	public void OldWellsQuestHasTheDungeonHudWhoseExitRetiresItBackToTheLobby()
+	{
+		SignIn();
+		try
+		{
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0201"));
+			RunUntil(() => ContinuousBattleScene.Instance != null && DungeonPanel.Instance != null);
+			Engine.Run(0.5f);
+			Assert.Equal("Q0201", (string)ServerData("quests.json")["current"]);
+
+			Click(DungeonPanel.Instance, "BtnExit");
+			PopQuestRetire retire = Open<PopQuestRetire>();
+			Engine.Run(1f);
+			Click(retire, "BtnClose");
+			BackToLobby();
+			Assert.Null(ServerData("quests.json")["current"]);
+		}
+		finally
+		{
+			SignOut();
+		}
+	}
 }

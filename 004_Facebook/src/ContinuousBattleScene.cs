@@ -19,6 +19,17 @@ public class ContinuousBattleScene : Scene
 			Instance = null;
 	}
 
+	public override void SceneStart()
+	{
+		Initialize();
+	}
+
+	// The dungeon HUD, whose exit ends the quest.
+	protected override void InitScene()
+	{
+		DungeonPanel.Create();
+	}
+
 	/// <summary>
 	/// Back to the lobby: the lobby loads, then the battles' leftovers are cleared and the field
 	/// service is left.

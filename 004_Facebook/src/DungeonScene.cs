@@ -211,13 +211,14 @@ public class DungeonScene : Scene
 	}
 
 	/// <summary>
-	/// Back to the lobby: the lobby loads, then the dungeon's leftovers (a battle's too) are cleared and the
-	/// field service is left.
+	/// Back to the lobby: the lobby loads, then the dungeon's leftovers (a battle's too, and the cached quest lists
+	/// a clear has changed) are cleared and the field service is left.
 	/// </summary>
 	public void LeaveDungeon()
 	{
 		AutoFade.LoadLevelWithLoadingScene(PLAYER_SCENE.Lobby.ToString(), 0f, 1f, 0f, Color.black, () =>
 		{
+			QuestManager.ClearAllData();
 			m_BattleManager.ReleaseBattle();
 			m_BattleManager.CleanEndBattle();
 			PlayerHeros.EndDungeon();

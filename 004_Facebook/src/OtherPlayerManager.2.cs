@@ -1482,7 +1482,7 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 
     /// <summary>
     /// Rebuilds the dictionary from the server list, matched by object id. Old players missing from
-    /// the list are dropped from the dictionary but their actors are not destroyed here.
+    /// the list leave the field as a lobby user leaves (DelOtherPlayer).
     /// </summary>
     public void ReloadFieldPlayer(JsonData data)
     {
@@ -1516,6 +1516,13 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
             }
             
             m_OtherPlayers.Add(op.usn, op);
+        }
+
+        // Those no longer in the list leave; DelOtherPlayer takes them out of the dictionary too.
+        foreach (FieldOtherPlayer op in list)
+        {
+            m_OtherPlayers[op.usn] = op;
+            DelOtherPlayer(op);
         }
     }
 }
