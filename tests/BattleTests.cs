@@ -557,4 +557,59 @@ public class BattleTests
 		Assert.Equal("2", bar.m_SkillGrid.transform.Find("skill_fire_01").GetComponent<UILabel>().text);
 		UnityEngine.Object.DestroyImmediate(slime.gameObject);
 	}
+
+	[Fact]
+	public void AHeroSkillInTheHelpBattleThePlayerBuildsEndsItsCameraWorkWithNoException()
+	{
+		// The Player's scenes, registered as it starts (its help battle scene with its Main Camera).
+		string dataFolder = EngineLoop.DataFolder;
+		string playerData = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"))).FullName;
+		File.WriteAllText(Path.Combine(playerData, "script.txt"), string.Empty);
+		Program.Main(new[] { "--data", playerData, "--scene", "Create", Path.Combine(playerData, "script.txt") });
+		EngineLoop.DataFolder = dataFolder;
+		GameServer.Server server = TestServer.SignInWithSocket();
+		List<LogType> logged = new List<LogType>();
+		Application.LogCallback log = (text, stack, type) => logged.Add(type);
+		Application.logMessageReceived += log;
+		try
+		{
+			AcceptHelp();
+			Hit(Actor(11));
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack == null);
+			Assert.DoesNotContain(LogType.Exception, logged);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void TheHealingRainTeamSkillsTooltipShowsItsScopeOfEveryAlly()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			// The party's team skill is Healing Rain (scope "all"), as the character login gives it.
+			string path = Path.Combine(TestServer.DataFolder, "character.json");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("team_fire_01", "team_water_01"));
+			bool loaded = false;
+			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+			TestServer.RunUntil(() => loaded);
+			LobbyScene.TestGoToPvpDungeon();
+			WaitForBattle();
+
+			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
+			Assert.Equal("Healing Rain", SkillToolTip.Instance.m_NameLabel.text);
+			Assert.Equal("scope_all_ally", SkillToolTip.Instance.m_Scope.spriteName);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
 }

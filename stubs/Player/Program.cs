@@ -59,8 +59,8 @@ public static class Program
 		Register<LoginScene>("Login", "Login");
 		Register<LoadingScene>("Loading", "LoadingScene");
 		EngineLoop.RegisterScene("Lobby", BuildLobby);
-		Register<HelpBattleScene>("HelpBattleScene", "HelpBattleScene");
-		Register<PvpBattleScene>("PvpBattleScene", "PvpBattleScene");
+		EngineLoop.RegisterScene("HelpBattleScene", () => { EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>(); CreateMainCamera(); });
+		EngineLoop.RegisterScene("PvpBattleScene", () => { EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>(); CreateMainCamera(); });
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
 		// Character creation is not in this code: its scene is an empty placeholder.
