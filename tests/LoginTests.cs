@@ -495,4 +495,31 @@ public class LoginTests
 		Assert.False(el.m_goBalloon.activeSelf);
 		Engine.NewScene();
 	}
+
+	[Fact]
+	public void NoCharactersSkipEndsInTheCreateScene()
+	{
+		GameServer.Server server = StartServer("guest-1");
+		try
+		{
+			TestServer.LoadTables();
+			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
+			LoginScene login = OpenLogin(server, "guest-1");
+			EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create").AddComponent<Scene>());
+			login.m_LoginPanel.OnClick_TouchScreen();
+			TestServer.RunUntil(() => Find<PopTitleMsgBox>() != null);
+
+			Assert.Empty(Exceptions(() =>
+			{
+				Find<PopTitleMsgBox>()._btnCancel.SendMessage("OnClick");
+				TestServer.RunUntil(() => EngineLoop.ActiveScene == "Create");
+				Engine.Run(2f);
+			}));
+			Assert.NotNull(Find<Scene>());
+		}
+		finally
+		{
+			CleanUp(server);
+		}
+	}
 }

@@ -63,8 +63,8 @@ public static class Program
 		Register<PvpBattleScene>("PvpBattleScene", "PvpBattleScene");
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
-		// Character creation is not in this code: its scene is an empty placeholder.
-		EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create"));
+		// Character creation is not in this code: its scene's content is missing, rooted by the game's Scene.
+		Register<Scene>("Create", "Create");
 		// Tool and boot scenes that no game flow loads; a start scene (--scene) reaches them.
 		Register<EffectToolScene>("EffectToolScene", "EffectToolScene");
 		Register<ardenScene>("ardenScene", "ardenScene");
