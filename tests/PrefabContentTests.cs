@@ -98,4 +98,24 @@ public class PrefabContentTests
 			Engine.NewScene();
 		}
 	}
+
+	[Fact]
+	public void FocusOnARowPastTheFirstDozenBuildsThatRow()
+	{
+		Engine.NewScene();
+		try
+		{
+			PopDebug pop = PopDebug.Pop();
+			EngineLoop.RunFrame();
+			pop.SetDebug();
+			pop.m_btnListView.SetFocus(18);
+			Engine.Run(1f);
+			Assert.Equal("ServerSelectDialog", Label(Rows(pop.m_btnListView).Single(row => row.name == "18")));
+		}
+		finally
+		{
+			ExtendPlayerPrefs.DeleteKey("dbg_menu");
+			Engine.NewScene();
+		}
+	}
 }

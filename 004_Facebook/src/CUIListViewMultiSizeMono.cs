@@ -1033,16 +1033,19 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
         var localPos = new Vector3();
 
         Vector4 finalRegion = m_Panel.finalClipRegion;
+        // The far end is the whole data's, not the pooled rows' GetContentsSize; a list shorter than
+        // the view stays at its first row.
+        var endPos = GetSlotPos(GetItemCount());
 
         if (m_bHorizontal)
         {
             var clipSize = m_InitBound + offsetPos.x;
 
             var minSize = m_InitBound + finalRegion.z * 0.5f;
-            var maxSize = m_InitBound + GetContentsSize() - finalRegion.z * 0.5f;
+            var maxSize = m_InitBound + endPos.x - finalRegion.z * 0.5f;
 
-            clipSize = Mathf.Max(clipSize, minSize);
             clipSize = Mathf.Min(clipSize, maxSize);
+            clipSize = Mathf.Max(clipSize, minSize);
 
             localPos.x = clipSize - finalRegion.x;
         }
@@ -1051,10 +1054,10 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
             var clipSize = m_InitBound - offsetPos.y;
 
             var minSize = m_InitBound - finalRegion.w * 0.5f;
-            var maxSize = m_InitBound - GetContentsSize() + finalRegion.w * 0.5f;
+            var maxSize = m_InitBound + endPos.y + m_ItemPadding.y + finalRegion.w * 0.5f;
 
-            clipSize = Mathf.Min(clipSize, minSize);
             clipSize = Mathf.Max(clipSize, maxSize);
+            clipSize = Mathf.Min(clipSize, minSize);
 
             localPos.y = clipSize - finalRegion.y;
         }
