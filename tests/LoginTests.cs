@@ -522,4 +522,30 @@ public class LoginTests
 			CleanUp(server);
 		}
 	}
+
+	[Fact]
+	public void TheNpcsNameLabelsAndTheBakersButtonSurviveARelogin()
+	{
+		GameServer.Server server = StartServer("guest-1");
+		try
+		{
+			TestServer.LoadTables();
+			LoginScene login = OpenLogin(server, "guest-1");
+			login.m_LoginPanel.OnClick_TouchScreen();
+			WaitForLobby();
+			GameObject firstFriends = FriendManager.FriendsRoot;
+
+			UI_Utill.Get().Relogin();
+			TestServer.RunUntil(() => FriendManager.FriendsRoot != firstFriends);
+			Engine.Run(0.5f);
+			Label_Nickname baker = Label_Nickname.Find(GameObject.Find("NPC_Baker").GetComponent<CNPC>());
+			Assert.True(baker != null);
+			Assert.Equal("Baker", baker.m_Name.text);
+			Assert.True(baker.m_btnProduce.gameObject.activeInHierarchy);
+		}
+		finally
+		{
+			CleanUp(server);
+		}
+	}
 }

@@ -47,12 +47,12 @@ public class HasParent<TParent, TSelf> : MonoBehaviour
 	}
 
 	// The object that the helpers of this type are put under, made under the given parent the first
-	// time (again after a scene change has destroyed it).
-	protected static Transform GetRoot(Transform under)
+	// time (again after a scene change has destroyed it), named name or after the type.
+	protected static Transform GetRoot(Transform under, string name = null)
 	{
 		if (ms_Root == null)
 		{
-			ms_Root = new GameObject(typeof(TSelf).Name);
+			ms_Root = new GameObject(name ?? typeof(TSelf).Name);
 			ms_Root.transform.SetParent(under, false);
 			ms_Root.layer = under.gameObject.layer;
 		}

@@ -20,7 +20,7 @@ public class Label_Nickname : HasParent<CActor, Label_Nickname>
 		Label_Nickname label = Find(actor);
 		if (label == null)
 		{
-			GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Common/Label_Nickname", GetRoot(NGUIScene.guiRoot.transform));
+			GameObject go = NGUIScene.AddChild("Prefabs/In_Asset/UI/Common/Label_Nickname", GetRoot(NGUIScene.guiRoot.transform, "NameLabels"));
 			label = go.GetComponent<Label_Nickname>();
 			label.Attach(actor);
 		}
