@@ -522,4 +522,28 @@ public class LobbyTests
 			Leave(server);
 		}
 	}
+
+	[Fact]
+	public void ClosingTheTeamViewHidesItsAlliesAndGivesTheHeroBack()
+	{
+		GameServer.Server server = EnterLobby();
+		try
+		{
+			LobbyUIPanel.instance.OnBtnMyInfo();
+			MyInfo view = WaitFor<MyInfo>();
+			RunUntil(() => view.m_ActorInfoParent.GetComponentsInChildren<ActorInfo>().Length > 0);
+			view.OnClickNextGroup();
+			Engine.Run(1f);
+			Assert.Contains(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
+
+			view.OnClickBackBtn();
+			RunUntil(() => Find<MyInfo>() == null);
+			Assert.DoesNotContain(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
+			Assert.True(PlayerHeros.Player.IsActive);
+		}
+		finally
+		{
+			Leave(server);
+		}
+	}
 }

@@ -52,12 +52,16 @@ public class UnitRoomScene : MonoBehaviour
 			Instance.gameObject.SetActive(isShow);
 	}
 
+	// The team view has closed: the room goes, and the hero, hidden with its team as the view closed,
+	// stands in the lobby again.
 	public static void DestroyRoom()
 	{
 		if (Instance == null)
 			return;
 		Destroy(Instance.gameObject);
 		Instance = null;
+		if (PlayerHeros.Player != null)
+			PlayerHeros.Player.SetActive(true);
 	}
 
 	/// <summary>

@@ -421,10 +421,12 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity does, the whole hierarchy is disabled (each OnDisable) before anything of it is destroyed.
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj is GameObject go)
 			{
+				DisableNow(go);
 				foreach (Transform child in go.transform)
 					DestroyNow(child.gameObject);
 				foreach (Component c in go.m_Components.ToArray())
@@ -442,6 +444,20 @@ namespace UnityEngine
 			}
 			else
 				obj.m_Destroyed = true;
+		}
+
+		static void DisableNow(GameObject go)
+		{
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (c is MonoBehaviour mb && mb.m_EnabledState)
+				{
+					mb.m_EnabledState = false;
+					Call(mb, "OnDisable", null);
+				}
+			}
+			foreach (Transform child in go.transform)
+				DisableNow(child.gameObject);
 		}
 
 		static void DestroyComponent(Component c)
