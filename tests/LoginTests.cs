@@ -512,4 +512,57 @@ public class LoginTests
 		Assert.False(el.m_goBalloon.activeSelf);
 		Engine.NewScene();
 	}
+
+	[Fact]
+	public void NoCharactersSkipEndsInTheCreateScene()
+	{
+		GameServer.Server server = StartServer("guest-1");
+		try
+		{
+			TestServer.LoadTables();
+			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
+			LoginScene login = OpenLogin(server, "guest-1");
+			EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create").AddComponent<Scene>());
+			login.m_LoginPanel.OnClick_TouchScreen();
+			TestServer.RunUntil(() => Find<PopTitleMsgBox>() != null);
+
+			Assert.Empty(Exceptions(() =>
+			{
+				Find<PopTitleMsgBox>()._btnCancel.SendMessage("OnClick");
+				TestServer.RunUntil(() => EngineLoop.ActiveScene == "Create");
+				Engine.Run(2f);
+			}));
+			Assert.NotNull(Find<Scene>());
+		}
+		finally
+		{
+			CleanUp(server);
+		}
+	}
+
+	[Fact]
+	public void TheNpcsNameLabelsAndTheBakersButtonSurviveARelogin()
+	{
+		GameServer.Server server = StartServer("guest-1");
+		try
+		{
+			TestServer.LoadTables();
+			LoginScene login = OpenLogin(server, "guest-1");
+			login.m_LoginPanel.OnClick_TouchScreen();
+			WaitForLobby();
+			GameObject firstFriends = FriendManager.FriendsRoot;
+
+			UI_Utill.Get().Relogin();
+			TestServer.RunUntil(() => FriendManager.FriendsRoot != firstFriends);
+			Engine.Run(0.5f);
+			Label_Nickname baker = Label_Nickname.Find(GameObject.Find("NPC_Baker").GetComponent<CNPC>());
+			Assert.True(baker != null);
+			Assert.Equal("Baker", baker.m_Name.text);
+			Assert.True(baker.m_btnProduce.gameObject.activeInHierarchy);
+		}
+		finally
+		{
+			CleanUp(server);
+		}
+	}
 }
