@@ -371,17 +371,26 @@ public class LoginTests
 	public void AllAssetDownloadCountsThePatchListsBundles()
 	{
 		Engine.NewScene();
-		AssetBundleManager.bundleControls = new BundleControls();
-		AssetBundleManager.bundleControls.bundleContents.Add(new BundleContent("textures"));
-		AssetBundleManager.bundleControls.bundleContents.Add(new BundleContent("character_npc"));
+		GameServer.Server server = TestServer.Start();
+		AssetBundleManager.instance.Clear();
+		GameSetting.ConnectPatchURL = "http://127.0.0.1:" + server.Port + "/cdn/dev/";
 		try
 		{
-			EngineLoop.CreatePlaceholder("m_LoginPanel").AddComponent<LoginPanel>().OnBtnDownLoad();
-			Assert.Equal("0/2", Find<AllAssetDownLoadDialog>().m_lblBundleCount.text);
+			LoginPanel panel = EngineLoop.CreatePlaceholder("m_LoginPanel").AddComponent<LoginPanel>();
+			panel.OnBtnDownLoad();
+			AllAssetDownLoadDialog dialog = Find<AllAssetDownLoadDialog>();
+			TestServer.RunUntil(() => dialog.m_lblBundleCount.text != "");
+			Assert.Equal("0/3", dialog.m_lblBundleCount.text);
+			TestServer.RunUntil(() => dialog.m_lblBundleCount.text == "3/3");
+			// Opened again, it has them all at once.
+			UnityEngine.Object.DestroyImmediate(dialog.gameObject);
+			panel.OnBtnDownLoad();
+			Assert.Equal("3/3", Find<AllAssetDownLoadDialog>().m_lblBundleCount.text);
 		}
 		finally
 		{
-			AssetBundleManager.bundleControls = null;
+			AssetBundleManager.instance.Clear();
+			server.Stop();
 			Engine.NewScene();
 		}
 	}

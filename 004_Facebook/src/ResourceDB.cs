@@ -7,8 +7,8 @@ using fastJSON;
 using UnityEngine;
 
 /// <summary>
-/// Loads the game's data tables and assets. Asset bundles can't be had here, so assets come from
-/// Resources, where missing art is a blank placeholder.
+/// Loads the game's data tables and assets. Asset bundles hold no assets here (their art is missing), so assets
+/// come from Resources, where missing art is a blank placeholder.
 /// </summary>
 public class ResourceDB : MonoSingleton<ResourceDB>
 {
@@ -18,10 +18,6 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 	public static string LoadingMsg = string.Empty;
 	public static float LoadingPrgs = 0f;
 	public static float DataPrgs = 0f;
-
-	// The asset bundles fetched this run. None can be had here (their assets come from Resources), so a fetch only
-	// notes the name.
-	static HashSet<string> ms_Bundles = new HashSet<string>();
 
 	void OnApplicationQuit()
 	{
@@ -60,27 +56,34 @@ public class ResourceDB : MonoSingleton<ResourceDB>
 	/// </summary>
 	public static bool isLoadedAssetBundle(string bundleName, bool isCache)
 	{
-		return ms_Bundles.Contains(bundleName);
+		return AssetBundleManager.instance.IsContains(bundleName);
 	}
 
 	/// <summary>
-	/// Fetches one asset bundle, reporting its progress, then calls onComplete.
+	/// Fetches one asset bundle from the CDN into AssetBundleManager, reporting its progress, then calls onComplete.
+	/// A failed fetch is logged and calls neither.
 	/// </summary>
 	public IEnumerator DownLoadOneAssetBundle(string bundleName, Action<float> onProgress, Action onComplete)
 	{
-		yield return null;
-		ms_Bundles.Add(bundleName);
+		WWW www = new WWW(AssetBundleManager.PatchURL + bundleName);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			A2X.LogError("DownLoadOneAssetBundle " + bundleName + " : " + www.error);
+			yield break;
+		}
+		AssetBundleManager.instance.AddBundle(bundleName, www.assetBundle);
 		onProgress(1f);
 		onComplete();
 	}
 
 	/// <summary>
-	/// Forgets the fetched bundles and the files cached in temporaryCachePath, and makes the next Download load
-	/// the data again.
+	/// Forgets the fetched bundles with the patch list and the files cached in temporaryCachePath, and makes the next
+	/// Download load the data again.
 	/// </summary>
 	public static void CacheClear()
 	{
-		ms_Bundles.Clear();
+		AssetBundleManager.instance.Clear();
 		foreach (string file in System.IO.Directory.GetFiles(Application.temporaryCachePath))
 			System.IO.File.Delete(file);
 		ClearFlag();

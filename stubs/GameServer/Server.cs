@@ -265,6 +265,11 @@ namespace GameServer
 				ServeWebFile(path.Substring(5), response);
 				return;
 			}
+			else if (path.StartsWith("/cdn/"))
+			{
+				ServeCdnFile(Path.GetFileName(path), response);
+				return;
+			}
 			else if (path.StartsWith("/api/"))
 			{
 				JsonObject body;
@@ -293,6 +298,29 @@ namespace GameServer
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(new JsonObject { ["rcode"] = rcode, ["data"] = data }.ToJsonString());
 			response.ContentType = "application/json; charset=utf-8";
+			response.ContentLength64 = bytes.Length;
+			response.OutputStream.Write(bytes);
+			response.Close();
+		}
+
+		// The CDN of each server list entry: the patch list (bundle_controls.json) and the file of each bundle it lists,
+		// from the data folder (blank: the bundles' art is missing); anything else is not served.
+		void ServeCdnFile(string name, HttpListenerResponse response)
+		{
+			bool listed = name == "bundle_controls.json";
+			foreach (JsonNode bundle in LoadOr("bundle_controls.json", new JsonObject())["bundleContents"]?.AsArray() ?? new JsonArray())
+			{
+				listed |= (string)bundle["bundleName"] == name;
+			}
+			if (!listed || !File.Exists(DataPath(name)))
+			{
+				Console.WriteLine("GET /cdn/" + name + " -> HTTP 404");
+				response.StatusCode = 404;
+				response.Close();
+				return;
+			}
+			byte[] bytes = File.ReadAllBytes(DataPath(name));
+			Console.WriteLine("GET /cdn/" + name + " -> 200");
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes);
 			response.Close();

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.AssetBundle: no asset bundle can be had here (the patch server and its bundles are
-// missing), so a bundle holds no assets: it contains no name, and loading one gives null, at once.
+// Stand-in for UnityEngine.AssetBundle: a bundle's assets are missing art here, so a bundle (one fetched with
+// WWW.assetBundle) holds no assets: it contains no name, and loading one gives null, at once.
 namespace UnityEngine
 {
 	public class AssetBundle : Object

@@ -70,5 +70,11 @@ namespace UnityEngine
 		{
 			get { return new Texture2D { m_Bytes = bytes }; }
 		}
+
+		// The bundle fetched, or null when the fetch failed; it holds no assets (AssetBundle).
+		public AssetBundle assetBundle
+		{
+			get { return isDone && !m_Task.IsFaulted ? new AssetBundle() : null; }
+		}
 	}
 }
