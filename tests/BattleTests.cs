@@ -557,4 +557,29 @@ public class BattleTests
 		Assert.Equal("2", bar.m_SkillGrid.transform.Find("skill_fire_01").GetComponent<UILabel>().text);
 		UnityEngine.Object.DestroyImmediate(slime.gameObject);
 	}
+
+	[Fact]
+	public void AFelledMemberFadesOutAndLeavesItsTombWithItsName()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			EditServerData("maps.json", maps =>
+			{
+				foreach (JsonNode mob in maps["map_0101"]["mobs"][0]["battle"]["mobs"].AsArray())
+				{
+					mob["atk"] = 5000;
+				}
+			});
+			FightTheSlimeHunt();
+			StrikeAndTakeTheSlimesBlows();
+			// The tomb comes once the death fade is over.
+			TestServer.RunUntil(() => Tomb.Find(PlayerHeros.Player) != null && Tomb.Find(Actor(2)) != null);
+			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
 }

@@ -27,6 +27,9 @@ namespace UnityEngine
 			string file = FindFile(path);
 			if (file != null && file.EndsWith(".prefab") && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
 				return LoadPrefab(path, file);
+			// A .mat file is a material's description, the name of its shader; the rest of it is missing art.
+			if (file != null && file.EndsWith(".mat") && systemTypeInstance == typeof(Material))
+				return new Material(Shader.Find(File.ReadAllText(file).Trim())) { name = Path.GetFileName(path) };
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 			if (systemTypeInstance == typeof(TextAsset))
