@@ -59,7 +59,8 @@ public class BattleTests
 			root.AddComponent<RandomTile>();
 			root.AddComponent<DungeonSceneAttacher>();
 		});
-		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle"));
+		// The battle scene holds Battle/Battle, the field its cells are put in.
+		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle").transform.SetParent(EngineLoop.CreatePlaceholder("Battle").transform, false));
 		PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 		TestServer.RunUntil(() => DungeonScene.Instance != null && UnityEngine.Object.FindObjectOfType<CFieldMonster>() != null);
 		CFieldMonster slime = UnityEngine.Object.FindObjectOfType<CFieldMonster>();
@@ -576,6 +577,29 @@ public class BattleTests
 			// The tomb comes once the death fade is over.
 			TestServer.RunUntil(() => Tomb.Find(PlayerHeros.Player) != null && Tomb.Find(Actor(2)) != null);
 			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ASkillsTargetCellShowsItsRangeMarkAsItIsCastThenItsHitMark()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			FightTheSlimeHunt();
+			BattleCell target = BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4);
+			Assert.False(target.m_RangeMark.activeSelf);
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			TestServer.RunUntil(() => target.m_RangeMark.activeSelf);
+			Assert.False(BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 1).m_RangeMark.activeSelf);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => target.m_HitMark.activeSelf);
+			Assert.False(target.m_RangeMark.activeSelf);
 		}
 		finally
 		{

@@ -167,9 +167,11 @@ public class BattleManager : MonoBehaviour
 		}
 	}
 
+	// The field's object of the cell's name, where it holds the cell's marks, becomes the cell; they start hidden.
 	BattleCell CreateCell(BattleCell.TeamTypes teamType, int index, Transform parent)
 	{
-		GameObject go = new GameObject(teamType + "_" + index);
+		Transform own = parent.Find(teamType + "_" + index);
+		GameObject go = own != null ? own.gameObject : new GameObject(teamType + "_" + index);
 		go.transform.parent = parent;
 
 		AXIS2 coord = BattleCell.Calc2DCoordinate(index);
@@ -180,6 +182,7 @@ public class BattleManager : MonoBehaviour
 		BattleCell cell = go.AddComponent<BattleCell>();
 		cell.m_TeamType = teamType;
 		cell.m_CellIndex = index;
+		cell.Hide();
 		return cell;
 	}
 
