@@ -42,6 +42,7 @@ public class BattleTests
 			UnityEngine.Object.DestroyImmediate(actor.gameObject);
 		}
 		PlayerHeros.Player = null;
+		BattleGainItemUI.ClearCount();
 		QuestManager.m_curQuestInfo = null;
 		QuestManager.m_progressQuestInfo = null;
 		QuestManager.ClearAllData();
@@ -265,6 +266,9 @@ public class BattleTests
 			Click(Open<PopScenarioScript>(), "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
 			TestServer.RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
+			// The win's gold, on the HUD, shows in the result's gold row; the account has it.
+			TestServer.RunUntil(() => result.m_gainGold.m_lblValue.text == "50");
+			Assert.Equal(1050, (int)TestServer.ServerData("account.json")["gold"]);
 			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
 			Assert.Equal(30, (int)TestServer.ServerData("character.json")["allys"][0]["stats"]["exp"]);
 			Assert.Equal(0, (int)TestServer.ServerData("character.json")["allys"][1]["stats"]["exp"]);

@@ -67,6 +67,7 @@ public class QuestTests
 		QuestManager.ClearAllData();
 		PopOpenFieldCharge.selectBag = null;
 		PopOpenFieldCharge.recvOpenFieldInfo = null;
+		BattleGainItemUI.ClearCount();
 		DungeonScene.ms_MapInfo = null;
 		Engine.NewScene();
 	}
@@ -182,7 +183,8 @@ public class QuestTests
 		{
 			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 			InDungeon();
-			// As the battle's end calls the scene's end.
+			// As the battle's end calls the scene's end (a battle that gives nothing).
+			BattleManager.instance.BattleRequest(new JsonData(), 0);
 			BattleManager.instance.On_BattleEnd(true);
 			PopScenarioScript clear = Open<PopScenarioScript>();
 			RunUntil(() => clear.m_Text.text == "The gate is safe.");
@@ -560,6 +562,37 @@ public class QuestTests
 
 			EditServerData("field_players.json", players => players.AsArray().Clear());
 			RunUntil(() => OtherPlayerManager.instance.FindOtherPlayer("2") == null);
+		}
+		finally
+		{
+			SignOut();
+		}
+	}
+
+	[Fact]
+	public void AFieldFightWonPutsItsGoldOnTheHudAndItsGainsInTheFieldBag()
+	{
+		SignIn();
+		try
+		{
+			EnterField();
+			PlayerHeros.Player.Position = UnityEngine.Object.FindObjectOfType<CFieldMonster>().Position;
+			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
+			CActor hero = PlayerHeros.Player;
+			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
+			hero.SendMessage("On_Event", "hit1");
+			RunUntil(() => BattleManager.IsBattleEnd);
+
+			Assert.Equal("40", DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.m_lblValue.text);
+			Assert.Equal(5, PlayerOpenFieldInventory.ElitePoint);
+			Click(DungeonPanel.Instance.m_BattleGainItemUI);
+			PopOpenFieldInven bag = Open<PopOpenFieldInven>();
+			EngineLoop.RunFrame();
+			Assert.Equal("2/8", bag.m_lblBagSize.text);
+			Assert.Equal("40", bag.m_gainGold.m_lblValue.text);
+			Assert.Equal(new[] { "hoe", "rune" }, ServerData("field.json")["items"].AsArray().Select(item => (string)item["id"]));
+			Assert.Equal(40, (int)ServerData("field.json")["gold"]);
 		}
 		finally
 		{

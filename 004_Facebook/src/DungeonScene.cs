@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using fastJSON;
 using Dalsanex.Net.Constants;
 using UnityEngine;
@@ -148,11 +149,13 @@ public class DungeonScene : Scene
 	}
 
 	/// <summary>
-	/// A quest's fight won completes the quest; lost, the retry panel offers a revive or the way out. An open
-	/// field goes on after its fights.
+	/// A fight won brings its gains; a quest's completes the quest; lost, the retry panel offers a revive or the way
+	/// out. An open field goes on after its fights.
 	/// </summary>
 	void OnBattleEnd(bool isWin)
 	{
+		if (isWin)
+			TakeGains(m_BattleManager.GetBattleData());
 		if (IsOpenField)
 			return;
 		if (isWin)
@@ -161,6 +164,26 @@ public class DungeonScene : Scene
 			RetryPanelInPartyField.Create(IsBossBattle());
 		else
 			RetryPanel.Create();
+	}
+
+	// The battle's gold goes to the HUD's gains; in an open field it, the elite points and the items go to the field
+	// bag, the items past its slots to the overflow.
+	static void TakeGains(JsonData battle)
+	{
+		DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.AddValue(battle.GetInt("gold"));
+		if (!IsOpenField)
+			return;
+		PlayerOpenFieldInventory.Gold += battle.GetInt("gold");
+		PlayerOpenFieldInventory.ElitePoint += battle.GetInt("elite_point");
+		List<object> items = new List<object>();
+		PopItemGetList.MakeItemList(battle, "items", ref items);
+		foreach (InvenItem item in items)
+		{
+			if (PlayerOpenFieldInventory.ItemList.Count < PopOpenFieldCharge.selectBag.SlotCount)
+				PlayerOpenFieldInventory.ItemList.Add(item);
+			else
+				PlayerOpenFieldInventory.OverflowList.Add(item);
+		}
 	}
 
 	// Whether a boss stands among the enemies.

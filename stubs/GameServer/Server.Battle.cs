@@ -38,6 +38,8 @@ namespace GameServer
 			public JsonNode RewardHero;
 			// A field monster's battle: the exp a win gives the account and each of the player's fighters.
 			public int RewardExp;
+			// And its gold, items and elite points: the bag's in the open field, the account's gold elsewhere.
+			public JsonObject RewardGains;
 		}
 
 		readonly Dictionary<Session, Duel> m_duels = new Dictionary<Session, Duel>();
@@ -117,6 +119,7 @@ namespace GameServer
 			battle["mob_object_id"] = objectId;
 			Duel duel = StartDuel(session, battle);
 			duel.RewardExp = (int?)battle["exp"] ?? 0;
+			duel.RewardGains = battle;
 			session.AfterReply.Add(Push("REQ_DUEL_START", battle));
 			BeginDuel(session, duel, battle);
 			return (0, new JsonObject());
@@ -396,6 +399,10 @@ namespace GameServer
 			{
 				GiveExp(duel);
 			}
+			if (isWin && duel.RewardGains != null)
+			{
+				GiveGains(duel.RewardGains);
+			}
 			return duel.IsOver;
 		}
 
@@ -419,6 +426,32 @@ namespace GameServer
 				}
 			}
 			Save("character.json", hero);
+		}
+
+		// The win's gains (gold, items [{id, type, count}], elite_point): with a bag out in the open field, to the
+		// bag, field.json; elsewhere the gold to the account.
+		void GiveGains(JsonObject battle)
+		{
+			JsonObject account = Load("account.json").AsObject();
+			if ((bool?)account["inven_bag"]?["is_status"] != true)
+			{
+				AddTo(account, "gold", (int?)battle["gold"] ?? 0);
+				Save("account.json", account);
+				return;
+			}
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			AddTo(state, "gold", (int?)battle["gold"] ?? 0);
+			AddTo(state, "elite_point", (int?)battle["elite_point"] ?? 0);
+			JsonArray items = state["items"] as JsonArray;
+			if (items == null)
+			{
+				state["items"] = items = new JsonArray();
+			}
+			foreach (JsonNode item in battle["items"]?.AsArray() ?? new JsonArray())
+			{
+				items.Add(item.DeepClone());
+			}
+			Save("field.json", state);
 		}
 
 		// The player's fallen members come back at full HP for battle.json's revive_crystal (free
