@@ -40,6 +40,7 @@ public class BattleTests
 			UnityEngine.Object.DestroyImmediate(actor.gameObject);
 		}
 		PlayerHeros.Player = null;
+		BattleGainItemUI.ClearCount();
 		QuestManager.m_curQuestInfo = null;
 		QuestManager.m_progressQuestInfo = null;
 		QuestManager.ClearAllData();
@@ -57,7 +58,8 @@ public class BattleTests
 			root.AddComponent<RandomTile>();
 			root.AddComponent<DungeonSceneAttacher>();
 		});
-		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle"));
+		// The battle scene holds Battle/Battle, the field its cells are put in.
+		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle").transform.SetParent(EngineLoop.CreatePlaceholder("Battle").transform, false));
 		PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 		TestServer.RunUntil(() => DungeonScene.Instance != null && UnityEngine.Object.FindObjectOfType<CFieldMonster>() != null);
 		CFieldMonster slime = UnityEngine.Object.FindObjectOfType<CFieldMonster>();
@@ -264,6 +266,9 @@ public class BattleTests
 			Click(clear, "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
 			TestServer.RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
+			// The win's gold, on the HUD, shows in the result's gold row; the account has it.
+			TestServer.RunUntil(() => result.m_gainGold.m_lblValue.text == "50");
+			Assert.Equal(1050, (int)TestServer.ServerData("account.json")["gold"]);
 			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
 			Assert.Equal(30, (int)TestServer.ServerData("character.json")["allys"][0]["stats"]["exp"]);
 			Assert.Equal(0, (int)TestServer.ServerData("character.json")["allys"][1]["stats"]["exp"]);
@@ -558,6 +563,54 @@ public class BattleTests
 			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
 			Assert.Equal("Healing Rain", SkillToolTip.Instance.m_NameLabel.text);
 			Assert.Equal("scope_all_ally", SkillToolTip.Instance.m_Scope.spriteName);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void AFelledMemberFadesOutAndLeavesItsTombWithItsName()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			EditServerData("maps.json", maps =>
+			{
+				foreach (JsonNode mob in maps["map_0101"]["mobs"][0]["battle"]["mobs"].AsArray())
+				{
+					mob["atk"] = 5000;
+				}
+			});
+			FightTheSlimeHunt();
+			StrikeAndTakeTheSlimesBlows();
+			// The tomb comes once the death fade is over.
+			TestServer.RunUntil(() => Tomb.Find(PlayerHeros.Player) != null && Tomb.Find(Actor(2)) != null);
+			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ASkillsTargetCellShowsItsRangeMarkAsItIsCastThenItsHitMark()
+	{
+		GameServer.Server server = SignIn();
+		try
+		{
+			FightTheSlimeHunt();
+			BattleCell target = BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4);
+			Assert.False(target.m_RangeMark.activeSelf);
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			TestServer.RunUntil(() => target.m_RangeMark.activeSelf);
+			Assert.False(BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 1).m_RangeMark.activeSelf);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => target.m_HitMark.activeSelf);
+			Assert.False(target.m_RangeMark.activeSelf);
 		}
 		finally
 		{
