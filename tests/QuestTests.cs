@@ -557,6 +557,8 @@ public class QuestTests
 			RunUntil(() => listed);
 			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 			InDungeon();
+			// As the battle's end calls the scene's end (a battle that gives nothing).
+			BattleManager.instance.BattleRequest(new JsonData(), 0);
 			BattleManager.instance.On_BattleEnd(true);
 			Click(Open<PopScenarioScript>(), "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
