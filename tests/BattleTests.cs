@@ -519,11 +519,7 @@ public class BattleTests
 	public void AHeroSkillInTheHelpBattleThePlayerBuildsEndsItsCameraWorkWithNoException()
 	{
 		// The Player's scenes, registered as it starts (its help battle scene with its Main Camera).
-		string dataFolder = EngineLoop.DataFolder;
-		string playerData = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"))).FullName;
-		File.WriteAllText(Path.Combine(playerData, "script.txt"), string.Empty);
-		Program.Main(new[] { "--data", playerData, "--scene", "Create", Path.Combine(playerData, "script.txt") });
-		EngineLoop.DataFolder = dataFolder;
+		Program.RegisterScenes();
 		GameServer.Server server = TestServer.SignInWithSocket();
 		List<LogType> logged = new List<LogType>();
 		Application.LogCallback log = (text, stack, type) => logged.Add(type);

@@ -531,7 +531,8 @@ public class LoginTests
 			TestServer.LoadTables();
 			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
 			LoginScene login = OpenLogin(server, "guest-1");
-			EngineLoop.RegisterScene("Create", () => EngineLoop.CreatePlaceholder("Create").AddComponent<Scene>());
+			// The Player's scenes, its Create scene among them.
+			Program.RegisterScenes();
 			login.m_LoginPanel.OnClick_TouchScreen();
 			TestServer.RunUntil(() => Find<PopTitleMsgBox>() != null);
 

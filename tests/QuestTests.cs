@@ -68,6 +68,7 @@ public class QuestTests
 		PopOpenFieldCharge.selectBag = null;
 		PopOpenFieldCharge.recvOpenFieldInfo = null;
 		BattleGainItemUI.ClearCount();
+		PlayerOpenFieldInventory.Clear();
 		DungeonScene.ms_MapInfo = null;
 		Engine.NewScene();
 	}

@@ -53,7 +53,7 @@ public static class Program
 
 	// Each scene the game loads, with its root carrying the scene's class. The roots are placeholders: the
 	// scenes' content is missing.
-	static void RegisterScenes()
+	public static void RegisterScenes()
 	{
 		Register<SplashScene>("Splash", "Splash");
 		Register<LoginScene>("Login", "Login");
