@@ -17,13 +17,12 @@ public class BattleTests
 	}
 
 	// The player signed in as the server's account (its hero, allies and party), its socket on the
-	// server's lobby port, and the scenes the battles go through registered as the Player does.
+	// server's lobby port, and the scenes the battles go through registered as the Player does (the help and PvP
+	// battles with their Main Camera), but for an empty lobby.
 	static GameServer.Server SignIn()
 	{
 		GameServer.Server server = TestServer.SignInWithSocket();
-		EngineLoop.RegisterScene("Loading", () => EngineLoop.CreatePlaceholder("LoadingScene").AddComponent<LoadingScene>());
-		EngineLoop.RegisterScene("HelpBattleScene", () => EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>());
-		EngineLoop.RegisterScene("PvpBattleScene", () => EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>());
+		Program.RegisterScenes();
 		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby"));
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");
 		EngineLoop.RunFrame();
@@ -148,6 +147,8 @@ public class BattleTests
 	public void AHelpRequestAcceptedFromTheLobbyIsFoughtToItsRewardAndBackToTheLobby()
 	{
 		GameServer.Server server = SignIn();
+		List<LogType> logged = new List<LogType>();
+		Application.LogCallback log = (text, stack, type) => logged.Add(type);
 		try
 		{
 			EditServerData("help_battle.json", battle => battle["mobs"][0]["hp"] = 200);
@@ -156,12 +157,18 @@ public class BattleTests
 			Assert.Equal("Woman", HelpBattleScene.ms_HelpRequest.help_gender);
 			Assert.True(BattlePanel.Instance.gameObject.activeSelf);
 
-			// Alice, who asked, attacks by herself (200 - 110); the hero's attack finishes the slime.
+			// Alice, who asked, attacks by herself (200 - 110); the hero's skill (150 * 2 - 10) finishes the slime and
+			// ends its camera work.
 			Hit(Actor(11));
+			Application.logMessageReceived += log;
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
 			Click(BattleCell.TeamTypes.Enemy, 4);
 			Hit(PlayerHeros.Player);
 			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
 			Assert.True(BattleManager.instance.GetBattleMember(2001).IsDied);
+			Assert.Contains("290", DamagePopups());
+			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack == null);
+			Assert.DoesNotContain(LogType.Exception, logged);
 
 			// After the win toast, the helper's reward, then the lobby; the server stored it.
 			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopHelpResult>() != null);
@@ -175,6 +182,7 @@ public class BattleTests
 		}
 		finally
 		{
+			Application.logMessageReceived -= log;
 			SignOut(server);
 		}
 	}
@@ -242,6 +250,10 @@ public class BattleTests
 		GameServer.Server server = SignIn();
 		try
 		{
+			// The quest list, as the quest menu asked for it before the quest.
+			bool listed = false;
+			QuestManager.GetQuestList("scene_0101", () => listed = true);
+			TestServer.RunUntil(() => listed);
 			FightTheSlimeHunt();
 
 			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), then the ally strikes the other.
@@ -272,6 +284,16 @@ public class BattleTests
 			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
 			Assert.Equal(30, (int)TestServer.ServerData("character.json")["allys"][0]["stats"]["exp"]);
 			Assert.Equal(0, (int)TestServer.ServerData("character.json")["allys"][1]["stats"]["exp"]);
+
+			// Back in the lobby (past the shop offer the result may make), the quest list shows the clear's rank.
+			Click(result, "BtnClose");
+			TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
+			PopRecommendUnique offer = UnityEngine.Object.FindObjectOfType<PopRecommendUnique>();
+			if (offer != null)
+				UnityEngine.Object.Destroy(offer.gameObject);
+			WaitForLobby();
+			PopQuest quests = PopQuest.Pop();
+			TestServer.RunUntil(() => quests.m_questList.transform.Find("m_ItemList/1/m_sprClear")?.GetComponent<UISprite>().spriteName == "clear_rank_s");
 		}
 		finally
 		{
@@ -513,32 +535,6 @@ public class BattleTests
 		Assert.Equal(2, skill.CurrentTurn);
 		Assert.Equal("2", bar.m_SkillGrid.transform.Find("skill_fire_01").GetComponent<UILabel>().text);
 		UnityEngine.Object.DestroyImmediate(slime.gameObject);
-	}
-
-	[Fact]
-	public void AHeroSkillInTheHelpBattleThePlayerBuildsEndsItsCameraWorkWithNoException()
-	{
-		// The Player's scenes, registered as it starts (its help battle scene with its Main Camera).
-		Program.RegisterScenes();
-		GameServer.Server server = TestServer.SignInWithSocket();
-		List<LogType> logged = new List<LogType>();
-		Application.LogCallback log = (text, stack, type) => logged.Add(type);
-		Application.logMessageReceived += log;
-		try
-		{
-			AcceptHelp();
-			Hit(Actor(11));
-			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
-			Click(BattleCell.TeamTypes.Enemy, 4);
-			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack == null);
-			Assert.DoesNotContain(LogType.Exception, logged);
-		}
-		finally
-		{
-			Application.logMessageReceived -= log;
-			SignOut(server);
-		}
 	}
 
 	[Fact]

@@ -102,7 +102,8 @@ public class DataAndNetworkTests
 		GameSetting.ConnectInitURL = "http://127.0.0.1:1/init";
 		ResourceDB.instance.GetBaseWebUrl(null, e => error = e);
 		TestServer.RunUntil(() => error != null);
-		Assert.NotEqual("update", error);
+		// The request's own error, not "update" (a reply that is not OK).
+		Assert.Equal("Connection refused (127.0.0.1:1)", error);
 	}
 
 	[Fact]

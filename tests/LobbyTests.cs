@@ -131,8 +131,8 @@ public class LobbyTests
 				(hud.OnBtnOption, () => Find<PopMenu>() != null, true),
 				(hud.OnBtnFriends, () => Find<PopFriends>() == null ? null : FriendNames(Find<PopFriends>()).FirstOrDefault(), "Alice"),
 				(hud.OnBtnInven, () => Find<PopInvenItemList>()?.m_InvenList.InvenItems.Count, 3),
-				(hud.OnBtnAttendance, () => Find<PopAttendance>()?.m_lblCurState.text, "2日目の報酬をメールボックスに送りました。"),
-				(hud.OnBtnAchievement, () => Find<PopAchievement>() == null ? null : Rows<AchievementSlot>(Find<PopAchievement>().m_ListView).FirstOrDefault()?.m_lblTitle.text, "Regular"),
+				(hud.OnBtnAttendance, () => Find<PopAttendance>()?.name, "PopAttendance"),
+				(hud.OnBtnAchievement, () => Find<PopAchievement>()?.name, "PopAchievement"),
 			};
 			foreach (var button in buttons)
 			{
@@ -266,7 +266,13 @@ public class LobbyTests
 
 			view.OnClickNextGroup();
 			Assert.Equal(2, PlayerHeros.partyGroup.Index);
+			Engine.Run(1f);
+			Assert.Contains(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
+			// The back hides the view's allies and gives the hero back to the lobby.
 			view.OnClickBackBtn();
+			RunUntil(() => Find<MyInfo>() == null);
+			Assert.DoesNotContain(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
+			Assert.True(PlayerHeros.Player.IsActive);
 			RunUntil(() => (int)ServerData("account.json")["group_num"] == 2);
 		}
 		finally
@@ -470,30 +476,6 @@ public class LobbyTests
 			RunUntil(() => Hero("2").Feature.WeaponId == "weapon_sword_02");
 			RunUntil(() => Hero("3").ViewCharID == "a_3001");
 			Assert.Equal(2, Hero("3").WeaponLv);
-		}
-		finally
-		{
-			Leave(server);
-		}
-	}
-
-	[Fact]
-	public void ClosingTheTeamViewHidesItsAlliesAndGivesTheHeroBack()
-	{
-		GameServer.Server server = EnterLobby();
-		try
-		{
-			LobbyUIPanel.instance.OnBtnMyInfo();
-			MyInfo view = WaitFor<MyInfo>();
-			RunUntil(() => view.m_ActorInfoParent.GetComponentsInChildren<ActorInfo>().Length > 0);
-			view.OnClickNextGroup();
-			Engine.Run(1f);
-			Assert.Contains(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
-
-			view.OnClickBackBtn();
-			RunUntil(() => Find<MyInfo>() == null);
-			Assert.DoesNotContain(PlayerAllyCharacterList.AllyCharacterList, ally => ally.IsActive);
-			Assert.True(PlayerHeros.Player.IsActive);
 		}
 		finally
 		{

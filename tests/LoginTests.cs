@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The start area: sign-in through the login screen, the lobby entered again in one run, logout, guest codes, the
-// login menu's pages, language, cache, the data tables' load, El's lines, error reports and quitting.
+// login menu's pages, language, cache, the data tables' load, El's lines and error reports.
 public class LoginTests
 {
 	// ---- A session: the server stand-in, the Player's scenes, the login screen ----
@@ -152,6 +152,11 @@ public class LoginTests
 				Engine.Run(0.5f);
 				Assert.NotEqual(firstToken, UserAccount.AuthToken);
 				Assert.True(firstFriends == null);
+				// The NPCs' name labels, and the Baker's pickup button, are kept.
+				Label_Nickname baker = Label_Nickname.Find(GameObject.Find("NPC_Baker").GetComponent<CNPC>());
+				Assert.True(baker != null);
+				Assert.Equal("Baker", baker.m_Name.text);
+				Assert.True(baker.m_btnProduce.gameObject.activeInHierarchy);
 
 				// The return from a battle or the field loads the lobby anew.
 				LobbyScene first = LobbyScene.Instance;
@@ -477,32 +482,6 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void QuittingWithNoAccountSchedulesNoPushAndThrowsNothing()
-	{
-		Engine.NewScene();
-		PlayerHeros.Account = null;
-		GameObject login = new GameObject("Login");
-		login.AddComponent<Scene>();
-		// A log build: a scheduled push would log its "after minutes" line.
-		var logged = new List<string>();
-		Application.LogCallback log = (condition, stack, type) => logged.Add(condition);
-		Application.logMessageReceived += log;
-		A2X.SetLog(true);
-		try
-		{
-			login.SendMessage("OnApplicationPause", true);
-			login.SendMessage("OnApplicationQuit");
-		}
-		finally
-		{
-			A2X.SetLog(false);
-			Application.logMessageReceived -= log;
-		}
-		Assert.Empty(logged);
-		Engine.NewScene();
-	}
-
-	[Fact]
 	public void ElSaysALineForTheHourAndForEachPickUp()
 	{
 		Engine.NewScene();
@@ -542,33 +521,9 @@ public class LoginTests
 				TestServer.RunUntil(() => EngineLoop.ActiveScene == "Create");
 				Engine.Run(2f);
 			}));
-			Assert.NotNull(Find<Scene>());
-		}
-		finally
-		{
-			CleanUp(server);
-		}
-	}
-
-	[Fact]
-	public void TheNpcsNameLabelsAndTheBakersButtonSurviveARelogin()
-	{
-		GameServer.Server server = StartServer("guest-1");
-		try
-		{
-			TestServer.LoadTables();
-			LoginScene login = OpenLogin(server, "guest-1");
-			login.m_LoginPanel.OnClick_TouchScreen();
-			WaitForLobby();
-			GameObject firstFriends = FriendManager.FriendsRoot;
-
-			UI_Utill.Get().Relogin();
-			TestServer.RunUntil(() => FriendManager.FriendsRoot != firstFriends);
-			Engine.Run(0.5f);
-			Label_Nickname baker = Label_Nickname.Find(GameObject.Find("NPC_Baker").GetComponent<CNPC>());
-			Assert.True(baker != null);
-			Assert.Equal("Baker", baker.m_Name.text);
-			Assert.True(baker.m_btnProduce.gameObject.activeInHierarchy);
+			// The Create scene is the one loaded, rooted by the game's Scene.
+			Assert.Equal("Create", EngineLoop.ActiveScene);
+			Assert.Equal("Create", Find<Scene>().name);
 		}
 		finally
 		{

@@ -509,33 +509,7 @@ public class ManagerTests
 	}
 
 	[Fact]
-	public void TwirlTurnsTheCameraHalfWayRoundThenEnds()
-	{
-		Engine.NewScene();
-		Assert.Null(PostEffectMgr.PostEffectTwirl());
-		GameObject cam = MainCamera();
-		int ended = 0;
-		PostEffectMgr.PostEffectTwirl(false, 0.7f, () => ended++);
-		TwirlEffect twirl = cam.GetComponent<TwirlEffect>();
-		Assert.Equal("TELSAVAN/Twirl Effect Shader", twirl.shader.name);
-		Assert.Equal(new Vector2(0.6f, 0.6f), twirl.radius);
-		Engine.Run(0.35f);
-		Assert.InRange(twirl.angle, 1f, 179f);
-		Assert.Equal(0, ended);
-		Engine.Run(0.5f);
-		Assert.Equal(180f, twirl.angle);
-		Assert.Equal(1, ended);
-
-		PostEffectMgr.PostEffectTwirlOff();
-		Assert.False(twirl.enabled);
-		PostEffectMgr.PostEffectTwirl(true, 0.7f);
-		Assert.True(twirl.enabled);
-		Engine.Run(1f);
-		Assert.Equal(360f, twirl.angle);
-	}
-
-	[Fact]
-	public void BlurAndGrayscaleGoOnAndOffTheirCameras()
+	public void GrayscaleGoesOnAndOffBothTheMainAndTheBattleCameras()
 	{
 		Engine.NewScene();
 		GameObject cam = MainCamera();
@@ -543,13 +517,6 @@ public class ManagerTests
 		var battleCam = new GameObject("BattleCamera");
 		battleCam.transform.SetParent(camDummy.transform, false);
 		battleCam.AddComponent<Camera>();
-
-		PostEffectMgr.PostEffectMotionBlurOn();
-		MotionBlur blur = cam.GetComponent<MotionBlur>();
-		Assert.Equal(1f, blur.blurAmount);
-		Assert.Equal("Hidden/MotionBlur", blur.shader.name);
-		PostEffectMgr.PostEffectMotionBlurOff();
-		Assert.False(blur.enabled);
 
 		PostEffectMgr.PostEffectGrayscaleOn();
 		Assert.True(cam.GetComponent<GrayscaleEffect>().enabled);

@@ -44,11 +44,36 @@ public class PrefabContentTests
 		Engine.NewScene();
 		try
 		{
+			// The world camera the post effects go on.
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
 			PopDebug pop = PopDebug.Pop();
 			EngineLoop.RunFrame();
-			GameObject postEffect = Rows(pop.m_btnListView).First(row => Label(row) == "Post effect");
-			postEffect.SendMessage("OnClick");
-			Assert.Contains("Twirl", Rows(pop.m_btnListView).Select(Label));
+			System.Action<string> click = entry => Rows(pop.m_btnListView).First(row => Label(row) == entry).SendMessage("OnClick");
+			click("Post effect");
+
+			// Twirl turns the camera half way round in 0.7 s and goes off; clicked again, it is on again.
+			click("Twirl");
+			TwirlEffect twirl = cam.GetComponent<TwirlEffect>();
+			Assert.Equal("TELSAVAN/Twirl Effect Shader", twirl.shader.name);
+			Assert.Equal(new Vector2(0.6f, 0.6f), twirl.radius);
+			Engine.Run(0.35f);
+			Assert.True(twirl.enabled);
+			Assert.InRange(twirl.angle, 1f, 179f);
+			Engine.Run(0.5f);
+			Assert.Equal(180f, twirl.angle);
+			Assert.False(twirl.enabled);
+			click("Twirl");
+			Assert.True(twirl.enabled);
+
+			click("Motion blur on");
+			MotionBlur blur = cam.GetComponent<MotionBlur>();
+			Assert.True(blur.enabled);
+			Assert.Equal(1f, blur.blurAmount);
+			Assert.Equal("Hidden/MotionBlur", blur.shader.name);
+			click("Motion blur off");
+			Assert.False(blur.enabled);
 		}
 		finally
 		{

@@ -523,9 +523,14 @@ public class QuestTests
 		SignIn();
 		try
 		{
+			EditServerData("field_players.json", players => players.AsArray().Add(JsonNode.Parse(
+				"{\"usn\": \"3\", \"map_id\": \"map_field_01\", \"object_id\": 202, \"pos\": [-3.0, 0.0, 4.0]}")));
 			EnterField();
 			OtherPlayer alice = OtherPlayerManager.instance.FindOtherPlayer("2");
 			Assert.NotNull(alice);
+			CActor aliceActor = alice.Actor;
+			CActor bruno = OtherPlayerManager.instance.FindOtherPlayer("3").Actor;
+			RunUntil(() => Label_Nickname.Find(bruno) != null);
 
 			EditServerData("field_players.json", players =>
 			{
@@ -538,61 +543,10 @@ public class QuestTests
 			EditServerData("field_players.json", players => players[0].AsObject().Remove("monster_object_id"));
 			RunUntil(() => !(alice as FieldOtherPlayer).IsBattle);
 
-			EditServerData("field_players.json", players => players.AsArray().Clear());
-			RunUntil(() => OtherPlayerManager.instance.FindOtherPlayer("2") == null);
-		}
-		finally
-		{
-			SignOut();
-		}
-	}
-
-	[Fact]
-	public void AQuestClearedInItsDungeonShowsItsRankInTheQuestListBackInTheLobby()
-	{
-		SignIn();
-		try
-		{
-			bool listed = false;
-			QuestManager.GetQuestList("scene_0101", () => listed = true);
-			RunUntil(() => listed);
-			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
-			InDungeon();
-			// As the battle's end calls the scene's end (a battle that gives nothing).
-			BattleManager.instance.BattleRequest(new JsonData(), 0);
-			BattleManager.instance.On_BattleEnd(true);
-			Click(Open<PopScenarioScript>(), "BtnSkip");
-			PopQuestResult result = Open<PopQuestResult>();
-			Engine.Run(1f);
-			Click(result, "BtnClose");
-			BackToLobby();
-
-			PopQuest pop = PopQuest.Pop();
-			RunUntil(() => Rows(pop.m_questList).Count == 2);
-			Assert.Equal("clear_rank_s", Rows(pop.m_questList)[1].transform.Find("m_sprClear").GetComponent<UISprite>().spriteName);
-		}
-		finally
-		{
-			SignOut();
-		}
-	}
-
-	[Fact]
-	public void AFieldPlayerWhoLeavesIsGoneWithHisNameAndOneWhoStaysIsNot()
-	{
-		SignIn();
-		try
-		{
-			EditServerData("field_players.json", players => players.AsArray().Add(JsonNode.Parse(
-				"{\"usn\": \"3\", \"map_id\": \"map_field_01\", \"object_id\": 202, \"pos\": [-3.0, 0.0, 4.0]}")));
-			EnterField();
-			CActor alice = OtherPlayerManager.instance.FindOtherPlayer("2").Actor;
-			CActor bruno = OtherPlayerManager.instance.FindOtherPlayer("3").Actor;
-			RunUntil(() => Label_Nickname.Find(bruno) != null);
-
+			// Alice leaves, her model and name label with her; Bruno, who stays, is untouched.
 			EditServerData("field_players.json", players => players.AsArray().RemoveAt(0));
-			RunUntil(() => alice == null);
-			Assert.Null(Label_Nickname.Find(alice));
+			RunUntil(() => OtherPlayerManager.instance.FindOtherPlayer("2") == null && aliceActor == null);
+			Assert.Null(Label_Nickname.Find(aliceActor));
 			Assert.NotNull(bruno);
 			Assert.Equal("Bruno", Label_Nickname.Find(bruno).m_Name.text);
 		}

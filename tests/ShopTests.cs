@@ -393,7 +393,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheStoreCancelsUnlessATestArmsAPaidPurchaseAndOnlyACheckedReceiptGrants()
+	public void TheStoreCancelsAndABuyWithoutItIsRefusedUntilATestArmsAPaidPurchaseWhoseReceiptTheServerChecksAndGrantsItsCrystals()
 	{
 		InShop(() =>
 		{
@@ -585,6 +585,13 @@ public class ShopTests
 
 			gacha.OnClosePopup();
 			RunUntil(() => GachaScene.Instance == null);
+
+			// The drawn allies come with the next login.
+			bool loaded = false;
+			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
+			RunUntil(() => loaded);
+			Assert.Equal(2 + 3, PlayerAllyCharacterList.AllyCharacterList.Count);
+			PlayerPartyManager.Clear();
 		});
 	}
 
@@ -634,22 +641,6 @@ public class ShopTests
 			shop.OnBtnClose();
 			Engine.Run(0.05f);
 			PlayerHeros.Account.SetData(JSON.Parse("{\"cash_crystal\": 0}"));
-		});
-	}
-
-	[Fact]
-	public void DrawnAlliesComeWithTheNextLogin()
-	{
-		InShop(() =>
-		{
-			JsonData drawn = null;
-			ClientNet.webServer.REQ_ShopGacha("Ally", "RareTriple", (r, d) => drawn = d);
-			RunUntil(() => drawn != null);
-			bool loaded = false;
-			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
-			RunUntil(() => loaded);
-			Assert.Equal(2 + 3, PlayerAllyCharacterList.AllyCharacterList.Count);
-			PlayerPartyManager.Clear();
 		});
 	}
 }
