@@ -349,8 +349,8 @@ public class ShopTests
 			RunUntil(() => (age = UnityEngine.Object.FindObjectOfType<PopAgeCheck>()) != null);
 			Assert.Null(ShopProductCard.current);
 			Click(age.transform.Find("m_btnOver20"));
+			RunUntil(() => (string)ServerData("account.json")["option"]?["payment"] == "3");
 			Engine.Run(0.5f);
-			Assert.Equal("3", (string)ServerData("account.json")["option"]["payment"]);
 			Assert.Equal(cash, ServerInt("account.json", "cash_crystal"));
 			Assert.Equal(items, ServerData("inventory.json").AsArray().Count);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopItemGetList>());
