@@ -424,7 +424,12 @@ public class ItemTests
 	[Fact]
 	public void BookRowsOpenTheAllysInfoAndTheSummonInTheForge()
 	{
-		GameServer.Server server = SignIn(() => AddItem("moss", "soulstone_ally_003", "Material", 10));
+		GameServer.Server server = SignIn(() =>
+		{
+			AddItem("moss", "soulstone_ally_003", "Material", 10);
+			// A second Karen: the book counts the kinds held.
+			Edit("character.json", c => { JsonNode twin = c["allys"][0].DeepClone(); twin["item_id"] = "a_1003"; c["allys"].AsArray().Add(twin); });
+		});
 		try
 		{
 			PopIllustBook book = PopIllustBook.Pop(null);

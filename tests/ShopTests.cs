@@ -607,6 +607,8 @@ public class ShopTests
 			Assert.Equal(weapons + 1, ServerData("inventory.json").AsArray().Count(i => (string)i["type"] == "Weapon"));
 			string name = result.m_nameLabel.text;
 			Assert.Contains(name, new[] { "Iron Sword", "Short Bow", "Flame Sword" });
+			EquipInvenIcon icon = result.m_icon;
+			Assert.All(new[] { icon.m_sprLock, icon.m_sprSelected, icon.m_sprCheck, icon.m_sprCantSell, icon.m_sprGradeStar }, mark => Assert.False(mark.gameObject.activeSelf));
 
 			result.OnClosePopup();
 			PopItemGetList got = null;

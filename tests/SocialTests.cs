@@ -84,7 +84,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void LobbyChatIsKeptPerChannelSavedAndBackAfterARestart()
+	public void LobbyChatIsKeptPerChannelSavedAndBackAfterARestartAndAnEmptyOneLoads()
 	{
 		Engine.NewScene();
 		GameServer.Server server = TestServer.Start();
@@ -119,6 +119,19 @@ public class SocialTests
 			Assert.Equal("3", whisper.usn);
 			Assert.Equal("c_301", whisper.id);
 			Assert.False(whisper.isNew);
+
+			// A quit with no lines saves an empty history, which the next start loads with no error.
+			StartChat();
+			scene.SendMessage("OnApplicationQuit");
+			var errors = new List<string>();
+			Application.LogCallback log = (condition, stack, type) => errors.Add(condition);
+			Application.logMessageReceived += log;
+			A2X.SetLog(true);
+			RestartChat();
+			A2X.SetLog(false);
+			Application.logMessageReceived -= log;
+			Assert.Empty(errors);
+			Assert.Empty(Chat(ChatListType.All));
 		}
 		finally
 		{

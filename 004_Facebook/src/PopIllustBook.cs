@@ -31,8 +31,10 @@ public class PopIllustBook : A2X_PopupBase
 
 	void SetData()
 	{
-		int total = GameData_EX<AllyCharacterData, AllyCharacterInfo>.InfoList.Count;
-		m_lblCollect.text = PlayerAllyCharacterList.AllyCharacterList.Count + "/" + total;
+		List<AllyCharacterInfo> infos = GameData_EX<AllyCharacterData, AllyCharacterInfo>.InfoList;
+		// The kinds held, as the ally list marks them: two allies of one kind count once.
+		int held = infos.FindAll(info => PlayerAllyCharacterList.AllyCharacterList.Exists(ally => ally != null && ally.Status.ID == info.Id)).Count;
+		m_lblCollect.text = held + "/" + infos.Count;
 
 		m_equips.Clear();
 		m_equips.AddRange(WeaponData.InfoList);

@@ -449,7 +449,7 @@ public class PopPost : A2X_PopupBase
         {
             if (errCount > 0)
             {
-                popSmallNotice.Pop("KEY_PostShortageInven", 2f, false);
+                popSmallNotice.Pop(LM.Tr("KEY_PostShortageInven"), 2f, false);
             }
             AccountInfo acInfo = new AccountInfo();
             JsonData account = lastRecv.GetObject("account");
@@ -481,7 +481,7 @@ public class PopPost : A2X_PopupBase
 
             if (errCount > 0)
             {
-                popSmallNotice.Pop("KEY_PostShortageInven", 2f, false);
+                popSmallNotice.Pop(LM.Tr("KEY_PostShortageInven"), 2f, false);
             }
             // The mail list is reloaded after the rewards are shown, and the mailbox it opens (a
             // new one if this was closed meanwhile) closes when nothing is left.

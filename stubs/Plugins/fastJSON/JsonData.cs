@@ -1,6 +1,6 @@
 // Stand-in for fastJSON's JsonData, the JSON model: an object (keys to values) or an array. A value is a
-// JsonData, a string, an int (integral numbers), a double, a bool or null. Reading and writing text is
-// handed to System.Text.Json.
+// JsonData, a string, an int (integral numbers), a double, a bool or null. A new one with nothing added
+// writes as an empty array (a list that stayed empty). Reading and writing text is handed to System.Text.Json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +16,7 @@ namespace fastJSON
 	{
 		internal Dictionary<string, object> m_DicData;
 		public List<object> m_ListData;
+		internal bool m_IsObject;	// read as an object, so it writes as one when empty
 
 		public JsonData()
 		{
@@ -191,7 +192,7 @@ namespace fastJSON
 			switch (e.ValueKind)
 			{
 				case JsonValueKind.Object:
-					JsonData obj = new JsonData();
+					JsonData obj = new JsonData { m_IsObject = true };
 					foreach (JsonProperty p in e.EnumerateObject())
 						obj.m_DicData[p.Name] = ToValue(p.Value);
 					return obj;
@@ -219,10 +220,10 @@ namespace fastJSON
 			JsonData data = value as JsonData;
 			if (data == null)
 				JsonSerializer.Serialize(writer, value, value == null ? typeof(object) : value.GetType(), Options);
-			else if (data.m_ListData != null)
+			else if (data.m_ListData != null || data.m_DicData.Count == 0 && !data.m_IsObject)
 			{
 				writer.WriteStartArray();
-				foreach (object item in data.m_ListData)
+				foreach (object item in data.m_ListData ?? new List<object>())
 					Write(writer, item);
 				writer.WriteEndArray();
 			}
