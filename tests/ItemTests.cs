@@ -665,4 +665,53 @@ public class ItemTests
 			SignOut(server);
 		}
 	}
+
+	// ---- Long lists ----
+
+	[Fact]
+	public void ADragOnTheBagReachesItsLaterRowsAndASaleThereKeepsTheView()
+	{
+		GameServer.Server server = SignIn(() => { for (int i = 0; i < 30; i++) AddItem("ore" + i, "ore_iron", "Material", 1); });
+		try
+		{
+			PopInvenItemList bag = PopInvenItemList.Pop();
+			InvenItemList list = bag.m_InvenList;
+			Engine.Run(0.1f);
+			Click(bag.m_togMaterial);
+			Assert.Null(list.GetItem(25));
+
+			// A row pressed, the touch moved 16 rows' width along the list, let go.
+			GameObject row = list.GetItem(0);
+			row.SendMessage("OnPress", true);
+			for (int i = 0; i < 16; i++)
+				row.SendMessage("OnDrag", new Vector2(-100f, 0f));
+			row.SendMessage("OnPress", false);
+			string uid = list.InvenItems[25].UID;
+			Click(list.GetItem(25).transform.Find("MaterialIcon"));
+			Sent(() => Click(Open<PopSellMaterialItem>().m_btnSell), () => PlayerInventory.GetItemByUID(uid) == null);
+			Engine.Run(1f);
+			Assert.NotNull(list.GetItem(25));
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ALongWeaponListOpensAtItsFirstRow()
+	{
+		GameServer.Server server = SignIn(() => { for (int i = 0; i < 30; i++) AddItem("w" + i, "weapon_sword_01", "Weapon", 1); });
+		try
+		{
+			DetailInfo_EquipInfo info = PopMyDetailInfo.Pop(PlayerHeros.Player).m_EquipInfo;
+			Engine.Run(0.5f);
+			Assert.Equal(31, info.m_ItemList.Count);
+			Assert.True(info.m_ListView.GetItem(0).activeSelf);
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
 }

@@ -839,8 +839,8 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-binds current rows in place and, if the content shrank, springs the view back so its far
-    /// edge stays inside the content.
+    /// Re-binds current rows in place and, if the content shrank, springs the view's centre back
+    /// within its range, as SetFocus clamps it.
     /// </summary>
     public void Refresh()
     {
@@ -860,14 +860,16 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
         var delta = new Vector3();
         Vector4 finalRegion = m_Panel.finalClipRegion;
 
-        var contentsSize = GetContentsSize();
+        // The whole data's end, not the pooled rows' GetContentsSize, as in SetFocus.
+        var endPos = GetSlotPos(GetItemCount());
+        var contentsSize = m_bHorizontal ? endPos.x : -endPos.y - m_ItemPadding.y;
         float displaySize;
 
         if (m_bHorizontal)
         {
             displaySize = finalRegion.z;
 
-            var clipSize = finalRegion.x + finalRegion.z * 0.5f;
+            var clipSize = finalRegion.x;
             var minSize = m_InitBound + finalRegion.z * 0.5f;
             var maxSize = m_InitBound + contentsSize - finalRegion.z * 0.5f;
 
@@ -883,9 +885,9 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
         {
             displaySize = finalRegion.w;
 
-            var clipSize = finalRegion.y - finalRegion.w * 0.5f;
+            var clipSize = finalRegion.y;
             var minSize = m_InitBound - finalRegion.w * 0.5f;
-            var maxSize = m_InitBound - GetContentsSize() + finalRegion.w * 0.5f;
+            var maxSize = m_InitBound - contentsSize + finalRegion.w * 0.5f;
 
             if (clipSize < maxSize)
             {

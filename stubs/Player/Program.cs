@@ -242,8 +242,9 @@ public static class Program
 	}
 
 	// The touch, with NGUI's messages: it goes down on an object (OnPress, OnDragStart), moves over others (each
-	// move 100 pixels up the screen, the one under it UICamera.hoveredObject, OnDrag to the pressed one) and goes up
-	// (OnDrop to the one under it, OnDragEnd and OnPress(false) to the pressed one).
+	// move 100 pixels up the screen, or left on a sideways list pressed, toward its later rows; the one under it
+	// UICamera.hoveredObject, OnDrag to the pressed one) and goes up (OnDrop to the one under it, OnDragEnd and
+	// OnPress(false) to the pressed one).
 	static GameObject ms_Pressed;
 	static readonly Vector3 TouchStart = new Vector3(320f, 240f, 0f);
 
@@ -263,9 +264,11 @@ public static class Program
 			Console.WriteLine("move: nothing pressed");
 			return;
 		}
-		EngineLoop.PointerPosition += new Vector3(0f, 100f, 0f);
+		UIScrollView list = ms_Pressed.GetComponentInParent<UIScrollView>();
+		Vector2 delta = list != null && list.movement == UIScrollView.Movement.Horizontal ? new Vector2(-100f, 0f) : new Vector2(0f, 100f);
+		EngineLoop.PointerPosition += (Vector3)delta;
 		UICamera.hoveredObject = target;
-		ms_Pressed.SendMessage("OnDrag", new Vector2(0f, 100f), SendMessageOptions.DontRequireReceiver);
+		ms_Pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static void Release()
@@ -356,6 +359,10 @@ public static class Program
 		UIInput field = go.GetComponents<UIInput>().FirstOrDefault();
 		if (field != null)
 			line.Append(" input=\"" + field.value + "\"");
+		// A bar's or slider's value (a scroll bar's follows its view).
+		UIProgressBar bar = go.GetComponents<UIProgressBar>().FirstOrDefault();
+		if (bar != null)
+			line.Append(" value=" + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		// The clips an Animation is playing (a door opening, a trap striking).
 		Animation anim = go.GetComponents<Animation>().FirstOrDefault();
 		if (anim != null)

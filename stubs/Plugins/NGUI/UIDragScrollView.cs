@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIDragScrollView (this game's version): passes the touch on its object to the scroll view above
-// it (the press, and the drag that starts it moving) and keeps the one last pressed in _current.
+// it (the press, and each drag's delta, which moves it) and keeps the one last pressed in _current.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -22,6 +22,6 @@ public class UIDragScrollView : MonoBehaviour
 	{
 		UIScrollView scrollView = GetComponentInParent<UIScrollView>();
 		if (enabled && scrollView != null)
-			scrollView.Drag();
+			scrollView.Drag(delta);
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIScrollView: moves its panel (position and clip offset together) within the bounds of its widgets. No dragging.
+// Stand-in for NGUI's UIScrollView: moves its panel (position and clip offset together) within the bounds of its widgets, as a drag or SetDragAmount moves it.
+using System.Linq;
 using UnityEngine;
 
 [RequireComponent(typeof(UIPanel))]
@@ -15,9 +16,9 @@ public class UIScrollView : MonoBehaviour
 	public delegate void OnDragNotification();
 
 	public Movement movement = Movement.Horizontal;
-	// The bar that shows and sets the horizontal scroll; NGUI keeps the two in step while dragging.
+	// The bar that shows the horizontal scroll: 0 with the view at its content's left, 1 at its right.
 	public UIProgressBar horizontalScrollBar;
-	// Called when a drag starts, when it is let go, and when the view comes to rest after one; nothing drags here, so they are held.
+	// Called when a drag starts, when it is let go, and when the view comes to rest after one.
 	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
 	public OnDragNotification onStoppedMoving;
@@ -59,7 +60,15 @@ public class UIScrollView : MonoBehaviour
 			panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
 	}
 
-	// The widgets' box in the panel's space, kept until InvalidateBounds or ResetPosition.
+	// NGUI sets the view where its bar's saved value puts it; here the bar starts where the view is (the bounds are
+	// measured afresh when next used, the content being built later).
+	void Start()
+	{
+		UpdateScrollbars();
+		m_CalculatedBounds = false;
+	}
+
+	// The widgets' box in the panel's space, kept until InvalidateBounds, ResetPosition or a press.
 	public Bounds bounds
 	{
 		get
@@ -74,27 +83,64 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	bool m_DragStarted;
+	bool m_Stopping;
 
-	// NGUI: the touch on one of its widgets went up; a drag in progress has finished.
+	// NGUI: the touch on one of its widgets went down or up; letting go finishes a drag in progress, and once the
+	// view rests (no SpringPanel moving it) it has stopped moving.
 	public void Press(bool pressed)
 	{
+		m_CalculatedBounds = false;
 		if (!pressed && m_DragStarted)
 		{
 			m_DragStarted = false;
+			m_Stopping = true;
 			if (onDragFinished != null)
 				onDragFinished();
 		}
 	}
 
-	// NGUI: the touch on one of its widgets moved; the first move starts the drag. The view itself stays.
-	public void Drag()
+	void LateUpdate()
 	{
-		if (!m_DragStarted && enabled)
+		if (m_Stopping && !GetComponents<SpringPanel>().Any(sp => sp.enabled))
+		{
+			m_Stopping = false;
+			if (onStoppedMoving != null)
+				onStoppedMoving();
+		}
+	}
+
+	// NGUI: the touch on one of its widgets moved by delta; the first move starts the drag. The content follows the
+	// touch along the view's movement, as far as its widgets' bounds go (as SetDragAmount bounds the view).
+	public void Drag(Vector2 delta)
+	{
+		if (!enabled)
+			return;
+		if (!m_DragStarted)
 		{
 			m_DragStarted = true;
 			if (onDragStarted != null)
 				onDragStarted();
 		}
+		Bounds b = bounds;
+		Vector4 clip = panel.finalClipRegion;
+		Vector3 move = Vector3.zero;
+		if (canMoveHorizontally && b.size.x > clip.z)
+			move.x = clip.x - Mathf.Clamp(clip.x - delta.x, b.min.x + clip.z * 0.5f, b.max.x - clip.z * 0.5f);
+		if (canMoveVertically && b.size.y > clip.w)
+			move.y = clip.y - Mathf.Clamp(clip.y - delta.y, b.min.y + clip.w * 0.5f, b.max.y - clip.w * 0.5f);
+		transform.localPosition += move;
+		Vector2 co = panel.clipOffset;
+		panel.clipOffset = new Vector2(co.x - move.x, co.y - move.y);
+		UpdateScrollbars();
+	}
+
+	// NGUI: the horizontal bar shows where the view is along its content.
+	void UpdateScrollbars()
+	{
+		Bounds b = bounds;
+		Vector4 clip = panel.finalClipRegion;
+		if (horizontalScrollBar != null && b.size.x > clip.z)
+			horizontalScrollBar.value = (clip.x - clip.z * 0.5f - b.min.x) / (b.size.x - clip.z);
 	}
 
 	public void InvalidateBounds()
@@ -161,10 +207,12 @@ public class UIScrollView : MonoBehaviour
 		Vector4 cr = panel.baseClipRegion;
 		panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
 
-		// NGUI then refreshes the scroll view's own scroll bars, which this stand-in does not have;
-		// it also recalculates the bounds next time.
+		// NGUI then refreshes its scroll bars from the bounds recalculated.
 		if (updateScrollbars)
+		{
 			m_CalculatedBounds = false;
+			UpdateScrollbars();
+		}
 	}
 
 	// Stops a SpringPanel on this object; GetComponents so a placeholder gets none added.
