@@ -242,6 +242,8 @@ public class BattleTests
 		GameServer.Server server = SignIn();
 		try
 		{
+			// A field bag left out (a quit in the field) takes none of a dungeon's gains.
+			EditServerData("account.json", account => account["inven_bag"] = new JsonObject { ["is_status"] = true });
 			FightTheSlimeHunt();
 
 			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), then the ally strikes the other.
@@ -542,14 +544,20 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheHealingRainTeamSkillsTooltipShowsItsScopeOfEveryAlly()
+	public void HealingRainsTooltipShowsItsScopeOfEveryAllyAndItsCastWithTheSkillCameraGoesOnToTheBattlesEnd()
 	{
 		GameServer.Server server = SignIn();
+		// The Player's PvP scene, with its battle field and camera rig.
+		Program.RegisterScenes();
+		List<LogType> logged = new List<LogType>();
+		Application.LogCallback log = (text, stack, type) => logged.Add(type);
+		Application.logMessageReceived += log;
 		try
 		{
 			// The party's team skill is Healing Rain (scope "all"), as the character login gives it.
 			string path = Path.Combine(TestServer.DataFolder, "character.json");
 			File.WriteAllText(path, File.ReadAllText(path).Replace("team_fire_01", "team_water_01"));
+			EditServerData("pvp_battle.json", battle => { battle["mobs"][0]["atk"] = 5000; battle["mobs"][1]["atk"] = 5000; });
 			bool loaded = false;
 			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
 			TestServer.RunUntil(() => loaded);
@@ -559,9 +567,25 @@ public class BattleTests
 			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
 			Assert.Equal("Healing Rain", SkillToolTip.Instance.m_NameLabel.text);
 			Assert.Equal("scope_all_ally", SkillToolTip.Instance.m_Scope.spriteName);
+
+			// Cast on the party, it plays the skill camera (a non-damage skill's roll, made certain), which ends at
+			// the battle's speed; the slimes' answer then fells the party.
+			CActor.SKILL_CAMERA_PLAY_RATE = 1f;
+			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
+			Click(BattleCell.TeamTypes.Ally, 4);
+			TestServer.RunUntil(() => SkillCameraSrcipt.Instance != null);
+			Hit(PlayerHeros.Player);
+			TestServer.RunUntil(() => SkillCameraSrcipt.Instance == null && PlayerHeros.Player.m_CurrentAttack == null);
+			Assert.Equal(1f, BattleManager.BattleSpeedRate);
+			Hit(Actor(3001));
+			Hit(Actor(3002));
+			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			Assert.DoesNotContain(LogType.Exception, logged);
 		}
 		finally
 		{
+			CActor.SKILL_CAMERA_PLAY_RATE = 0.1f;
+			Application.logMessageReceived -= log;
 			SignOut(server);
 		}
 	}

@@ -32,6 +32,10 @@ public static class PlayerOpenFieldInventory
 			}
 			PlayerHeros.Gold = data.GetObject("account").GetInt("gold");
 			PopOpenFieldCharge.selectBag.SlotCount = data.GetInt("slot_count");
+			// The items gathered past the old size take the new slots.
+			int moved = Math.Min(OverflowList.Count, PopOpenFieldCharge.selectBag.SlotCount - ItemList.Count);
+			ItemList.AddRange(OverflowList.GetRange(0, moved));
+			OverflowList.RemoveRange(0, moved);
 			if (isShowExpand && PopOpenFieldInven.Instance != null)
 				PopOpenFieldInven.Instance.m_itemList.ExpandSlot();
 			if (onExpand != null)

@@ -281,8 +281,8 @@ namespace GameServer
 
 		// The actors hit the other side's fighters in the skill's scope around the target cell, for
 		// atk * power / 100 - def each, at least 1 (a team's atk is its casters' sum; a basic
-		// attack, skillId null, has power 100). 2 when no living fighter of that side stands on the
-		// target.
+		// attack, skillId null, has power 100; a skill with "critical" true hits critically, options 1).
+		// 2 when no living fighter of that side stands on the target.
 		int Strike(Duel duel, List<Fighter> actors, int targetCell, string skillId, List<PB_TARGET_RESULT> results)
 		{
 			JsonNode skill = skillId == null ? null : LoadOr("battle.json", new JsonObject())["skills"]?[skillId];
@@ -308,7 +308,7 @@ namespace GameServer
 				}
 				int damage = Math.Max(1, atk * power / 100 - target.Def);
 				target.Hp = Math.Max(0, target.Hp - damage);
-				JsonObject ext = new JsonObject { ["damage"] = damage, ["hp"] = target.Hp, ["is_died"] = target.Hp == 0 };
+				JsonObject ext = new JsonObject { ["damage"] = damage, ["hp"] = target.Hp, ["is_died"] = target.Hp == 0, ["options"] = (bool?)skill?["critical"] == true ? 1 : 0 };
 				results.Add(new PB_TARGET_RESULT { ObjectId = target.ObjectId, IsTarget = cell == targetCell, IsActualApply = true, EffectIndex = 0, ExtJson = ext.ToJsonString() });
 			}
 			return 0;
@@ -428,18 +428,18 @@ namespace GameServer
 			Save("character.json", hero);
 		}
 
-		// The win's gains (gold, items [{id, type, count}], elite_point): with a bag out in the open field, to the
-		// bag, field.json; elsewhere the gold to the account.
+		// The win's gains (gold, items [{id, type, count}], elite_point): on an open field's map (maps.json's type
+		// Field), to its bag, field.json; elsewhere the gold to the account.
 		void GiveGains(JsonObject battle)
 		{
-			JsonObject account = Load("account.json").AsObject();
-			if ((bool?)account["inven_bag"]?["is_status"] != true)
+			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
+			if ((string)Load("maps.json")[(string)state["map_id"] ?? ""]?["type"] != "Field")
 			{
+				JsonObject account = Load("account.json").AsObject();
 				AddTo(account, "gold", (int?)battle["gold"] ?? 0);
 				Save("account.json", account);
 				return;
 			}
-			JsonObject state = LoadOr("field.json", new JsonObject()).AsObject();
 			AddTo(state, "gold", (int?)battle["gold"] ?? 0);
 			AddTo(state, "elite_point", (int?)battle["elite_point"] ?? 0);
 			JsonArray items = state["items"] as JsonArray;

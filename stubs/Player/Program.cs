@@ -59,8 +59,8 @@ public static class Program
 		Register<LoginScene>("Login", "Login");
 		Register<LoadingScene>("Loading", "LoadingScene");
 		EngineLoop.RegisterScene("Lobby", BuildLobby);
-		EngineLoop.RegisterScene("HelpBattleScene", () => { EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>(); CreateMainCamera(); });
-		EngineLoop.RegisterScene("PvpBattleScene", () => { EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>(); CreateMainCamera(); });
+		EngineLoop.RegisterScene("HelpBattleScene", () => { EngineLoop.CreatePlaceholder("HelpBattleScene").AddComponent<HelpBattleScene>(); CreateMainCamera(); CreateBattleField(); });
+		EngineLoop.RegisterScene("PvpBattleScene", () => { EngineLoop.CreatePlaceholder("PvpBattleScene").AddComponent<PvpBattleScene>(); CreateMainCamera(); CreateBattleField(); });
 		Register<ForgeScene>("Forge", "Forge");
 		Register<GachaScene>("Summon_02", "Summon_02");
 		// Character creation is not in this code: its scene's content is missing, rooted by the game's Scene.
@@ -119,12 +119,16 @@ public static class Program
 				MapFields.Build(scene, root);
 				root.AddComponent<DungeonSceneAttacher>();
 			});
-			EngineLoop.RegisterScene(battleScene, () =>
-			{
-				GameObject root = EngineLoop.CreatePlaceholder("Battle");
-				EngineLoop.CreatePlaceholder("Battle").transform.SetParent(root.transform, false);
-			});
+			EngineLoop.RegisterScene(battleScene, CreateBattleField);
 		}
+	}
+
+	// A battle scene's field, Battle/Battle, where the scene places its camera rig (P_Dummy, whose CamDummy holds the
+	// battle camera) and its cells.
+	static void CreateBattleField()
+	{
+		GameObject root = EngineLoop.CreatePlaceholder("Battle");
+		EngineLoop.CreatePlaceholder("Battle").transform.SetParent(root.transform, false);
 	}
 
 	static void Register<T>(string scene, string root) where T : Component
