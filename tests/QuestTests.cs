@@ -656,4 +656,34 @@ public class QuestTests
 			SignOut();
 		}
 	}
+
+	[Fact]
+	public void TheAutoQuestFromAQuestsStartWalksToItsSlimeFightsItAndClearsTheQuest()
+	{
+		SignIn();
+		try
+		{
+			// The slime's battle holds one slime, felled by the hero's first blow.
+			EditServerData("maps.json", maps => maps["map_0101"]["mobs"][0]["battle"]["mobs"] = JsonNode.Parse(
+				"[{\"object_id\": 5101, \"id\": \"mon_slime\", \"cell\": 4, \"hp\": 100, \"max_hp\": 100, \"atk\": 100, \"def\": 10}]"));
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+			InDungeon();
+			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
+			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
+			CActor hero = PlayerHeros.Player;
+			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
+			hero.SendMessage("On_Event", "hit1");
+			Click(Open<PopScenarioScript>(), "BtnSkip");
+			Open<PopQuestResult>();
+			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
+
+			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
+			Assert.False(QuestManager.instance.isNowAuto());
+		}
+		finally
+		{
+			SignOut();
+		}
+	}
 }

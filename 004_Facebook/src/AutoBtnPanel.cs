@@ -32,7 +32,8 @@ public class AutoBtnPanel : MonoBehaviour
 	{
 		if (autoToggle.value)
 			QuestManager.instance.DoAutoQuestOne();
-		else if (QuestManager.instance.isNowAuto())
+		// Off (as the toggle starts on a new map's HUD) leaves the debug overlay's auto quest on.
+		else if (QuestManager.instance.isNowAuto() && !PopDebug.isAutoQuest)
 			QuestManager.instance.StopAutoQuest();
 	}
 }

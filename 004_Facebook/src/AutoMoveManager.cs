@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Walks the player on its own (auto play): along the navigation path to a field monster, stopping
-/// within attack range, facing it. One walk at a time.
+/// within attack range, facing it, and fights it. One walk at a time.
 /// </summary>
 public class AutoMoveManager : MonoSingleton<AutoMoveManager>
 {
@@ -21,8 +21,8 @@ public class AutoMoveManager : MonoSingleton<AutoMoveManager>
 	}
 
 	/// <summary>
-	/// Starts the walk to monster (stopping any other walk); onArrive runs once the player stands in
-	/// range of it.
+	/// Starts the walk to monster (stopping any other walk); once the player stands in range of it,
+	/// their field battle starts and onArrive runs.
 	/// </summary>
 	public void MoveToMonsterForBattle(CActor monster, Action onArrive)
 	{
@@ -63,6 +63,8 @@ public class AutoMoveManager : MonoSingleton<AutoMoveManager>
 		if (monster == null)
 			yield break;
 		player.LookAtTarget(monster.gameObject);
+		// Arriving fights it, as walking into it does.
+		DungeonScene.Instance.FieldBattleStart((CFieldMonster)monster);
 		if (onArrive != null)
 			onArrive();
 	}

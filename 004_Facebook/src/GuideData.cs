@@ -41,7 +41,11 @@ public class GuideData : GameData_EX<GuideData, GuideInfo>
 				MoveToBattle(FindNearestMonster(null));
 				break;
 			case "quest_monster":
-				MoveToBattle(FindNearestMonster(GetQuestTarget("Kill")));
+				string monsterId = GetQuestTarget("Kill");
+				if (monsterId == null)
+					A2X.Log("no quest monster");
+				else
+					MoveToBattle(FindNearestMonster(monsterId));
 				break;
 			case "quest_npc":
 				string npcId = GetQuestTarget("Talk");
