@@ -627,19 +627,33 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AFieldFightWonPutsItsGoldOnTheHudAndItsGainsInTheFieldBag()
+	public void FieldFightsWonOneAfterAnotherPutTheirGoldOnTheHudTheirGainsInTheFieldBagAndTheirExpOnTheExit()
 	{
 		SignIn();
 		try
 		{
+			// A second slime stands further on.
+			EditServerData("maps.json", maps =>
+			{
+				JsonNode mob = maps["map_field_01"]["mobs"][0].DeepClone();
+				mob["object_id"] = 6002;
+				mob["pos"]["z"] = 6;
+				maps["map_field_01"]["mobs"].AsArray().Add(mob);
+			});
 			EnterField();
-			PlayerHeros.Player.Position = UnityEngine.Object.FindObjectOfType<CFieldMonster>().Position;
-			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
-			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
 			CActor hero = PlayerHeros.Player;
-			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
-			hero.SendMessage("On_Event", "hit1");
-			RunUntil(() => BattleManager.IsBattleEnd);
+			CFieldMonster slime = null;
+			Action fight = () =>
+			{
+				slime = UnityEngine.Object.FindObjectOfType<CFieldMonster>();
+				hero.Position = slime.Position;
+				RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+				BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
+				RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
+				hero.SendMessage("On_Event", "hit1");
+				RunUntil(() => BattleManager.IsBattleEnd);
+			};
+			fight();
 
 			Assert.Equal("40", DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.m_lblValue.text);
 			Assert.Equal(5, PlayerOpenFieldInventory.ElitePoint);
@@ -650,6 +664,20 @@ public class QuestTests
 			Assert.Equal("40", bag.m_gainGold.m_lblValue.text);
 			Assert.Equal(new[] { "hoe", "rune" }, ServerData("field.json")["items"].AsArray().Select(item => (string)item["id"]));
 			Assert.Equal(40, (int)ServerData("field.json")["gold"]);
+
+			// The field goes on, its view back: the hero where it stood, the slime gone. The other slime's fight adds to the
+			// bag, and the exit shows the account with both wins' exp.
+			RunUntil(() => !BattleManager.IsBattle);
+			Assert.False(BattlePanel.Instance.gameObject.activeSelf);
+			Assert.Equal(slime.Position, hero.Position);
+			Assert.False(slime.IsActive);
+			fight();
+			RunUntil(() => !BattleManager.IsBattle);
+			Assert.Equal("80", DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.m_lblValue.text);
+			Assert.Equal(4, ServerData("field.json")["items"].AsArray().Count);
+			Click(DungeonPanel.Instance, "BtnExit");
+			PopOpenFieldExit exit = Open<PopOpenFieldExit>();
+			RunUntil(() => exit.m_charResult.m_lblAccountEXP.text == "20/100");
 		}
 		finally
 		{

@@ -1040,5 +1040,6 @@ public class BattleManager : MonoBehaviour
 		{
 			On_BattleEnd(isWin);
 		}
+		EventManager.dispatchEvent("BattleEnd", isWin);
 	}
 }

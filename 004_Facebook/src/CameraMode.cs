@@ -2,4 +2,5 @@
 public enum CameraMode
 {
 	Battle,
+	Field,
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using fastJSON;
 using Dalsanex.Net.Constants;
@@ -23,6 +24,9 @@ public class DungeonScene : Scene
 	BattleManager m_BattleManager;
 	// The battle scene's field (Battle/Battle); null when the map has none.
 	Transform m_BattleField;
+	// Where the hero stood in the field when its fight began.
+	Vector3 m_FieldPosition;
+	Quaternion m_FieldRotation;
 
 	void Awake()
 	{
@@ -62,12 +66,16 @@ public class DungeonScene : Scene
 
 		// The map's field objects and traps take their states from the map data.
 		GameObject field = RandomTile.ms_Instance.gameObject;
+		// The hero starts at the map's start, wherever the last map left it.
+		PlayerHeros.Player.Position = field.transform.position;
+		PlayerHeros.Player.Rotation = field.transform.rotation;
 		TriggerManager.Initialize(RandomTile.ms_MapDataJson.GetArray("objects"), field);
 		TrapManager.Initialize(RandomTile.ms_MapDataJson.GetArray("traps"), field);
 
 		SpawnFieldMonsters(RandomTile.ms_MapDataJson.GetArray("mobs"));
 
 		PlayDungeonSound("World");
+		EventManager.dispatchEvent("RECV_FieldPlayerSpawn");
 	}
 
 	// The battle scene's field gets its camera dummy and cells, as the battle scenes set theirs up.
@@ -140,6 +148,8 @@ public class DungeonScene : Scene
 		RandomTile.FieldMonsterData fieldMonster = RandomTile.ms_Instance.GetFieldMonsterData(mobObjectId);
 		if (fieldMonster != null)
 			fieldMonster.Monster.SetActive(false);
+		m_FieldPosition = PlayerHeros.Player.Position;
+		m_FieldRotation = PlayerHeros.Player.Rotation;
 
 		m_BattleManager.BattleRequest(msg.Data, mobObjectId);
 		PlayDungeonSound("Battle");
@@ -157,7 +167,10 @@ public class DungeonScene : Scene
 		if (isWin)
 			TakeGains(m_BattleManager.GetBattleData());
 		if (IsOpenField)
+		{
+			StartCoroutine(BackToField());
 			return;
+		}
 		if (isWin)
 			QuestManager.QuestComplete();
 		else if (PartyGameManager.IsPartyGame)
@@ -166,10 +179,27 @@ public class DungeonScene : Scene
 			RetryPanel.Create();
 	}
 
-	// The battle's gold goes to the HUD's gains; in an open field it, the elite points and the items go to the field
-	// bag, the items past its slots to the overflow.
+	// Once the last blows have played out, the field's fight ends as the dungeon's leave ends a battle, and the field
+	// has its view back: its camera, HUD and music, the hero where it stood (the fought monster stays gone).
+	IEnumerator BackToField()
+	{
+		while (CActor.AllActorList.Exists(actor => actor.m_CurrentAttack != null))
+			yield return null;
+		m_BattleManager.ReleaseBattle();
+		m_BattleManager.CleanEndBattle();
+		BattlePanel.Instance.gameObject.SetActive(false);
+		PlayerControlManager.ChangeCamera(CameraMode.Field);
+		PlayDungeonSound("World");
+		PlayerHeros.Player.Position = m_FieldPosition;
+		PlayerHeros.Player.Rotation = m_FieldRotation;
+		PlayerHeros.Player.FieldStand();
+	}
+
+	// The battle's exp goes to the account, as the server gives it; its gold to the HUD's gains; in an open field the
+	// gold, the elite points and the items go to the field bag, the items past its slots to the overflow.
 	static void TakeGains(JsonData battle)
 	{
+		PlayerHeros.EXP += battle.GetInt("exp");
 		DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.AddValue(battle.GetInt("gold"));
 		if (!IsOpenField)
 			return;

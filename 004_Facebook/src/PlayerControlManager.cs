@@ -16,6 +16,8 @@ public static class PlayerControlManager
 	static float ms_BaseFOV;
 	// The main camera SetMainCameraEnable turned off, which Camera.main no longer finds.
 	static Camera ms_MainCamera;
+	// The field's camera the battle camera turned off.
+	static Camera ms_FieldCamera;
 
 	/// <summary>
 	/// True while the player's input drives the hero.
@@ -130,7 +132,8 @@ public static class PlayerControlManager
 	}
 
 	/// <summary>
-	/// Makes the mode's camera the one that shows the world; the other main cameras are turned off.
+	/// Makes the mode's camera the one that shows the world: the battle camera turns the other main cameras off, the
+	/// field's camera comes back on in its place.
 	/// </summary>
 	public static void ChangeCamera(CameraMode mode)
 	{
@@ -144,11 +147,20 @@ public static class PlayerControlManager
 				foreach (Camera cam in Camera.allCameras)
 				{
 					if (cam.gameObject != battleCamera && cam.CompareTag("MainCamera"))
+					{
 						cam.enabled = false;
+						ms_FieldCamera = cam;
+					}
 				}
 				battleCamera.tag = "MainCamera";
 				battleCamera.SetActive(true);
 				battleCamera.GetComponent<Camera>().enabled = true;
+				break;
+			case CameraMode.Field:
+				if (BattleCamera != null)
+					BattleCamera.SetActive(false);
+				if (ms_FieldCamera != null)
+					ms_FieldCamera.enabled = true;
 				break;
 		}
 	}

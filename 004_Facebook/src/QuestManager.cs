@@ -227,6 +227,8 @@ public class QuestManager : MonoSingleton<QuestManager>
             ExtendPlayerPrefs.SetString("lastPlayQuestID", info.Id);
 
             SaveStat();
+            // A new quest's run starts its HUD's gains at 0 (Next or Retry come here without leaving the dungeon).
+            BattleGainItemUI.ClearCount();
 
             JsonData quest = (JsonData)data["quest"];
             // The quest entry from the start reply replaces the cached entry for the same

@@ -556,7 +556,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in SceneObjects())
 			{
-				if (go.transform.parent == null && !go.m_DontDestroyOnLoad && go.m_Scene == name)
+				if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad && go.m_Scene == name)
 					DestroyNow(go);
 			}
 			ms_LoadedScenes.Remove(name);
@@ -575,7 +575,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in SceneObjects())
 			{
-				if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
+				if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad)
 					DestroyNow(go);
 			}
 			ms_LoadedScenes.Clear();
