@@ -1,3 +1,4 @@
+using static TestServer;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,20 +9,12 @@ using Xunit;
 
 public class BattleTests
 {
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(TestServer.DataFolder, file);
-		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-		edit(node);
-		File.WriteAllText(path, node.ToJsonString());
-	}
-
 	// The player signed in as the server's account (its hero, allies and party), its socket on the
 	// server's lobby port, and the scenes the battles go through registered as the Player does (the help and PvP
 	// battles with their Main Camera), but for an empty lobby.
 	static GameServer.Server SignIn()
 	{
-		GameServer.Server server = TestServer.SignInWithSocket();
+		GameServer.Server server = SignInWithSocket();
 		Program.RegisterScenes();
 		EngineLoop.RegisterScene("Lobby", () => EngineLoop.CreatePlaceholder("Lobby"));
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");
@@ -60,18 +53,12 @@ public class BattleTests
 		// The battle scene holds Battle/Battle, the field its cells are put in.
 		EngineLoop.RegisterScene("Battle_Forest", () => EngineLoop.CreatePlaceholder("Battle").transform.SetParent(EngineLoop.CreatePlaceholder("Battle").transform, false));
 		PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
-		TestServer.RunUntil(() => DungeonScene.Instance != null && UnityEngine.Object.FindObjectOfType<CFieldMonster>() != null);
+		RunUntil(() => DungeonScene.Instance != null && UnityEngine.Object.FindObjectOfType<CFieldMonster>() != null);
 		CFieldMonster slime = UnityEngine.Object.FindObjectOfType<CFieldMonster>();
 		Assert.Equal(5001, slime.BattleObjectId);
 		PlayerHeros.Player.Position = slime.Position;
 		WaitForBattle();
 		Assert.False(slime.IsActive);
-	}
-
-	static T Open<T>() where T : Component
-	{
-		TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
-		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	static void Click(Component host, string path)
@@ -93,11 +80,10 @@ public class BattleTests
 	// A help request is pushed as the lobby is entered; its OK joins the battle.
 	static void AcceptHelp()
 	{
-		File.WriteAllText(Path.Combine(TestServer.DataFolder, "help_request.json"),
+		File.WriteAllText(Path.Combine(DataFolder, "help_request.json"),
 			"{\"usn\": \"2\", \"nick_name\": \"Alice\", \"gender\": \"Woman\", \"job_id\": \"BlackKnight\", \"map_id\": \"map_0101\", \"field_server_key\": \"field_2\", \"field_id\": 2}");
 		ClientNet.webSocket.REQ_EnterService(ServiceTypes.LOBBY, null);
-		TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>() != null);
-		PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
+		PopTitleMsgBox box = Open<PopTitleMsgBox>();
 		Assert.Contains("Alice", box.transform.Find("_msg").GetComponent<UILabel>().text);
 		box.transform.Find("_btnOk").SendMessage("OnClick");
 		WaitForBattle();
@@ -105,7 +91,7 @@ public class BattleTests
 
 	static void WaitForBattle()
 	{
-		TestServer.RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+		RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
 	}
 
 	static CActor Actor(int objectId)
@@ -117,7 +103,7 @@ public class BattleTests
 	// event, as the clip has none.
 	static void Hit(CActor actor)
 	{
-		TestServer.RunUntil(() => actor.m_CurrentAttack != null && actor.IsPlayingAnimation(actor.m_CurrentAttack.VisualInfo.AnimClip));
+		RunUntil(() => actor.m_CurrentAttack != null && actor.IsPlayingAnimation(actor.m_CurrentAttack.VisualInfo.AnimClip));
 		actor.SendMessage("On_Event", "hit1");
 	}
 
@@ -128,7 +114,7 @@ public class BattleTests
 
 	static void WaitForLobby()
 	{
-		TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby");
+		RunUntil(() => EngineLoop.ActiveScene == "Lobby");
 	}
 
 	static List<string> DamagePopups()
@@ -164,21 +150,20 @@ public class BattleTests
 			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
 			Click(BattleCell.TeamTypes.Enemy, 4);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			RunUntil(() => BattleManager.IsBattleEnd);
 			Assert.True(BattleManager.instance.GetBattleMember(2001).IsDied);
 			Assert.Contains("290", DamagePopups());
-			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack == null);
+			RunUntil(() => PlayerHeros.Player.m_CurrentAttack == null);
 			Assert.DoesNotContain(LogType.Exception, logged);
 
 			// After the win toast, the helper's reward, then the lobby; the server stored it.
-			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopHelpResult>() != null);
-			PopHelpResult result = UnityEngine.Object.FindObjectOfType<PopHelpResult>();
+			PopHelpResult result = Open<PopHelpResult>();
 			Assert.Equal("Hoe x2", result.m_lblReward.text);
 			result.m_btnOk.SendMessage("OnClick");
 			WaitForLobby();
-			Assert.Equal(7, (int)TestServer.ServerData("inventory.json")[0]["count"]);
+			Assert.Equal(7, (int)ServerData("inventory.json")[0]["count"]);
 			// The socket's leave goes out as the lobby loads; the server stores it on its own thread.
-			TestServer.RunUntil(() => TestServer.ServerData("field.json")["map_id"] == null);
+			RunUntil(() => ServerData("field.json")["map_id"] == null);
 		}
 		finally
 		{
@@ -188,7 +173,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TestPvpFightsTheServersDuelAndAWinOrALossEndsBackInTheLobby()
+	public void TestPvpFightsTheServersDuelWhereACellPicksTheMemberToActOrItsTargetAndAnEmptyCellIsNoTargetAndAWinOrALossEndsBackInTheLobby()
 	{
 		GameServer.Server server = SignIn();
 		try
@@ -197,24 +182,39 @@ public class BattleTests
 			LobbyScene.TestGoToPvpDungeon();
 			WaitForBattle();
 			Assert.IsType<PvpTargetGroup>(Actor(3001).m_MyGroup);
+			Assert.Equal("Slash", BattlePanel.Instance.m_lblAction.text);
 
-			// The ally (cell 1) strikes the slime on cell 1, the hero the one on cell 4, which dies.
+			// Nobody stands on enemy cell 0, and an ally cell is no target for an attack: it picks the ally (waiting on
+			// cell 1) to act, which strikes the slime on cell 1.
+			Click(BattleCell.TeamTypes.Enemy, 0);
 			Click(BattleCell.TeamTypes.Ally, 1);
+			Engine.Run(0.5f);
+			Assert.Null(Actor(2).m_CurrentAttack);
+			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
 			Click(BattleCell.TeamTypes.Enemy, 1);
-			Click(BattleCell.TeamTypes.Enemy, 4);
 			Hit(Actor(2));
+			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
+
+			// The hero's skill aims at the enemies' cells, as its effect is an enemy's (an ally-aimed one would aim at the
+			// Ally cells); it fells the slime on cell 4.
+			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
+			Assert.Equal("Flame Burst", BattlePanel.Instance.m_lblAction.text);
+			Assert.Equal(BattleCell.TeamTypes.Enemy, PvpTargetGroup.ConvertCellType(PlayerHeros.Player.Skill.GetActiveSkill("skill_fire_01").LevelEffect));
+			Assert.Equal(BattleCell.TeamTypes.Ally, PvpTargetGroup.ConvertCellType(TargetTypes.Single_Ally));
+			Click(BattleCell.TeamTypes.Enemy, 4);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => BattleManager.instance.GetBattleMember(3001).IsDied);
+			Assert.Equal("skill_fire_01", PlayerHeros.Player.m_CurrentAttack.ID);
+			RunUntil(() => BattleManager.instance.GetBattleMember(3001).IsDied);
 			Assert.False(BattleManager.IsBattleEnd);
 
 			// The other slime strikes back; in turn 2 the team skill of both finishes it.
 			Hit(Actor(3002));
-			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			RunUntil(() => BattleManager.instance.TurnCount == 2);
 			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
 			Assert.Equal("Fire Blast", BattlePanel.Instance.m_lblAction.text);
 			Click(BattleCell.TeamTypes.Enemy, 1);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			RunUntil(() => BattleManager.IsBattleEnd);
 			WaitForLobby();
 			// The fade into the lobby ends.
 			Engine.Run(1.5f);
@@ -234,7 +234,7 @@ public class BattleTests
 			Hit(Actor(2));
 			Hit(Actor(3001));
 			Hit(Actor(3002));
-			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			RunUntil(() => BattleManager.IsBattleEnd);
 			Assert.True(BattleManager.instance.GetBattleMember(1).IsDied);
 			WaitForLobby();
 		}
@@ -253,49 +253,56 @@ public class BattleTests
 			// The quest list, as the quest menu asked for it before the quest.
 			bool listed = false;
 			QuestManager.GetQuestList("scene_0101", () => listed = true);
-			TestServer.RunUntil(() => listed);
+			RunUntil(() => listed);
 			// A field bag left out (a quit in the field) takes none of a dungeon's gains.
 			EditServerData("account.json", account => account["inven_bag"] = new JsonObject { ["is_status"] = true });
 			FightTheSlimeHunt();
 
-			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), then the ally strikes the other.
+			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), its cell showing the range mark as it is cast, then
+			// the hit mark; then the ally strikes the other.
+			BattleCell target = BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4);
+			Assert.False(target.m_RangeMark.activeSelf);
 			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
 			Click(BattleCell.TeamTypes.Enemy, 4);
+			RunUntil(() => target.m_RangeMark.activeSelf);
+			Assert.False(BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 1).m_RangeMark.activeSelf);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => BattleManager.instance.GetBattleMember(5101).IsDied && PlayerHeros.Player.m_CurrentAttack == null);
+			RunUntil(() => target.m_HitMark.activeSelf);
+			Assert.False(target.m_RangeMark.activeSelf);
+			RunUntil(() => BattleManager.instance.GetBattleMember(5101).IsDied && PlayerHeros.Player.m_CurrentAttack == null);
 			Click(BattleCell.TeamTypes.Enemy, 1);
 			Hit(Actor(2));
 			Hit(Actor(5102));
 
 			// Turn 2: the team skill of both ((150 + 100) * 1.5 - 10) finishes it.
-			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			RunUntil(() => BattleManager.instance.TurnCount == 2);
 			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
 			Click(BattleCell.TeamTypes.Enemy, 1);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			RunUntil(() => BattleManager.IsBattleEnd);
 
 			// The quest completes through its clear dialogue; the result shows the win's exp.
 			PopScenarioScript clear = Open<PopScenarioScript>();
-			TestServer.RunUntil(() => clear.m_Text.text == "The gate is safe.");
+			RunUntil(() => clear.m_Text.text == "The gate is safe.");
 			Click(clear, "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
-			TestServer.RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
+			RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
 			// The win's gold, on the HUD, shows in the result's gold row; the account has it.
-			TestServer.RunUntil(() => result.m_gainGold.m_lblValue.text == "50");
-			Assert.Equal(1050, (int)TestServer.ServerData("account.json")["gold"]);
-			Assert.True((bool)TestServer.ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
-			Assert.Equal(30, (int)TestServer.ServerData("character.json")["allys"][0]["stats"]["exp"]);
-			Assert.Equal(0, (int)TestServer.ServerData("character.json")["allys"][1]["stats"]["exp"]);
+			RunUntil(() => result.m_gainGold.m_lblValue.text == "50");
+			Assert.Equal(1050, (int)ServerData("account.json")["gold"]);
+			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
+			Assert.Equal(30, (int)ServerData("character.json")["allys"][0]["stats"]["exp"]);
+			Assert.Equal(0, (int)ServerData("character.json")["allys"][1]["stats"]["exp"]);
 
 			// Back in the lobby (past the shop offer the result may make), the quest list shows the clear's rank.
 			Click(result, "BtnClose");
-			TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
+			RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
 			PopRecommendUnique offer = UnityEngine.Object.FindObjectOfType<PopRecommendUnique>();
 			if (offer != null)
 				UnityEngine.Object.Destroy(offer.gameObject);
 			WaitForLobby();
 			PopQuest quests = PopQuest.Pop();
-			TestServer.RunUntil(() => quests.m_questList.transform.Find("m_ItemList/1/m_sprClear")?.GetComponent<UISprite>().spriteName == "clear_rank_s");
+			RunUntil(() => quests.m_questList.transform.Find("m_ItemList/1/m_sprClear")?.GetComponent<UISprite>().spriteName == "clear_rank_s");
 		}
 		finally
 		{
@@ -325,15 +332,18 @@ public class BattleTests
 			PlayerHeros.CrystalModifier += onCrystal;
 			FightTheSlimeHunt();
 			StrikeAndTakeTheSlimesBlows();
+			// Each felled member fades out and leaves its tomb with its name.
+			RunUntil(() => Tomb.Find(PlayerHeros.Player) != null && Tomb.Find(Actor(2)) != null);
+			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
 
 			// The party down: the revive costs ALL_REVIVE_CRYSTAL_CHARGE; the server takes it, the party stands
 			// again and the next turn begins.
 			RetryPanel panel = Open<RetryPanel>();
 			Assert.Equal("20", panel.m_CrystalLabel.text);
 			Click(panel, "m_btnRetry");
-			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			RunUntil(() => BattleManager.instance.TurnCount == 2);
 			Assert.Equal(10, crystals);
-			Assert.Equal(10, (int)TestServer.ServerData("account.json")["free_crystal"]);
+			Assert.Equal(10, (int)ServerData("account.json")["free_crystal"]);
 			Assert.False(BattleManager.instance.GetBattleMember(1).IsDied);
 
 			// Down again, 10 crystals are too few: the shop is offered, nothing is charged.
@@ -345,15 +355,15 @@ public class BattleTests
 			Assert.Equal(LM.Tr("KEY_NotEnoughRevivePriceTitle"), box.transform.Find("_title").GetComponent<UILabel>().text);
 			Click(box, "_btnOk");
 			Open<PopSimpleCrystalShop>();
-			Assert.Equal(10, (int)TestServer.ServerData("account.json")["free_crystal"]);
+			Assert.Equal(10, (int)ServerData("account.json")["free_crystal"]);
 
 			// The exit leaves the duel and retires the quest; its result goes back to the lobby.
 			Click(panel, "m_btnExit");
 			PopQuestRetire retire = Open<PopQuestRetire>();
-			Assert.Null(TestServer.ServerData("quests.json")["current"]);
+			Assert.Null(ServerData("quests.json")["current"]);
 			Engine.Run(1f);
 			retire.OnClosePopup();
-			TestServer.RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
+			RunUntil(() => EngineLoop.ActiveScene == "Lobby" || UnityEngine.Object.FindObjectOfType<PopRecommendUnique>() != null);
 		}
 		finally
 		{
@@ -362,75 +372,16 @@ public class BattleTests
 		}
 	}
 
-	[Fact]
-	public void ASkillIconOnTheBattleHudShowsItsTooltipWhilePressed()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
-			LobbyScene.TestGoToPvpDungeon();
-			WaitForBattle();
-
-			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", true);
-			SkillToolTip tooltip = SkillToolTip.Instance;
-			Assert.True(tooltip.gameObject.activeSelf);
-			Assert.Equal("Flame Burst", tooltip.m_NameLabel.text);
-			Assert.Equal("30", tooltip.m_ManaLabel.text);
-			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", false);
-			TestServer.RunUntil(() => !tooltip.gameObject.activeSelf);
-
-			// The team skill's has no mana cost to show.
-			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
-			Assert.Equal("Fire Blast", tooltip.m_NameLabel.text);
-			Assert.False(tooltip.m_ManaLabel.transform.parent.gameObject.activeSelf);
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
 	// ---- Rules ----
 
 	[Fact]
-	public void ALostHelpBattleTellsTheHelperItFellAndReturnsToTheLobby()
+	public void ATurnIsThePlayersActionsThenTheEnemiesThenANewTurnWithTheDamageTheAnswersGiveAndALostHelpBattleTellsTheHelperItFellAndReturnsToTheLobby()
 	{
 		GameServer.Server server = SignIn();
 		try
 		{
+			// The slime strikes too hard: it fells the ally, then next turn the hero; Alice still stands.
 			EditServerData("help_battle.json", battle => battle["mobs"][0]["atk"] = 5000);
-			AcceptHelp();
-			Hit(Actor(11));
-			Click(BattleCell.TeamTypes.Enemy, 4);
-			Click(BattleCell.TeamTypes.Enemy, 4);
-			Hit(PlayerHeros.Player);
-			Hit(Actor(2));
-			// The slime fells the ally, then next turn the hero; Alice still stands.
-			Hit(Actor(2001));
-			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
-			Hit(Actor(11));
-			Click(BattleCell.TeamTypes.Enemy, 4);
-			Hit(PlayerHeros.Player);
-			Hit(Actor(2001));
-			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>() != null);
-			Assert.False(BattleManager.instance.GetBattleMember(11).IsDied);
-			PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
-			Assert.Equal(LM.Tr("KEY_HelperDieMsg"), box.transform.Find("_msg").GetComponent<UILabel>().text);
-			box.transform.Find("_btnOk").SendMessage("OnClick");
-			WaitForLobby();
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
-	[Fact]
-	public void ATurnIsThePlayersActionsThenTheEnemiesThenANewTurnWithTheDamageTheAnswersGive()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
 			AcceptHelp();
 			CActor alice = Actor(11), ally = Actor(2), slime = Actor(2001);
 			BattleCell heroCell = BattleManager.instance.GetCell(BattleCell.TeamTypes.Ally, 4);
@@ -449,57 +400,27 @@ public class BattleTests
 
 			// The slime's answer has come with the last player's, but it waits for the players' part.
 			Click(BattleCell.TeamTypes.Enemy, 4);
-			TestServer.RunUntil(() => ally.m_CurrentAttack != null);
+			RunUntil(() => ally.m_CurrentAttack != null);
 			Engine.Run(0.5f);
 			Assert.Null(slime.m_CurrentAttack);
 			Hit(ally);
 			Assert.Equal(260, slime.Stats.HP);
 
-			// Then it strikes the first of the players by cell (the ally: 90 - 10), and turn 2 begins.
+			// Then it strikes the first of the players by cell (the ally, felled), and turn 2 begins.
 			Hit(slime);
-			Assert.Equal(820, ally.Stats.HP);
-			TestServer.RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Assert.Equal(0, ally.Stats.HP);
+			RunUntil(() => BattleManager.instance.TurnCount == 2);
 			Assert.True(heroCell.IsShow);
 			Assert.Equal("2", BattlePanel.Instance.m_lblTurn.text);
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
-	[Fact]
-	public void ACellPicksTheMemberToActOrItsTargetAndAnEmptyCellIsNoTarget()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
-			LobbyScene.TestGoToPvpDungeon();
-			WaitForBattle();
-			CActor ally = Actor(2);
-			Assert.Equal("Slash", BattlePanel.Instance.m_lblAction.text);
-
-			// Nobody stands on enemy cell 0, and an ally cell is no target for an attack: it picks
-			// the ally (waiting on cell 1) to act.
-			Click(BattleCell.TeamTypes.Enemy, 0);
-			Click(BattleCell.TeamTypes.Ally, 1);
-			Engine.Run(0.5f);
-			Assert.Null(ally.m_CurrentAttack);
-			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
-
+			Hit(alice);
 			Click(BattleCell.TeamTypes.Enemy, 4);
-			TestServer.RunUntil(() => ally.m_CurrentAttack != null);
-			Assert.Null(PlayerHeros.Player.m_CurrentAttack);
-
-			// The hero's skill aims at the enemies' cells, as its effect is an enemy's (an ally-aimed
-			// one would aim at the Ally cells).
-			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
-			Assert.Equal("Flame Burst", BattlePanel.Instance.m_lblAction.text);
-			Assert.Equal(BattleCell.TeamTypes.Enemy, PvpTargetGroup.ConvertCellType(PlayerHeros.Player.Skill.GetActiveSkill("skill_fire_01").LevelEffect));
-			Assert.Equal(BattleCell.TeamTypes.Ally, PvpTargetGroup.ConvertCellType(TargetTypes.Single_Ally));
-			Click(BattleCell.TeamTypes.Enemy, 1);
-			TestServer.RunUntil(() => PlayerHeros.Player.m_CurrentAttack != null);
-			Assert.Equal("skill_fire_01", PlayerHeros.Player.m_CurrentAttack.ID);
+			Hit(PlayerHeros.Player);
+			Hit(slime);
+			PopTitleMsgBox box = Open<PopTitleMsgBox>();
+			Assert.False(BattleManager.instance.GetBattleMember(11).IsDied);
+			Assert.Equal(LM.Tr("KEY_HelperDieMsg"), box.transform.Find("_msg").GetComponent<UILabel>().text);
+			box.transform.Find("_btnOk").SendMessage("OnClick");
+			WaitForLobby();
 		}
 		finally
 		{
@@ -511,7 +432,7 @@ public class BattleTests
 	public void AMonstersSkillComesRoundEveryRepeatTurnAndItsBarCountsDown()
 	{
 		Engine.NewScene();
-		TestServer.LoadTables();
+		LoadTables();
 		BattleManager manager = new GameObject("battle").AddComponent<BattleManager>();
 		CMonster slime = ActorManager.CreateEnemyMonster("mon_slime");
 		var skill = new CMonActiveSkill("skill_fire_01", 1, 2);
@@ -540,7 +461,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void HealingRainsTooltipShowsItsScopeOfEveryAllyAndItsCastWithTheSkillCameraGoesOnToTheBattlesEnd()
+	public void ASkillIconOnTheBattleHudShowsItsTooltipWhilePressedHealingRainsItsScopeOfEveryAllyAndItsCastWithTheSkillCameraGoesOnToTheBattlesEnd()
 	{
 		GameServer.Server server = SignIn();
 		List<LogType> logged = new List<LogType>();
@@ -549,31 +470,40 @@ public class BattleTests
 		try
 		{
 			// The party's team skill is Healing Rain (scope "all"), as the character login gives it.
-			string path = Path.Combine(TestServer.DataFolder, "character.json");
+			string path = Path.Combine(DataFolder, "character.json");
 			File.WriteAllText(path, File.ReadAllText(path).Replace("team_fire_01", "team_water_01"));
 			EditServerData("pvp_battle.json", battle => { battle["mobs"][0]["atk"] = 5000; battle["mobs"][1]["atk"] = 5000; });
 			bool loaded = false;
 			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
-			TestServer.RunUntil(() => loaded);
+			RunUntil(() => loaded);
 			LobbyScene.TestGoToPvpDungeon();
 			WaitForBattle();
 
+			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", true);
+			SkillToolTip tooltip = SkillToolTip.Instance;
+			Assert.True(tooltip.gameObject.activeSelf);
+			Assert.Equal("Flame Burst", tooltip.m_NameLabel.text);
+			Assert.Equal("30", tooltip.m_ManaLabel.text);
+			BattlePanel.Instance.m_SkillIcon.SendMessage("OnPress", false);
+			RunUntil(() => !tooltip.gameObject.activeSelf);
+			// The team skill's has no mana cost to show.
 			BattlePanel.Instance.m_TeamSkillIcon.SendMessage("OnPress", true);
-			Assert.Equal("Healing Rain", SkillToolTip.Instance.m_NameLabel.text);
-			Assert.Equal("scope_all_ally", SkillToolTip.Instance.m_Scope.spriteName);
+			Assert.Equal("Healing Rain", tooltip.m_NameLabel.text);
+			Assert.Equal("scope_all_ally", tooltip.m_Scope.spriteName);
+			Assert.False(tooltip.m_ManaLabel.transform.parent.gameObject.activeSelf);
 
 			// Cast on the party, it plays the skill camera (a non-damage skill's roll, made certain), which ends at
 			// the battle's speed; the slimes' answer then fells the party.
 			CActor.SKILL_CAMERA_PLAY_RATE = 1f;
 			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
 			Click(BattleCell.TeamTypes.Ally, 4);
-			TestServer.RunUntil(() => SkillCameraSrcipt.Instance != null);
+			RunUntil(() => SkillCameraSrcipt.Instance != null);
 			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => SkillCameraSrcipt.Instance == null && PlayerHeros.Player.m_CurrentAttack == null);
+			RunUntil(() => SkillCameraSrcipt.Instance == null && PlayerHeros.Player.m_CurrentAttack == null);
 			Assert.Equal(1f, BattleManager.BattleSpeedRate);
 			Hit(Actor(3001));
 			Hit(Actor(3002));
-			TestServer.RunUntil(() => BattleManager.IsBattleEnd);
+			RunUntil(() => BattleManager.IsBattleEnd);
 			Assert.DoesNotContain(LogType.Exception, logged);
 		}
 		finally
@@ -584,51 +514,4 @@ public class BattleTests
 		}
 	}
 
-	[Fact]
-	public void AFelledMemberFadesOutAndLeavesItsTombWithItsName()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
-			EditServerData("maps.json", maps =>
-			{
-				foreach (JsonNode mob in maps["map_0101"]["mobs"][0]["battle"]["mobs"].AsArray())
-				{
-					mob["atk"] = 5000;
-				}
-			});
-			FightTheSlimeHunt();
-			StrikeAndTakeTheSlimesBlows();
-			// The tomb comes once the death fade is over.
-			TestServer.RunUntil(() => Tomb.Find(PlayerHeros.Player) != null && Tomb.Find(Actor(2)) != null);
-			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
-	[Fact]
-	public void ASkillsTargetCellShowsItsRangeMarkAsItIsCastThenItsHitMark()
-	{
-		GameServer.Server server = SignIn();
-		try
-		{
-			FightTheSlimeHunt();
-			BattleCell target = BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4);
-			Assert.False(target.m_RangeMark.activeSelf);
-			BattlePanel.Instance.m_btnSkill.SendMessage("OnClick");
-			Click(BattleCell.TeamTypes.Enemy, 4);
-			TestServer.RunUntil(() => target.m_RangeMark.activeSelf);
-			Assert.False(BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 1).m_RangeMark.activeSelf);
-			Hit(PlayerHeros.Player);
-			TestServer.RunUntil(() => target.m_HitMark.activeSelf);
-			Assert.False(target.m_RangeMark.activeSelf);
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
 }

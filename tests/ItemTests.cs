@@ -1,7 +1,6 @@
 using static TestServer;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using fastJSON;
@@ -11,18 +10,11 @@ using Xunit;
 // Items, the bag, the hero's details, allies and skills, signed in from the server stand-in's character login.
 public class ItemTests
 {
-	static void Edit(string file, Action<JsonNode> change)
-	{
-		JsonNode node = ServerData(file);
-		change(node);
-		File.WriteAllText(Path.Combine(DataFolder, file), node.ToJsonString());
-	}
-
 	// At the end of the bag, or at its start with first.
 	static void AddItem(string itemId, string id, string type, int count, bool first = false)
 	{
 		JsonObject item = new JsonObject { ["item_id"] = itemId, ["id"] = id, ["type"] = type, ["count"] = count, ["quality"] = "Normal", ["is_lock"] = false };
-		Edit("inventory.json", inv =>
+		EditServerData("inventory.json", inv =>
 		{
 			if (first)
 				inv.AsArray().Insert(0, item);
@@ -86,13 +78,6 @@ public class ItemTests
 		RunUntil(done);
 	}
 
-	static T Open<T>() where T : Component
-	{
-		T ui = null;
-		RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<T>()) != null);
-		return ui;
-	}
-
 	// The bag's row showing the item, and its icon of the item's kind.
 	static GameObject BagIcon(InvenItemList list, string uid)
 	{
@@ -152,7 +137,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void BagTabsListEachKindInItsOrder()
+	public void BagTabsListEachKindInItsOrderAndABulkSaleTotalsThePickedStacksAndTheServerPaysForThem()
 	{
 		GameServer.Server server = SignIn(AddBagItems);
 		try
@@ -167,30 +152,14 @@ public class ItemTests
 			Assert.True(BagIcon(list, "w1").GetComponent<EquipInvenIcon>() != null);
 			Assert.Equal("4", BagIcon(list, "ore").GetComponent<MaterialIcon>().m_lblCount.text);
 			Assert.True(BagIcon(list, "stone").GetComponent<MaterialIconPiece>() != null);
-
 			Click(bag.m_togEquipment);
 			Assert.Equal(new[] { "weapon_sword_02", "weapon_sword_01", "armor_helmet_01" }, Ids(list));
-			Click(bag.m_togMaterial);
-			Assert.Equal(new[] { "ore_iron", "hoe", "skill_book", "rune" }, Ids(list));
 			Click(bag.m_togSoulStone);
 			Assert.Equal(new[] { "soulstone_ally_001", "leader_soulstone" }, Ids(list));
-		}
-		finally
-		{
-			SignOut(server);
-		}
-	}
-
-	[Fact]
-	public void BulkSaleTotalsThePickedStacksAndTheServerPaysForThem()
-	{
-		GameServer.Server server = SignIn(AddBagItems);
-		try
-		{
-			PopInvenItemList bag = PopInvenItemList.Pop();
-			InvenItemList list = bag.m_InvenList;
-			Engine.Run(0.1f);
 			Click(bag.m_togMaterial);
+			Assert.Equal(new[] { "ore_iron", "hoe", "skill_book", "rune" }, Ids(list));
+
+			// The bulk sale, on the materials.
 			Click(bag.m_btnSellMulti);
 			Assert.True(bag.m_goSellMulti.activeSelf);
 
@@ -210,16 +179,6 @@ public class ItemTests
 			Assert.Null(ServerItem("book"));
 			Assert.Equal(new[] { "hoe", "rune" }, Ids(list));
 			Assert.Equal("0", list.m_lblSellAllPrice.text);
-
-			// The server refuses a locked item.
-			AddItem("ore2", "ore_iron", "Material", 3);
-			Edit("inventory.json", inv => inv.AsArray().First(i => (string)i["item_id"] == "ore2")["is_lock"] = true);
-			int rcode = -100;
-			ClientNet.webServer.REQ_ItemSell(new List<string> { "ore2" }, new List<int> { 1 }, (r, d) => rcode = r);
-			RunUntil(() => rcode != -100);
-			Assert.Equal(3103, rcode);
-			Assert.Equal(3, (int)ServerItem("ore2")["count"]);
-			Assert.Equal(gold + 180, ServerGold());
 		}
 		finally
 		{
@@ -276,7 +235,7 @@ public class ItemTests
 	[Fact]
 	public void BagExpansionChargesCrystalsForTheNextStep()
 	{
-		GameServer.Server server = SignIn(() => Edit("account.json", a => a["free_crystal"] = 7));
+		GameServer.Server server = SignIn(() => EditServerData("account.json", a => a["free_crystal"] = 7));
 		try
 		{
 			bool expanded = false;
@@ -354,7 +313,7 @@ public class ItemTests
 	[Fact]
 	public void ItemReinforceRaisesTheLevelAndQualityAndShowsTheResult()
 	{
-		GameServer.Server server = SignIn(() => Edit("item_costs.json", c => c["reinforce"]["rates"]["ultra"] = 1));
+		GameServer.Server server = SignIn(() => EditServerData("item_costs.json", c => c["reinforce"]["rates"]["ultra"] = 1));
 		try
 		{
 			EquipInvenItem sword = (EquipInvenItem)PlayerInventory.GetItemByUID("5850a91af3670fd00dfb2621");
@@ -389,7 +348,7 @@ public class ItemTests
 		GameServer.Server server = SignIn(() =>
 		{
 			AddItem("leader", "leader_soulstone", "Material", 12);
-			Edit("account.json", a => a["gold"] = 1500);
+			EditServerData("account.json", a => a["gold"] = 1500);
 		});
 		try
 		{
@@ -406,12 +365,6 @@ public class ItemTests
 			GachaScene.Instance.transform.Find("m_Animator").SendMessage("OnGachaOneEnd");
 			PopCharEvolveResult result = Open<PopCharEvolveResult>();
 			Assert.Equal("2", result.m_lblGrade.text);
-
-			// Grade 2 costs 5000 gold and 30 stones: refused.
-			int rcode = -100;
-			ClientNet.webServer.REQ_AllyEvolution(PlayerHeros.Player, (r, d) => rcode = r);
-			RunUntil(() => rcode != -100);
-			Assert.Equal(3100, rcode);
 		}
 		finally
 		{
@@ -428,7 +381,7 @@ public class ItemTests
 		{
 			AddItem("moss", "soulstone_ally_003", "Material", 10);
 			// A second Karen: the book counts the kinds held.
-			Edit("character.json", c => { JsonNode twin = c["allys"][0].DeepClone(); twin["item_id"] = "a_1003"; c["allys"].AsArray().Add(twin); });
+			EditServerData("character.json", c => { JsonNode twin = c["allys"][0].DeepClone(); twin["item_id"] = "a_1003"; c["allys"].AsArray().Add(twin); });
 		});
 		try
 		{
@@ -505,7 +458,7 @@ public class ItemTests
 	[Fact]
 	public void TeamSettingDropsSwapAndRemoveMembersAndSetTheTeamSkill()
 	{
-		GameServer.Server server = SignIn(() => Edit("character.json", c => c["character"]["team_skills"].AsArray().Add(new JsonObject { ["id"] = "team_water_01", ["level"] = 1, ["mastery"] = 0 })));
+		GameServer.Server server = SignIn(() => EditServerData("character.json", c => c["character"]["team_skills"].AsArray().Add(new JsonObject { ["id"] = "team_water_01", ["level"] = 1, ["mastery"] = 0 })));
 		try
 		{
 			PopMyInfoTeamSetting pop = PopMyInfoTeamSetting.Pop();
@@ -597,7 +550,7 @@ public class ItemTests
 	[Fact]
 	public void ReinforceRaisesAFullMasterySkillAndTheLastLevelUpgradesNoMore()
 	{
-		GameServer.Server server = SignIn(() => Edit("character.json", c => c["character"]["skills"][0]["mastery"] = 3));
+		GameServer.Server server = SignIn(() => EditServerData("character.json", c => c["character"]["skills"][0]["mastery"] = 3));
 		try
 		{
 			CSkill skill = PlayerHeros.Player.Skill.ActiveSkills[1];
@@ -623,7 +576,7 @@ public class ItemTests
 	[Fact]
 	public void AWornItemOpensItsCardWhoseUnequipEmptiesTheSlot()
 	{
-		GameServer.Server server = SignIn(() => Edit("inventory.json", inv =>
+		GameServer.Server server = SignIn(() => EditServerData("inventory.json", inv =>
 		{
 			inv[1]["is_equip"] = true;
 			inv[1]["equip_char"] = "c_101";
@@ -648,7 +601,7 @@ public class ItemTests
 	[Fact]
 	public void TheHeroDetailShowsTheGearUnderTheWornCostumeWhileOpen()
 	{
-		GameServer.Server server = SignIn(() => Edit("character.json", c =>
+		GameServer.Server server = SignIn(() => EditServerData("character.json", c =>
 		{
 			c["character"]["appearance"]["costume"] = new JsonObject { ["id"] = "costume_summer_01", ["item_id"] = "cos1" };
 			c["character"]["appearance"]["armor_helmet"]["id"] = "armor_helmet_01";

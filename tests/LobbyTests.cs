@@ -55,24 +55,10 @@ public class LobbyTests
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	static T WaitFor<T>() where T : UnityEngine.Object
-	{
-		T found = null;
-		RunUntil(() => (found = Find<T>()) != null);
-		return found;
-	}
-
 	static void Click(Component c)
 	{
 		c.SendMessage("OnClick");
 		EngineLoop.RunFrame();
-	}
-
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		JsonNode node = ServerData(file);
-		edit(node);
-		File.WriteAllText(Path.Combine(DataFolder, file), node.ToJsonString());
 	}
 
 	// The rows a list view shows, as the component T on each.
@@ -166,7 +152,7 @@ public class LobbyTests
 
 			// The player walks to the baker, and the server hands over the bread.
 			Click(bread.GetComponent<UIButton>());
-			PopItemGetList got = WaitFor<PopItemGetList>();
+			PopItemGetList got = Open<PopItemGetList>();
 			JsonNode stack = ServerData("inventory.json").AsArray().First(i => (string)i["id"] == "rye_bread");
 			Assert.Equal(3, (int)stack["count"]);
 
@@ -234,9 +220,9 @@ public class LobbyTests
 		try
 		{
 			LobbyUIPanel.instance.onClickPost();
-			PopPost post = WaitFor<PopPost>();
+			PopPost post = Open<PopPost>();
 			post.OnClickRecvAll();
-			PopItemGetList got = WaitFor<PopItemGetList>();
+			PopItemGetList got = Open<PopItemGetList>();
 			post.OnClosePopup();
 			Engine.Run(0.1f);
 
@@ -260,7 +246,7 @@ public class LobbyTests
 		try
 		{
 			LobbyUIPanel.instance.OnBtnMyInfo();
-			MyInfo view = WaitFor<MyInfo>();
+			MyInfo view = Open<MyInfo>();
 			RunUntil(() => view.m_ActorInfoParent.GetComponentsInChildren<ActorInfo>().Length > 0);
 			Assert.Equal("Hero", view.m_ActorInfoParent.GetComponentsInChildren<ActorInfo>()[0].m_lblName.text);
 
@@ -294,7 +280,7 @@ public class LobbyTests
 			Assert.Equal("Alice", menu.m_TargetName.text);
 
 			menu.OnPress("Btn_Info");
-			PopOtherInfo info = WaitFor<PopOtherInfo>();
+			PopOtherInfo info = Open<PopOtherInfo>();
 			RunUntil(() => info.m_lblName.text == "Alice");
 		}
 		finally
@@ -310,7 +296,7 @@ public class LobbyTests
 		try
 		{
 			PopOtherInfo.Pop("2", false);
-			PopOtherInfo info = WaitFor<PopOtherInfo>();
+			PopOtherInfo info = Open<PopOtherInfo>();
 			RunUntil(() => Rows<CharInvenIcon>(info.m_HeroList).Count == 2);
 			Assert.Equal("Alice", info.m_lblCharName.text);
 			Assert.Equal("1", info.m_lblParty.text);
@@ -333,7 +319,7 @@ public class LobbyTests
 		try
 		{
 			LobbyUIPanel.instance.OnBtnFriends();
-			PopFriends pop = WaitFor<PopFriends>();
+			PopFriends pop = Open<PopFriends>();
 			RunUntil(() => FriendNames(pop).SequenceEqual(new[] { "Alice" }));
 			Click(pop.m_togFollower);
 			RunUntil(() => FriendNames(pop).SequenceEqual(new[] { "Alice", "Bruno" }));
@@ -419,7 +405,7 @@ public class LobbyTests
 			RunUntil(() => WebSocket.channelId == 1);
 
 			LobbyUIPanel.instance.m_chatDlg.OnBtnChannel();
-			PopChannelList pop = WaitFor<PopChannelList>();
+			PopChannelList pop = Open<PopChannelList>();
 			RunUntil(() => pop.m_grid.transform.childCount == 2);
 			ChannelSlot first = pop.m_grid.transform.GetChild(0).GetComponent<ChannelSlot>();
 			ChannelSlot second = pop.m_grid.transform.GetChild(1).GetComponent<ChannelSlot>();

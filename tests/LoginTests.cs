@@ -18,10 +18,11 @@ public class LoginTests
 		"SceneHistoryManager", "OtherPlayerManager", "FriendsRoot", "FriendManager", "GameEventManager",
 	};
 
-	// The server stand-in with these guest devices registered on its account.
+	// The server stand-in with these guest devices registered on its account, and the tables loaded.
 	static GameServer.Server StartServer(params string[] guests)
 	{
 		Engine.NewScene();
+		TestServer.LoadTables();
 		GameServer.Server server = TestServer.Start();
 		JsonArray devices = new JsonArray();
 		foreach (string guest in guests)
@@ -137,7 +138,6 @@ public class LoginTests
 		GameServer.Server server = StartServer("guest-1");
 		try
 		{
-			TestServer.LoadTables();
 			LoginScene login = OpenLogin(server, "guest-1");
 			login.m_LoginPanel.OnClick_TouchScreen();
 			WaitForLobby();
@@ -184,7 +184,6 @@ public class LoginTests
 		GameServer.Server server = StartServer("guest-1");
 		try
 		{
-			TestServer.LoadTables();
 			LoginScene login = OpenLogin(server, "guest-1");
 			login.m_LoginPanel.OnClick_TouchScreen();
 			WaitForLobby();
@@ -236,7 +235,6 @@ public class LoginTests
 		GameServer.Server server = StartServer("guest-1");
 		try
 		{
-			TestServer.LoadTables();
 			// Signed in on the first device, at its login screen.
 			LoginScene login = OpenLogin(server, "guest-1");
 			bool signed = false;
@@ -271,8 +269,7 @@ public class LoginTests
 			input.m_GuestCodeInput.value = code;
 			LoginScene.CharacterLoginRcode = -100;
 			Click(input.gameObject, "BtnGetGameData");
-			TestServer.RunUntil(() => Find<PopTitleMsgBox>() != null);
-			PopTitleMsgBox box = Find<PopTitleMsgBox>();
+			PopTitleMsgBox box = TestServer.Open<PopTitleMsgBox>();
 			Assert.Equal("データ引き継ぎ完了", box._title.text);
 			box._btnOk.SendMessage("OnClick");
 			TestServer.RunUntil(() => LoginScene.CharacterLoginRcode == 0);
@@ -296,7 +293,6 @@ public class LoginTests
 		GameServer.Server server = StartServer("guest-1");
 		try
 		{
-			TestServer.LoadTables();
 			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
 			LoginScene login = OpenLogin(server, "guest-1");
 			LoginScene.CharacterLoginRcode = -100;
@@ -308,7 +304,7 @@ public class LoginTests
 			PopTitleMsgBox box = Find<PopTitleMsgBox>();
 			Assert.Equal("Tutorial", box._title.text);
 			box._btnOk.SendMessage("OnClick");
-			TestServer.RunUntil(() => Find<TutorialImage>() != null);
+			TestServer.Open<TutorialImage>();
 			Assert.Equal("Login", EngineLoop.ActiveScene);
 		}
 		finally
@@ -507,13 +503,12 @@ public class LoginTests
 		GameServer.Server server = StartServer("guest-1");
 		try
 		{
-			TestServer.LoadTables();
 			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
 			LoginScene login = OpenLogin(server, "guest-1");
 			// The Player's scenes, its Create scene among them.
 			Program.RegisterScenes();
 			login.m_LoginPanel.OnClick_TouchScreen();
-			TestServer.RunUntil(() => Find<PopTitleMsgBox>() != null);
+			TestServer.Open<PopTitleMsgBox>();
 
 			Assert.Empty(Exceptions(() =>
 			{

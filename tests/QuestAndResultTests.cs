@@ -1,6 +1,5 @@
 using static TestServer;
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using fastJSON;
 using UnityEngine;
@@ -9,14 +8,6 @@ using Xunit;
 
 public class QuestAndResultTests
 {
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(TestServer.DataFolder, file);
-		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-		edit(node);
-		File.WriteAllText(path, node.ToJsonString());
-	}
-
 	static JsonNode ServerQuest(string scene, string questId)
 	{
 		foreach (JsonNode quest in ServerData("quests.json")["scenes"][scene].AsArray())

@@ -1,7 +1,6 @@
 using static TestServer;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using fastJSON;
@@ -15,14 +14,6 @@ public class QuestTests
 {
 	static GameServer.Server s_server;
 	static bool s_lobby;
-
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(DataFolder, file);
-		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-		edit(node);
-		File.WriteAllText(path, node.ToJsonString());
-	}
 
 	// The signed-in player of the server's data, built by the character login as the game does, with the socket pointed
 	// at the server; the scenes a run goes through are registered as the Player registers them.
@@ -71,12 +62,6 @@ public class QuestTests
 		PlayerOpenFieldInventory.Clear();
 		DungeonScene.ms_MapInfo = null;
 		Engine.NewScene();
-	}
-
-	static T Open<T>() where T : Component
-	{
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
-		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	static List<GameObject> Rows(CUIListViewMultiSizeMono view)
@@ -640,7 +625,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheAutoQuestFromAQuestsStartWalksToItsSlimeFightsItAndClearsTheQuest()
+	public void TheHudsAutoButtonStartsAndStopsTheWalkAndTheAutoQuestFromAQuestsStartWalksToItsSlimeFightsItClearsTheQuestAndGoesIntoTheNextQuest()
 	{
 		SignIn();
 		try
@@ -650,21 +635,26 @@ public class QuestTests
 				"[{\"object_id\": 5101, \"id\": \"mon_slime\", \"cell\": 4, \"hp\": 100, \"max_hp\": 100, \"atk\": 100, \"def\": 10}]"));
 			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 			InDungeon();
-			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
-			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
-			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
 			CActor hero = PlayerHeros.Player;
-			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
-			hero.SendMessage("On_Event", "hit1");
-			Click(Open<PopScenarioScript>(), "BtnSkip");
-			Open<PopQuestResult>();
-			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
-
+			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
+			RunUntil(() => hero.Position.z > 1f);
 			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
 			Assert.False(QuestManager.instance.isNowAuto());
+
+			// The debug overlay's auto quest walks on to the slime; after the hit, the clear and the result pass on their own
+			// and Next starts Well Water.
+			QuestManager.instance.DoAutoQuestSerial();
+			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
+			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
+			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
+			hero.SendMessage("On_Event", "hit1");
+			RunUntil(() => EngineLoop.ActiveScene == "Continuous_0102");
+			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
+			Assert.Equal("Q0201", (string)ServerData("quests.json")["current"]);
 		}
 		finally
 		{
+			QuestManager.instance.StopAutoQuest();
 			SignOut();
 		}
 	}

@@ -79,8 +79,7 @@ public class ScreenTests
 			int goldBefore = Gold(ServerData("account.json"));
 
 			PopPost.Pop();
-			PopPost pop = null;
-			TestServer.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<PopPost>()) != null);
+			PopPost pop = Open<PopPost>();
 			Assert.Equal(12, pop.OnGetItemCount());
 			List<PostSlot> rows = Rows<PostSlot>(pop.m_ListView);
 			Assert.NotEmpty(rows);
@@ -168,8 +167,7 @@ public class ScreenTests
 				{""achievement_id"": ""ac_once"", ""count"": 5, ""completed_steps"": []}]"));
 
 			PopAchievement.Pop(null);
-			PopAchievement pop = null;
-			TestServer.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<PopAchievement>()) != null);
+			PopAchievement pop = Open<PopAchievement>();
 			Engine.Run(0.05f);
 			// The Daily tab, which has a reward to claim, is open.
 			Assert.True(pop.m_togDaily.value);

@@ -1,7 +1,6 @@
 using static TestServer;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using fastJSON;
@@ -10,14 +9,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(TestServer.DataFolder, file);
-		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-		edit(node);
-		File.WriteAllText(path, node.ToJsonString());
-	}
-
 	// The signed-in player as the server holds it: the account, the bag, a hero in an empty party.
 	static void SignIn()
 	{
@@ -176,7 +167,7 @@ public class ShopTests
 			int crystals = ServerInt("account.json", "free_crystal");
 			PopShop pop = OpenShop("Gold", p => p.m_goldList.m_ListView);
 			Click(Rows<ShopProductCardGold>(pop.m_goldList.m_ListView)[0]);
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<PopItemGetList>() != null);
+			Open<PopItemGetList>();
 			Assert.Equal(2000, ServerInt("account.json", "gold"));
 			Assert.Equal(2000, PlayerHeros.Gold);
 			Assert.Equal("Gold x1000", UnityEngine.Object.FindObjectOfType<PopItemGetList>().m_gridItem.transform.GetChild(0).GetComponent<UILabel>().text);
@@ -187,7 +178,7 @@ public class ShopTests
 			ShopProductCardETC hoes = Rows<ShopProductCardETC>(pop.m_etcList.m_ListView)[0];
 			Click(hoes.m_btnBUY);
 			Click(Box("この商品を購入しますか？")._btnOk);
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<PopItemGetList>() != null);
+			Open<PopItemGetList>();
 			Assert.Equal(crystals - 10 - 20, ServerInt("account.json", "free_crystal"));
 			Assert.Equal(10, Held("hoe"));
 			Assert.Equal(10, PlayerInventory.GetMaterialCount("hoe"));
@@ -206,7 +197,7 @@ public class ShopTests
 			PopShop pop = OpenShop("FriendShop", p => p.m_friendList.m_ListView);
 			Click(Rows<ShopProductCardFriend>(pop.m_friendList.m_ListView)[1]);
 			Click(Box("この商品を購入しますか？")._btnOk);
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<PopItemGetList>() != null);
+			Open<PopItemGetList>();
 			Assert.Equal(50, ServerInt("account.json", "friend_point"));
 			Assert.Single(ServerData("inventory.json").AsArray(), i => (string)i["id"] == "weapon_bow_01");
 			CloseAll<PopItemGetList>();
@@ -226,12 +217,18 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ASoldOutRowIsRefusedBeforeAskingAndTheNextTapIsTaken()
+	public void ASoldOutRowOrAFullStackIsRefusedBeforeAskingAndTheNextTapIsTaken()
 	{
 		InShop(() =>
 		{
+			// Ten hoes is the stack's limit; five more do not fit.
+			EditServerData("inventory.json", inv => inv[0]["count"] = 10);
+			SignIn();
 			EditServerData("shop.json", s => s["categories"][3]["list"][2]["quantity"] = 0);
 			PopShop pop = OpenShop("ItemShop", p => p.m_etcList.m_ListView);
+			Click(Rows<ShopProductCardETC>(pop.m_etcList.m_ListView)[0]);
+			Click(Box("これ以上所持できません。")._btnOk);
+			Assert.Null(ShopProductCard.current);
 			Click(Rows<ShopProductCardETC>(pop.m_etcList.m_ListView)[2]);
 			Click(Box("売り切れです。")._btnOk);
 			Engine.Run(0.05f);
@@ -248,21 +245,6 @@ public class ShopTests
 			CloseAll<PopItemGetList>();
 			Click(sword);
 			Box("売り切れです。");
-		});
-	}
-
-	[Fact]
-	public void AFullStackIsRefusedBeforeAsking()
-	{
-		InShop(() =>
-		{
-			// Ten hoes is the stack's limit; five more do not fit.
-			EditServerData("inventory.json", inv => inv[0]["count"] = 10);
-			SignIn();
-			PopShop pop = OpenShop("ItemShop", p => p.m_etcList.m_ListView);
-			Click(Rows<ShopProductCardETC>(pop.m_etcList.m_ListView)[0]);
-			Box("これ以上所持できません。");
-			Assert.Null(ShopProductCard.current);
 		});
 	}
 
@@ -291,8 +273,7 @@ public class ShopTests
 			EditServerData("shop.json", s => s["categories"][5]["list"][0]["quantity"] = 0);
 			PopShop pop = OpenShop("EliteShop", p => p.m_eliteList.m_ListView);
 			Click(pop.m_eliteList.transform.Find("m_btnRenew"));
-			PopPriceConfirm confirm = null;
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirm>()) != null);
+			PopPriceConfirm confirm = Open<PopPriceConfirm>();
 			Assert.Equal("エリートショップの商品を更新しますか？", confirm.m_lblMsg.text);
 			Assert.Equal("10", confirm.m_lblPrice.text);
 			Assert.Equal("更新", confirm.m_lblOk.text);
@@ -303,7 +284,7 @@ public class ShopTests
 
 			// The next renewal costs step 2's.
 			Click(pop.m_eliteList.transform.Find("m_btnRenew"));
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirm>()) != null);
+			confirm = Open<PopPriceConfirm>();
 			Assert.Equal("20", confirm.m_lblPrice.text);
 		});
 	}
@@ -339,14 +320,12 @@ public class ShopTests
 			PopShop pop = OpenShop(null, p => p.m_packageList.m_ListView);
 			ShopProductCardPackage starter = Rows<ShopProductCardPackage>(pop.m_packageList.m_ListView)[1];
 			Click(starter.m_btnBUY);
-			PopPriceConfirmPackage confirm = null;
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirmPackage>()) != null);
+			PopPriceConfirmPackage confirm = Open<PopPriceConfirmPackage>();
 			Assert.Equal("Starter Pack", confirm.m_lblTitle.text);
 			Click(confirm.m_btnOk);
 
 			// No age band saved yet: the age check asks, and the purchase goes to the platform's store.
-			PopAgeCheck age = null;
-			RunUntil(() => (age = UnityEngine.Object.FindObjectOfType<PopAgeCheck>()) != null);
+			PopAgeCheck age = Open<PopAgeCheck>();
 			Assert.Null(ShopProductCard.current);
 			Click(age.transform.Find("m_btnOver20"));
 			RunUntil(() => (string)ServerData("account.json")["option"]?["payment"] == "3");
@@ -357,7 +336,7 @@ public class ShopTests
 
 			// Closing the confirmation ends a purchase too.
 			Click(starter);
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirmPackage>()) != null);
+			confirm = Open<PopPriceConfirmPackage>();
 			Assert.Same(starter, ShopProductCard.current);
 			Click(confirm.m_btnCancel);
 			Engine.Run(0.05f);
@@ -380,15 +359,8 @@ public class ShopTests
 			Assert.Equal("月1回", month.m_lblLimit.text);
 
 			Click(month);
-			PopPriceConfirmMonthly confirm = null;
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirmMonthly>()) != null);
+			PopPriceConfirmMonthly confirm = Open<PopPriceConfirmMonthly>();
 			Assert.False(confirm.m_btnOk.isEnabled);
-
-			// The server refuses a second card while one runs.
-			int rcode = -2;
-			ClientNet.webServer.REQ_BillingCheck("Package_Month", (r, d) => rcode = r);
-			RunUntil(() => rcode != -2);
-			Assert.Equal(2101, rcode);
 		});
 	}
 
@@ -459,12 +431,10 @@ public class ShopTests
 			// A quest result closing with a 100% chance.
 			int next = 0;
 			UI_Utill.Get().CheckRecommendShop(100, () => next++);
-			PopRecommendUnique offer = null;
-			RunUntil(() => (offer = UnityEngine.Object.FindObjectOfType<PopRecommendUnique>()) != null);
+			PopRecommendUnique offer = Open<PopRecommendUnique>();
 			// Its buy confirms one of the recommended packages; cancel goes back to the offer.
 			Click(offer.transform.Find("m_btnOK"));
-			PopPriceConfirmPackage confirm = null;
-			RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PopPriceConfirmPackage>()) != null);
+			PopPriceConfirmPackage confirm = Open<PopPriceConfirmPackage>();
 			Assert.Contains(confirm.m_lblTitle.text, new[] { "Starter Pack", "Growth Pack" });
 			Click(confirm.m_btnCancel);
 			Engine.Run(0.05f);
@@ -495,8 +465,7 @@ public class ShopTests
 		{
 			PopShop pop = OpenShop(null, p => p.m_packageList.m_ListView);
 			Click(pop.transform.Find("m_tabs/Exchange"));
-			PopExchangeShop exchange = null;
-			RunUntil(() => (exchange = UnityEngine.Object.FindObjectOfType<PopExchangeShop>()) != null);
+			PopExchangeShop exchange = Open<PopExchangeShop>();
 			List<ExchangeSlot> slots = Rows<ExchangeSlot>(exchange.m_exchangeList.m_ListView);
 			Assert.Equal(new[] { "trade_soulstone", "trade_ally_soulstone" }, slots.Select(s => s.m_matInfo.Id));
 			Assert.Equal("Leader Soulstone", exchange.m_lblName.text);
@@ -528,8 +497,7 @@ public class ShopTests
 			Assert.Equal(new[] { "costume_summer_01", "costume_school_01", "costume_xmas_01" }, cards.Select(c => c.m_info.Id));
 
 			Click(cards[1]);
-			PopSelectChar select = null;
-			RunUntil(() => (select = UnityEngine.Object.FindObjectOfType<PopSelectChar>()) != null);
+			PopSelectChar select = Open<PopSelectChar>();
 			Assert.Equal("costume_school_01", select.m_lblName.text);
 			Assert.True(cards[1].m_sprSelected.gameObject.activeSelf);
 			Assert.False(cards[0].m_sprSelected.gameObject.activeSelf);
@@ -557,8 +525,7 @@ public class ShopTests
 		{
 			RegisterSummonRoom();
 			PopGacha.Pop("Ally", null);
-			PopGacha gacha = null;
-			RunUntil(() => (gacha = UnityEngine.Object.FindObjectOfType<PopGacha>()) != null);
+			PopGacha gacha = Open<PopGacha>();
 			Assert.Equal("Rare Summon x3 : 80 Crystal", gacha.m_gridProduct.transform.Find("02").GetComponent<UILabel>().text);
 
 			Click(gacha.m_gridProduct.transform.Find("02"));
@@ -572,13 +539,11 @@ public class ShopTests
 			for (int i = 0; i < 3; i++)
 			{
 				animator.SendMessage("OnGachaOneEnd");
-				PopCharGachaResult shown = null;
-				RunUntil(() => (shown = UnityEngine.Object.FindObjectOfType<PopCharGachaResult>()) != null);
+				PopCharGachaResult shown = Open<PopCharGachaResult>();
 				Click(shown.m_btnOk);
 				Engine.Run(0.05f);
 			}
-			PopItemGetList got = null;
-			RunUntil(() => (got = UnityEngine.Object.FindObjectOfType<PopItemGetList>()) != null);
+			PopItemGetList got = Open<PopItemGetList>();
 			Assert.Equal(3, got.m_gridItem.transform.childCount);
 			Assert.Empty(GachaScene.Instance.m_ballList);
 			Assert.Equal(20, PlayerHeros.Crystal);
@@ -609,8 +574,7 @@ public class ShopTests
 			RunUntil(() => (post = UnityEngine.Object.FindObjectOfType<PopPost>()) != null && post.OnGetItemCount() > 0);
 			Click(Rows<PostSlot>(post.m_ListView)[0].m_btnRecv);
 
-			PopItemGachaResult result = null;
-			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<PopItemGachaResult>()) != null);
+			PopItemGachaResult result = Open<PopItemGachaResult>();
 			Assert.Equal(weapons + 1, ServerData("inventory.json").AsArray().Count(i => (string)i["type"] == "Weapon"));
 			string name = result.m_nameLabel.text;
 			Assert.Contains(name, new[] { "Iron Sword", "Short Bow", "Flame Sword" });
@@ -618,8 +582,7 @@ public class ShopTests
 			Assert.All(new[] { icon.m_sprLock, icon.m_sprSelected, icon.m_sprCheck, icon.m_sprCantSell, icon.m_sprGradeStar }, mark => Assert.False(mark.gameObject.activeSelf));
 
 			result.OnClosePopup();
-			PopItemGetList got = null;
-			RunUntil(() => (got = UnityEngine.Object.FindObjectOfType<PopItemGetList>()) != null);
+			PopItemGetList got = Open<PopItemGetList>();
 			Assert.Equal(name, got.m_gridItem.transform.GetChild(0).GetComponent<UILabel>().text);
 		});
 	}

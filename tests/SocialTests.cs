@@ -1,3 +1,4 @@
+using static TestServer;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,15 +26,6 @@ public class SocialTests
 		TestServer.RunUntil(() => rcode != -100);
 		Assert.Equal(0, rcode);
 		TestServer.RunUntil(() => Hero("2") != null && Hero("3") != null);
-	}
-
-	// What another player does, as an edit of the server's data file.
-	static void EditServerData(string file, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(TestServer.DataFolder, file);
-		JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-		edit(node);
-		File.WriteAllText(path, node.ToJsonString());
 	}
 
 	static List<string> ServerList(string file, string key)

@@ -163,9 +163,7 @@ public class StartTests
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>());
 
 			dialog.OnBtnGetGameData();
-			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>() != null);
-
-			PopTitleMsgBox box = UnityEngine.Object.FindObjectOfType<PopTitleMsgBox>();
+			PopTitleMsgBox box = TestServer.Open<PopTitleMsgBox>();
 			Assert.Equal("ゲストコードが正しくありません。", box._msg.text);
 			Assert.Equal(LocalizeManager.Translate("KEY_GetGameDataFailed"), box._title.text);
 			// The dialog stays open for another try, and the code was not used up.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -54,9 +55,25 @@ static class TestServer
 		return server;
 	}
 
-	public static System.Text.Json.Nodes.JsonNode ServerData(string file)
+	public static JsonNode ServerData(string file)
 	{
-		return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, file)));
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, file)));
+	}
+
+	// Changes the server's data file, as another player or a setup would.
+	public static void EditServerData(string file, Action<JsonNode> edit)
+	{
+		JsonNode node = ServerData(file);
+		edit(node);
+		File.WriteAllText(Path.Combine(DataFolder, file), node.ToJsonString());
+	}
+
+	// Waits for a T to be up, and gives it.
+	public static T Open<T>() where T : UnityEngine.Object
+	{
+		T found = null;
+		RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null);
+		return found;
 	}
 
 	// Runs frames until done, for at most a few seconds of real time (more on a loaded machine).
