@@ -472,7 +472,8 @@ public class BattleTests
 			// The party's team skill is Healing Rain (scope "all"), as the character login gives it.
 			string path = Path.Combine(DataFolder, "character.json");
 			File.WriteAllText(path, File.ReadAllText(path).Replace("team_fire_01", "team_water_01"));
-			EditServerData("pvp_battle.json", battle => { battle["mobs"][0]["atk"] = 5000; battle["mobs"][1]["atk"] = 5000; });
+			// The ally hurt, the slimes weak.
+			EditServerData("pvp_battle.json", battle => { battle["users"][0]["members"][1]["hp"] = 500; battle["mobs"][0]["hp"] = 100; battle["mobs"][1]["hp"] = 80; });
 			bool loaded = false;
 			ClientNet.webServer.REQ_CharacterLogin((rcode, data) => PlayerHeros.InitializePlayer(data, () => loaded = true));
 			RunUntil(() => loaded);
@@ -493,17 +494,28 @@ public class BattleTests
 			Assert.False(tooltip.m_ManaLabel.transform.parent.gameObject.activeSelf);
 
 			// Cast on the party, it plays the skill camera (a non-damage skill's roll, made certain), which ends at
-			// the battle's speed; the slimes' answer then fells the party.
+			// the battle's speed; it heals the hurt ally by its power (300) and strikes no enemy.
 			CActor.SKILL_CAMERA_PLAY_RATE = 1f;
 			BattlePanel.Instance.m_btnTeamSkill.SendMessage("OnClick");
-			Click(BattleCell.TeamTypes.Ally, 4);
+			Click(BattleCell.TeamTypes.Ally, 1);
 			RunUntil(() => SkillCameraSrcipt.Instance != null);
 			Hit(PlayerHeros.Player);
 			RunUntil(() => SkillCameraSrcipt.Instance == null && PlayerHeros.Player.m_CurrentAttack == null);
 			Assert.Equal(1f, BattleManager.BattleSpeedRate);
+			Assert.Equal(800, Actor(2).Stats.HP);
+			Assert.Equal(100, Actor(3001).Stats.HP);
+			Assert.Equal(80, Actor(3002).Stats.HP);
+			// The slimes answer; in turn 2 the hero's and the ally's strikes fell them: a win.
 			Hit(Actor(3001));
 			Hit(Actor(3002));
+			RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Click(BattleCell.TeamTypes.Enemy, 4);
+			Click(BattleCell.TeamTypes.Enemy, 1);
+			Hit(PlayerHeros.Player);
+			Hit(Actor(2));
 			RunUntil(() => BattleManager.IsBattleEnd);
+			Assert.True(BattleManager.instance.GetBattleMember(3002).IsDied);
+			Assert.False(BattleManager.instance.GetBattleMember(1).IsDied);
 			Assert.DoesNotContain(LogType.Exception, logged);
 		}
 		finally

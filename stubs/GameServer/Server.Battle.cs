@@ -282,12 +282,15 @@ namespace GameServer
 		// The actors hit the other side's fighters in the skill's scope around the target cell, for
 		// atk * power / 100 - def each, at least 1 (a team's atk is its casters' sum; a basic
 		// attack, skillId null, has power 100; a skill with "critical" true hits critically, options 1).
-		// 2 when no living fighter of that side stands on the target.
+		// A skill with "heal" true raises its own side's HP instead, by power to their max HP, in a
+		// RegenHealth log (type 1) as the client applies heals. 2 when no living fighter of that side
+		// stands on the target.
 		int Strike(Duel duel, List<Fighter> actors, int targetCell, string skillId, List<PB_TARGET_RESULT> results)
 		{
 			JsonNode skill = skillId == null ? null : LoadOr("battle.json", new JsonObject())["skills"]?[skillId];
 			int power = (int?)skill?["power"] ?? 100;
-			bool targetIsEnemy = !actors[0].IsEnemy;
+			bool heal = (bool?)skill?["heal"] == true;
+			bool targetIsEnemy = actors[0].IsEnemy == heal;
 			if (duel.Fighters.Find(f => f.Cell == targetCell && f.IsEnemy == targetIsEnemy && f.Hp > 0) == null)
 			{
 				return 2;
@@ -306,9 +309,19 @@ namespace GameServer
 				{
 					continue;
 				}
-				int damage = Math.Max(1, atk * power / 100 - target.Def);
-				target.Hp = Math.Max(0, target.Hp - damage);
-				JsonObject ext = new JsonObject { ["damage"] = damage, ["hp"] = target.Hp, ["is_died"] = target.Hp == 0, ["options"] = (bool?)skill?["critical"] == true ? 1 : 0 };
+				JsonObject ext;
+				if (heal)
+				{
+					int healed = Math.Min(power, target.MaxHp - target.Hp);
+					target.Hp += healed;
+					ext = new JsonObject { ["hp"] = target.Hp, ["logs"] = new JsonArray { new JsonObject { ["type"] = 1, ["hp"] = target.Hp, ["effect_hp"] = healed } } };
+				}
+				else
+				{
+					int damage = Math.Max(1, atk * power / 100 - target.Def);
+					target.Hp = Math.Max(0, target.Hp - damage);
+					ext = new JsonObject { ["damage"] = damage, ["hp"] = target.Hp, ["is_died"] = target.Hp == 0, ["options"] = (bool?)skill?["critical"] == true ? 1 : 0 };
+				}
 				results.Add(new PB_TARGET_RESULT { ObjectId = target.ObjectId, IsTarget = cell == targetCell, IsActualApply = true, EffectIndex = 0, ExtJson = ext.ToJsonString() });
 			}
 			return 0;
