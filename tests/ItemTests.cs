@@ -638,8 +638,8 @@ public class ItemTests
 			Click(bag.m_togMaterial);
 			Assert.Null(list.GetItem(25));
 
-			// A row pressed, the touch moved 16 rows' width along the list, let go.
-			GameObject row = list.GetItem(0);
+			// A row's icon pressed, the touch moved 16 rows' width along the list, let go.
+			GameObject row = list.GetItem(0).transform.Find("MaterialIcon").gameObject;
 			row.SendMessage("OnPress", true);
 			for (int i = 0; i < 16; i++)
 				row.SendMessage("OnDrag", new Vector2(-100f, 0f));

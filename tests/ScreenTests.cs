@@ -102,6 +102,7 @@ public class ScreenTests
 			TestServer.RunUntil(() => pop.OnGetItemCount() == 10);
 			Assert.Equal(hoes + 3, HoeCount());
 			Assert.Equal("Thanks for playing", Rows<PostSlot>(pop.m_ListView)[0].m_lblDesc.text);
+			Assert.False(pop.m_ListView.m_Item.activeSelf);
 		}
 		finally
 		{
