@@ -364,20 +364,25 @@ public class QuestTests
 		}
 	}
 
+	// The lobby's way out to the field, 2.5 ahead of its start, as the Player builds it.
+	static void LobbysExitToTheField()
+	{
+		GameObject exit = new GameObject("toOpenWorld");
+		exit.transform.position = new Vector3(0f, 0f, 2.5f);
+		BoxCollider box = exit.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 2f, 1f);
+		exit.AddComponent<Rigidbody>().isKinematic = true;
+		exit.AddComponent<Trigger_toOpenWorld>();
+	}
+
 	[Fact]
 	public void LobbysExitToTheFieldOpensTheMapWhenTheHeroWalksInAndStepsItBack()
 	{
 		SignIn();
 		try
 		{
-			GameObject exit = new GameObject("toOpenWorld");
-			exit.transform.position = new Vector3(0f, 0f, 2.5f);
-			BoxCollider box = exit.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(4f, 2f, 1f);
-			exit.AddComponent<Rigidbody>().isKinematic = true;
-			exit.AddComponent<Trigger_toOpenWorld>();
-
+			LobbysExitToTheField();
 			PlayerHeros.Player.SendMessage("MoveBack", "-1");
 			Engine.Run(0.5f);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopOpenField>());
@@ -617,6 +622,19 @@ public class QuestTests
 			Click(DungeonPanel.Instance, "BtnExit");
 			PopOpenFieldExit exit = Open<PopOpenFieldExit>();
 			RunUntil(() => exit.m_charResult.m_lblAccountEXP.text == "20/100");
+
+			// Back in the lobby the hero stands at its start, short of its exit to the field: no field map opens.
+			EngineLoop.RegisterScene("Lobby", () =>
+			{
+				s_lobby = true;
+				EngineLoop.CreatePlaceholder("Lobby").AddComponent<LobbyScene>();
+				LobbysExitToTheField();
+			});
+			Click(exit, "BtnClose");
+			BackToLobby();
+			Engine.Run(1f);
+			Assert.Equal(Vector3.zero, hero.Position);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<PopOpenField>());
 		}
 		finally
 		{

@@ -17,6 +17,9 @@ public class LobbyScene : Scene
 	{
 		Instance = this;
 		DebugButton.Pop();
+		// The hero starts at the lobby's start, wherever the last map left it, before the lobby's triggers see it.
+		PlayerHeros.Player.Position = transform.position;
+		PlayerHeros.Player.Rotation = transform.rotation;
 	}
 
 	void OnDestroy()
