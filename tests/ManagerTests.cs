@@ -188,7 +188,7 @@ public class ManagerTests
 		Assert.Equal("WATER", lina.Status.ATTR);
 		Assert.Equal("hair_blue", lina.Feature.HairColor);
 		Assert.Equal("weapon_bow_01", lina.Feature.WeaponId);
-		Assert.Same(lina.ActorModel.transform, lina.ActorModel.Weapon.transform.parent);
+		Assert.Equal("weapon_dummy", lina.ActorModel.Weapon.transform.parent.name);
 		Assert.Null(ActorManager.CreateAllyCharacter("ally_999"));
 	}
 
