@@ -101,21 +101,20 @@ public class ItemTests
 		return list.InvenItems.Select(i => i.Id).ToList();
 	}
 
-	// A touch from one object onto another, as NGUI sends it; the list's scroll change in between hands a scroll
-	// over to a card drag.
-	static void Drag(GameObject from, GameObject onto, Action whileDragging = null)
+	// A touch from one object onto another, as NGUI sends it: two moves up the screen, or sideways (across a list
+	// that runs down).
+	static void Drag(GameObject from, GameObject onto, bool sideways = false)
 	{
+		Vector2 step = sideways ? new Vector2(100f, 0f) : new Vector2(0f, 100f);
 		EngineLoop.PointerPosition = new Vector3(320f, 240f, 0f);
 		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		from.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
 		UICamera.hoveredObject = onto;
 		for (int i = 0; i < 2; ++i)
 		{
-			EngineLoop.PointerPosition += new Vector3(0f, 100f, 0f);
-			from.SendMessage("OnDrag", new Vector2(0f, 100f), SendMessageOptions.DontRequireReceiver);
+			EngineLoop.PointerPosition += (Vector3)step;
+			from.SendMessage("OnDrag", step, SendMessageOptions.DontRequireReceiver);
 		}
-		if (whileDragging != null)
-			whileDragging();
 		onto.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
 		from.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
 		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -488,7 +487,7 @@ public class ItemTests
 			pop = PopMyInfoTeamSetting.Pop();
 			GameObject water = pop.m_SkillList.GetItem(1);
 			Assert.Equal("Healing Rain", water.GetComponent<TeamSkillCard>().m_lblName.text);
-			Drag(water, pop.m_TeamSkillArea.gameObject, pop.m_SkillList.OnScrollChange);
+			Drag(water, pop.m_TeamSkillArea.gameObject);
 			RunUntil(() => SavedGroup(1).team_skill_id == "team_water_01");
 			Assert.Equal("Healing Rain", pop.m_TeamSkillCard.m_lblName.text);
 		}
@@ -649,6 +648,36 @@ public class ItemTests
 			Sent(() => Click(Open<PopSellMaterialItem>().m_btnSell), () => PlayerInventory.GetItemByUID(uid) == null);
 			Engine.Run(1f);
 			Assert.NotNull(list.GetItem(25));
+		}
+		finally
+		{
+			SignOut(server);
+		}
+	}
+
+	[Fact]
+	public void ARowOfALongWeaponListDraggedAcrossOntoTheWornWeaponIsPutOn()
+	{
+		GameServer.Server server = SignIn(() =>
+		{
+			EditServerData("inventory.json", inv =>
+			{
+				inv[1]["is_equip"] = true;
+				inv[1]["equip_char"] = "c_101";
+			});
+			for (int i = 0; i < 12; i++)
+				AddItem("w" + i, "weapon_sword_01", "Weapon", 1);
+		});
+		try
+		{
+			DetailInfo_EquipInfo info = PopMyDetailInfo.Pop(PlayerHeros.Player).m_EquipInfo;
+			Engine.Run(0.5f);
+			EquipInvenIcon row = info.m_ListView.GetItem(1).GetComponent<EquipInvenIcon>();
+			string uid = row.Item.UID;
+			Drag(row.gameObject, info.m_EquipInventory.m_Items[0].gameObject, true);
+			RunUntil(() => PlayerHeros.Player.GetEquipedItem(EquipSlot.Weapon)?.UID == uid);
+			Assert.True((bool)ServerItem(uid)["is_equip"]);
+			Assert.Equal(uid, info.m_EquipInventory.m_Items[0].Item.UID);
 		}
 		finally
 		{

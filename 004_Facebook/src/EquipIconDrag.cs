@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// On a bag row of the hero's equipment list. The list starts the drag (StartDragging) once a
-/// scroll turns sideways; NGUI's OnDragEnd on release ends it and runs the callback. A worn slot
-/// (UnEquipIconDrag) dropped on this row takes that item off.
+/// scroll turns sideways, or the row drags itself where the list does not scroll; NGUI's OnDragEnd
+/// on release ends it and runs the callback. A worn slot (UnEquipIconDrag) dropped on this row
+/// takes that item off.
 /// </summary>
 public class EquipIconDrag : MonoBehaviour
 {
@@ -21,6 +22,13 @@ public class EquipIconDrag : MonoBehaviour
 	{
 		m_onEnd = onEnd;
 		IsDragging = true;
+	}
+
+	// NGUI: a drag that starts on this row while it is on (the list too short to scroll) drags it.
+	void OnDragStart()
+	{
+		if (enabled)
+			StartDragging(null);
 	}
 
 	// NGUI: sent to the dragged object when the touch is released.

@@ -246,7 +246,8 @@ public static class Program
 	}
 
 	// The touch, with NGUI's messages: it goes down on an object (OnPress, OnDragStart), moves over others (each
-	// move 100 pixels up the screen, or left on a sideways list pressed, toward its later rows; the one under it
+	// move 100 pixels up the screen, or left on a sideways list pressed, toward its later rows; over an object
+	// outside the list pressed, across the list toward that object; the one under it
 	// UICamera.hoveredObject, OnDrag to the pressed one) and goes up (OnDrop to the one under it, OnDragEnd and
 	// OnPress(false) to the pressed one).
 	static GameObject ms_Pressed;
@@ -270,6 +271,9 @@ public static class Program
 		}
 		UIScrollView list = ms_Pressed.GetComponentInParent<UIScrollView>();
 		Vector2 delta = list != null && list.movement == UIScrollView.Movement.Horizontal ? new Vector2(-100f, 0f) : new Vector2(0f, 100f);
+		Vector3 toward = target.transform.position - ms_Pressed.transform.position;
+		if (list != null && !target.transform.IsChildOf(list.transform))
+			delta = delta.x != 0f ? new Vector2(0f, Mathf.Sign(toward.y) * 100f) : new Vector2(Mathf.Sign(toward.x) * 100f, 0f);
 		EngineLoop.PointerPosition += (Vector3)delta;
 		UICamera.hoveredObject = target;
 		ms_Pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);

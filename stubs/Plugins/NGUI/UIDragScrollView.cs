@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIDragScrollView (this game's version): passes the touch on its object to the scroll view above
-// it (the press, and each drag's delta, which moves it) and keeps the one last pressed in _current.
+// it (the press, the drag's start, and each drag's delta, which moves it) and keeps the one last pressed in _current.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -15,6 +15,12 @@ public class UIDragScrollView : MonoBehaviour
 		UIScrollView scrollView = GetComponentInParent<UIScrollView>();
 		if (scrollView != null)
 			scrollView.Press(pressed);
+	}
+
+	// NGUI's drag start: the touch has just left where it went down; the scroll view's drag starts there.
+	void OnDragStart()
+	{
+		OnDrag(Vector2.zero);
 	}
 
 	// NGUI's drag message.
