@@ -254,8 +254,8 @@ public class BattleTests
 			bool listed = false;
 			QuestManager.GetQuestList("scene_0101", () => listed = true);
 			RunUntil(() => listed);
-			// A field bag left out (a quit in the field) takes none of a dungeon's gains.
-			EditServerData("account.json", account => account["inven_bag"] = new JsonObject { ["is_status"] = true });
+			// The win's exp levels the fighters up.
+			EditServerData("maps.json", maps => maps["map_0101"]["mobs"][0]["battle"]["exp"] = 120);
 			FightTheSlimeHunt();
 
 			// The hero's skill fells the slime on cell 4 (150 * 2 - 10), its cell showing the range mark as it is cast, then
@@ -286,12 +286,13 @@ public class BattleTests
 			RunUntil(() => clear.m_Text.text == "The gate is safe.");
 			Click(clear, "BtnSkip");
 			PopQuestResult result = Open<PopQuestResult>();
-			RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "30/100");
+			RunUntil(() => result.m_charResult.m_lblAccountEXP.text == "20/200");
+			RunUntil(() => Array.Exists(result.GetComponentsInChildren<CharResultInfo>(), info => info.m_lblLvUp.text == "レベルアップ+1"));
 			// The win's gold, on the HUD, shows in the result's gold row; the account has it.
 			RunUntil(() => result.m_gainGold.m_lblValue.text == "50");
 			Assert.Equal(1050, (int)ServerData("account.json")["gold"]);
 			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
-			Assert.Equal(30, (int)ServerData("character.json")["allys"][0]["stats"]["exp"]);
+			Assert.Equal(120, (int)ServerData("character.json")["allys"][0]["stats"]["exp"]);
 			Assert.Equal(0, (int)ServerData("character.json")["allys"][1]["stats"]["exp"]);
 
 			// Back in the lobby (past the shop offer the result may make), the quest list shows the clear's rank.
@@ -337,11 +338,13 @@ public class BattleTests
 			Assert.Equal("Hero", HasParent<Tomb, TombTag>.Find(Tomb.Find(PlayerHeros.Player)).transform.Find("m_Name").GetComponent<UILabel>().text);
 
 			// The party down: the revive costs ALL_REVIVE_CRYSTAL_CHARGE; the server takes it, the party stands
-			// again and the next turn begins.
+			// again and the next turn begins. The HUD's auto button is hidden meanwhile.
 			RetryPanel panel = Open<RetryPanel>();
 			Assert.Equal("20", panel.m_CrystalLabel.text);
+			Assert.False(AutoBtnPanel.instance.gameObject.activeSelf);
 			Click(panel, "m_btnRetry");
 			RunUntil(() => BattleManager.instance.TurnCount == 2);
+			Assert.True(AutoBtnPanel.instance.gameObject.activeSelf);
 			Assert.Equal(10, crystals);
 			Assert.Equal(10, (int)ServerData("account.json")["free_crystal"]);
 			Assert.False(BattleManager.instance.GetBattleMember(1).IsDied);

@@ -246,12 +246,12 @@ public class ItemTests
 			Assert.Equal(60, (int)ServerData("account.json")["inven_weapon"]["MaxSize"]);
 			Assert.Equal(2, PlayerHeros.Crystal);
 
-			// The next step costs 10: too few crystals leave the bag as it was.
+			// The next step costs 10: too few crystals are told, and leave the bag as it was.
 			expanded = false;
 			pop = PopSlotExpand.Pop("Weapon", null, () => expanded = true);
 			Assert.Equal("10", pop.m_lblCost.text);
 			Click(pop.m_btnOk);
-			Engine.Run(1f);
+			Assert.Equal("クリスタルが足りません。", Open<PopTitleMsgBox>()._msg.text);
 			Assert.False(expanded);
 			Assert.Equal(60, (int)ServerData("account.json")["inven_weapon"]["MaxSize"]);
 			Assert.Equal(2, (int)ServerData("account.json")["free_crystal"]);

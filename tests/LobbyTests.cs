@@ -353,17 +353,16 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void FollowersComeTenAPageAndTheNextPageAddsToThem()
+	public void FollowersComeTenAPageAndTheNextPageAddsToThemFromTheMoreRowThatADragReaches()
 	{
-		GameServer.Server server = StartServer();
+		GameServer.Server server = EnterLobby();
 		try
 		{
-			FriendManager.instance.Init();
-			// Twelve followers.
+			// Thirty followers.
 			var usns = new List<string>();
 			EditServerData("players.json", players =>
 			{
-				for (int i = 10; i < 22; i++)
+				for (int i = 10; i < 40; i++)
 				{
 					JsonNode player = players[0].DeepClone();
 					player["account"]["usn"] = i.ToString();
@@ -373,22 +372,28 @@ public class LobbyTests
 				}
 			});
 			EditServerData("friends.json", friends => friends["followers"] = new JsonArray(usns.Select(u => (JsonNode)u).ToArray()));
+			LobbyUIPanel.instance.OnBtnFriends();
+			PopFriends pop = Open<PopFriends>();
+			Click(pop.m_togFollower);
+			CUIListView list = pop.m_FriendList.m_ListView;
+			RunUntil(() => FriendNames(pop).Count == 10);
+			Click(list.GetItem(10).GetComponent<FriendSimpleInfo>().m_btnMoreList);
+			RunUntil(() => pop.m_FriendList.friendList.Count == 20);
 
-			bool? allIn = null;
-			FriendManager.RequestFollowerList(true, 1, all => allIn = all);
-			RunUntil(() => allIn != null);
-			Assert.False(allIn);
-			Assert.Equal(10, FriendManager.GetList(FriendListType.Follower).Count);
-
-			allIn = null;
-			FriendManager.RequestFollowerList(false, 1, all => allIn = all);
-			RunUntil(() => allIn != null);
-			Assert.True(allIn);
-			Assert.Equal(usns, FriendManager.GetList(FriendListType.Follower).Select(f => f.account.usn));
+			// The list's last row, past the rows shown, is reached by a drag along the list; it asks for page 3.
+			Assert.Null(list.GetItem(20));
+			GameObject row = list.GetItem(0);
+			row.SendMessage("OnPress", true);
+			for (int i = 0; i < 11; i++)
+				row.SendMessage("OnDrag", new Vector2(-100f, 0f));
+			row.SendMessage("OnPress", false);
+			Click(list.GetItem(20).GetComponent<FriendSimpleInfo>().m_btnMoreList);
+			RunUntil(() => pop.m_FriendList.m_isAllRecv);
+			Assert.Equal(usns, pop.m_FriendList.friendList.Select(f => f.account.usn).OrderBy(u => u));
 		}
 		finally
 		{
-			server.Stop();
+			Leave(server);
 		}
 	}
 

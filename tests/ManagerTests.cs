@@ -419,58 +419,6 @@ public class ManagerTests
 
 	// ---- Gacha ----
 
-	// The result prefab as its art wires it: a placeholder has no stars (arrays stay empty).
-	static PopItemGachaResult GachaResultPopup()
-	{
-		PopItemGachaResult pop = EngineLoop.CreatePlaceholder("PopItemGachaResult").AddComponent<PopItemGachaResult>();
-		pop.m_Stars = new GameObject[5];
-		for (int i = 0; i < pop.m_Stars.Length; i++)
-		{
-			pop.m_Stars[i] = new GameObject("star" + i);
-			pop.m_Stars[i].transform.SetParent(pop.transform, false);
-			pop.m_Stars[i].SetActive(false);
-		}
-		return pop;
-	}
-
-	[Fact]
-	public void ItemGachaResultShowsTheDrawnItemAndEndsWhenClosed()
-	{
-		Engine.NewScene();
-		LoadTables();
-		PlayerInventory.Clear();
-		PopItemGachaResult pop = GachaResultPopup();
-		int ended = 0;
-		pop.SetData(new WeaponItem { Id = "weapon_sword_02" }, "Weapon", () => ended++);
-		Assert.Equal("Flame Sword", pop.m_nameLabel.text);
-		Assert.Equal("icon_frame3_super_rare", pop.m_icon.m_FrameSprite.spriteName);
-		Assert.True(pop.m_txtrGet.activeSelf);
-		Assert.True(pop.m_txtrRare.activeSelf);
-		Assert.False(pop.m_txtrSuper.activeSelf);
-		Assert.True(pop.m_txtrNew.activeSelf);
-		Assert.Equal(new[] { false, false, true, false, false }, Array.ConvertAll(pop.m_Stars, s => s.activeSelf));
-
-		Assert.Equal(0, ended);
-		pop.OnClosePopup();
-		Engine.Run(1f);
-		Assert.True(pop == null);
-		Assert.Equal(1, ended);
-	}
-
-	[Fact]
-	public void ItemGachaResultBannersFollowTheGrade()
-	{
-		Engine.NewScene();
-		LoadTables();
-		PopItemGachaResult common = GachaResultPopup();
-		common.SetData(new ArmorItem { Id = "armor_foot_01" }, "Armor", false, null);
-		Assert.True(common.m_txtrGet.activeSelf);
-		Assert.False(common.m_txtrRare.activeSelf);
-		Assert.False(common.m_txtrSuper.activeSelf);
-		Assert.False(common.m_txtrNew.activeSelf);
-		Assert.True(common.m_Stars[1].activeSelf);
-	}
-
 	[Fact]
 	public void SummonRoomLoadsOnceAndLaysOneMarblePerResult()
 	{

@@ -133,13 +133,15 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AStartedQuestGoesIntoItsMapsDungeonAndItsExitRetiresItBackToTheLobby()
+	public void AStartedQuestGoesIntoItsMapsDungeonAndItsExitRetiresItBackToTheLobbyAndInAgainTheHeroStartsAtTheMapsStart()
 	{
 		SignIn();
 		try
 		{
 			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
 			InDungeon();
+			Vector3 start = PlayerHeros.Player.Position;
+			PlayerHeros.Player.Position = start + new Vector3(0f, 0f, 3f);
 			Assert.Equal("Dungeon_0101", EngineLoop.ActiveScene);
 			Assert.Equal("map_0101", (string)ServerData("field.json")["map_id"]);
 			Assert.Equal("Q0102", (string)ServerData("quests.json")["current"]);
@@ -154,6 +156,10 @@ public class QuestTests
 			retire.OnClosePopup();
 			BackToLobby();
 			RunUntil(() => ServerData("field.json")["map_id"] == null);
+
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+			InDungeon();
+			Assert.Equal(start, PlayerHeros.Player.Position);
 		}
 		finally
 		{
@@ -262,6 +268,19 @@ public class QuestTests
 			EngineLoop.RunFrame();
 			Assert.Equal("Green Plains", Label(map.m_WorldButtons[0].gameObject, "OpenFieldTag(Clone)/m_FieldName"));
 			Assert.True(map.m_WorldButtons[1].transform.Find("OpenFieldTag(Clone)/m_LockIcon").gameObject.activeSelf);
+
+			// A drag on the map scrolls it, the map following the view's bar; let go, it rests there.
+			UIProgressBar bar = map.m_scrollView.horizontalScrollBar;
+			map.m_ScrollArea.SendMessage("OnPress", true);
+			for (int i = 0; i < 3; i++)
+				map.m_ScrollArea.SendMessage("OnDrag", new Vector2(-100f, 0f));
+			EngineLoop.RunFrame();
+			Assert.Equal(0.69f, bar.value, 2);
+			Assert.Equal(-1280f * bar.value, map.m_WorldMap.transform.localPosition.x, 1);
+			map.m_ScrollArea.SendMessage("OnPress", false);
+			Engine.Run(1f);
+			Assert.Equal(0.69f, bar.value, 2);
+			Assert.Equal(-1280f * bar.value, map.m_WorldMap.transform.localPosition.x, 1);
 
 			Click(map.m_WorldButtons[0].gameObject);
 			PopOpenFieldDetail detail = Open<PopOpenFieldDetail>();
@@ -571,12 +590,13 @@ public class QuestTests
 		SignIn();
 		try
 		{
-			// A second slime stands further on.
+			// A second slime stands further on; it gives eight hoes.
 			EditServerData("maps.json", maps =>
 			{
 				JsonNode mob = maps["map_field_01"]["mobs"][0].DeepClone();
 				mob["object_id"] = 6002;
 				mob["pos"]["z"] = 6;
+				mob["battle"]["items"] = JsonNode.Parse("[" + string.Join(",", Enumerable.Repeat("{\"id\": \"hoe\", \"type\": \"Material\", \"count\": 1}", 8)) + "]");
 				maps["map_field_01"]["mobs"].AsArray().Add(mob);
 			});
 			EnterField();
@@ -603,9 +623,10 @@ public class QuestTests
 			Assert.Equal("40", bag.m_gainGold.m_lblValue.text);
 			Assert.Equal(new[] { "hoe", "rune" }, ServerData("field.json")["items"].AsArray().Select(item => (string)item["id"]));
 			Assert.Equal(40, (int)ServerData("field.json")["gold"]);
+			Click(bag, "BtnClose");
 
 			// The field goes on, its view back: the hero where it stood, the slime gone. The other slime's fight adds to the
-			// bag, and the exit shows the account with both wins' exp.
+			// bag past its slots, which a grow shows; the exit shows the account with both wins' exp.
 			RunUntil(() => !BattleManager.IsBattle);
 			Assert.False(BattlePanel.Instance.gameObject.activeSelf);
 			Assert.Equal(slime.Position, hero.Position);
@@ -613,7 +634,16 @@ public class QuestTests
 			fight();
 			RunUntil(() => !BattleManager.IsBattle);
 			Assert.Equal("80", DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.m_lblValue.text);
-			Assert.Equal(4, ServerData("field.json")["items"].AsArray().Count);
+			Assert.Equal(10, ServerData("field.json")["items"].AsArray().Count);
+			Click(DungeonPanel.Instance.m_BattleGainItemUI);
+			bag = Open<PopOpenFieldInven>();
+			EngineLoop.RunFrame();
+			Assert.Equal("10/8", bag.m_lblBagSize.text);
+			Click(bag.m_itemList.m_btnExpandRoot);
+			RunUntil(() => bag.m_lblBagSize.text == "10/12");
+			Engine.Run(2f);
+			// The two items past the old eight slots take new ones; two stay empty.
+			Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(8, 4).Select(i => bag.m_itemList.GetItem(i).transform.Find("MaterialIcon").gameObject.activeSelf));
 			Click(DungeonPanel.Instance, "BtnExit");
 			PopOpenFieldExit exit = Open<PopOpenFieldExit>();
 			RunUntil(() => exit.m_charResult.m_lblAccountEXP.text == "20/100");
@@ -625,36 +655,56 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheHudsAutoButtonStartsAndStopsTheWalkAndTheAutoQuestFromAQuestsStartWalksToItsSlimeFightsItClearsTheQuestAndGoesIntoTheNextQuest()
+	public void AQuestWithNoKillGoalFightsNothingOnAutoAndTheHudsAutoButtonStartsAndStopsTheWalkAndTheAutoQuestFromAQuestsStartWalksToItsSlimeFightsItClearsTheQuestAndGoesIntoTheNextQuestItsHudsGoldAtZero()
 	{
 		SignIn();
+		// A log build: the dungeon HUD has the debug overlay's button.
+		A2X.SetLog(true);
 		try
 		{
 			// The slime's battle holds one slime, felled by the hero's first blow.
 			EditServerData("maps.json", maps => maps["map_0101"]["mobs"][0]["battle"]["mobs"] = JsonNode.Parse(
 				"[{\"object_id\": 5101, \"id\": \"mon_slime\", \"cell\": 4, \"hp\": 100, \"max_hp\": 100, \"atk\": 100, \"def\": 10}]"));
-			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
-			InDungeon();
+			// First Steps has no kill goal: auto play walks to no monster.
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0101"));
+			DungeonScene firstSteps = InDungeon();
 			CActor hero = PlayerHeros.Player;
+			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
+			Engine.Run(3f);
+			Assert.Equal(0f, hero.Position.z);
+			Assert.False(BattleManager.IsBattle);
+			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
+
+			PopQuestDetail.StartQuest(QuestData.GetData("Q0102"));
+			RunUntil(() => firstSteps == null);
+			InDungeon();
 			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
 			RunUntil(() => hero.Position.z > 1f);
 			Click(DungeonPanel.Instance, "AutoBtnPanel/autoToggle");
 			Assert.False(QuestManager.instance.isNowAuto());
 
-			// The debug overlay's auto quest walks on to the slime; after the hit, the clear and the result pass on their own
-			// and Next starts Well Water.
-			QuestManager.instance.DoAutoQuestSerial();
+			// The debug overlay's auto quest (DebugBtns, then AutoQuest) walks on to the slime; after the hit, the clear and
+			// the result pass on their own and Next starts Well Water, its HUD's gold at 0.
+			Click(DebugButton.instance.gameObject);
+			PopDebug debug = Open<PopDebug>();
+			EngineLoop.RunFrame();
+			Click(debug.m_btnListView.GetItem(0));
+			Assert.Equal("AutoQuest Off", UI_Utill.GetComponentRecursively<UILabel>(debug.m_btnListView.GetItem(3)).text);
+			Click(debug.m_btnListView.GetItem(3));
 			RunUntil(() => BattleManager.IsBattle && BattleManager.instance.TurnCount == 1);
 			BattleManager.instance.GetCell(BattleCell.TeamTypes.Enemy, 4).SendMessage("OnClick");
 			RunUntil(() => hero.m_CurrentAttack != null && hero.IsPlayingAnimation(hero.m_CurrentAttack.VisualInfo.AnimClip));
 			hero.SendMessage("On_Event", "hit1");
-			RunUntil(() => EngineLoop.ActiveScene == "Continuous_0102");
+			RunUntil(() => EngineLoop.ActiveScene == "Continuous_0102" && DungeonPanel.Instance != null);
 			Assert.True((bool)ServerData("quests.json")["scenes"]["scene_0101"][1]["is_completed"]);
 			Assert.Equal("Q0201", (string)ServerData("quests.json")["current"]);
+			Assert.Equal("0", DungeonPanel.Instance.m_BattleGainItemUI.GetComponent<BattleGainItemUI>().m_Gold.m_lblValue.text);
 		}
 		finally
 		{
 			QuestManager.instance.StopAutoQuest();
+			A2X.SetLog(false);
+			ExtendPlayerPrefs.DeleteKey("dbg_menu");
 			SignOut();
 		}
 	}

@@ -324,12 +324,19 @@ public class ShopTests
 			Assert.Equal("Starter Pack", confirm.m_lblTitle.text);
 			Click(confirm.m_btnOk);
 
-			// No age band saved yet: the age check asks, and the purchase goes to the platform's store.
+			// No age band saved yet: the age check asks, and the purchase goes to the platform's store, whose unpaid answer
+			// a log build logs.
 			PopAgeCheck age = Open<PopAgeCheck>();
 			Assert.Null(ShopProductCard.current);
+			var logged = new List<string>();
+			Application.LogCallback log = (condition, stack, type) => logged.Add(condition);
+			Application.logMessageReceived += log;
+			A2X.SetLog(true);
 			Click(age.transform.Find("m_btnOver20"));
+			A2X.SetLog(false);
+			Application.logMessageReceived -= log;
+			Assert.Contains("IAP_Dummy RequestPayment", logged);
 			RunUntil(() => (string)ServerData("account.json")["option"]?["payment"] == "3");
-			Engine.Run(0.5f);
 			Assert.Equal(cash, ServerInt("account.json", "cash_crystal"));
 			Assert.Equal(items, ServerData("inventory.json").AsArray().Count);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopItemGetList>());
@@ -561,10 +568,12 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AMailedTicketDrawsItsGachaAndShowsTheItem()
+	public void AMailedTicketDrawsItsGachaAndShowsTheItemWithItsGradesStarsAndBannersAndItsCloseGivesItOver()
 	{
 		InShop(() =>
 		{
+			// The ticket's gacha draws its grade 3, the Flame Sword.
+			EditServerData("gacha.json", g => g["products"].AsArray().First(p => (string)p["GachaId"] == "Weapon" && (string)p["Id"] == "Free")["GradeProbabilitys"] = JsonNode.Parse("[{\"Grade\": 3, \"Probability\": 1}]"));
 			EditServerData("mails.json", m => m.AsArray().Insert(0, JsonNode.Parse(@"{""id"": ""mail_ticket"", ""type"": ""System"", ""sub_type"": """",
 				""desc"": ""A ticket"", ""goods_type"": ""Item"", ""item"": {""amount"": 1, ""quality"": """", ""id"": ""ticket_free_weapon_gacha"", ""item_type"": ""Material""},
 				""gold"": 0, ""crystal"": 0, ""friend_point"": 0, ""elite_point"": 0, ""limited_time"": ""2099-12-31 23:59:59"", ""is_new"": true, ""metadata"": {}}")));
@@ -576,14 +585,21 @@ public class ShopTests
 
 			PopItemGachaResult result = Open<PopItemGachaResult>();
 			Assert.Equal(weapons + 1, ServerData("inventory.json").AsArray().Count(i => (string)i["type"] == "Weapon"));
-			string name = result.m_nameLabel.text;
-			Assert.Contains(name, new[] { "Iron Sword", "Short Bow", "Flame Sword" });
+			Assert.Equal("Flame Sword", result.m_nameLabel.text);
 			EquipInvenIcon icon = result.m_icon;
+			Assert.Equal("icon_frame3_super_rare", icon.m_FrameSprite.spriteName);
 			Assert.All(new[] { icon.m_sprLock, icon.m_sprSelected, icon.m_sprCheck, icon.m_sprCantSell, icon.m_sprGradeStar }, mark => Assert.False(mark.gameObject.activeSelf));
+			// Its grade's star and banners; not new, as the bag holds one.
+			Assert.Equal(new[] { false, false, true, false, false }, result.m_Stars.Select(star => star.activeSelf));
+			Assert.True(result.m_txtrGet.activeSelf && result.m_txtrRare.activeSelf);
+			Assert.False(result.m_txtrSuper.activeSelf);
+			Assert.False(result.m_txtrNew.activeSelf);
 
+			// Closed, it hands the drawn item over.
 			result.OnClosePopup();
 			PopItemGetList got = Open<PopItemGetList>();
-			Assert.Equal(name, got.m_gridItem.transform.GetChild(0).GetComponent<UILabel>().text);
+			Assert.Equal("Flame Sword", got.m_gridItem.transform.GetChild(0).GetComponent<UILabel>().text);
+			Assert.True(result == null);
 		});
 	}
 
