@@ -191,6 +191,9 @@ public class BackgroundEffect : MonoBehaviour
 			c_color = 250;
 		}
 
-		BackgroundColor();
+		if (renderers != null)
+		{
+			BackgroundColor();
+		}
 	}
 }
