@@ -244,9 +244,8 @@ public class CActor : MonoBehaviour
 		{
 			GameObject cam = transform.FindChild("ui3D_Camera").gameObject;
 
-			// AddComponent creates a new MetaBase, so the cam_root lookup relies on that component
-			// filling its meta when created.
-			MetaBase metaBase = cam.AddComponent<MetaBase>();
+			// The camera's existing MetaBase holds the cam_root it is moved back to.
+			MetaBase metaBase = cam.GetComponent<MetaBase>();
 			if(metaBase != null && metaBase.meta.ContainsKey("cam_root"))
 			{
 				cam.transform.parent = metaBase.meta["cam_root"] as Transform;
@@ -3156,8 +3155,7 @@ public class CActor : MonoBehaviour
 
 	/// <summary>
 	/// Speeds the run clip by speed/2, so the speed of 25 plays it at 12.5 times its frame rate.
-	/// The clip asset itself is changed, so it only goes back to its old rate when the target is
-	/// reached.
+	/// The clip asset itself is changed, so it goes back to its old rate when the run ends.
 	/// </summary>
 	public IEnumerator RunToTarget(Vector3 targetPos, float speed = RUN_SPEED, StateDelegator currentState = null)
 	{
@@ -3173,9 +3171,13 @@ public class CActor : MonoBehaviour
 		float t = 0.0f;
 		while(Position != targetPos)
 		{
-			// Leaving early because the state changed skips putting back the frame rate and
+			// Leaving early because the state changed puts back the frame rate but skips the
 			// rotation.
-			if(executeState != currentState) yield break;
+			if(executeState != currentState)
+			{
+				clip.frameRate = keepRate;
+				yield break;
+			}
 
 			Position = Vector3.MoveTowards (this.Position, targetPos, speed * Time.deltaTime);
 
