@@ -1053,7 +1053,7 @@ public class CUIListViewMultiSizeMono : MonoBehaviour
         }
         else
         {
-            var clipSize = m_InitBound - offsetPos.y;
+            var clipSize = m_InitBound + offsetPos.y;
 
             var minSize = m_InitBound - finalRegion.w * 0.5f;
             var maxSize = m_InitBound + endPos.y + m_ItemPadding.y + finalRegion.w * 0.5f;
