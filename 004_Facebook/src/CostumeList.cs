@@ -58,7 +58,7 @@ public class CostumeList : MonoBehaviour
 		ShopCostumeCard item = UI_Utill.GetComponentRecursively<ShopCostumeCard>(go);
 		// Selection is matched by Id because rows are recycled and item.m_info still holds the
 		// row's previous costume.
-		if(null != m_selectedInfo && m_selectedInfo.Id == item.m_info.Id)
+		if(null != m_selectedInfo && m_selectedInfo.Id == m_List[index].Id)
 			item.SetSelected(true);
 		else 
 			item.SetSelected(false);
