@@ -63,8 +63,8 @@ public class DieEffect : MonoBehaviour
                 mat[i].SetColor("_RimColor", new Color(outline[i].r, outline[i].g, outline[i].b, outline[i].a));
             }
 
-            // Only the first material is tested; with no matching materials this index throws.
-            if (color[0].a <= 0)
+            // Only the first material is tested; with no matching materials the fade ends at once.
+            if (color.Length == 0 || color[0].a <= 0)
             {
                 if (On_Complete != null)
                 {
