@@ -83,7 +83,7 @@ public class FreeFieldData : GameData_EX<FreeFieldData,FreeFieldInfo>
 				}
 				else
 				{					
-					return GameData<FreeFieldData, FreeFieldInfo>.InfoList[i-1];
+					return GameData<FreeFieldData, FreeFieldInfo>.InfoList[i+1];
 				}
 			}
 		}
