@@ -76,14 +76,14 @@ public class GameData_EX< T, INFO > : GameData< T, INFO > where T : GameData_EX<
             INFO info = AddData(data);
 
             // On a duplicate Id the first record keeps the key and the later one is only logged.
-            if (m_InfoContents.ContainsKey(info.Id))
+            if (m_InfoContents.ContainsKey(info.Id.Replace(" ", string.Empty)))
             {
                 A2X.LogError(info.Id + " : exist " + ServerDataKey);
             }
             else
             {
                 // Spaces are stripped before keying, e.g. "Sword 01" becomes "Sword01". The
-                // duplicate check above uses the unstripped Id.
+                // duplicate check above compares the stripped Id.
                 if (info.Id.Contains(" "))
                 {
                     info.Id = info.Id.Replace(" ", string.Empty);
