@@ -145,6 +145,7 @@ public class GameEventManager: MonoSingleton<GameEventManager>
             {
                 A2X.Log("Already downloaded : " + localPath);
                 m_downLoadedEventTxtr.Add(localPath);
+                loadCount++;
             }
             else
             {
