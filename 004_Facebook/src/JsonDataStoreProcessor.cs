@@ -67,13 +67,10 @@ public class JsonDataStoreProcessor
 
     public bool Save(string jsonData, string path, bool isEncrypt = true)
     {
-        if (File.Exists(path))
-        {
-            File.Delete(path);
-        }
+        string tempPath = path + ".tmp";
 
         try {
-            using (StreamWriter sw = File.CreateText(path))
+            using (StreamWriter sw = File.CreateText(tempPath))
             {
                 if (isEncrypt)
                 {
@@ -84,6 +81,12 @@ public class JsonDataStoreProcessor
                     sw.Write(jsonData);
                 }
             }
+
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+            File.Move(tempPath, path);
         }
         catch {
             return false;
