@@ -207,6 +207,12 @@ public class LoginScene : Scene
                         }
                     });
                     break;
+
+                default:
+                    ClientNet.popErrorMsgBox(rcode1, string.Empty);
+                    m_LoginPanel.HideLogin();
+                    m_LoginPanel.ShowLogin(string.IsNullOrEmpty(UserAccount.accountID));
+                    break;
             }
         });
     }
