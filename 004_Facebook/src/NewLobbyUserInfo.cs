@@ -20,7 +20,13 @@ public class NewLobbyUserInfo : MonoBehaviour
         ExpModifier(PlayerHeros.EXP);
         
         // Subscribing keeps the bar following later EXP changes.
+        PlayerHeros.ExpModifier -= ExpModifier;
         PlayerHeros.ExpModifier += ExpModifier; 
+    }
+
+    private void OnDestroy()
+    {
+        PlayerHeros.ExpModifier -= ExpModifier;
     }
 
     public void ExpModifier(int exp)
