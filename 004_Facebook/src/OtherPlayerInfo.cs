@@ -20,6 +20,7 @@ public class OtherPlayerInfo
     public void Clear()
     {
         Object.Destroy(m_root);
+        m_allyCharacterList.Clear();
     }
 
     public void Create(JsonData PlayerData, System.Action<COtherHero> onLoad)
