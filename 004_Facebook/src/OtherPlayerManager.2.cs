@@ -71,7 +71,7 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 			// are still applied.
 			if (op.last_move_time > fMoveTime)
 			{
-				A2X.Log(string.Format("plr={0} ignore last_move_time={1} moveTime={2}", op.Actor.Status.NAME, op.last_move_time, fMoveTime));
+				A2X.Log(string.Format("plr={0} ignore last_move_time={1} moveTime={2}", op.Actor != null ? op.Actor.Status.NAME : op.usn, op.last_move_time, fMoveTime));
 				return;
 			}
 
@@ -526,8 +526,8 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 			else if (ally_datas != null)
 			{
 				JsonData ally = null;
-				// The id is read from the list object itself, not from the matched entry.
-				string ally_id = ally_datas.GetString("id");
+				// The id is read from the matched entry below.
+				string ally_id = null;
 				// Finds the ally entry whose item id matches the leader. If none matches, the loop
 				// ends on the last entry, and that one is used.
 				for (int i = 0; i < ally_datas.Count; ++i)
@@ -541,6 +541,7 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 				}
 				if (ally != null)
 				{
+					ally_id = ally.GetString("id");
 					JsonData appearance = ally.GetObject("appearance");
 					string weapon_id = appearance.GetObject("weapon").GetString("id");
 					string costumeId = appearance.GetObject("costume").GetString("id");
@@ -642,7 +643,7 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 				else if (ally_datas != null)
 				{
 					JsonData ally = null;
-					string ally_id = ally_datas.GetString("id");
+					string ally_id = null;
 					for (int i = 0; i < ally_datas.Count; ++i)
 					{
 						ally = ally_datas[i] as JsonData;
@@ -654,6 +655,7 @@ public class OtherPlayerManager : MonoSingleton<OtherPlayerManager>, LoadingInte
 					}
 					if (ally != null)
 					{
+						ally_id = ally.GetString("id");
 						JsonData appearance_ = ally.GetObject("appearance");
 						string weapon_id = appearance_.GetObject("weapon").GetString("id");
                         string costumeId = appearance_.GetObject("costume").GetString("id");
