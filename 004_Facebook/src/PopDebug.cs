@@ -137,7 +137,7 @@ public class PopDebug : A2X_PopupBase
         float value = 1f;
         if (DebugTimeScale > 1f)
         {
-            value = (DebugTimeScale - 1f) / MaxTimeSpeed_OneMinus;
+            value = (DebugTimeScale - 1f) / (MaxTimeSpeed_OneMinus * 2f);
             value += 0.5f;
         }
         else
@@ -202,7 +202,7 @@ public class PopDebug : A2X_PopupBase
             m_logListRed.Add(new LogData(condition, type));
             m_logListRed.Add(new LogData(stackTrace, type));
 
-            if (m_logListRed.Count > 400)
+            while (m_logListRed.Count > 400)
                 m_logListRed.RemoveAt(0);
         }
         else
@@ -211,7 +211,7 @@ public class PopDebug : A2X_PopupBase
 
         }
 
-        if (m_logList.Count > 400)
+        while (m_logList.Count > 400)
             m_logList.RemoveAt(0);
 
         // When the popup is closed, messages are still captured but no view is touched.
@@ -309,7 +309,7 @@ public class PopDebug : A2X_PopupBase
             btn.normalSprite = "btn_basic_xs";
         }
 
-        // This suffix is why OnClickBtn matches ids with Contains instead of equality.
+        // OnClickBtn accounts for this suffix when matching ids.
         if (m_btnFuncList[index].toggle == 1)
             lbl.text += " On";
         else if (m_btnFuncList[index].toggle == 0)
@@ -740,9 +740,8 @@ public class PopDebug : A2X_PopupBase
         A2X.Log("Click " + lbl.text);
 
         string method = lbl.text;
-        // Matches the first entry whose id appears anywhere in the label. List order decides ties,
-        // and an id that is part of a later label can catch its click.
-        Func f = m_btnFuncList.Find(im => { return method.Contains(im.id); });
+        // Matches the first entry whose id equals the label, with or without its On/Off suffix.
+        Func f = m_btnFuncList.Find(im => { return method == im.id || method == im.id + " On" || method == im.id + " Off"; });
 
         // The toggle is flipped before the handler runs, so handlers read the new state.
         if (f.toggle != -1)
