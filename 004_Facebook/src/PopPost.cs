@@ -92,13 +92,18 @@ public class PopPost : A2X_PopupBase
         while (true)
         {
             var isRecv = false;
+            var failed = false;
             // The page number starts at 1, and m_limit (10) mails are asked for per page. For
             // example, 23 mails across pages of 10 come back as three pages, and the loop leaves
             // after the third.
             ClientNet.webServer.REQ_MailList(page, m_limit, (rcode, data) =>
             {
                 if (rcode != 0)
+                {
+                    failed = true;
+                    isRecv = true;
                     return;
+                }
                 ++page;
                 var arr = data.GetArray("list");
                 for (int i = 0; i < arr.Count; ++i)
@@ -115,10 +120,15 @@ public class PopPost : A2X_PopupBase
                 isRecv = true;
             });
             // The coroutine yields a frame at a time until the callback sets isRecv. A reply with
-            // a nonzero rcode returns early and never sets it, so this loop would keep waiting and
-            // WaitPrgs would stay shown.
+            // a nonzero rcode sets it along with failed, and the run then stops with WaitPrgs
+            // hidden.
             while (!isRecv)
                 yield return null;
+            if (failed)
+            {
+                WaitPrgs.hide();
+                yield break;
+            }
 
             // Paging stops once the reply's "page" reaches "pages". The page counter is advanced
             // inside the callback, so it only moves on after a successful reply.
@@ -390,11 +400,16 @@ public class PopPost : A2X_PopupBase
         while (true)
         {
             var isRecv = false;
+            var failed = false;
             ClientNet.webServer.REQ_MailReceiveAll(offset, m_limit,
                 (rcode, data) =>
                 {
                     if (rcode != 0)
+                    {
+                        failed = true;
+                        isRecv = true;
                         return;
+                    }
                     // The next request uses the offset the server sends back rather than adding
                     // the limit. Mail that fails to be received stays in the box, so the server
                     // decides where the next batch begins, for example 38 and then 47.
@@ -404,6 +419,8 @@ public class PopPost : A2X_PopupBase
                 });
             while (!isRecv)
                 yield return null;
+            if (failed)
+                break;
 
             // Batches keep being requested until the latest reply has receive_flag set to false.
             if (recvList[recvList.Count - 1].GetBool("receive_flag") == false)
@@ -411,6 +428,8 @@ public class PopPost : A2X_PopupBase
         }
 
         WaitPrgs.hide();
+        if (recvList.Count == 0)
+            yield break;
 
         // Gathering is kept apart from display so the result step can also be fed prepared
         // replies, as Test does.
