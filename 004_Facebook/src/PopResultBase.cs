@@ -460,14 +460,18 @@ public class PopResultBase : A2X_Full_Popup
                     A2X.LogError(lst[i].Type);
                 }
                 // If the type is unknown, icon still points to the previous reward's object, or is
-                // null for the first one. The ribbon and effect then go there.
-                AddQuestRibbone(icon);
-                BaseIcon.AddIconEffect(icon,effectDepthPanel);
+                // null for the first one. The ribbon and effect then go to that object, or are
+                // skipped when it is null.
+                if (icon != null)
+                {
+                    AddQuestRibbone(icon);
+                    BaseIcon.AddIconEffect(icon,effectDepthPanel);
+                }
                 m_gridReward.Reposition();
                 // Waits a frame after Reposition so the new icon's local position is final before
                 // checkScroll reads it.
                 yield return null;
-                checkScroll(icon);
+                if (icon != null) checkScroll(icon);
                 // Icons appear 0.12 seconds apart, so the total reveal time grows with the number
                 // of rewards.
                 yield return new WaitForSeconds(0.12f);
@@ -515,10 +519,10 @@ public class PopResultBase : A2X_Full_Popup
                 {
                     A2X.LogError(itm.Type);
                 }
-                BaseIcon.AddIconEffect(icon, effectDepthPanel);
+                if (icon != null) BaseIcon.AddIconEffect(icon, effectDepthPanel);
                 m_gridReward.Reposition();
                 yield return null;
-                checkScroll(icon);
+                if (icon != null) checkScroll(icon);
                 yield return new WaitForSeconds(0.12f);
                 nCount++;
             }
@@ -561,10 +565,10 @@ public class PopResultBase : A2X_Full_Popup
             {
                 A2X.LogError(item.Id);
             }
-            BaseIcon.AddIconEffect(icon, effectDepthPanel);
+            if (icon != null) BaseIcon.AddIconEffect(icon, effectDepthPanel);
             m_gridReward.Reposition();
             yield return null;
-            checkScroll(icon);
+            if (icon != null) checkScroll(icon);
             yield return new WaitForSeconds(0.12f);
             nCount++;
         }
