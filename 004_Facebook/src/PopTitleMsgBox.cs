@@ -283,6 +283,6 @@ public class PopTitleMsgBox : A2X_PopupBase
 			return;
 		
 		if(PopTitleMsgBox.MT_OK_CANCEL == _type || PopTitleMsgBox.MT_OK == _type)
-			OnCancel();
+			OnClose();
 	}
 }
