@@ -63,11 +63,11 @@ public class PopWebView : A2X_PopupBase
 		float tHeight = 1280;
 		
 		// Converts the widget's anchors to screen pixels and adds the vertical margin left by a
-		// width-fitted layout. Example: 1080x2400 screen gives gameHeight 607.5, surplus 896.25
-		// and scale 0.84375.
-		float gameHeight = tWidth / tHeight * UniWebViewHelper.screenWidth;
+		// width-fitted layout. Example: 1080x2400 screen gives gameHeight 1920, surplus 240
+		// and scale 1.5.
+		float gameHeight = tHeight / tWidth * UniWebViewHelper.screenWidth;
 		float surplusHeight = (UniWebViewHelper.screenHeight - gameHeight) / 2;
-		float scale = UniWebViewHelper.screenWidth / tHeight;
+		float scale = UniWebViewHelper.screenWidth / tWidth;
 
 		float topAns = -m_webViewSizeWidget.topAnchor.absolute * scale + surplusHeight;
 		float leftAns = m_webViewSizeWidget.leftAnchor.absolute * scale;
@@ -116,6 +116,8 @@ public class PopWebView : A2X_PopupBase
         if (message.path == "close") 
 		{
 				OnClosePopup();
+				if(m_webView != null)
+					Destroy(m_webView);
 				// Cleared so OnDestroy does not destroy the web view a second time.
 				m_webView = null;
 		}
