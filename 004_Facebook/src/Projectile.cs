@@ -53,8 +53,7 @@ public class Projectile:MonoBehaviour
 
         SkillVisualInfo info = attacker.m_CurrentAttack.VisualInfo;
 
-        // A missing key is only logged; keyInfo.Dummy below is still read, so the key must exist
-        // in the attacker's visual info.
+        // A missing key is only logged; the aim then falls back to the target's "body" dummy.
         KeyInfo keyInfo = info.GetKey(key);
         if (keyInfo == null)
         {
@@ -63,7 +62,7 @@ public class Projectile:MonoBehaviour
 
         from = attacker.GetDummy("body").position;
 
-        string aim_dummy = keyInfo.Dummy;
+        string aim_dummy = keyInfo != null ? keyInfo.Dummy : "body";
         CreateInstance(attacker, targetCell, aim_dummy);   
 
         // Speeds below 1 fall back to 30 units per second, so a zero or unset value still moves.
