@@ -22,7 +22,7 @@ public class PvpTargetGroup : BattleGroup
 
         foreach (BattleMember member in m_BattleMembers)
         {
-            if(!member.IsDied)
+            if(member != null && !member.IsDied)
             {
                 // Members of this group are assumed to be CMonster; another actor type throws
                 // here.
@@ -249,7 +249,7 @@ public class PvpTargetGroup : BattleGroup
         // Actors are destroyed before base.Finish so no coroutine outlives the battle.
         foreach (BattleMember member in m_BattleMembers)
         {
-            CActor actor = member.Actor;
+            CActor actor = member != null ? member.Actor : null;
 
             if (actor == null)
                 continue;
