@@ -125,7 +125,12 @@ public class QuestInfo : GameInfo
         get
         {
             // Looked up by quest Id on each access.
-            return GameData_EX<QuestDialogueData, QuestDialogueInfo>.GetData(Id).Dialogues;
+            QuestDialogueInfo dial = GameData_EX<QuestDialogueData, QuestDialogueInfo>.GetData(Id);
+            if (dial == null)
+            {
+                return new List<DialoguesInfo>();
+            }
+            return dial.Dialogues;
         }
     }
 
