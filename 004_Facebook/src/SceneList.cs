@@ -116,7 +116,7 @@ public class SceneList : MonoBehaviour
 
     /// <summary>
     /// Returns the first scene that is not completed, or -1 when all are completed or the list is
-    /// empty. Every listed scene is expected to have open info.
+    /// empty. A scene without open info counts as not completed.
     /// </summary>
     public int GetCurrentIndex()
     {
@@ -125,7 +125,7 @@ public class SceneList : MonoBehaviour
         {
             SceneInfo sInfo = m_List[i];
             RecvSceneOpenInfo info = QuestManager.GetSceneOpenInfo( m_info.Id, sInfo.Id );
-            if (!info.is_completed)
+            if (info == null || !info.is_completed)
             {
                 break;
             }
