@@ -2,8 +2,6 @@
 global using TELSAVAN = A2X;
 global using TELSAVAN_UI_Base = A2X_UI_Base;
 global using TELSAVAN_PopupBase = A2X_PopupBase;
-// The effect tester's caster type is CastType under another name.
-global using EffectCasterTypeForTester = Script.CastType;
 // Constants.X is the shared enums' namespace under a short name.
 global using Constants = Dalsanex.Net.Constants;
 // Actors written without the Constants using take its IFFType as it is.

@@ -100,7 +100,7 @@ namespace Script
 				return;
 
 			// AnimEvent effects spawn as the clip starts, without waiting for an event key.
-			if (m_CurrentData.m_CastType == EffectCasterTypeForTester.AnimEvent)
+			if (m_CurrentData.m_CastType == CastType.AnimEvent)
 			{
 				if (m_CurrentData.m_EffectPrefab != null)
 				{
