@@ -142,8 +142,7 @@ public class TriggerManager : MonoBehaviour
 		{
 			PlayerControlManager.Resume();
 			
-			// In battle, relevants are looked up without a key check, so an unknown object_id
-			// throws.
+			// In battle, relevants whose object_id is not in the table are skipped.
 			if(BattleManager.IsBattle)
 			{
 				if(ms_Triggers.ContainsKey(targetIndex) == false)
@@ -159,7 +158,9 @@ public class TriggerManager : MonoBehaviour
 						int relevantIndex = relevantd.GetInt("object_id");
 						string relevantStatus = relevantd.GetString("status");
 						
-						TriggerObject trigger = ms_Triggers[relevantIndex];
+						TriggerObject trigger;
+						if(ms_Triggers.TryGetValue(relevantIndex, out trigger) == false)
+							continue;
 						trigger.SwitchOn(relevantStatus == "ON", false);
 					}
 				}
