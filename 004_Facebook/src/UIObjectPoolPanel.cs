@@ -117,8 +117,6 @@ public class UIObjectPoolPanel<LIST_CLASS, LIST_UI> : MonoBehaviour where LIST_U
 
 		// 이벤트 오브젝트 배치.(위치 지정)
 		float nLastPos					= beginUI.m_PoolUI.transform.localPosition.y - beginUI.m_PoolUI.m_Height;
-		// If data runs out mid-range, leftover rows are still moved to the end without new
-		// content.
 		for (int i = nMsgIdx; i < nMsgIdx + nUISwapRange; i++) {
 
 			// 오브젝트 리스트의 가장 마지막에서 스크롤이 멈춤
@@ -183,8 +181,8 @@ public class UIObjectPoolPanel<LIST_CLASS, LIST_UI> : MonoBehaviour where LIST_U
 	int GetRaiseUISwapRange() {
 		int nRefreshUISwapRange	= m_ObjectList.Count;		// UI리스트 개수는 고정.
 		int nUISwapRange		= m_UIObjectPool.CutRange;	// Range로 잡은 범위.
-		// Items left after the bottom row; e.g. 50 items, bottom index 45, CutRange 8 gives 5.
-		int nCount				= m_ObjectListTarget.Count - m_ObjectList[nRefreshUISwapRange - 1].m_Idx;
+		// Items left after the bottom row; e.g. 50 items, bottom index 45, CutRange 8 gives 4.
+		int nCount				= m_ObjectListTarget.Count - m_ObjectList[nRefreshUISwapRange - 1].m_Idx - 1;
 		if(nCount < m_UIObjectPool.CutRange) {
 			nUISwapRange		= nCount;
 		}
