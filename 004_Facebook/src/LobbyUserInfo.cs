@@ -12,9 +12,12 @@ public class LobbyUserInfo : MonoBehaviour {
 
 		ExpModifier(PlayerHeros.EXP);
 
-		// Subscribes so later experience changes refresh the bar; calling Initialize twice
-		// subscribes twice.
+		// Subscribes so later experience changes refresh the bar, once however often Initialize runs.
+		PlayerHeros.ExpModifier -= ExpModifier;
 		PlayerHeros.ExpModifier += ExpModifier;
+	}
+	void OnDestroy () {
+		PlayerHeros.ExpModifier -= ExpModifier;
 	}
 	public void ExpModifier (int exp) {
 
