@@ -686,15 +686,26 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void ALongWeaponListOpensAtItsFirstRow()
+	public void ALongWeaponListOpensAtItsFirstRowAndTheWornOnesCardScrollsToItsRow()
 	{
-		GameServer.Server server = SignIn(() => { for (int i = 0; i < 30; i++) AddItem("w" + i, "weapon_sword_01", "Weapon", 1); });
+		GameServer.Server server = SignIn(() =>
+		{
+			for (int i = 0; i < 30; i++)
+				AddItem("w" + i, "weapon_sword_01", "Weapon", 1);
+			EditServerData("inventory.json", inv => { inv[32]["is_equip"] = true; inv[32]["equip_char"] = "c_101"; });
+		});
 		try
 		{
 			DetailInfo_EquipInfo info = PopMyDetailInfo.Pop(PlayerHeros.Player).m_EquipInfo;
 			Engine.Run(0.5f);
 			Assert.Equal(31, info.m_ItemList.Count);
 			Assert.True(info.m_ListView.GetItem(0).activeSelf);
+			// The worn weapon, last in the list: its card, opened from the worn slot, scrolls the list to its row.
+			int worn = info.m_ItemList.FindIndex(i => i.UID == "w29");
+			Assert.Null(info.m_ListView.GetItem(worn));
+			Click(info.m_EquipInventory.m_Items[0]);
+			Engine.Run(1f);
+			Assert.NotNull(info.m_ListView.GetItem(worn));
 		}
 		finally
 		{
