@@ -103,6 +103,12 @@ public class ScreenTests
 			Assert.Equal(hoes + 3, HoeCount());
 			Assert.Equal("Thanks for playing", Rows<PostSlot>(pop.m_ListView)[0].m_lblDesc.text);
 			Assert.False(pop.m_ListView.m_Item.activeSelf);
+
+			// The server gone, the list asked for again fails, and the wait indicator goes.
+			server.Stop();
+			PopPost.Pop();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<WaitPrgs>());
+			TestServer.RunUntil(() => UnityEngine.Object.FindObjectOfType<WaitPrgs>() == null);
 		}
 		finally
 		{
