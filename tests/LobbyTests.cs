@@ -189,10 +189,11 @@ public class LobbyTests
 	// ---- Banners and mail ----
 
 	[Fact]
-	public void TheLobbyBannerShowsOneSlideAndItsClickOpensTheLink()
+	public void TheLobbyBannerShowsOneSlideItsClickOpensTheLinkAndANewEventsArtShowsOnceDownloaded()
 	{
 		// The art is not cached yet: the lobby downloads it.
 		File.Delete(Path.Combine(Application.temporaryCachePath, "banner_lobby_01.png"));
+		File.Delete(Path.Combine(Application.temporaryCachePath, "banner_lobby_02.png"));
 		GameServer.Server server = EnterLobby();
 		try
 		{
@@ -206,6 +207,17 @@ public class LobbyTests
 			Click(banner.m_SliderImageList);
 			Find<PopWebView>();
 			Assert.EndsWith("/web/events/daily", GameObject.Find("WebView").GetComponent<UniWebView>().url);
+
+			// A new event when the lobby asks again: its art downloads beside the cached one and shows.
+			File.Copy(Path.Combine(DataFolder, "banner_lobby_01.png"), Path.Combine(DataFolder, "banner_lobby_02.png"));
+			EditServerData("events.json", events =>
+			{
+				JsonNode ev = events[0].DeepClone();
+				ev["ribbon_banner"]["bg_img"] = "banner_lobby_02.png";
+				events.AsArray().Add(ev);
+			});
+			GameEventManager.instance.ReqData();
+			RunUntil(() => banner.m_SliderImageList.GetComponentsInChildren<BannerImage>(true).Any(img => img.m_info.bg_img.EndsWith("banner_lobby_02.png")));
 		}
 		finally
 		{
