@@ -295,6 +295,17 @@ public class LoginTests
 		{
 			File.WriteAllText(Path.Combine(TestServer.DataFolder, "character.json"), "{}");
 			LoginScene login = OpenLogin(server, "guest-1");
+
+			// Signed in while the tables still load, the server gone before the character login: the error box,
+			// then the touch screen again.
+			ResourceDB.ClearFlag();
+			login.m_LoginPanel.OnClick_TouchScreen();
+			TestServer.RunUntil(() => ResourceDB.IsLoadedAssets);
+			server.Stop();
+			TestServer.Open<PopTitleMsgBox>()._btnOk.SendMessage("OnClick");
+			Assert.True(login.m_LoginPanel.m_TouchBg.activeSelf);
+			server = GameServer.Server.Start(server.Port, TestServer.DataFolder);
+
 			LoginScene.CharacterLoginRcode = -100;
 			login.m_LoginPanel.OnClick_TouchScreen();
 			TestServer.RunUntil(() => LoginScene.CharacterLoginRcode != -100);
