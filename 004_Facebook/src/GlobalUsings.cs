@@ -8,5 +8,3 @@ global using Constants = Dalsanex.Net.Constants;
 global using IFFType = Dalsanex.Net.Constants.IFFType;
 // PopAllySummon's AlchemyScene is the forge scene under its older name.
 global using AlchemyScene = ForgeScene;
-// TELSAVANGrid is NGUI's grid under the TELSAVAN name, as the UI bases are.
-global using TELSAVANGrid = UIGrid;

@@ -23,7 +23,7 @@ public class PopMyInfoTeamSetting : A2X_PopupBase
 	public UILabel m_lblMembers;
 	public UILabel m_lblTeamSkill;
 	public UIButton m_btnClose;
-	public TELSAVANGrid m_gridSlots;
+	public UIGrid m_gridSlots;
 	public TeamSettingSkillList m_SkillList;
 	// The team's skill, where a card is dropped.
 	public UIWidget m_TeamSkillArea;

@@ -17,7 +17,7 @@ public class TeamSlot3D : UIDragDropItem
         
         // The drop area is the widget on the grid's parent. With no grid above, m_gridWidget stays
         // null.
-        var grid = UI_Utill.GetComponentToParent<TELSAVANGrid>(this.gameObject);
+        var grid = UI_Utill.GetComponentToParent<UIGrid>(this.gameObject);
         if (grid != null) {
             m_gridWidget = grid.gameObject.transform.parent.GetComponent<UIWidget>();       
         }
