@@ -9,7 +9,7 @@ using Xunit;
 
 // The dungeon's field objects (triggers and traps) on a field built as the map's scene holds them, and the tool scene
 // the Player starts.
-public class FieldObjectTests2
+public class TriggerAndTrapTests
 {
 	// A dungeon field with its "Function_Object" child.
 	static GameObject Field()
