@@ -72,14 +72,14 @@ public class ActorMoveController
     /// </summary>
     public static bool IsLinkedRotue(Vector3 start, Vector3 end)
     {
-        NavMeshPath point = new NavMeshPath();
-        if (NavMesh.CalculatePath(start, end, -1, point))
+        NavMeshPath path = new NavMeshPath();
+        if (NavMesh.CalculatePath(start, end, -1, path))
         {
-            Vector3 vector = point.corners[point.corners.Length - 1];
+            Vector3 last = path.corners[path.corners.Length - 1];
             end.y = 0f;
-            vector.y = 0f;
-            float num = (end - vector).sqrMagnitude;
-            if (num <= 1f)
+            last.y = 0f;
+            float sqrDistance = (end - last).sqrMagnitude;
+            if (sqrDistance <= 1f)
             {
                 return true;
             }
@@ -111,20 +111,20 @@ public class ActorMoveController
 	
     public static float GetMoveTime(List<Vector3> navPositions, float fMoveSpeed)
     {
-        float num;
-        num = 0f;
+        float total;
+        total = 0f;
         // Sums segment lengths; an empty or single-point list yields 0, and a zero speed gives
         // infinity or NaN.
         for (int i = 1; i < navPositions.Count; i++)
         {
-            Vector3 vector;
-            Vector3 vector2;
-            vector = navPositions[i - 1];
-            vector2 = navPositions[i];
-            float distance = Vector3.Distance(vector2, vector);
-            num += distance;
+            Vector3 from;
+            Vector3 to;
+            from = navPositions[i - 1];
+            to = navPositions[i];
+            float distance = Vector3.Distance(to, from);
+            total += distance;
         }
-        return num / fMoveSpeed;
+        return total / fMoveSpeed;
     }
 	
     /// <summary>
@@ -136,25 +136,25 @@ public class ActorMoveController
         // Absolute value keeps the elapsed time positive even if the local clock is behind the
         // start time.
         float f = Mathf.Abs(WebSocket.lobbyClient.GlobalTime - time);
-        float num2 = fMoveSpeed * f;
+        float moved = fMoveSpeed * f;
         List<Vector3> navPositions = ActorMoveController.CalcNavMesh(start, dest);
-        float num3 = 0f;
+        float segmentStart = 0f;
         Vector3 result = dest;
         for (int i = 1; i < navPositions.Count; i++)
         {
-            Vector3 vector = navPositions[i - 1];
-            Vector3 vector2 = navPositions[i];
-            float num4 = Vector3.Distance(vector2, vector);
-            if (num2 <= num3 + num4)
+            Vector3 from = navPositions[i - 1];
+            Vector3 to = navPositions[i];
+            float segment = Vector3.Distance(to, from);
+            if (moved <= segmentStart + segment)
             {
-                float num5 = num2 - num3;
+                float intoSegment = moved - segmentStart;
                 // Fraction along the current segment, e.g. 3 units into a 4-unit segment gives
                 // 0.75.
-                float num6 = num5 / num4;
-                result = Vector3.Lerp(vector, vector2, num6);
+                float fraction = intoSegment / segment;
+                result = Vector3.Lerp(from, to, fraction);
                 break;
             }
-            num3 += num4;
+            segmentStart += segment;
         }
         return result;
     }
