@@ -70,7 +70,7 @@ public class CharResult : MonoBehaviour
             float nextValue = (float)(nextEXP-nextLevelInfo.MinExp) / (nextLevelInfo.Exp-nextLevelInfo.MinExp);
             // The number of level-ups, e.g. from level 3 to 5 gives 2. The level-up callback shows
             // curlevel + gap.
-            int lvGap = (int)(nextLevel - curlevel);
+            int lvGap = nextLevel - curlevel;
             
             m_lblAccountRank.text = curlevel.ToString();
             // The bar sound repeats every 0.1 s until the finish callback stops this coroutine.

@@ -55,7 +55,7 @@ public class CharResultInfo : MonoBehaviour
             {
                 nextValue = (float)(nextEXP-nextLevelInfo.MinExp) / (nextLevelInfo.Exp-nextLevelInfo.MinExp);
             }
-            int lvGap = (int)(nextLevel - curlevel);
+            int lvGap = nextLevel - curlevel;
             
             yield return new WaitForSeconds(0.3f);
             yield return StartCoroutine(UI_Utill.ShowProgressBar(this.gameObject, curValue, nextValue, lvGap, m_prgsCur, m_prgsNext, 

@@ -26,7 +26,7 @@ public class EquipInvenIcon : BaseIcon
 
 	public void SetData(EquipInvenItem item)
 	{
-		EquipItemBase info = (EquipItemBase)item.GetStaticInfo();
+		EquipItemBase info = item.GetStaticInfo();
 		Item = item;
 		m_info = info;
 		SetBaseSprite(info.Icon);

@@ -135,8 +135,8 @@ public class FriendSimpleInfo : UIPoolParent
 
 	protected virtual void SetFollowImage(FriendCharInfo info)
 	{
-		bool isFollow = FriendManager.isFollow((CHero)info.Actor);
-		bool isFollower = FriendManager.isFollower((CHero)info.Actor);
+		bool isFollow = FriendManager.isFollow(info.Actor);
+		bool isFollower = FriendManager.isFollower(info.Actor);
 
 		// Every sprite is hidden first so only one follow state is ever visible on a reused row.
 		FollowSpriteDeactive();

@@ -213,7 +213,7 @@ public class GameEventManager: MonoSingleton<GameEventManager>
 
                 if (File.Exists(localPath))
                 {
-                    arList.Add(eventList[i].ribbon_banner as GameBannerBase);
+                    arList.Add(eventList[i].ribbon_banner);
                 }
             }
         }

@@ -270,7 +270,7 @@ public class InvenItemList : CUIListViewMultiSizeMono {
 		{
 			if(m_sellType == "sell_single")
 			{
-				PopSellMaterialItem.Pop( UI_Utill.GetComponentToParent<TELSAVAN_UI_Base>(this.gameObject), (MaterialItem)matIcon.m_item );
+				PopSellMaterialItem.Pop( UI_Utill.GetComponentToParent<TELSAVAN_UI_Base>(this.gameObject), matIcon.m_item );
 			}
 			else if(m_sellType == "info")
 			{
@@ -325,7 +325,7 @@ public class InvenItemList : CUIListViewMultiSizeMono {
 					return;
 				}
 
-				CAlly ally = (CAlly)equipIcon.Item.GetEquipedActor();
+				CAlly ally = equipIcon.Item.GetEquipedActor();
 				// Equipment worn by an ally cannot be selected for selling.
 				if(ally != null) 
 				{

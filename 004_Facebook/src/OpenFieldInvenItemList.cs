@@ -70,7 +70,7 @@ public class OpenFieldInvenItemList : CUIListViewMultiSizeMono
                 item.GetStaticInfo<MaterialInfo>().SubType == "AllySoulstone") {
                 materialIconGo.SetActive(false);
                 materialIconPieceGo.SetActive(true);
-                icon = materialIconPieceGo.GetComponent<MaterialIconPiece>() as MaterialIcon;                
+                icon = materialIconPieceGo.GetComponent<MaterialIconPiece>();                
             } else {
                 materialIconGo.SetActive(true);
                 materialIconPieceGo.SetActive(false);

@@ -97,7 +97,7 @@ public class PopItemGachaResult : TELSAVAN_PopupBase
 		m_onEnd = onEnd;
 
 		// The cast assumes the static info of every item passed here is equipment.
-		EquipItemBase ei = (EquipItemBase)item.GetStaticInfo();
+		EquipItemBase ei = item.GetStaticInfo();
 		// Grades 1-2 show only the "get" banner, grade 3 adds "rare", 4 and up add "super"; a
 		// grade below 1 sets no banners.
 		if (ei.Grade == 1 || ei.Grade == 2)

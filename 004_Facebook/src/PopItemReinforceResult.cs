@@ -71,7 +71,7 @@ public class PopItemReinforceResult : TELSAVAN_PopupBase
     {
         m_onEnd = onEnd;
 
-        EquipItemBase ei = (EquipItemBase)item.GetStaticInfo();
+        EquipItemBase ei = item.GetStaticInfo();
 
 
         // offset is the number of levels gained: 1 shows "success", 2 adds "super", any other
@@ -101,7 +101,7 @@ public class PopItemReinforceResult : TELSAVAN_PopupBase
         int currentLevel = item.ItemLv;
         int startSkillIndex = -1;
 
-        EquipItemBase e = (EquipItemBase)item.GetStaticInfo();
+        EquipItemBase e = item.GetStaticInfo();
         // Only the first threshold crossed is tested; startSkillIndex is set here but never read
         // below.
         if ((beforeLevel < 3) && (3 <= currentLevel))

@@ -182,7 +182,7 @@ public class PopOpenField : A2X_Full_Popup
 
         // 팝업으로 더미객체에 대한 정보를 보여줌
         var popup = PopOpenFieldDetail.Pop(this, info);
-        (popup as PopOpenFieldDetail).On_Close = onClose;
+        popup.On_Close = onClose;
     }
 
     public void SelectField(string fieldId)

@@ -12,7 +12,7 @@ public class SocialAuth_Guest : MonoBehaviour, SocialAuthInterface
 			Debug.Log("SocialAuth_Guest Init");
 			var go = new GameObject( "SocialAuth_Guest" );
 			GameObject.DontDestroyOnLoad(go);
-			_instance = (SocialAuthInterface)go.AddComponent<SocialAuth_Guest>();
+			_instance = go.AddComponent<SocialAuth_Guest>();
 		}
 		return _instance;
 	}

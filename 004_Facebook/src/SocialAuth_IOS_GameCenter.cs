@@ -15,7 +15,7 @@ public class SocialAuth_IOS_GameCenter : MonoBehaviour, SocialAuthInterface
             Debug.Log("SocialAuth_IOS_GameCenter Init");
             var go = new GameObject("SocialAuth_IOS_GameCenter");
             GameObject.DontDestroyOnLoad(go);
-            _instance = (SocialAuthInterface)go.AddComponent<SocialAuth_IOS_GameCenter>();
+            _instance = go.AddComponent<SocialAuth_IOS_GameCenter>();
             IsInitialized = true;
         }
         return _instance;

@@ -15,7 +15,7 @@ public class SocialAuth_Twitter : MonoBehaviour, SocialAuthInterface
         {
             GameObject go = new GameObject("SocialAuth_Twitter");
             GameObject.DontDestroyOnLoad(go);
-            _instance = (SocialAuthInterface)go.AddComponent<SocialAuth_Twitter>();
+            _instance = go.AddComponent<SocialAuth_Twitter>();
         }
         return _instance;
     }
