@@ -106,8 +106,7 @@ class LocalPush
 			for (int i = 0; i < nMonthlyDayCount; i++)
 			{
 				nextTime = nextTime.AddDays(1f);
-				DateTime nAtTime = nextTime;
-				SendNotification( 100 + i, nAtTime - now, tittle, strMsg );
+				SendNotification( 100 + i, nextTime - now, tittle, strMsg );
 			}
 		}
 		//-----------------------------------------------------------
