@@ -149,7 +149,7 @@ public class ScreenTests
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.sln")))
 			root = Path.GetDirectoryName(root);
-		return Path.Combine(root, "004_Facebook", "Resources");
+		return Path.Combine(root, "Assembly-CSharp", "Resources");
 	}
 
 	static List<string> Titles(PopAchievement pop)
