@@ -52,8 +52,8 @@ public class HelpBattleScene:Scene
     {
         Initialize();
 
-        // Waits for the server's duel replies after spawning; both handlers are unsubscribed by
-        // whichever reply comes first.
+        // Waits for the server's duel replies after spawning: the request's answer, then the duel
+        // start, which unsubscribes both.
         WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
         WebSocket.SubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequst);
 
@@ -114,13 +114,13 @@ public class HelpBattleScene:Scene
 
     public void Res_DuelRequst( A2XClientMessage msg )
     {
-        WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
         WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_REQUEST, Res_DuelRequst);
                 
         // A nonzero code shows an error and returns after OK; on zero the scene waits for the duel
         // start message.
         if( msg.ReturnCode != 0 )
         {
+            WebSocket.UnsubscribeHandler(PacketIds.REQ_DUEL_START, Res_DuelStart);
             PopTitleMsgBox.Pop(string.Empty, LocalizeManager.GetErrorString(msg.ReturnCode, string.Empty), PopTitleMsgBox.MT_OK, (obj) =>
             {
                 Return();

@@ -168,7 +168,7 @@ public class WebSocket : MonoBehaviour
 
 	/// <summary>
 	/// Places the player in the field it entered; a help battle's duel comes as pushes
-	/// (PacketIds.REQ_DUEL_START, then REQ_DUEL_REQUEST).
+	/// (PacketIds.REQ_DUEL_REQUEST, then REQ_DUEL_START).
 	/// </summary>
 	public void REQ_FieldPlayerSpawn(Vector3 pos, Action<int, JsonData> onRecv = null)
 	{

@@ -68,8 +68,8 @@ namespace GameServer
 			}
 		}
 
-		// The duel a spawn starts: after an accepted call for help the help battle (REQ_DUEL_START,
-		// then REQ_DUEL_REQUEST; 404 with none set up), outside any map the PvP duel (RES_DUEL), in a
+		// The duel a spawn starts: after an accepted call for help the help battle (REQ_DUEL_REQUEST,
+		// then REQ_DUEL_START; 404 with none set up), outside any map the PvP duel (RES_DUEL), in a
 		// map none.
 		void SpawnDuel(Session session, JsonObject state)
 		{
@@ -86,8 +86,8 @@ namespace GameServer
 				}
 				Duel duel = StartDuel(session, help);
 				SetUpReward(duel, help);
-				session.AfterReply.Add(Push("REQ_DUEL_START", help));
 				session.AfterReply.Add(Push("REQ_DUEL_REQUEST", new JsonObject()));
+				session.AfterReply.Add(Push("REQ_DUEL_START", help));
 				BeginDuel(session, duel, help);
 			}
 			else if (state["map_id"] == null && LoadOr("pvp_battle.json", null) is JsonObject pvp)
