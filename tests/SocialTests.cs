@@ -229,6 +229,12 @@ public class SocialTests
 			Wait(done => FriendManager.RequestFriendRecommendList(true, done));
 			Assert.Equal(new[] { "Chika", "Daigo" }, Friends(FriendListType.Recommand));
 
+			// Eleven recommendations are two pages of ten: asking for more brings the last page.
+			EditServerData("friends.json", friends => friends["recommends"] = new JsonArray("4", "4", "4", "4", "4", "4", "4", "4", "4", "4", "5"));
+			Wait(done => FriendManager.RequestFriendRecommendList(true, done));
+			Wait(done => FriendManager.RequestFriendRecommendList(false, done));
+			Assert.Equal(new[] { "Chika", "Daigo" }, Friends(FriendListType.Recommand));
+
 			Wait(done => FriendManager.Follow("4", done));
 			Assert.Equal(new[] { "2", "4" }, ServerList("friends.json", "following"));
 			Assert.True(Friend(FriendListType.Recommand, "4").friend.is_follow);
@@ -287,6 +293,21 @@ public class SocialTests
 
 			Wait(done => FriendManager.Follow("3", done));
 			Assert.True(Friend(FriendListType.Search, "3").friend.is_follow);
+
+			// With the server gone a search and a helper list fail, and their lists stay empty.
+			server.Stop();
+			var logged = new List<string>();
+			Application.LogCallback log = (text, stack, type) => logged.Add(type + " " + text);
+			Application.logMessageReceived += log;
+			A2X.SetLog(true);
+			FriendManager.UserSearching("ru");
+			FriendManager.RequestHelpersList("Normal");
+			RunUntil(() => logged.Exists(l => l.StartsWith("Error CharacterSearch")) && logged.Exists(l => l.StartsWith("Error HelperList")));
+			A2X.SetLog(false);
+			Application.logMessageReceived -= log;
+			Assert.DoesNotContain(logged, l => l.StartsWith("Exception"));
+			Assert.Empty(FriendManager.GetList(FriendListType.Search));
+			Assert.Empty(FriendManager.GetList(FriendListType.Helper_Normal));
 		}
 		finally
 		{

@@ -246,8 +246,8 @@ public class FriendManager : MonoSingleton<FriendManager>
     //추천 유저 리스트(팔로우 안 된 상태)
     public static void RequestFriendRecommendList(bool start, System.Action onRecv = null)
     {
-		// A non-start call advances the page and wraps to 1 once it reaches nMaxCurPage. With
-		// pages 3: page 2 goes to 3, which wraps to 1.
+		// A non-start call advances the page and wraps to 1 once it passes nMaxCurPage. With
+		// pages 3: page 2 goes to 3, and page 3 wraps to 1.
 		if(start)
 		{
 			nCurPage = 1;
@@ -256,7 +256,7 @@ public class FriendManager : MonoSingleton<FriendManager>
 		{
 			nCurPage++;
 
-			if(nCurPage >= nMaxCurPage)
+			if(nCurPage > nMaxCurPage)
 			{
 				nCurPage = 1;
 			}
@@ -314,6 +314,9 @@ public class FriendManager : MonoSingleton<FriendManager>
 
         ClientNet.webServer.REQ_HelperList(helperType, (rcode, data) =>
 		{
+			if (rcode != (int)WEB_RESPONSE_CODE.OK)
+				return;
+
 			JsonData Players = data["plrs"] as JsonData;
 			for (int ii = 0; ii < Players.Count; ++ii)
 			{
@@ -335,6 +338,9 @@ public class FriendManager : MonoSingleton<FriendManager>
 
         ClientNet.webServer.REQ_CharacterSearch(name, (rcode, data) =>
         {
+            if (rcode != (int)WEB_RESPONSE_CODE.OK)
+                return;
+
             // The search reply is the player array itself, not a "plrs" field.
             for (int ii = 0; ii < data.Count; ++ii)
             {
