@@ -322,6 +322,23 @@ public class TriggerAndTrapTests
 	}
 
 	[Fact]
+	public void ATornadoTrapRoamsAroundWhereItIsPlaced()
+	{
+		Engine.NewScene();
+		GameObject go = new GameObject("tornado");
+		go.transform.position = new Vector3(10, 0, 10);
+		TrapTornado tornado = go.AddComponent<TrapTornado>();
+		// Six seconds at one unit a second: its targets lie within 3 of where it stood.
+		Engine.Run(6f);
+		Assert.True(tornado != null);
+		Vector3 pos = go.transform.position;
+		Assert.NotEqual(new Vector3(10, 0, 10), pos);
+		Assert.InRange(pos.x, 7f, 13f);
+		Assert.InRange(pos.z, 7f, 13f);
+		Engine.NewScene();
+	}
+
+	[Fact]
 	public void TheDoorHintShowsItsConditionsOnceInItsIgnoreWindow()
 	{
 		Engine.NewScene();

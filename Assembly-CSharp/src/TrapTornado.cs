@@ -14,10 +14,8 @@ public class TrapTornado : MonoBehaviour {
 	public float m_RangeZ = 3;
 	public float m_MoveSpeed = 1;
 
-	void Start () {
+	void Awake () {
 		m_InitPos = transform.position;
-		// Start destroys the object, so the tornado exists only until the end of its first frame.
-		Destroy(gameObject);
 	}
 
 	void OnEnable()
