@@ -96,7 +96,10 @@ public class QuestManager : MonoSingleton<QuestManager>
                 ClientNet.webServer.REQ_QuestList(dataParse[i].id, (rcode, data) =>
                 {
                     if (rcode != 0)
+                    {
+                        isRecv = true;
                         return;
+                    }
 
                     List<RecvQuestInfo> _dataParse = new List<RecvQuestInfo>();
                     for (int j = 0; j < data.Count; j++)
@@ -590,17 +593,17 @@ public class QuestManager : MonoSingleton<QuestManager>
         }
     }
 
+    Coroutine                           m_coAutoIntrude;
     public void DoAutoIntrude( bool start )
     {
         A2X.Log("DoAutoIntrude : " + start);
         
         if( start )
-            StartCoroutine( eAutoIntrude() );
+            m_coAutoIntrude = StartCoroutine( eAutoIntrude() );
         else{
             AutoMoveManager.StopAll();
-            // Stopping by name works only for a coroutine started by name; this one was started
-            // from an IEnumerator.
-            StopCoroutine( "eAutoIntrude" );
+            if( m_coAutoIntrude != null )
+                StopCoroutine( m_coAutoIntrude );
         }
     }
     IEnumerator eAutoIntrude()
@@ -782,9 +785,8 @@ public class QuestManager : MonoSingleton<QuestManager>
         if( actions.Count == 0 )
             return null;
 
-        // The int overload of RandomRange excludes the upper bound, so with Count - 1 the last
-        // entry is never chosen; a single-entry list always yields index 0.
-        return actions[UnityEngine.Random.RandomRange(0, actions.Count - 1)];
+        // The int overload of RandomRange excludes the upper bound, so every entry can be chosen.
+        return actions[UnityEngine.Random.RandomRange(0, actions.Count)];
     }
     private IEnumerator eSelectGuide( bool isSerial ){    
         A2X.Log("eSelectGuide");
@@ -814,7 +816,8 @@ public class QuestManager : MonoSingleton<QuestManager>
         if( list.Count == 0 )
             yield break;
 
-        // Same exclusive-bound choice as in GetRandomAction.
+        // With Count - 1 as the exclusive bound the last entry is never chosen: outside the open
+        // field that is quest_npc, after quest_monster by priority.
         GuideInfo info = list[UnityEngine.Random.RandomRange(0, list.Count - 1)];
         if( info == null )
         {
