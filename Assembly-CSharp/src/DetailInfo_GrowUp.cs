@@ -6,7 +6,7 @@ public class DetailInfo_GrowUp : MonoBehaviour
     /// <summary>
     /// Static, so it is shared by every instance. Awake clears it.
     /// </summary>
-    public static GrowUpSlot m_selectedInfo;
+    public static MaterialInfo m_selectedInfo;
 
     private List<MaterialInfo> m_List = new List<MaterialInfo>();
     public CUIListView m_ListView;
@@ -31,9 +31,9 @@ public class DetailInfo_GrowUp : MonoBehaviour
         GrowUpSlot slot = UI_Utill.GetComponentRecursively<GrowUpSlot>(go);
         slot.SetData(m_List[index]);
 
-        // Compared by reference to the slot component. Rows are reused, so both branches must set
-        // the state.
-        if (m_selectedInfo == slot)
+        // Compared with the row's material, since the slot component is reused for other rows;
+        // both branches set the state.
+        if (m_selectedInfo == m_List[index])
         {
             slot.SetSelected(true);
         }
